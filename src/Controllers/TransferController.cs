@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using ef = LTax4.Helper.ExtObject;
+using m = LTax4.Helper.Misc;
+using g = LTax4.Helper.General;
+using db = LTax4.Helper.DbConfig;
+using valid = LTax4.Helper.Validation;
+using chk = LTax4.Helper.Checking;
+using root = LTax4.Helper.APIRoute;
+using auth = LTax4.Helper.Authentication;
+using reg = LTax4.Helper.Register;
+using parse = LTax4.Helper.Parsing;
+using l = LTax4.Helper.LogHelp;
+using x = LTax4.Helper.MapperHelp;
+using sn = LTax4.Helper.SysNoti;
+
+using Microsoft.AspNetCore;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using ap = Microsoft.AspNetCore.Hosting.IHostingEnvironment;
+using cfg = Microsoft.Extensions.Configuration.IConfiguration;
+using acc = Microsoft.AspNetCore.Http.IHttpContextAccessor;
+using ConfigurationJson = Microsoft.Extensions.Configuration.IConfigurationRoot;
+using MvcRowConfig = Microsoft.AspNetCore.Mvc.ICompatibilitySwitch;
+
+using Microsoft.AspNetCore.Mvc;
+using MvcOptions = Microsoft.AspNetCore.Mvc.MvcJsonOptions;
+using Microsoft.EntityFrameworkCore;
+using Z.EntityFramework.Extensions;
+using LTax4.Models;
+using ExtendedXmlSerializer.ExtensionModel.Xml;
+using LTax4.MetaModels;
+using Microsoft.Extensions.Primitives;
+using Newtonsoft.Json;
+using Microsoft.AspNetCore.Cors;
+using System.Security.Cryptography.X509Certificates;
+using linq = System.Linq.Expressions;
+using Microsoft.AspNetCore.Authorization;
+using Syncfusion.DocIO;
+using Syncfusion.DocIO.DLS;
+using LTax4.Services;
+using Syncfusion.Pdf;
+using DocConverter.Converter.DocBright;
+using OurUdt;
+using Newtonsoft.Json.Linq;
+using LTax4.Helper;
+
+namespace LTax4.Controllers
+{
+    [ApiController]
+    [Authorize]
+    public class TransferController : ControllerBase
+    {
+        private readonly DatabaseContext _context;
+        private readonly g _general;
+
+        public TransferController(DatabaseContext context)
+        {
+            _context = context;
+            _general = new g();
+        }
+
+        /// <summary>
+        /// Type 4 replaces a condominium unit's owners and type 1 a land parcel's; any other type
+        /// does nothing yet still returns 200.
+        /// </summary>
+        [HttpPut("api/transfer/{type}/{id}")]
+        public ActionResult transfer(int type, int id, [FromBody] List<Transfer> olist)
+        {
+            if (type == 4)
+            {
+                var oldCondoOwners = _context.CondoOwner.Where(e => e.cdr_id == id);
+                // BulkDelete runs straight against the database outside SaveChanges, so the old
+                // owners are gone before any new row is added and are not restored if a later
+                // insert fails.
+                _context.BulkDelete(oldCondoOwners);
+
+                // Line numbers follow the request list order starting at 1, so a list of three
+                // owners gets lines 1, 2 and 3.
+                int condoLine = 1;
+                foreach (Transfer item in olist)
+                {
+                    var condoOwner = new Condo_owner();
+                    condoOwner.owner_id = item.owner_id;
+                    condoOwner.line_no = condoLine;
+                    condoLine++;
+                    condoOwner.cdr_id = id;
+                    _context.CondoOwner.Add(condoOwner);
+                    // Saving inside the loop commits each owner separately; a failure part way
+                    // leaves only the earlier owners in place.
+                    _context.SaveChanges();
+                }
+            }
+
+            if (type == 1)
+            {
+                var oldLandOwners = _context.LandOwner.Where(e => e.lid == id);
+                _context.BulkDelete(oldLandOwners);
+
+                int landLine = 1;
+                foreach (Transfer item in olist)
+                {
+                    var landOwner = new LandOwner();
+                    landOwner.owner_id = item.owner_id;
+                    landOwner.line_no = landLine;
+                    landLine++;
+                    landOwner.lid = id;
+                    _context.LandOwner.Add(landOwner);
+                    _context.SaveChanges();
+                }
+
+                // Buildings are read without tracking because BulkUpdate writes them directly
+                // rather than through change tracking.
+                var buildings = _context.Building.Where(e => e.ref_lid == id).AsNoTracking();
+                var updatedBuildings = new List<Building>();
+                foreach (Building building in buildings)
+                {
+                    // Each building on the parcel goes to the first owner in the new list; an
+                    // empty list throws here, after the old owners are already deleted.
+                    building.oid = olist[0].owner_id;
+                    updatedBuildings.Add(building);
+                }
+                _context.BulkUpdate(updatedBuildings);
+            }
+
+            return Ok();
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System.Security.Cryptography;
+using System.Web;
+using System.Net.Http;
+using System.Security.Claims;
+
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Configuration;
+using Microsoft.EntityFrameworkCore;
+
+using LTax4.Models;
+using LTax4.Models.assesment;
+using LTax4.Models.report;
+using LTax4.Libs.assesment;
+using LTax4.Accessors;
+using LTax4.Libs;
+using LTax4.Models.config;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.StaticFiles;
+using Microsoft.Extensions.Logging;
+using Newtonsoft.Json;
+using LTax4.Services;
+using LTax4.Models.receipt;
+using Google.Apis.Storage.v1.Data;
+using Google.Cloud.Storage.V1;
+using LTax4.Libs.Features.referance;
+using LTax4.ViewModels;
+using LTax4.Models.revenue;
+using DevExpress.Office.NumberConverters;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.Processing.Overlays;
+
+namespace LTax4.Controllers.assesment
+{
+    public partial class PropertyAppraiserController : ControllerBase
+    {
+        private sealed partial class AppraisalRow
+        {
+            /// <summary>
+            /// Each property here is a snake_case alias over a generic backing field, so the
+            /// serialized names stay fixed while storage uses note, amount and code slots; renaming
+            /// an alias changes the payload shape.
+            /// </summary>
+            public string pa_date { get { return note1; } set { note1 = value; } }
+            public string building_type { get { return buildingType; } set { buildingType = value; } }
+            public string used { get { return note3; } set { note3 = value; } }
+            public string real_used { get { return note4; } set { note4 = value; } }
+            /// <summary>
+            /// The eight amount slots are nullable, so a line can carry no value for any step of
+            /// the price-to-tax chain; zero and missing stay distinct.
+            /// </summary>
+            public double? asset_price { get { return amount1; } set { amount1 = value; } }
+            public double? asset_price_ratio { get { return amount2; } set { amount2 = value; } }
+            public double? reduce { get { return amount3; } set { amount3 = value; } }
+            public double? net_asset_price { get { return amount4; } set { amount4 = value; } }
+            public double? rate { get { return amount5; } set { amount5 = value; } }
+            public double? tax { get { return amount6; } set { amount6 = value; } }
+            public double? reduce_tax { get { return amount7; } set { amount7 = value; } }
+            public double? net_tax { get { return amount8; } set { amount8 = value; } }
+            /// <summary>
+            /// Integer codes are not nullable, so an absent value reads as 0 rather than null.
+            /// </summary>
+            public int id { get { return code1; } set { code1 = value; } }
+            public int l_first { get { return code2; } set { code2 = value; } }
+            public int lid { get { return code3; } set { code3 = value; } }
+            public int asset_group { get { return assetGroupValue; } set { assetGroupValue = value; } }
+            public int same_used { get { return code5; } set { code5 = value; } }
+            /// <summary>
+            /// not_reduce reads and writes baseValue, not a numbered amount slot, so it is kept
+            /// apart from the amount1 to amount8 sequence.
+            /// </summary>
+            public double? not_reduce { get { return baseValue; } set { baseValue = value; } }
+            public int b_first { get { return bFirstValue; } set { bFirstValue = value; } }
+            public int cdrid { get { return cdridValue; } set { cdridValue = value; } }
+            public int owner_id { get { return code8; } set { code8 = value; } }
+        }
+
+        /// <summary>
+        /// Carries an assessment together with its tax rates in one request body.
+        /// </summary>
+        public class BindPA
+        {
+            public PropertyAssessment pa { get; set; }
+            public TaxRate[] taxrate { get; set; }
+
+        }
+
+        /// <summary>
+        /// search_type selects how search_text is matched within the given annual year.
+        /// </summary>
+        public class PASearch
+        {
+            public int annual { get; set; }
+            public int search_type { get; set; }
+            public string search_text { get; set; }
+        }
+
+        /// <summary>
+        /// reduceTaxPercent is a string while reduceTax and netTax are plain doubles, so this
+        /// result always carries numbers, defaulting to 0 when unset.
+        /// </summary>
+        public class ResultTax
+        {
+            public int reduceTaxCode { get; set; }
+            public string reduceTaxPercent { get; set; }
+            public double reduceTax { get; set; }
+            public double netTax { get; set; }
+            public int asset_group { get; set; }
+
+            public double usageReduce { get; set; }
+            public double totalTax { get; set; }
+            public TaxRate[] taxRate { get; set; }
+
+            public string reduce_text { get; set; }
+            public string remark { get; set; }
+
+        }
+    }
+}

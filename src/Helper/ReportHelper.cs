@@ -1,0 +1,640 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LTax4.Controllers;
+using LTax4.Models;
+using LTax4.Models.report;
+using LTax4.Util;
+using Microsoft.AspNetCore.Mvc;
+using System.Data;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.FileProviders;
+using Microsoft.EntityFrameworkCore;
+
+
+namespace LTax4.Helper
+{
+    /// <summary>
+    /// Builds the tax records for a tax year from land, owner and building data, and keeps its own
+    /// DatabaseContext for every query and save it makes.
+    /// </summary>
+    public class ReportHelper
+    {
+        private DatabaseContext Context;
+        private LandHelper lHelp;
+        private BuildingHelper bHelp;
+        private General gen;
+
+
+        public ReportHelper()
+        {
+            Context = new DatabaseContext();
+            lHelp = new LandHelper();
+            bHelp = new BuildingHelper();
+            gen = new General();
+        }
+        private string msgErrStatus(int a)
+        {
+            if(a == 1)
+            {
+                return "ยืนยันเรียบร้อย";
+            }
+            else if (a == 2)
+            {
+                return "ที่ดินไม่ถูกต้อง";
+            }
+            else if (a == 3)
+            {
+                return "ไม่พบข้อมูลที่ดิน";
+            }
+            else if (a == 4)
+            {
+                return "ราคาที่ดินไม่ถูกต้อง";
+            }
+            else if (a == 5)
+            {
+                return "ไม่พบรหัสประเภทที่ดิน";
+            }
+            else if (a == 6)
+            {
+                return "ไม่พบเนื้อที่ที่ดิน";
+            }
+            else if (a == 7)
+            {
+                return "เนื้อที่ที่ดินไม่ถูกต้อง";
+            }
+            else if (a == 8)
+            {
+                return "ไม่พบข้อมูลเจ้าของที่ดิน";
+            }
+            else if (a == 9)
+            {
+                return "ไม่พบข้อมูลประเภทเจ้าของที่ดิน";
+            }
+            else if (a == 10)
+            {
+                return "ไม่พบราคาสิ่งปลูกสร้าง กรุณาคำนวนใหม่";
+            }
+            else if (a == 11)
+            {
+                return "ราคาสิ่งปลูกสร้างอสังหาฯฯคลาดเคลื่อน";
+            }
+            else if (a == 12)
+            {
+                return "ราคาสิ่งปลูกสร้างไม่ถูกต้อง";
+            }
+            else if (a == 13)
+            {
+                return "เนื้อที่ที่ดินติดลบ กรุณาเช็คใหม่";
+            }
+            return "";
+        }
+        /// <summary>
+        /// Fills in the land, building, exemption and tax fields on each record, saves every
+        /// record, and returns the same objects. The input records are changed in place. Tax rates
+        /// are percents, so tax = net_asset_price * tax_rate / 100. For example, a net of
+        /// 10,000,000 at rate 0.01 gives a tax of 1,000.
+        /// </summary>
+        public List<PDS3_NEW> calUsedPrice17(List<PDS3_NEW> ds)
+        {
+            var newDS = new List<PDS3_NEW>();
+            double price_per_wa = 0;
+            double ag = 0;
+            double l = 0;
+            double o = 0;
+            double w = 0;
+            double mix = 0;
+            int lOwner_Type = 0;
+            double noTax = 0;
+            foreach (var d in ds)
+            {
+                int luid = d.luid;
+                int bid = d.bid;
+                price_per_wa = 0;
+                // The owner type starts at 1 for each record. A record with no land-use row (luid
+                // 0) is therefore still treated as owner type 1 in the later checks.
+                lOwner_Type = 1;
+                if (luid != 0)
+                {
+                    // The land price is stored as text. If it cannot be parsed, price_per_wa stays
+                    // 0 and the land value is 0.
+                    var priceList = Context.Land.Where(p => p.lid == d.lid).Select(p => p.price).FirstOrDefault();
+                    lOwner_Type = Context.Owner.Where(p => p.owner_id == d.l_owner_id).Select(p => p.o_type).FirstOrDefault();
+                    if (priceList != null)
+                    {
+                        double.TryParse(priceList, out price_per_wa);
+                        d.price_per_wa = price_per_wa;
+                        ag = (double)0;
+                        double.TryParse(d.agri.ToString(), out ag);
+                        l = (double)0;
+                        double.TryParse(d.living.ToString(), out l);
+                        o = (double)0;
+                        double.TryParse(d.other.ToString(), out o);
+                        w = (double)0;
+                        double.TryParse(d.wasteland.ToString(), out w);
+                        mix = (double)0;
+                        double.TryParse(d.mixused.ToString(), out mix);
+                        // The land is only valued when at least one of the use shares is above
+                        // zero. Otherwise total_price is set to 0 whatever the area is.
+                        if ((ag + l + o + w + mix) > 0.00)
+                        {
+                            d.total_price = price_per_wa * (double)d.lu_area;
+                        }
+                        else
+                        {
+                            d.total_price = 0.00;
+                        }
+
+                        d.asset_price = d.total_price;
+                        if (d.lu_type == 1)
+                        {
+                            // This exemption only applies to owner type 1 with land type 1 or 9.
+                            // It removes up to 50,000,000. For example, an asset price of
+                            // 60,000,000 gives reduce 50,000,000 and a net of 10,000,000.
+                            if (lOwner_Type == 1 && (d.l_type_id == 1 || d.l_type_id == 9))
+                            {
+                                if (d.asset_price <= 50000000.00)
+                                {
+                                    d.reduce = d.asset_price;
+                                }
+                                else
+                                {
+                                    d.reduce = 50000000.00;
+                                }
+                            }
+                            else
+                            {
+                                d.reduce = 0;
+                            }
+                            d.tax_rate = 0.01;
+                        }
+                        if (d.lu_type == 2)
+                        {
+                            if ((d.l_type == 1 || d.l_type == 9))
+                            {
+                                if (d.asset_price <= 50000000.00)
+                                {
+                                    d.reduce = d.asset_price;
+                                }
+                                else
+                                {
+                                    d.reduce = 50000000.00;
+                                }
+                                d.tax_rate = 0.03;
+                            }
+                            else
+                            {
+                                d.tax_rate = 0.02;
+                            }
+
+                        }
+                        // Use type 6 allows up to 10,000,000 off. An asset price of 4,000,000 is
+                        // fully removed, and 15,000,000 leaves 5,000,000.
+                        if (d.lu_type == 6)
+                        {
+                            if (d.asset_price <= 10000000.00)
+                            {
+                                d.reduce = d.asset_price;
+                            }
+                            else
+                            {
+                                d.reduce = 10000000.00;
+                            }
+                            d.tax_rate = 0.02;
+                        }
+                        if (d.lu_type == 7)
+                        {
+                            d.reduce = 0;
+                            d.tax_rate = 0.02;
+                        }
+                        // Use types 3 and 4 get no reduction and a flat rate of 0.30.
+                        if (d.lu_type == 3)
+                        {
+                            d.reduce = 0;
+                            d.tax_rate = 0.30;
+                        }
+                        if (d.lu_type == 4)
+                        {
+                            d.reduce = 0;
+                            d.tax_rate = 0.30;
+                        }
+                        d.net_asset_price = d.asset_price - d.reduce;
+                        d.total_tax = (d.net_asset_price * d.tax_rate) / 100;
+                    }
+                }
+                // For a building record, the land-only results above are replaced by land value
+                // plus the building value after depreciation.
+                if (bid != 0)
+                {
+                    Building building = Context.Building.Find(bid);
+                    if (building != null)
+                    {
+                        d.depreciation_rate = building.depreciation ?? 0;
+                        d.depreciation_price = building.depreciation_price ?? 0;
+                        d.price_per_meter = building.price_per_meter ?? 0;
+                        // The building price is the total area times the price per meter taken
+                        // from the building row. The depreciation amount is subtracted as stored,
+                        // not worked out here.
+                        d.b_price = d.all_area * building.price_per_meter;
+                        d.b_net_price = d.b_price - d.depreciation_price;
+
+
+                    double total_price =0.0;
+                    // Passes total_price through a text round-trip so that a null becomes 0 before
+                    // it is added to the building value.
+                    double.TryParse(d.total_price.ToString(),out total_price);
+                    d.total_price = total_price ;
+
+                        d.asset_price = d.total_price + d.b_net_price;
+                        // same_used 1 marks mixed use. The value is split by mix_ratio, which is a
+                        // percent of the related row's value.
+                        if (d.same_used == 1)
+                        {
+                            if (d.bu_type == null && d.lu_type == 2)
+                            {
+                                d.reduce = null;
+                                d.asset_price = d.total_price;
+                                d.net_price_by_ratio = 0;
+                            }
+                            else if (d.bu_type == null && d.lu_type == 7)
+                            {
+
+                                d.reduce = null;
+                                d.asset_price = d.total_price + d.b_net_price; ;
+                                d.net_price_by_ratio = 0;
+                            }
+                            else if (d.bu_type == null && d.lu_type == 6)
+                            {
+
+                                d.reduce = null;
+                                d.asset_price = d.b_net_price;
+                                d.net_price_by_ratio = 0;
+                            }
+                            else
+                            {
+                                // The related row is the first other record in ds on the same land
+                                // with a different building. The result depends on the order of ds
+                                // and on whether that row has already been worked out in this
+                                // loop.
+                                var beforeRow = ds.Where(p => p.lid == d.lid).Where(p => p.bid != d.bid).FirstOrDefault();
+                                if (beforeRow != null)
+                                {
+                                    if (beforeRow.lu_type == 2)
+                                    {
+                                        // For example, a related building net of 2,000,000 with
+                                        // mix_ratio 40 gives an asset price of 800,000.
+                                        d.asset_price = (beforeRow.b_net_price * d.mix_ratio) / 100;
+                                    }
+                                    else if (beforeRow.lu_type == 6)
+                                    {
+                                        d.asset_price = (beforeRow.b_net_price * d.mix_ratio) / 100;
+                                    }
+                                    else if (beforeRow.lu_type == 7)
+                                    {
+                                        d.asset_price = (beforeRow.b_net_price * d.mix_ratio) / 100;
+                                    }
+                                    else if (d.lu_type == 5)
+                                    {
+                                        d.asset_price = (d.asset_price * d.mix_ratio) / 100;
+                                    }
+                                    else
+                                    {
+                                        // Here the share of the related row's asset price becomes
+                                        // the taxable base. asset_price and the building prices
+                                        // are cleared so that only the ratio value stays on the
+                                        // record.
+                                        d.net_price_by_ratio = (beforeRow.asset_price * d.mix_ratio) / 100;
+                                        d.asset_price = null;
+
+                                        if (d.bu_type == 1)
+                                        {
+                                            if ((d.l_type_id == 1 || d.l_type_id == 9))
+                                            {
+                                                d.b_price = null;
+                                                d.b_net_price = null;
+                                                d.reduce = d.net_price_by_ratio;
+                                            }
+                                            else
+                                            {
+                                                d.reduce = d.net_price_by_ratio - ((d.b_net_price * d.mix_ratio) / 100);
+                                                d.b_price = null;
+                                                d.b_net_price = null;
+                                            }
+                                            d.tax_rate = 0.01;
+                                        }
+                                        if (d.bu_type == 2)
+                                        {
+                                            d.b_price = null;
+                                            d.b_net_price = null;
+                                            d.reduce = d.net_price_by_ratio;
+                                            d.tax_rate = 0.03;
+                                        }
+                                        if (d.bu_type == 6)
+                                        {
+                                            d.reduce = d.net_price_by_ratio - ((d.b_net_price * d.mix_ratio) / 100);
+                                            d.b_price = null;
+                                            d.b_net_price = null;
+                                            d.tax_rate = 0.02;
+                                        }
+                                        if (d.bu_type == 7)
+                                        {
+                                            d.b_price = null;
+                                            d.b_net_price = null;
+                                            d.reduce = 0;
+                                            d.tax_rate = 0.02;
+                                        }
+                                        if (d.bu_type == 3)
+                                        {
+                                            d.b_price = null;
+                                            d.b_net_price = null;
+                                            d.reduce = 0;
+                                            d.tax_rate = 0.30;
+                                        }
+                                        if (d.bu_type == 4)
+                                        {
+                                            d.b_price = null;
+                                            d.b_net_price = null;
+                                            d.reduce = 0;
+                                            d.tax_rate = 0.30;
+                                        }
+                                        d.net_asset_price = d.net_price_by_ratio - d.reduce;
+                                        // The tax here is worked out on the whole ratio value, not
+                                        // on net_asset_price.
+                                        d.total_tax = (d.net_price_by_ratio * d.tax_rate) / 100;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // Non-mixed building record. The reduction is reset first, so a use
+                            // type that matches no branch below gets no reduction.
+                            d.reduce = 0;
+                            if (d.lu_type == 1)
+                            {
+                                // For use types 1, 6, 3 and 4, bu_type is copied from lu_type, so
+                                // the building's use type follows the land's use type.
+                                d.bu_type = d.lu_type;
+                                if (lOwner_Type == 1 && (d.l_type == 1 || d.l_type == 9))
+                                {
+                                    {
+                                        if (d.asset_price <= 50000000.00)
+                                        {
+                                            d.reduce = d.asset_price;
+                                        }
+                                        else
+                                        {
+                                            d.reduce = 50000000.00;
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    d.reduce = 0;
+                                }
+                                d.tax_rate = 0.01;
+                            }
+                            if (d.lu_type == 2)
+                            {
+                                if ((d.l_type == 1 || d.l_type == 9))
+                                {
+                                    if (d.asset_price <= 50000000.00)
+                                    {
+                                        d.reduce = d.asset_price;
+                                    }
+                                    else
+                                    {
+                                        d.reduce = 50000000.00;
+                                    }
+                                    d.tax_rate = 0.03;
+                                }
+                                else
+                                {
+                                    // For use type 2 on other land types, the reduction is capped
+                                    // against the building net value, not the full asset price. If
+                                    // bu_type is neither 2 nor 7, no rate is set here.
+                                    if (d.bu_type == 2)
+                                    {
+                                        if (d.b_net_price <= 10000000.00)
+                                        {
+                                            d.reduce = d.b_net_price;
+                                        }
+                                        else
+                                        {
+                                            d.reduce = 10000000.00;
+                                        }
+                                        d.tax_rate = 0.02;
+                                    }
+                                    else if (d.bu_type == 7)
+                                    {
+                                        d.reduce = 0;
+                                        d.tax_rate = 0.02;
+                                    }
+                                }
+                            }
+                            if (d.lu_type == 6)
+                            {
+                                d.bu_type = d.lu_type;
+                                if (d.l_type_id == 1 || d.l_type_id == 9)
+                                {
+                                    if (d.asset_price <= 10000000.00)
+                                    {
+                                        d.reduce = d.asset_price;
+                                    }
+                                    else
+                                    {
+                                        d.reduce = 10000000.00;
+                                    }
+                                }
+                                else
+                                {
+                                    if (d.b_net_price <= 10000000.00)
+                                    {
+                                        d.reduce = d.b_net_price;
+                                    }
+                                    else
+                                    {
+                                        d.reduce = 10000000.00;
+                                    }
+                                }
+                                d.tax_rate = 0.02;
+                            }
+                            if (d.lu_type == 7)
+                            {
+                                d.reduce = 0;
+                                d.tax_rate = 0.02;
+                            }
+                            if (d.lu_type == 3)
+                            {
+                                d.bu_type = d.lu_type;
+                                d.reduce = 0;
+                                d.tax_rate = 0.30;
+                            }
+                            if (d.lu_type == 4)
+                            {
+                                d.bu_type = d.lu_type;
+                                d.reduce = 0;
+                                d.tax_rate = 0.30;
+                            }
+                            d.net_asset_price = d.asset_price - d.reduce;
+                            d.total_tax = (d.net_asset_price * d.tax_rate) / 100;
+                        }
+                    }
+
+                    }
+                // Any zero or negative net value (for example, when a reduction covers the whole
+                // price) forces the rate and the tax to 0. This check runs after both the land and
+                // building branches.
+                if (d.net_asset_price <= 0.00)
+                {
+                    d.tax_rate = 0.00;
+                    d.total_tax = 0.00;
+                }
+                d.flag_pds7 = 0;
+                // For years up to 2565, use type 1 owned by owner type 1 on land type 1 or 9 is
+                // fully exempt. This runs last, so it overrides anything worked out above.
+                if(d.lu_type == 1 && d.annual <= 2565 && lOwner_Type == 1)
+                {
+                    if(d.l_type_id == 1 || d.l_type_id == 9)
+                    {
+                        d.net_asset_price = 0.00;
+                        d.reduce = d.asset_price;
+                        d.total_tax = 0.00;
+                        d.tax_rate = 0.00;
+                    }
+                }
+                if (d.b_net_price != null)
+                {
+                    noTax = 0.00;
+                    double b_net_price = (double)(noTax + d.b_net_price);
+                    d.b_net_price = b_net_price;
+                }
+                newDS.Add(d);
+
+            }
+            // Every record goes back to the database in one SaveChanges, including records with no
+            // land or building data, which keep their reset values.
+            Context.UpdateRange(newDS);
+            Context.SaveChanges();
+            return newDS;
+        }
+        private void saveErrLog(string code)
+        {
+        }
+        public void createPDS3P(int jobid)
+        {
+        }
+        /// <summary>
+        /// Gives the inclusive count from end to start, start - end + 1. For example, start 10 and
+        /// end 3 gives 8. Equal values give 1.
+        /// </summary>
+        private int calSger(int start, int end)
+        {
+            int row = start - end;
+            if (row == 0)
+            {
+                row = 1;
+            }
+            else
+            {
+                row = row + 1;
+            }
+            return row;
+        }
+        /// <summary>
+        /// Returns 0 for null text or text that cannot be parsed, so callers cannot tell a bad
+        /// value from a real 0.
+        /// </summary>
+        public double convertString2Double(String val)
+        {
+            if (val != null)
+            {
+                double name = 0;
+                if (double.TryParse(val, out name))
+                {
+                    return name;
+                }
+                else
+                {
+                    return 00;
+                }
+            }
+            else
+            {
+                return 00;
+            }
+        }
+        public String convertNumber2String(Object val)
+        {
+            return System.Convert.ToString(val);
+        }
+        public Boolean checkNotNullOrNotEmpty(String val)
+        {
+            if (val != null)
+            {
+                return true;
+               
+            }
+            else
+            {
+                return false;
+            }
+        }
+        /// <summary>
+        /// Owners to send notices to for the year: both land owners and building owners of records
+        /// with flag 0. The Union removes duplicate IDs before the owner details are loaded.
+        /// </summary>
+        public List<OwnerDetailsView> getPds3OwnerID(int annual)
+        {
+            var ownerID = Context.PDS3_NEW.Where(p => p.annual == annual)
+                .Where(p => p.flag == 0)
+                .Select(p => new { owner_id = p.l_owner_id })
+                    .Union(Context.PDS3_NEW.Where(p => p.annual == annual)
+                    .Where(p => p.flag == 0)
+                    .Select(p => new { owner_id = p.b_owner_id }));
+            var arr = new List<int>();
+            foreach (var a in ownerID)
+            {
+                arr.Add(a.owner_id);
+            }
+            // The ID list has already been read into memory at this point, so Contains becomes a
+            // set-membership filter in the query.
+            return Context.OwnerDetailsView.AsNoTracking().Where(p => arr.Contains(p.owner_id)).ToList();
+        }
+        /// <summary>
+        /// Owners with PDS4 records for the year that have flag_pds4 0. An owner with several such
+        /// records appears once per record, because the join does not remove duplicates.
+        /// </summary>
+        public List<OwnerDetailsView> getPds4OwnerID(int annual)
+        {
+            return Context.OwnerDetailsView
+                .Join(Context.PDS4_NEW, c => c.owner_id, d => d.owner_id, (c, d) => new { c, d })
+                .Where(p => p.d.annual == annual)
+                .Where(p => p.d.flag_pds4 == 0)
+                .Select(p => p.c).AsNoTracking().ToList();
+        }
+        /// <summary>
+        /// Returns the highest notice number stored for the year. If the year has none yet, it
+        /// first saves a new management row with create_no 1 and returns whatever PdsNumber that
+        /// row holds after the save.
+        /// </summary>
+        public int getLastPDS3Number(int annual)
+        {
+            var no = Context.PDS3Management.Where(p => p.annual == annual).Select(p => new { PdsNumber = p.PdsNumber }).AsNoTracking().ToList();
+            if (no.Count > 0)
+            {
+                return no.Max(p => p.PdsNumber);
+            }
+            else
+            {
+                var d = new PDS3Management();
+                d.annual = annual;
+                d.create_no = 1;
+                Context.PDS3Management.Add(d);
+                Context.SaveChanges();
+                return d.PdsNumber;
+            }
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.IdentityModel.Tokens.Jwt;
+using System.Linq;
+using System.Security.Claims;
+using System.Text;
+using LTax4.Models;
+using Microsoft.Extensions.Options;
+using LTax4.Helper;
+using Microsoft.IdentityModel.Tokens;
+using Google.Cloud.Storage.V1;
+using Google.Apis.Auth.OAuth2;
+using Microsoft.AspNetCore.Http;
+
+namespace LTax4.services
+{
+    public class UserService : IUserService
+    {
+        private readonly AppSettings appSettings;
+        private User_table user_info;
+        public UserService(IOptions<AppSettings> appSettings)
+        {
+            this.appSettings = appSettings.Value;
+        }
+
+        bool checkCurUser(string u, string p)
+        {
+            using (var db = new DatabaseContext())
+            {
+                try
+                {
+                    this.user_info = db.user_table.
+                            Where(x => 
+                                x.username == u &&
+                                x.pass_word == p && 
+                                x.u_status==0
+                             ).FirstOrDefault();
+
+                    if (this.user_info == null)
+                    return false;
+
+                    this.user_info = new User_table 
+                    {
+                        uid = this.user_info.uid,
+                        first_name = this.user_info.first_name,
+                        last_name = this.user_info.last_name,
+                        role = this.user_info.role,
+                        username = this.user_info.username,
+                        u_status = this.user_info.u_status
+                    };
+
+                    var tokenHandler = new JwtSecurityTokenHandler();
+                    var key = Encoding.ASCII.GetBytes(appSettings.Secret);
+                    var tokenDescriptor = new SecurityTokenDescriptor
+                    {
+                        Subject = new ClaimsIdentity(new[]{
+                        new Claim(ClaimTypes.NameIdentifier,TextEncrypt.Encrypt(Convert.ToString(this.user_info.uid))),
+                        new Claim(ClaimTypes.Role,Convert.ToString(this.user_info.role)),
+                    })
+                        ,
+                        Expires = DateTime.UtcNow.AddHours(24),
+                        SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key), "HS256")
+                    };
+                    var token = tokenHandler.CreateToken(tokenDescriptor);
+                    this.user_info.token = tokenHandler.WriteToken(token);
+
+                    return true;
+                }
+                catch (System.Exception)
+                {
+
+                    return false;
+
+                }
+            }
+
+        }
+
+        public User_table Authenticate(string username, string password)
+        {
+            User_table try_get_userInfo = new User_table();
+            if (checkCurUser(username, password))
+            {
+
+                try_get_userInfo = this.user_info;
+
+                try_get_userInfo.pass_word = null;
+
+            }
+
+            return try_get_userInfo;
+        }
+
+        public User_table getUserById(string name)
+        {
+            User_table userInfo = null;
+            if (name == null || name == string.Empty)
+            {
+                return userInfo;
+            }
+
+            using (var db = new DatabaseContext())
+            {
+                string decrypt_uid = TextEncrypt.Decrypt(name);
+
+                if (decrypt_uid == string.Empty)
+                    return userInfo;
+
+                var currentUser = db.user_table
+                                    .Where(x => x.uid == Convert.ToInt16(decrypt_uid))
+                                    .Where(x => x.u_status == 0)
+                                    .FirstOrDefault();
+
+                if (currentUser == null)
+                {
+                    return userInfo;
+                }
+
+                userInfo = new User_table
+                {
+                    uid = currentUser.uid,
+                    first_name = currentUser.first_name
+                };
+
+                return userInfo;
+            }
+        }
+
+        public bool checkTokenExpire(string token)
+        {
+            var tokenHandler = new JwtSecurityTokenHandler();
+            var key = Encoding.ASCII.GetBytes(appSettings.Secret);
+            try
+            {
+                tokenHandler.ValidateToken(token, new TokenValidationParameters
+                {
+                    ValidateIssuerSigningKey = true,
+                    IssuerSigningKey = new SymmetricSecurityKey(key),
+                    ValidateIssuer = false,
+                    ValidateAudience = false
+                }, out SecurityToken validatedToken);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}
