@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using LTax4.Models;
-using MySql.Data.EntityFrameworkCore.Extensions;
+using MySql.EntityFrameworkCore.Extensions;
 using Microsoft.AspNetCore.Http;
 using ProxyKit;
 using AutoMapper;
@@ -51,7 +51,9 @@ namespace LTax4
             services.AddScoped<IUserService, UserService>();
 
             // configure jwt authentication
-            var key = Encoding.ASCII.GetBytes("JWT_SIGNING_KEY_PLACEHOLDER_0000");
+            var secret = "JWT_SIGNING_KEY_PLACEHOLDER_0000";
+            services.Configure<LTax4.Helper.AppSettings>(appSettings => appSettings.Secret = secret);
+            var key = Encoding.ASCII.GetBytes(secret);
             services.AddAuthentication(x =>
             {
                 x.DefaultAuthenticateScheme = JwtBearerDefaults.AuthenticationScheme;
@@ -101,13 +103,13 @@ namespace LTax4
 
                 services.AddCors(options =>
                                     {options.AddDefaultPolicy(builder =>
-                                        { builder.AllowAnyOrigin()
+                                        { builder.SetIsOriginAllowed(_ => true)
                                                  .AllowAnyHeader()
                                                  .AllowAnyMethod()
                                                  .AllowCredentials();
                                      });
                                      options.AddPolicy("AllowAll",builder =>
-                                        { builder.AllowAnyOrigin()
+                                        { builder.SetIsOriginAllowed(_ => true)
                                                  .AllowAnyHeader()
                                                  .AllowAnyMethod()
                                                  .AllowCredentials();
@@ -115,7 +117,7 @@ namespace LTax4
                     });
             
 
-            services.AddMvc().SetCompatibilityVersion(CompatibilityVersion.Version_2_1).AddJsonOptions(options => {
+            services.AddMvc(o => o.EnableEndpointRouting = false).SetCompatibilityVersion(CompatibilityVersion.Version_2_1).AddNewtonsoftJson(options => {
                 options.SerializerSettings.ReferenceLoopHandling = Newtonsoft.Json.ReferenceLoopHandling.Ignore;
                  })
             .AddCsvSerializerFormatters(); // Support Csv serializer. 
@@ -145,6 +147,14 @@ namespace LTax4
             {
                 endpoint = "http://localhost:8022";
             }
+            app.UseCors();
+            app.UseAuthentication();
+            app.UseMvc(routes =>
+            {
+                routes.MapRoute(
+                    name: "default",
+                    template: "{controller=Home}/{action=index}/{id?}");
+            });
             app.Map("/api", apiApp =>
             {
                 apiApp.RunProxy(async context =>
@@ -153,14 +163,6 @@ namespace LTax4
                     var response= await forwardContext .Send();
                         return response;
                 });
-            });
-            app.UseCors();
-            app.UseAuthentication();
-            app.UseMvc(routes =>
-            {
-                routes.MapRoute(
-                    name: "default",
-                    template: "{controller=Home}/{action=index}/{id?}");
             });
            app.UseDefaultFiles();
             app.UseStaticFiles();  

@@ -108,7 +108,7 @@ namespace LTax4.Controllers
                     // Every stored parcel is deleted before the new rows are added, so an upload
                     // always replaces the whole table. The delete runs outside SaveChanges, so a
                     // failing SaveChanges leaves the table empty.
-                    _context.Database.ExecuteSqlCommand("delete from dol_parcel");
+                    _context.Database.ExecuteSqlRaw("delete from dol_parcel");
                     _context.DolParcel.AddRange(_values);
                     _context.SaveChanges();
                 }

@@ -143,7 +143,7 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolParcels.Count > 0)
                         {
-                            _context.Database.ExecuteSqlCommand("delete from dol_parcel");
+                            _context.Database.ExecuteSqlRaw("delete from dol_parcel");
                             _context.SaveChanges();
                             _context.BulkInsert<DolParcel>(dolParcels);
                         }
@@ -225,7 +225,7 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3s.Count > 0)
                         {
-                            _context.Database.ExecuteSqlCommand("delete from dol_ns3");
+                            _context.Database.ExecuteSqlRaw("delete from dol_ns3");
                             _context.SaveChanges();
                             _context.BulkInsert<DolNS3>(dolNS3s);
                             return Ok(new { code = StatusCodes.Status200OK });
@@ -311,7 +311,7 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3As.Count > 0)
                         {
-                            _context.Database.ExecuteSqlCommand("delete from dol_ns3a");
+                            _context.Database.ExecuteSqlRaw("delete from dol_ns3a");
                             _context.SaveChanges();
                             _context.BulkInsert<DolNS3A>(dolNS3As);
                             return Ok(new { code = StatusCodes.Status200OK });
@@ -414,7 +414,7 @@ namespace LTax4.Controllers
                     //start sql
                     if (dolCondos.Count > 0)
                     {
-                        _context.Database.ExecuteSqlCommand("delete from dol_condo");
+                        _context.Database.ExecuteSqlRaw("delete from dol_condo");
                         _context.SaveChanges();
                         using (var db = new DatabaseContext())
                         {
@@ -560,7 +560,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpParcel()
         {
-            _context.Database.ExecuteSqlCommand("delete from dol_parcel");
+            _context.Database.ExecuteSqlRaw("delete from dol_parcel");
             return Ok(new { code = "200"  });
         }
 
@@ -569,7 +569,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpCondo()
         {
-            _context.Database.ExecuteSqlCommand("delete from dol_condo");
+            _context.Database.ExecuteSqlRaw("delete from dol_condo");
             return Ok(new { code = "200"  });
         }
 
@@ -578,7 +578,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpNS3()
         {
-            _context.Database.ExecuteSqlCommand("delete from dol_ns3");
+            _context.Database.ExecuteSqlRaw("delete from dol_ns3");
             return Ok(new { code = "200"  });
         }
 
@@ -587,7 +587,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpNS3A()
         {
-            _context.Database.ExecuteSqlCommand("delete from dol_ns3a");
+            _context.Database.ExecuteSqlRaw("delete from dol_ns3a");
             return Ok(new { code = "200"  });
         }
 

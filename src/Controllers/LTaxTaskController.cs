@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using LTax4.Filters;
 using LTax4.Helper;
-using LTax4.HttpClients;
 using LTax4.Models;
 using LTax4.Models.task;
-using LTax4.Util;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Mvc;
@@ -586,7 +583,7 @@ namespace LTax4.Controllers
         public ActionResult runTemplate()
         {
             //Table First
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
                 CREATE TABLE `owner` (
   `id` bigint(20) NOT NULL AUTO_INCREMENT,
   `address1` varchar(255) DEFAULT NULL,
@@ -630,13 +627,13 @@ namespace LTax4.Controllers
 );");
             _db.SaveChanges();
 
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `owner` ADD INDEX( `name`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `owner` ADD INDEX( `nation_id`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `owner` ADD INDEX( `idcard`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `owner` ADD INDEX( `owner_idcard`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `owner` ADD INDEX( `oname`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `owner` ADD INDEX( `name`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `owner` ADD INDEX( `nation_id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `owner` ADD INDEX( `idcard`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `owner` ADD INDEX( `owner_idcard`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `owner` ADD INDEX( `oname`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `annual` (
   `id` int(11) NOT NULL AUTO_INCREMENT,
   `annual` int(255) NOT NULL,
@@ -645,7 +642,7 @@ CREATE TABLE `annual` (
 );
 ");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `land` (
   `lid` int(11) NOT NULL AUTO_INCREMENT,
   `pic` int(11) DEFAULT NULL,
@@ -714,16 +711,16 @@ CREATE TABLE `land` (
   PRIMARY KEY (`lid`)
 );
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `ward`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `soi`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `road`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `term`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `yearr`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `newowner`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `old_lid`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `land` ADD INDEX( `annual`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `ward`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `soi`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `road`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `term`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `yearr`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `newowner`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `old_lid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `land` ADD INDEX( `annual`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `Building` (
   `bid` int(11) NOT NULL AUTO_INCREMENT,
   `pic` int(11) DEFAULT NULL,
@@ -826,15 +823,15 @@ CREATE TABLE `Building` (
   PRIMARY KEY (`bid`)
 );
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `ward`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `soi`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `road`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `bt_id`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `newowner`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `annual`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `Building` ADD INDEX( `old_wid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `ward`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `soi`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `road`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `bt_id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `newowner`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `annual`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `Building` ADD INDEX( `old_wid`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `BuildingUsed` (
   `useid` int(11) NOT NULL AUTO_INCREMENT,
   `bt_row` varchar(30) DEFAULT NULL,
@@ -855,12 +852,12 @@ CREATE TABLE `BuildingUsed` (
   PRIMARY KEY (`useid`)
 );
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `BuildingUsed` ADD INDEX( `bt_code`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `BuildingUsed` ADD INDEX( `useful`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `BuildingUsed` ADD INDEX( `buid`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `BuildingUsed` ADD INDEX( `annual`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `BuildingUsed` ADD INDEX( `bt_code`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `BuildingUsed` ADD INDEX( `useful`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `BuildingUsed` ADD INDEX( `buid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `BuildingUsed` ADD INDEX( `annual`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `building_type` (
   `bt_id` int(11) NOT NULL AUTO_INCREMENT,
   `bt_code` int(11) NOT NULL,
@@ -879,10 +876,10 @@ CREATE TABLE `building_type` (
   PRIMARY KEY (`bt_id`)
 );
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `building_type` ADD INDEX( `bt_code`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `building_type` ADD INDEX( `old_btid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `building_type` ADD INDEX( `bt_code`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `building_type` ADD INDEX( `old_btid`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `LandOwner` (
   `id` int(11) NOT NULL AUTO_INCREMENT,
   `lid` int(11) DEFAULT NULL,
@@ -905,10 +902,10 @@ CREATE TABLE `LandOwner` (
   PRIMARY KEY (`id`)
 );
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `LandOwner` ADD INDEX( `lid`, `del`, `newownerid`, `del`, `newowner`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `LandOwner` ADD INDEX( `lid`, `del`, `newownerid`, `del`, `newowner`);");
 
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `landused` (
   `id` int(11) NOT NULL AUTO_INCREMENT,
   `roid` int(11) DEFAULT NULL,
@@ -934,10 +931,10 @@ CREATE TABLE `landused` (
 );
 ");
 
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `landused` ADD INDEX( `lid`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `landused` ADD INDEX( `landused`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `landused` ADD INDEX( `lid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `landused` ADD INDEX( `landused`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `landused_row` (
   `id` int(11) NOT NULL AUTO_INCREMENT,
   `row_id` int(11) NOT NULL,
@@ -954,12 +951,12 @@ CREATE TABLE `landused_row` (
 );
 ");
 
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `landused_row` ADD INDEX( `row_id`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `landused_row` ADD INDEX( `landused_name`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `landused_row` ADD INDEX( `old_id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `landused_row` ADD INDEX( `row_id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `landused_row` ADD INDEX( `landused_name`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `landused_row` ADD INDEX( `old_id`);");
 
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `condo` (
   `cid` int(10) UNSIGNED NOT NULL,
   `cnow` int(11) DEFAULT NULL,
@@ -1012,12 +1009,12 @@ CREATE TABLE `condo` (
 ) ENGINE = InnoDB DEFAULT CHARSET = utf8;
 ");
 
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condo` ADD INDEX( `cniden`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condo` ADD INDEX( `buid`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condo` ADD INDEX( `cot`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condo` ADD INDEX( `old_cid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condo` ADD INDEX( `cniden`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condo` ADD INDEX( `buid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condo` ADD INDEX( `cot`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condo` ADD INDEX( `old_cid`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `condoroom` (
   `cdrid` int(10) UNSIGNED NOT NULL,
   `cdrnow` int(11) DEFAULT NULL,
@@ -1066,13 +1063,13 @@ CREATE TABLE `condoroom` (
   PRIMARY KEY (`cdrid`)
 ) ENGINE = InnoDB DEFAULT CHARSET = utf8;
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condoroom` ADD INDEX( `cdid`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condoroom` ADD INDEX( `cdtp`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condoroom` ADD INDEX( `cdroom`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condoroom` ADD INDEX( `cbuild`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `condoroom` ADD INDEX( `old_cdrid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condoroom` ADD INDEX( `cdid`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condoroom` ADD INDEX( `cdtp`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condoroom` ADD INDEX( `cdroom`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condoroom` ADD INDEX( `cbuild`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `condoroom` ADD INDEX( `old_cdrid`);");
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `CondoOwner` (
   `cndr_id` varchar(50) NOT NULL,
   `cdr_id` varchar(50) NOT NULL,
@@ -1087,11 +1084,11 @@ CREATE TABLE `CondoOwner` (
   PRIMARY KEY (`cndr_id`)
 ) ENGINE = InnoDB DEFAULT CHARSET = utf8;
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `CondoOwner` ADD INDEX( `cdr_id`);");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `CondoOwner` ADD INDEX( `newowner`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `CondoOwner` ADD INDEX( `cdr_id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `CondoOwner` ADD INDEX( `newowner`);");
 
 
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `ltax_task` (
   `id` int(11) NOT NULL,
   `job_type` int(11) NOT NULL,
@@ -1103,7 +1100,7 @@ CREATE TABLE `ltax_task` (
 ");
 
             //DocumentConfig
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
   CREATE TABLE `document_config` (
   `doc_id` int(11) NOT NULL AUTO_INCREMENT,
   `doc_code` varchar(255) NOT NULL,
@@ -1316,7 +1313,7 @@ CREATE TABLE `ltax_task` (
 
 
             //SignboardConfig
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `signboard_config` (
   `id` int(11) NOT NULL AUTO_INCREMENT,
   `category1` varchar(255) CHARACTER SET utf8 COLLATE utf8_general_ci NOT NULL,
@@ -1338,7 +1335,7 @@ CREATE TABLE `signboard_config` (
 ) ENGINE = InnoDB AUTO_INCREMENT = 106 CHARACTER SET = utf8 COLLATE = utf8_general_ci ROW_FORMAT = Compact;
 ");
             //Signboard
-            _db.Database.ExecuteSqlCommand(@"
+            _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `signboard` (
   `id` int(11) NOT NULL AUTO_INCREMENT,
   `lrs` int(11) DEFAULT NULL,
@@ -1412,7 +1409,7 @@ CREATE TABLE `signboard` (
   INDEX `lrc`(`senderrohr`) USING BTREE
 ) ENGINE = InnoDB AUTO_INCREMENT = 489 CHARACTER SET = utf8 COLLATE = utf8_general_ci ROW_FORMAT = Compact;
 ");
-            _db.Database.ExecuteSqlCommand(@"ALTER TABLE `signboard` ADD INDEX( `old id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `signboard` ADD INDEX( `old id`);");
             _db.SaveChanges();
 
             return Ok();

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using LandUsed = LTax4.Models.Landused;
-using LandOlder = LTax4.Models.LandOlder;
 using SYSProvince = LTax4.Models.Sys_province;
 using Google.Cloud.Storage.V1;
 using Microsoft.Extensions.Configuration;

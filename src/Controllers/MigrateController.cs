@@ -43,7 +43,7 @@ namespace LTax4.Controllers
             var dataretProvince = ser.ReadObject(streamProvince) as List<Sys_province>;
             // The delete runs at once as raw SQL, outside the change tracker, so the table is
             // empty until SaveChanges below inserts the fetched rows.
-            _context.Database.ExecuteSqlCommand("delete from sys_province");
+            _context.Database.ExecuteSqlRaw("delete from sys_province");
             _context.Sys_province.AddRange(dataretProvince);
             _context.SaveChanges();
 
@@ -52,7 +52,7 @@ namespace LTax4.Controllers
             Stream streamamphoe = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/3?province_code=09");
             var dataretamphoe = ser.ReadObject(streamamphoe) as List<Sys_amphoe>;
 
-            _context.Database.ExecuteSqlCommand("delete from sys_amphoe");
+            _context.Database.ExecuteSqlRaw("delete from sys_amphoe");
 
 
             _context.Sys_amphoe.AddRange(dataretamphoe);
@@ -63,7 +63,7 @@ namespace LTax4.Controllers
             Stream streamTumbon = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/4?province_code=09");
             var dataret = ser.ReadObject(streamTumbon) as List<Sys_tambon>;
 
-            _context.Database.ExecuteSqlCommand("delete from sys_tambon");
+            _context.Database.ExecuteSqlRaw("delete from sys_tambon");
             _context.Sys_tambon.AddRange(dataret);
             _context.SaveChanges();
             // Title codes are fetched without a province filter, unlike the three location tables
@@ -73,7 +73,7 @@ namespace LTax4.Controllers
             Stream streamTitle = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/5");
             var data = ser.ReadObject(streamTitle) as List<Title_code>;
 
-            _context.Database.ExecuteSqlCommand("delete from title_code");
+            _context.Database.ExecuteSqlRaw("delete from title_code");
             _context.Title_code.AddRange(data);
             _context.SaveChanges();
             return Ok();

@@ -1,6 +1,5 @@
 using CsvHelper;
 using LTax4.Models;
-using LTax4.Models.ReportAll;
 using LTax4.Models.report;
 
 using Microsoft.AspNetCore.Mvc;
@@ -16,7 +15,6 @@ using System.Linq;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-using LTax4.Models.Report;
 using Z.EntityFramework.Extensions;
 
 

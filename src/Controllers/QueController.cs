@@ -25,12 +25,9 @@ using DevExpress.XtraReports.Serialization;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using NetTopologySuite.Geometries;
-using LTax4.Helper.extension;
-using LTax4.Models.report.pds1;
 using Microsoft.AspNetCore.Authorization;
 using Syncfusion.Pdf;
 using System.ComponentModel.DataAnnotations;
-using LTax4.Models.report.pds3;
 using LTax4.Models.Queue;
 
 namespace LTax4.Controllers

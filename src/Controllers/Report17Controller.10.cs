@@ -5,10 +5,8 @@ using Microsoft.AspNetCore.Mvc;
 using LTax4.Helper;
 using LTax4.Models;
 using LTax4.Models.assesment;
-using LTax4.Models.CheckOwner;
 using LTax4.Models.report;
 using Microsoft.EntityFrameworkCore;
-using LORBERIA;
 
 namespace LTax4.Controllers
 {

@@ -8,7 +8,6 @@ using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
 using LTax4.Helper;
 using LTax4.Models;
-using LTax4.Models.coll;
 using LTax4.Models.report;
 using GreatFriends.ThaiBahtText;
 using System.Globalization;

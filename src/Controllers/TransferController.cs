@@ -1,19 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using ef = LTax4.Helper.ExtObject;
-using m = LTax4.Helper.Misc;
 using g = LTax4.Helper.General;
-using db = LTax4.Helper.DbConfig;
-using valid = LTax4.Helper.Validation;
-using chk = LTax4.Helper.Checking;
-using root = LTax4.Helper.APIRoute;
-using auth = LTax4.Helper.Authentication;
-using reg = LTax4.Helper.Register;
-using parse = LTax4.Helper.Parsing;
-using l = LTax4.Helper.LogHelp;
-using x = LTax4.Helper.MapperHelp;
-using sn = LTax4.Helper.SysNoti;
 
 using Microsoft.AspNetCore;
 using Microsoft.AspNetCore.Hosting;
@@ -23,15 +11,11 @@ using ap = Microsoft.AspNetCore.Hosting.IHostingEnvironment;
 using cfg = Microsoft.Extensions.Configuration.IConfiguration;
 using acc = Microsoft.AspNetCore.Http.IHttpContextAccessor;
 using ConfigurationJson = Microsoft.Extensions.Configuration.IConfigurationRoot;
-using MvcRowConfig = Microsoft.AspNetCore.Mvc.ICompatibilitySwitch;
 
 using Microsoft.AspNetCore.Mvc;
-using MvcOptions = Microsoft.AspNetCore.Mvc.MvcJsonOptions;
 using Microsoft.EntityFrameworkCore;
 using Z.EntityFramework.Extensions;
 using LTax4.Models;
-using ExtendedXmlSerializer.ExtensionModel.Xml;
-using LTax4.MetaModels;
 using Microsoft.Extensions.Primitives;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Cors;
@@ -40,10 +24,7 @@ using linq = System.Linq.Expressions;
 using Microsoft.AspNetCore.Authorization;
 using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
-using LTax4.Services;
 using Syncfusion.Pdf;
-using DocConverter.Converter.DocBright;
-using OurUdt;
 using Newtonsoft.Json.Linq;
 using LTax4.Helper;
 

@@ -10,7 +10,6 @@ using Microsoft.AspNetCore.Authorization;
 
 using LTax4.Helper;
 using LTax4.Models;
-using LTax4.Middleware;
 
 namespace LTax4.Controllers
 {

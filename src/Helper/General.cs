@@ -333,6 +333,47 @@ namespace LTax4.Helper
         }
 
         /// <summary>
+        /// The owner with the full name and the address written out from owner_details, or null
+        /// when there is no such owner. The asset counts are left at 0.
+        /// </summary>
+        public OwnerDetail getOwnerDetail(int owner_id)
+        {
+            var owner = ccc.Owner.AsNoTracking().FirstOrDefault(o => o.owner_id == owner_id);
+            if (owner == null)
+            {
+                return null;
+            }
+            var view = ccc.OwnerDetailsView.AsNoTracking().FirstOrDefault(o => o.owner_id == owner_id) ?? new OwnerDetailsView();
+            string long_address = owner.address;
+            if (!string.IsNullOrEmpty(owner.moo)) long_address += " หมู่ที่ " + owner.moo;
+            if (!string.IsNullOrEmpty(owner.soi)) long_address += " ซอย" + owner.soi;
+            if (!string.IsNullOrEmpty(owner.road)) long_address += " ถนน" + owner.road;
+            if (!string.IsNullOrEmpty(view.tambon_name)) long_address += " ตำบล/แขวง" + view.tambon_name;
+            if (!string.IsNullOrEmpty(view.amphoe_name)) long_address += " อำเภอ/เขต" + view.amphoe_name;
+            if (!string.IsNullOrEmpty(view.province_name)) long_address += " จังหวัด" + view.province_name;
+            if (!string.IsNullOrEmpty(owner.zip_code)) long_address += " " + owner.zip_code;
+            return new OwnerDetail
+            {
+                owner_id = owner.owner_id,
+                owner_type = owner.o_type,
+                pop_id = owner.pop_id,
+                name = owner.prefix + owner.fname + " " + owner.lname,
+                fname = owner.fname,
+                lname = owner.lname,
+                long_address = long_address,
+                address = owner.address,
+                MooNumber = owner.moo,
+                SoiName = owner.soi,
+                RoadName = owner.road,
+                tambon_id = owner.tambon_id,
+                amphoe_id = owner.amphoe_id,
+                province_id = owner.province_id,
+                codept4 = owner.codept4,
+                zipcode = owner.zip_code
+            };
+        }
+
+        /// <summary>
         /// One entry per province_code, named from the first row in its group. Names are sorted
         /// with Thai culture rules, ignoring case.
         /// </summary>

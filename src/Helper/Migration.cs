@@ -52,7 +52,7 @@ namespace LTax4.Helper
             // Truncate runs only after the download and parse succeed, so a failed fetch leaves
             // the old title codes in place; once it runs, the table is empty until SaveChanges
             // below commits the new rows.
-            db.Database.ExecuteSqlCommand("truncate table title_code");
+            db.Database.ExecuteSqlRaw("truncate table title_code");
             db.Title_code.AddRange(title_codes);
             db.SaveChanges();
             // Re-reads the task after the import so the finished flag goes onto the current
@@ -103,17 +103,17 @@ namespace LTax4.Helper
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/land");
             List<Land> lands = serializer.ReadObject(stream) as List<Land>;
             var json = JsonConvert.SerializeObject(lands);
-            db.Database.ExecuteSqlCommand("truncate table land");
+            db.Database.ExecuteSqlRaw("truncate table land");
             // Resetting auto_increment after the truncate makes the reloaded rows number from 1
             // again, so ids copied into land_tax_land by the next statement follow load order.
-            db.Database.ExecuteSqlCommand("alter table land auto_increment=1");
+            db.Database.ExecuteSqlRaw("alter table land auto_increment=1");
             db.BulkInsert(lands, bulk => bulk.Table = "land");
             // c_yr is concatenated into the SQL text as an int from getCurrentYear, so every land
             // row reloaded in this run gets the same year.
-            db.Database.ExecuteSqlCommand("update land set c_yr =" + c_yr);
+            db.Database.ExecuteSqlRaw("update land set c_yr =" + c_yr);
             // Runs after the bulk insert and the c_yr update, so each freshly numbered land id is
             // copied into land_tax_land together with the year just set.
-            db.Database.ExecuteSqlCommand("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
+            db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
             db.LtaxTask.Update(task);
@@ -136,14 +136,14 @@ namespace LTax4.Helper
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/landRelation");
             List<LandOwner> landOwners = serializer.ReadObject(stream) as List<LandOwner>;
             var json = JsonConvert.SerializeObject(landOwners);
-            db.Database.ExecuteSqlCommand("truncate table land_owner");
-            db.Database.ExecuteSqlCommand("alter table land_owner auto_increment=1");
+            db.Database.ExecuteSqlRaw("truncate table land_owner");
+            db.Database.ExecuteSqlRaw("alter table land_owner auto_increment=1");
             Console.WriteLine("Count landOwners " + landOwners.Count.ToString());
             db.BulkInsert(landOwners);
             // The same land-to-land_tax_land copy runs in each land, land-owner, land-use and
             // building job, and nothing here clears land_tax_land first, so every run appends one
             // more row per land id.
-            db.Database.ExecuteSqlCommand("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
+            db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
             db.LtaxTask.Update(task);
@@ -165,10 +165,10 @@ namespace LTax4.Helper
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<Landused>));
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/landUse");
             List<Landused> landuseds = serializer.ReadObject(stream) as List<Landused>;
-            db.Database.ExecuteSqlCommand("truncate table landused");
-            db.Database.ExecuteSqlCommand("alter table landused auto_increment=1");
+            db.Database.ExecuteSqlRaw("truncate table landused");
+            db.Database.ExecuteSqlRaw("alter table landused auto_increment=1");
             db.BulkInsert(landuseds, bulk => bulk.Table = "landused");
-            db.Database.ExecuteSqlCommand("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
+            db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
             db.LtaxTask.Update(task);
@@ -189,13 +189,13 @@ namespace LTax4.Helper
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<Building>));
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/building");
             List<Building> buildings = serializer.ReadObject(stream) as List<Building>;
-            db.Database.ExecuteSqlCommand("truncate table building");
-            db.Database.ExecuteSqlCommand("alter table building auto_increment=1");
+            db.Database.ExecuteSqlRaw("truncate table building");
+            db.Database.ExecuteSqlRaw("alter table building auto_increment=1");
             db.BulkInsert(buildings, bulk =>
             {
                 bulk.Table = "building";
             });
-            db.Database.ExecuteSqlCommand("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
+            db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             db.SaveChanges();
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
@@ -217,10 +217,10 @@ namespace LTax4.Helper
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<BuildingUsed>));
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/BuildingUsed");
             List<BuildingUsed> buildingUseds = serializer.ReadObject(stream) as List<BuildingUsed>;
-            db.Database.ExecuteSqlCommand("truncate table building_used");
-            db.Database.ExecuteSqlCommand("alter table building_used auto_increment=1");
+            db.Database.ExecuteSqlRaw("truncate table building_used");
+            db.Database.ExecuteSqlRaw("alter table building_used auto_increment=1");
             db.BulkInsert(buildingUseds);
-            db.Database.ExecuteSqlCommand("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
+            db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             db.SaveChanges();
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;

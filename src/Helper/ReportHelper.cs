@@ -4,7 +4,6 @@ using System.Linq;
 using LTax4.Controllers;
 using LTax4.Models;
 using LTax4.Models.report;
-using LTax4.Util;
 using Microsoft.AspNetCore.Mvc;
 using System.Data;
 using Microsoft.AspNetCore.Hosting;
@@ -236,7 +235,7 @@ namespace LTax4.Helper
                         // The building price is the total area times the price per meter taken
                         // from the building row. The depreciation amount is subtracted as stored,
                         // not worked out here.
-                        d.b_price = d.all_area * building.price_per_meter;
+                        d.b_price = building.all_area * building.price_per_meter;
                         d.b_net_price = d.b_price - d.depreciation_price;
 
 

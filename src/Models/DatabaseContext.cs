@@ -1,7 +1,6 @@
 using LTax4.Helper;
 using LTax4.Models.assesment;
 using LTax4.Models.payment;
-using LTax4.Models.view;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
@@ -32,9 +31,8 @@ namespace LTax4.Models {
             return this.connectionStr;
         }
 
-        public static readonly ILoggerFactory loggerFactory = new LoggerFactory (new[] {
-            new ConsoleLoggerProvider ((category, level) => category == DbLoggerCategory.Database.Command.Name && level == LogLevel.Information, true)
-        });
+        public static readonly ILoggerFactory loggerFactory = LoggerFactory.Create (builder => builder.AddConsole ()
+            .AddFilter ((category, level) => category == DbLoggerCategory.Database.Command.Name && level == LogLevel.Information));
 
         /// <summary>
         /// OnConfiguring initial
@@ -48,7 +46,7 @@ namespace LTax4.Models {
             // directory, not beside the binaries.
             var directory = Directory.GetParent (AppDomain.CurrentDomain.BaseDirectory);
             directory = Directory.GetParent (directory.FullName);
-            var settingJsonPath = directory.FullName + @"\DB\setting.json";
+            var settingJsonPath = directory.FullName + @"/DB/setting.json";
 
             if (File.Exists (settingJsonPath)) {
                 var optionBuilder = new ConfigurationBuilder ();
@@ -77,7 +75,7 @@ namespace LTax4.Models {
             directory = Directory.GetParent (directory.FullName);
             // EF Core builds the model once per context type and caches it, so this check and the
             // ENV value are read only on the first context use in the process.
-            if (File.Exists (directory.FullName + @"\DB\setting.json")) {
+            if (File.Exists (directory.FullName + @"/DB/setting.json")) {
                 var optionBuilder = new ConfigurationBuilder ();
                 var config = optionBuilder.SetBasePath (directory.FullName).AddJsonFile ("DB/setting.json").Build ();
                 var connection = config["ENV"];
@@ -266,7 +264,7 @@ namespace LTax4.Models {
         public DbSet<PropertiesAssessment> PropertiesAssessment { get; set; }
         public DbSet<UploadImage> UploadImage { get; set; }
         public DbSet<PDS3_NEW> PDS3_NEW { get; set; }
-        public DbSet<LandView> LandView { get; set; }
+        public DbSet<PDS3_VIEW> LandView { get; set; }
         public DbSet<PDS3Management> PDS3Management { get; set; }
         public DbSet<PDS4_NEW> PDS4_NEW { get; set; }
         public DbSet<PDS4Management> PDS4Management { get; set; }

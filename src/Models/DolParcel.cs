@@ -74,7 +74,7 @@ namespace LTax4.Models
                             where !string.IsNullOrEmpty(b.parcel_no)
                             where a.annual == year
                             where a.flag == 0
-                            select new { a.lid, b.aid, b.parcel_no, a.parcel_code, a.dn, a.r, a.y, a.w, b.rai, b.ngan, b.wa, b.fname };
+                            select new { a.lid, b.aid, b.parcel_no, a.parcel_code, a.dn, r = a.Rai, y = a.Ngan, w = a.Wah, b.rai, b.ngan, b.wa, b.fname };
                 if (query.Count() > 0)
                 {
                     foreach (var rs in query.ToList())
@@ -163,15 +163,15 @@ namespace LTax4.Models
                 rec.sc = parcel.utm_scale;
                 rec.ln = parcel.land_no;
                 rec.sn = parcel.survey_no;
-                rec.r = parcel.rai;
-                rec.y = parcel.ngan;
+                rec.Rai = parcel.rai;
+                rec.Ngan = parcel.ngan;
                 rec.flag = 0;
                 double wa1 = 0.0, wa2 = 0.0;
                 double.TryParse(parcel.wa, out wa1);
                 double.TryParse(parcel.subwa, out wa2);
                 // Area in wa is wa plus subwa, and a part that does not parse counts as 0. For
                 // example, wa "25" and subwa "0.5" store "25.5".
-                rec.w = Convert.ToString(wa1 + wa2);
+                rec.Wah = Convert.ToString(wa1 + wa2);
                 land.Add(rec);
 
             }

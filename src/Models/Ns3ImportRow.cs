@@ -17,7 +17,7 @@ namespace LTax4.Models
     /// are saved through different contexts.
     /// </summary>
     [Table("tmp_ns3")]
-    public class Ns3ImportRow
+    public class DolNS3
     {
         private DatabaseContext context;
         General gen;
@@ -56,7 +56,7 @@ namespace LTax4.Models
         public string check_area { get; set; }
         public string check_owner { get; set; }
 
-        public Ns3ImportRow()
+        public DolNS3()
         {
             this.context = new DatabaseContext();
         }
@@ -278,9 +278,9 @@ namespace LTax4.Models
                     {
                         try
                         {
-                            var ownPro = Districts.Where(x => (x.province_name.Contains(item.own_province))).FirstOrDefault();
+                            var ownPro = Districts.Where(x => (x.province.Contains(item.own_province))).FirstOrDefault();
 
-                            own_province_id = Districts.Where(x => (x.province_name.Contains(item.own_province))).FirstOrDefault().province_code;
+                            own_province_id = Districts.Where(x => (x.province.Contains(item.own_province))).FirstOrDefault().province_code;
                         }
                         catch (Exception e)
                         {
@@ -292,7 +292,7 @@ namespace LTax4.Models
                     {
                         try
                         {
-                            var ownAm = Districts.Where(x => (x.amphoe_name.Contains(item.own_amphur))).FirstOrDefault();
+                            var ownAm = Districts.Where(x => (x.amphoe.Contains(item.own_amphur))).FirstOrDefault();
 
                             if (ownAm != null)
                             {
@@ -310,7 +310,7 @@ namespace LTax4.Models
                     {
                         try
                         {
-                            var ownTm = Districts.Where(x => (x.district_name.Contains(item.own_tambol))).Select(x => x.district_code)
+                            var ownTm = Districts.Where(x => (x.district.Contains(item.own_tambol))).Select(x => x.district_code)
                             .FirstOrDefault();
 
                             if(ownTm != null)

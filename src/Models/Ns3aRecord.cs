@@ -13,12 +13,12 @@ namespace LTax4.Models
     /// DatabaseContext, which check and importAll use.
     /// </summary>
     [Table("tmp_ns3a")]
-    public class Ns3aRecord
+    public class DolNS3A
     {
         DatabaseContext db;
         LTax4.Helper.General gen;
 
-        public Ns3aRecord()
+        public DolNS3A()
         {
             db = new DatabaseContext();        
         }
@@ -175,7 +175,7 @@ namespace LTax4.Models
             foreach (var item in exist_ns3a)
             {
 
-                Ns3aRecord ns3a;
+                DolNS3A ns3a;
                 ns3a = item;
 
 

@@ -53,7 +53,7 @@ namespace LTax4.services
                     var tokenDescriptor = new SecurityTokenDescriptor
                     {
                         Subject = new ClaimsIdentity(new[]{
-                        new Claim(ClaimTypes.NameIdentifier,TextEncrypt.Encrypt(Convert.ToString(this.user_info.uid))),
+                        new Claim(ClaimTypes.Name,TextEncrypt.Encrypt(Convert.ToString(this.user_info.uid))),
                         new Claim(ClaimTypes.Role,Convert.ToString(this.user_info.role)),
                     })
                         ,

@@ -1,8 +1,5 @@
 using LTax4.Helper;
-using LTax4.Menu;
 using LTax4.Models;
-using LTax4.Models.Catalog;
-using LTax4.Models.Reference;
 using LTax4.Models.report;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
@@ -16,9 +13,7 @@ using System.Linq;
 using Z.EntityFramework.Extensions;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using System.ComponentModel.DataAnnotations;
-using LTax4.Models.Capture;
 using LTax4.Models.assesment;
-using LTax4.Models.workspace;
 
 namespace LTax4.Controllers.addHoc
 {

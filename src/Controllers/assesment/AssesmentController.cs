@@ -7,10 +7,7 @@ using LTax4.Models;
 using LTax4.Models.assesment;
 using LTax4.Helper;
 using Microsoft.Extensions.Configuration;
-using LTax4.Helper.Auth;
-using LTax4.Models.ViewModels.OwnerRight;
 using Microsoft.AspNetCore.Authorization;
-using LTax4.Models.ViewModels.OwnerRight.PK;
 using System.Net.WebSockets;
 using Microsoft.AspNetCore.Http;
 

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using LTax4.Models;
-using LTax4.Models.asset;
 using LTax4.Models.assesment;
-using LTax4.Models.approve;
-using LTax4.Models.taxis;
-using LTax4.Models.setup;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -14,18 +10,13 @@ using MySql.Data.MySqlClient;
 using System;
 using System.Security.Cryptography;
 using Microsoft.AspNetCore.Authorization;
-using LTax4.Models.bpjob;
 using System.Web;
 using NetTopologySuite.Geometries;
 using ProxyKit;
 using System.Net.Http;
-using LTax4.Indicium;
 using NetTopologySuite.IO;
 using LTax4.Models.payment;
-using LTax4.Models.assesment.cadastral;
-using LTax4.Helpers;
 using DevExpress.XtraReports.UI;
-using LTax4.Report;
 
 /// <summary>
 /// KK Controller

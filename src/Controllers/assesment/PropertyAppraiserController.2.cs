@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Authorization;
 using LTax4.Models;
 using LTax4.Models.assesment;
-using LTax4.Models.shared;
 using LTax4.Models.report;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;

@@ -6,7 +6,6 @@ using LTax4.Models;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using LTax4.Services;
 using Microsoft.AspNetCore.Authorization;
 using Z.EntityFramework.Extensions;
 using LTax4.Helper;

@@ -10,24 +10,14 @@ using Microsoft.EntityFrameworkCore;
 using LTax4.Models;
 using LTax4.Models.assesment;
 using LTax4.Models.report;
-using LTax4.Libs.assesment;
-using LTax4.Accessors;
-using LTax4.Libs;
-using LTax4.Models.config;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.StaticFiles;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using LTax4.Services;
-using LTax4.Models.receipt;
 using Google.Apis.Storage.v1.Data;
 using Google.Cloud.Storage.V1;
-using LTax4.Libs.Features.referance;
-using LTax4.ViewModels;
-using LTax4.Models.revenue;
 using DevExpress.Office.NumberConverters;
 using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.Processing.Overlays;
 
 namespace LTax4.Controllers.assesment
 {

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using LTax4.Models;
 using LTax4.Helper;
-using LTax4.Helper.pds_report;
 
 namespace LTax4.Controllers.pds_report
 {

@@ -139,7 +139,7 @@ namespace LTAX.Controllers
 
                 var tokenHandler = new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler();
                 DefConfig config;
-                var key = "THiS-iS-L0NG-KeY-f0R-T0KEN-H@$H";
+                var key = "JWT_SIGNING_KEY_PLACEHOLDER_0000";
                 var tokenKey = Encoding.ASCII.GetBytes(key);
                 var tokenDescriptor = new SecurityTokenDescriptor
                 {

@@ -1,0 +1,70 @@
+using System;
+using System.IdentityModel.Tokens.Jwt;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Security.Claims;
+using System.Text;
+using System.Threading.Tasks;
+using LTax4.Helper;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.IdentityModel.Tokens;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LTax4.Tests
+{
+    /// <summary>The real Program and Startup, over the MariaDB that db/start.sh starts.</summary>
+    public class LTaxApp : WebApplicationFactory<Program>
+    {
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<LTaxApp>
+    {
+    }
+
+    public static class Api
+    {
+        /// <summary>The key that Startup validates tokens with.</summary>
+        public const string Secret = "JWT_SIGNING_KEY_PLACEHOLDER_0000";
+
+        /// <summary>A token made as login makes it: the encrypted uid as Name, the role as Role.</summary>
+        public static string Token(int uid = 1, string role = "100", string key = Secret, DateTime? expires = null)
+        {
+            var handler = new JwtSecurityTokenHandler();
+            var descriptor = new SecurityTokenDescriptor
+            {
+                Subject = new ClaimsIdentity(new[]
+                {
+                    new Claim(ClaimTypes.Name, TextEncrypt.Encrypt(uid.ToString())),
+                    new Claim(ClaimTypes.Role, role)
+                }),
+                NotBefore = (expires ?? DateTime.UtcNow.AddHours(6)).AddHours(-7),
+                Expires = expires ?? DateTime.UtcNow.AddHours(6),
+                SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(Encoding.ASCII.GetBytes(key)), SecurityAlgorithms.HmacSha256Signature)
+            };
+            return handler.WriteToken(handler.CreateToken(descriptor));
+        }
+
+        /// <summary>A client that sends a token of the given role.</summary>
+        public static HttpClient Client(this LTaxApp app, string role = "100", int uid = 1)
+        {
+            var client = app.CreateClient();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token(uid, role));
+            return client;
+        }
+
+        public static StringContent Body(object value)
+        {
+            return new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
+        }
+
+        public static async Task<JToken> Json(this HttpResponseMessage response)
+        {
+            return JToken.Parse(await response.Content.ReadAsStringAsync());
+        }
+    }
+}
