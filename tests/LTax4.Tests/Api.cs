@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.IdentityModel.Tokens.Jwt;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -6,6 +7,7 @@ using System.Security.Claims;
 using System.Text;
 using System.Threading.Tasks;
 using LTax4.Helper;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -16,9 +18,37 @@ using Xunit;
 
 namespace LTax4.Tests
 {
-    /// <summary>The real Program and Startup, over the MariaDB that db/start.sh starts.</summary>
+    /// <summary>
+    /// The real Program and Startup, over the MariaDB that db/start.sh starts, with the upstream
+    /// stand-in server on 127.0.0.1:8022 serving the folder <see cref="Upstream"/>; plain-http
+    /// hosts reach it through http_proxy, as at the start.
+    /// </summary>
     public class LTaxApp : WebApplicationFactory<Program>
     {
+        public readonly string Upstream = Directory.CreateTempSubdirectory("ltax4-upstream-").FullName;
+        private readonly WebApplication upstream;
+
+        public LTaxApp()
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:8022");
+            Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
+            upstream = global::Upstream.Program.Build(Upstream, "http://127.0.0.1:8022");
+            upstream.StartAsync().Wait();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            upstream.StopAsync().Wait();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>Puts a file where the upstream stand-in serves it.</summary>
+        public void Serve(string path, string content)
+        {
+            var file = Path.Combine(Upstream, path.TrimStart('/'));
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, content);
+        }
     }
 
     [CollectionDefinition("app")]

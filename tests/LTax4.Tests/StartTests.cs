@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using System.Threading.Tasks;
 using Xunit;
@@ -21,24 +22,13 @@ namespace LTax4.Tests
         [Fact]
         public async Task ApiPathWithoutControllerGoesToEndpoint()
         {
-            using (var listener = new HttpListener())
-            {
-                listener.Prefixes.Add("http://127.0.0.1:8022/");
-                listener.Start();
-                var served = Task.Run(async () =>
-                {
-                    var context = await listener.GetContextAsync();
-                    var seen = context.Request.HttpMethod + " " + context.Request.RawUrl;
-                    var bytes = System.Text.Encoding.UTF8.GetBytes("upstream " + seen);
-                    context.Response.StatusCode = 202;
-                    await context.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                });
-                var response = await app.CreateClient().GetAsync("/api/not/here?x=1");
-                await served;
-                Assert.Equal(HttpStatusCode.Accepted, response.StatusCode);
-                Assert.Equal("upstream GET /api/not/here?x=1", await response.Content.ReadAsStringAsync());
-            }
+            app.Serve("api/not/here", "from upstream");
+            var response = await app.CreateClient().GetAsync("/api/not/here?x=1");
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal("from upstream", await response.Content.ReadAsStringAsync());
+            var posted = await app.CreateClient().PostAsync("/api/not/posted", Api.Body(new { a = 1 }));
+            Assert.Equal(HttpStatusCode.Created, posted.StatusCode);
+            Assert.Equal("{\"a\":1}", File.ReadAllText(Path.Combine(app.Upstream, "api/not/posted")));
         }
 
         [Fact]

@@ -1,0 +1,77 @@
+// Stand-in for the outside servers the program calls (the DOPA reference data API, the DOL map
+// service, the legacy tax-source and image hosts, Google Cloud Storage), which can't be had here.
+// It answers each GET from the file at the same path under the folder it is given, stores the body
+// of a PUT or POST at that path, and deletes the file on DELETE. It serves plain-http hosts as an
+// HTTP proxy too (http_proxy), and any host whose URL a setting points at it.
+//   dotnet Upstream.dll FOLDER [URL]   (URL defaults to http://127.0.0.1:8022)
+using System.IO;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.StaticFiles;
+
+namespace Upstream
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            Build(args[0], args.Length > 1 ? args[1] : "http://127.0.0.1:8022").Run();
+        }
+
+        public static WebApplication Build(string folder, string url)
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseUrls(url);
+            var app = builder.Build();
+            var root = Path.GetFullPath(folder);
+            app.Run(context => Answer(context, root));
+            return app;
+        }
+
+        private static async Task Answer(HttpContext context, string root)
+        {
+            var path = Path.GetFullPath(Path.Combine(root, context.Request.Path.Value.TrimStart('/')));
+            if (!path.StartsWith(root))
+            {
+                context.Response.StatusCode = StatusCodes.Status400BadRequest;
+                return;
+            }
+            switch (context.Request.Method)
+            {
+                case "GET":
+                case "HEAD":
+                    if (!File.Exists(path))
+                    {
+                        context.Response.StatusCode = StatusCodes.Status404NotFound;
+                        return;
+                    }
+                    context.Response.ContentType = new FileExtensionContentTypeProvider().TryGetContentType(path, out var type) ? type : "application/octet-stream";
+                    await context.Response.SendFileAsync(path);
+                    return;
+                case "PUT":
+                case "POST":
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    using (var file = File.Create(path))
+                    {
+                        await context.Request.Body.CopyToAsync(file);
+                    }
+                    context.Response.StatusCode = StatusCodes.Status201Created;
+                    return;
+                case "DELETE":
+                    if (!File.Exists(path))
+                    {
+                        context.Response.StatusCode = StatusCodes.Status404NotFound;
+                        return;
+                    }
+                    File.Delete(path);
+                    context.Response.StatusCode = StatusCodes.Status204NoContent;
+                    return;
+                default:
+                    context.Response.StatusCode = StatusCodes.Status405MethodNotAllowed;
+                    return;
+            }
+        }
+    }
+}
