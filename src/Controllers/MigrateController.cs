@@ -38,8 +38,20 @@ namespace LTax4.Controllers
         {
             // Each table is fetched, cleared and refilled in turn, and each SaveChanges commits on
             // its own. If a later fetch fails, the tables already replaced keep their new rows.
+            string dopa = null;
+            DirectoryInfo directory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
+            directory = Directory.GetParent(directory.FullName);
+            if (System.IO.File.Exists(directory.FullName + "/appsettings.json"))
+            {
+                var config = new ConfigurationBuilder().SetBasePath(directory.FullName).AddJsonFile("appsettings.json").Build();
+                dopa = config["DopaServer"];
+            }
+            if (dopa == null)
+            {
+                dopa = "https://rms.bora.dopa.go.th";
+            }
             var ser = new DataContractJsonSerializer(typeof(List<Sys_province>));
-            Stream streamProvince = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/2?province_code=09");
+            Stream streamProvince = await client.GetStreamAsync(dopa + "/api/v1/mock/dopa_data_hr/2?province_code=09");
             var dataretProvince = ser.ReadObject(streamProvince) as List<Sys_province>;
             // The delete runs at once as raw SQL, outside the change tracker, so the table is
             // empty until SaveChanges below inserts the fetched rows.
@@ -49,7 +61,7 @@ namespace LTax4.Controllers
 
              ser = new DataContractJsonSerializer(typeof(List<Sys_amphoe>));
 
-            Stream streamamphoe = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/3?province_code=09");
+            Stream streamamphoe = await client.GetStreamAsync(dopa + "/api/v1/mock/dopa_data_hr/3?province_code=09");
             var dataretamphoe = ser.ReadObject(streamamphoe) as List<Sys_amphoe>;
 
             _context.Database.ExecuteSqlRaw("delete from sys_amphoe");
@@ -60,7 +72,7 @@ namespace LTax4.Controllers
 
             ser = new DataContractJsonSerializer(typeof(List<Sys_tambon>));
 
-            Stream streamTumbon = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/4?province_code=09");
+            Stream streamTumbon = await client.GetStreamAsync(dopa + "/api/v1/mock/dopa_data_hr/4?province_code=09");
             var dataret = ser.ReadObject(streamTumbon) as List<Sys_tambon>;
 
             _context.Database.ExecuteSqlRaw("delete from sys_tambon");
@@ -70,7 +82,7 @@ namespace LTax4.Controllers
             // above.
             ser = new DataContractJsonSerializer(typeof(List<Title_code>));
 
-            Stream streamTitle = await client.GetStreamAsync("https://rms.bora.dopa.go.th/api/v1/mock/dopa_data_hr/5");
+            Stream streamTitle = await client.GetStreamAsync(dopa + "/api/v1/mock/dopa_data_hr/5");
             var data = ser.ReadObject(streamTitle) as List<Title_code>;
 
             _context.Database.ExecuteSqlRaw("delete from title_code");

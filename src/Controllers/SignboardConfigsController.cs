@@ -118,7 +118,7 @@ namespace LTax4.Controllers
             await _context.SaveChangesAsync();
 
             // The 201 response echoes the saved entity, with aid filled in by SaveChangesAsync.
-            return CreatedAtAction(" api/SignboardConfigs/", new { id = signboardConfig.aid }, signboardConfig);
+            return CreatedAtAction(nameof(GetSignboardConfig), new { id = signboardConfig.aid }, signboardConfig);
         }
 
         // DELETE: api/SignboardConfigs/5

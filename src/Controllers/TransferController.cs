@@ -22,9 +22,6 @@ using Microsoft.AspNetCore.Cors;
 using System.Security.Cryptography.X509Certificates;
 using linq = System.Linq.Expressions;
 using Microsoft.AspNetCore.Authorization;
-using Syncfusion.DocIO;
-using Syncfusion.DocIO.DLS;
-using Syncfusion.Pdf;
 using Newtonsoft.Json.Linq;
 using LTax4.Helper;
 

@@ -41,7 +41,7 @@ namespace LTax4.Controllers
         public async Task<IActionResult> GetUser_table([FromRoute] int id)
         {
             string sid = TextEncrypt.Decrypt(User.Identity.Name);
-            if (id != int.Parse(sid) && !User.IsInRole(RoleClass.Admin))
+            if (id != int.Parse(sid) && !User.IsInRole(Role.Admin))
                 return Forbid();
 
             if (!ModelState.IsValid)
