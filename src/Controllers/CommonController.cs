@@ -58,14 +58,11 @@ namespace LTax4.Controllers
                         _file.CopyTo(stream);
                     }
 
-                    // The path is built with a backslash, so it only resolves on Windows, unlike
-                    // the Path.Combine call above.
-                    DataTable _data = Helper.General.GetDataTabletFromCSVFile(_pathToSave + @"\" + _fileName);
+                    DataTable _data = Helper.General.GetDataTabletFromCSVFile(_pathToSave + @"/" + _fileName);
                     List<DolParcel> _values = new List<DolParcel>();
 
-                    // Row 0 is skipped, so the first data row after the column header is treated
-                    // as a second header and never imported.
-                    for (int i = 1; i < _data.Rows.Count; i++)
+                    // The header line is already the column names, so row 0 is the first parcel.
+                    for (int i = 0; i < _data.Rows.Count; i++)
                     {
                         var x = new DolParcel();
                         for (int j = 0; j < _data.Columns.Count; j++)
@@ -108,7 +105,7 @@ namespace LTax4.Controllers
                     // Every stored parcel is deleted before the new rows are added, so an upload
                     // always replaces the whole table. The delete runs outside SaveChanges, so a
                     // failing SaveChanges leaves the table empty.
-                    _context.Database.ExecuteSqlRaw("delete from dol_parcel");
+                    _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
                     _context.DolParcel.AddRange(_values);
                     _context.SaveChanges();
                 }

@@ -64,7 +64,7 @@ namespace LTax4.Controllers
             _context.Condo.Add(condo);
             _context.SaveChanges();
 
-            return CreatedAtAction("PostCondo", new { id = condo.cdid }, condo);
+            return CreatedAtAction(nameof(GetCondoById), new { id = condo.cdid }, condo);
         }
 
         [HttpGet("api/condo/{id}")]
@@ -183,7 +183,7 @@ namespace LTax4.Controllers
             _context.CondoLand.Add(cdl);
             _context.SaveChanges();
 
-            return CreatedAtAction("PostCondo", new { id = cdl.id }, cdl);
+            return CreatedAtAction(nameof(GetCondoById), new { id = cdl.CondoDistrictId }, cdl);
         }
 
         [HttpDelete("api/condo/land/{id}")]

@@ -230,7 +230,7 @@ namespace LTax4.Controllers
             await _context.SaveChangesAsync();
 
 
-            return CreatedAtAction("api/lands/lu", new IdHolder<int>(lu.luid), lu);
+            return CreatedAtAction(nameof(getLuLand), new IdHolder<int>(lu.luid), lu);
         }
 
         [HttpGet("lands/lu/{id}")]

@@ -323,7 +323,7 @@ namespace LTax4.Controllers
                 System.Console.WriteLine(land.lid);
 
                 if(land.lid != 0) {
-                    var land_owner = data.getLandOwner(land.lid);
+                    var land_owner = new LTax4.Helper.General().getLandOwner(land.lid);
                     
                 
                     var _general = new LTax4.Helper.General();
@@ -356,7 +356,7 @@ namespace LTax4.Controllers
 
                 if (land.lid != 0)
                 {
-                    var land_owner = data.getLandOwner(land.lid);
+                    var land_owner = new LTax4.Helper.General().getLandOwner(land.lid);
 
                     var _general = new LTax4.Helper.General();
                     List<OwnerDetail> owners = new List<OwnerDetail>();
@@ -427,7 +427,7 @@ namespace LTax4.Controllers
                 Land land = data.getLandByPC(model.annual.ToString(), model.parcel_code);
                 if (land.lid != 0)
                 {
-                    var land_owner = data.getLandOwnerFirst(land.lid);
+                    var land_owner = new LTax4.Helper.General().getLandOwner(land.lid);
 
 
                     var _general = new LTax4.Helper.General();
@@ -459,7 +459,7 @@ namespace LTax4.Controllers
                 Land land = data.getLandByDoc(model.annual.ToString(), model.dn);
                 if (land.lid != 0)
                 {
-                    var land_owner = data.getLandOwnerFirst(land.lid);
+                    var land_owner = new LTax4.Helper.General().getLandOwner(land.lid);
 
 
                     var _general = new LTax4.Helper.General();

@@ -66,52 +66,52 @@ namespace LTax4.Helper
     	public static int convertChar(string x)
         {
 	        Dictionary<string, int> convert = new Dictionary<string, int>();
-	        convert.Add("1", 1);
-	        convert.Add("\u0E41", 1);
-	        convert.Add("\u0E40", 1);
-	        convert.Add("\u0E47", 1);
-	        convert.Add("\u0E48", 1);
-	        convert.Add("\u0E59", 2);
-	        convert.Add("\u0E4A", 2);
-	        convert.Add("\u0E4B", 2);
-	        convert.Add("\u0E49", 2);
-	        convert.Add("\u0E4C", 2);
-	        convert.Add("\u0E04", 3);
-	        convert.Add("\u0E05", 3);
-	        convert.Add("\u0E06", 3);
-	        convert.Add("\u0E2F", 3);
-	        convert.Add("\u0E30", 3);
-	        convert.Add("\u0E02", 4);
-	        convert.Add("\u0E07", 4);
-	        convert.Add("\u0E43", 4);
-	        convert.Add("\u0E44", 4);
-	        convert.Add("\u0E31", 4);
-            convert.Add("\u0E58", 5);
-	        convert.Add("\u0E55", 5);
-	        convert.Add("\u0E4D", 5);
-	        convert.Add("\u0E45", 5);
-	        convert.Add("\u0E4E", 5);
-	        convert.Add("\u0E08", 6);
-	        convert.Add("\u0E47", 6);
-	        convert.Add("\u0E54", 6);
-	        convert.Add("\u0E5A", 6);
-	        convert.Add("\u0E51", 6);
-	        convert.Add("\u0E4F", 7);
-	        convert.Add("\u0E0F", 7);
-	        convert.Add("\u0E41", 7);
-	        convert.Add("\u0E48", 7);
-	        convert.Add("\u0E49", 7);
-	        convert.Add("\u0E0C", 8);
-	        convert.Add("\u0E0D", 8);
-	        convert.Add("\u0E52", 8);
-	        convert.Add("\u0E5B", 8);
-	        convert.Add("\u0E20", 9);
-	        convert.Add("\u0E0B", 9);
-	        convert.Add("\u0E0E", 9);
-	        convert.Add("\u0E51", 9);
-	        convert.Add("\u0E50", 0);
-	        convert.Add("\u0E53", 0);
-	        convert.Add("\u0E52", 0);
+	        convert["1"] = 1;
+	        convert["\u0E41"] = 1;
+	        convert["\u0E40"] = 1;
+	        convert["\u0E47"] = 1;
+	        convert["\u0E48"] = 1;
+	        convert["\u0E59"] = 2;
+	        convert["\u0E4A"] = 2;
+	        convert["\u0E4B"] = 2;
+	        convert["\u0E49"] = 2;
+	        convert["\u0E4C"] = 2;
+	        convert["\u0E04"] = 3;
+	        convert["\u0E05"] = 3;
+	        convert["\u0E06"] = 3;
+	        convert["\u0E2F"] = 3;
+	        convert["\u0E30"] = 3;
+	        convert["\u0E02"] = 4;
+	        convert["\u0E07"] = 4;
+	        convert["\u0E43"] = 4;
+	        convert["\u0E44"] = 4;
+	        convert["\u0E31"] = 4;
+            convert["\u0E58"] = 5;
+	        convert["\u0E55"] = 5;
+	        convert["\u0E4D"] = 5;
+	        convert["\u0E45"] = 5;
+	        convert["\u0E4E"] = 5;
+	        convert["\u0E08"] = 6;
+	        convert["\u0E47"] = 6;
+	        convert["\u0E54"] = 6;
+	        convert["\u0E5A"] = 6;
+	        convert["\u0E51"] = 6;
+	        convert["\u0E4F"] = 7;
+	        convert["\u0E0F"] = 7;
+	        convert["\u0E41"] = 7;
+	        convert["\u0E48"] = 7;
+	        convert["\u0E49"] = 7;
+	        convert["\u0E0C"] = 8;
+	        convert["\u0E0D"] = 8;
+	        convert["\u0E52"] = 8;
+	        convert["\u0E5B"] = 8;
+	        convert["\u0E20"] = 9;
+	        convert["\u0E0B"] = 9;
+	        convert["\u0E0E"] = 9;
+	        convert["\u0E51"] = 9;
+	        convert["\u0E50"] = 0;
+	        convert["\u0E53"] = 0;
+	        convert["\u0E52"] = 0;
             // KeyNotFoundException from the lookup is what turns an unknown character into -1.
             try
             {
@@ -371,6 +371,20 @@ namespace LTax4.Helper
                 codept4 = owner.codept4,
                 zipcode = owner.zip_code
             };
+        }
+
+        /// <summary>
+        /// The owners of a parcel in line order, each with its owner detail.
+        /// </summary>
+        public List<LandOwnerModel> getLandOwner(int lid)
+        {
+            var query = ccc.LandOwner.Where(o => o.lid == lid).OrderBy(o => o.line_no).AsNoTracking().ToList();
+            List<LandOwnerModel> r_list = new List<LandOwnerModel>();
+            foreach (var q in query)
+            {
+                r_list.Add(new LandOwnerModel { landOwner = q, owner_detail = getOwnerDetail(q.owner_id) });
+            }
+            return r_list;
         }
 
         /// <summary>
@@ -679,6 +693,37 @@ namespace LTax4.Helper
         }
 
         /// <summary>
+        /// The buildings on a parcel (ref_lid), numbered from 1, with their type description.
+        /// </summary>
+        public List<BuildingList> getBuildingList(int lid)
+        {
+            return getBuildingList(ccc.Building.Where(b => b.ref_lid == lid));
+        }
+
+        /// <summary>
+        /// The buildings on a land use (ref_luid), numbered from 1, with their type description.
+        /// </summary>
+        public List<BuildingList> getBuildingListByLuid(int luid)
+        {
+            return getBuildingList(ccc.Building.Where(b => b.ref_luid == luid));
+        }
+
+        private List<BuildingList> getBuildingList(IQueryable<Building> buildings)
+        {
+            var query = from b in buildings.AsNoTracking()
+                        join t in ccc.BuildingType on b.b_type equals (int?)t.aid into bt
+                        from t in bt.DefaultIfEmpty()
+                        select new { b, bt_desc = t.bt_desc };
+            List<BuildingList> r_list = new List<BuildingList>();
+            int num = 1;
+            foreach (var q in query)
+            {
+                r_list.Add(new BuildingList { no = num++, bid = q.b.bid, address = q.b.address, building_type = q.bt_desc, room = q.b.no_room, floor = q.b.no_floor, area = q.b.all_area.ToString() });
+            }
+            return r_list;
+        }
+
+        /// <summary>
         /// An empty parcel_code returns an empty list without querying. A null parcel_code is not
         /// caught by this check and is still queried. Items are numbered from 1.
         /// </summary>
@@ -755,6 +800,21 @@ namespace LTax4.Helper
             else if (use_type == 3) return "เพื่อการพาณิชย์";
             else if (use_type == 4) return "อื่นๆ";
             else return string.Empty;
+        }
+        /// <summary>
+        /// Counts the owner's parcels (through land_owner), buildings, signboards and condo rooms
+        /// of the year.
+        /// </summary>
+        public ListNumAsset getNumProperty(int owner_id, int annual)
+        {
+            ListNumAsset num = new ListNumAsset();
+            num.land = (from lo in ccc.LandOwner join l in ccc.Land on lo.lid equals l.lid
+                        where lo.owner_id == owner_id && l.annual == annual select l.lid).Distinct().Count();
+            num.building = ccc.Building.Count(b => b.oid == owner_id && b.annual == annual);
+            num.signboard = ccc.Signboards.Count(b => b.owner_id == owner_id && b.annual == annual);
+            num.condo = (from co in ccc.CondoOwner join r in ccc.CondoRoom on co.cdr_id equals r.cdrid
+                         where co.owner_id == owner_id && r.annual == annual select r.cdrid).Distinct().Count();
+            return num;
         }
 	/// <summary>
 	/// Holds one count for each asset kind. Every count starts at 0 and is set without checks.
