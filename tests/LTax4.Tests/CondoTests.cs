@@ -26,6 +26,7 @@ namespace LTax4.Tests
             int cdid = (int)(await created.Json())["cdid"];
             Assert.EndsWith("/api/condo/" + cdid, created.Headers.Location.ToString());
             Assert.Equal("บางนาค", (string)(await (await client.GetAsync("/api/condoByAnnual/2579")).Json()).Single()["tambon_id"]);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/condo")).StatusCode);
             Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("/api/condo/" + cdid, Api.Body(new { cdid, annual = 2579, cd_name = "ชุดใหม่" }))).StatusCode);
 
             var land = await client.PostAsync("/api/condo/land", Api.Body(new { CondoDistrictId = cdid, parcel_code = "55H66", DocumentNumber = "1234" }));
