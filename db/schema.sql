@@ -32,6 +32,9 @@ CREATE TABLE `b_config` (
     `bt_price` int NULL,
     `from_year` int NULL,
     `ref_aid` int NULL,
+    `bt_g` longtext NULL,
+    `bt_m` longtext NULL,
+    `bt_old_code` int NULL,
     PRIMARY KEY (`aid`)
 );
 
@@ -52,6 +55,11 @@ CREATE TABLE `bu` (
     `create_at` datetime(6) NULL,
     `modify_at` datetime(6) NULL,
     `old_bid` int NOT NULL,
+    `bt_code` longtext NULL,
+    `bt_g` longtext NULL,
+    `bt_m` longtext NULL,
+    `tax_d` double NULL,
+    `useful` longtext NULL,
     PRIMARY KEY (`buid`)
 );
 
@@ -90,6 +98,8 @@ CREATE TABLE `building` (
     `create_at` datetime(6) NULL,
     `modify_at` datetime(6) NULL,
     `old_bid` int NOT NULL,
+    `bt_g` longtext NULL,
+    `bt_m` longtext NULL,
     PRIMARY KEY (`bid`)
 );
 
@@ -230,6 +240,9 @@ CREATE TABLE `land` (
     `create_at` datetime(6) NULL,
     `modify_at` datetime(6) NULL,
     `old_lid` int NOT NULL,
+    -- Only the land migration's SQL reads these: its year, and its id as that SQL names it.
+    `c_yr` int NULL,
+    `id` int AS (`lid`) VIRTUAL,
     PRIMARY KEY (`lid`)
 );
 
@@ -1017,3 +1030,20 @@ LEFT JOIN `land_owner` lo ON lo.lid = l.lid AND lo.line_no = 1
 LEFT JOIN `building` b ON b.ref_luid = lu.luid
 LEFT JOIN `bu` u ON u.bid = b.bid
 LEFT JOIN `municipal` m ON m.mid = 1;
+
+-- Issue 7: the land migration copies each land id and its year here.
+CREATE TABLE `land_tax_land` (
+    `id` int NOT NULL AUTO_INCREMENT,
+    `land_id` int NULL,
+    `c_yr` int NULL,
+    PRIMARY KEY (`id`)
+);
+
+-- Issue 7: the signboard migration's images.
+CREATE TABLE `signboard_image` (
+    `id` int NOT NULL AUTO_INCREMENT,
+    `signboard_id` int NULL,
+    `image_type_id` int NULL,
+    `path` longtext NULL,
+    PRIMARY KEY (`id`)
+);

@@ -334,7 +334,7 @@ namespace LTax4.Controllers
                 Migration mg = new Migration();             
                 mg.ImportBuildingUsedAsync(id);
             }
-            if(itm.job_type == 201)
+            if(itm.job_type == 200)
             {
                 ReportHelper rp = new LTax4.Helper.ReportHelper();
                 rp.createPDS3P(Convert.ToInt32(id));
@@ -378,7 +378,7 @@ namespace LTax4.Controllers
                     _db.SaveChanges();
                 }
                 doc.ForEach(d => d.annual = new_year.ToString());
-                doc.ForEach(d => d.doc_id = null);
+                doc.ForEach(d => d.lt_id = 0);
                 _db.BulkInsert(doc);
 
                 //Building Type
@@ -390,7 +390,8 @@ namespace LTax4.Controllers
                     _db.SaveChanges();
                 }
                 building_type.ForEach(d => d.annual = new_year);
-                building_type.ForEach(d => d.bt_id = 0);
+                building_type.ForEach(d => d.ref_aid = d.aid);
+                building_type.ForEach(d => d.aid = 0);
                 _db.BulkInsert(building_type);
 
                 //Land
@@ -403,6 +404,7 @@ namespace LTax4.Controllers
                 }
 
                 land.ForEach(d => d.annual = new_year);
+                land.ForEach(d => d.old_lid = d.lid);
                 land.ForEach(d => d.lid = 0);
                 _db.BulkInsert(land);
 
@@ -416,7 +418,7 @@ namespace LTax4.Controllers
                 var newLandused = _db.Landused.AsNoTracking().Where(w => w.annual == new_year).ToList();
 
                 var allLandused = _db.Landused.AsNoTracking().Where(w => w.annual == old_year).ToList();
-                allLandused.ForEach(d => d.id = 0);
+                allLandused.ForEach(d => d.luid = 0);
                 allLandused.ForEach(d => d.annual = new_year);
                 _db.BulkInsert(allLandused);
                 List<Landused> otherLandused = new List<Landused>();
@@ -451,21 +453,21 @@ namespace LTax4.Controllers
                     _db.BulkDelete(rel_building);
                 }
 
-                buildAll.ForEach(ed => { ed.annual = new_year; ed.bid = 0;  mg.plainT(ed);  });
+                buildAll.ForEach(ed => { ed.annual = new_year; ed.old_bid = ed.bid; ed.bid = 0;  mg.plainT(ed);  });
 
                 buildAll.ForEach(ed =>
                 {
                     foreach (var lan in _db.BuildingType.Where(w => w.annual == new_year))
                     {
-                        if (Convert.ToInt32(ed.bt_id) == lan.ar_id)
+                        if (Convert.ToInt32(ed.b_type) == lan.ref_aid)
                         {
-                            ed.bt_id = lan.bt_id;
+                            ed.b_type = lan.aid;
                         }
-                        if (lan.bt_id == ed.bt_id)
+                        if (lan.aid == ed.b_type)
                         {
                             ed.bt_g = lan.bt_g;
                             ed.bt_m = lan.bt_m;
-                            ed.tax_d = lan.bt_rate;
+                            ed.price_per_meter = lan.bt_price;
                         }
                     }
                 });
@@ -495,7 +497,7 @@ namespace LTax4.Controllers
                         {
                             d.bt_g = la.bt_g;
                             d.bt_m = la.bt_m;
-                            d.tax_d = la.bt_rate;
+                            d.tax_d = la.bt_price;
                         }
                     }
                     d.useful = d.useful + "";
@@ -513,7 +515,7 @@ namespace LTax4.Controllers
                 {
                     _db.BulkDelete(rel_signboardconfig);
                 }
-                signboardconfig.ForEach(d => d.id = 0);
+                signboardconfig.ForEach(d => d.aid = 0);
                 signboardconfig.ForEach(d => d.annual = new_year);
                 _db.BulkInsert(signboardconfig);
 
@@ -530,7 +532,8 @@ namespace LTax4.Controllers
                     _db.BulkDelete(sCondoNew);
                     _db.SaveChanges();
                 }
-                sCondoOld.ForEach(d => d.cid = 0);
+                sCondoOld.ForEach(d => d.old_cid = d.cdid);
+                sCondoOld.ForEach(d => d.cdid = 0);
                 sCondoOld.ForEach(d => d.annual = new_year);
                 _db.BulkInsert(sCondoOld);
 

@@ -16,17 +16,12 @@ using SixLabors.ImageSharp.Formats.Png;
 using SixLabors.ImageSharp.Formats.Jpeg;
 using SixLabors.ImageSharp.Processing;
 using System.Data;
-using DevExpress.XtraReports.UI;
 using System.Drawing.Printing;
-using DevExpress.Printing;
-using DevExpress.XtraPrinting;
 using LTax4.Models.report;
-using DevExpress.XtraReports.Serialization;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using NetTopologySuite.Geometries;
 using Microsoft.AspNetCore.Authorization;
-using Syncfusion.Pdf;
 using System.ComponentModel.DataAnnotations;
 using LTax4.Models.Queue;
 
@@ -138,7 +133,7 @@ namespace LTax4.Controllers
         public ActionResult getPDS3P_PDF([FromRoute] int annual)
         {
             var org_name = this.g.getMunicipal();
-            var join = _context.OwnerDetailsView.Join(_context.Que, c => c.owner_id, d => d.owner_id, (c, d) => new { c, d }).Where(p => p.d.status == 0).OrderBy(p => p.c.codept4).Select(p=>p.c);
+            var join = _context.OwnerDetailsView.Join(_context.Que, c => c.owner_id, d => d.owner_id, (c, d) => new { c, d }).Where(p => p.d.status == 0).OrderBy(p => p.c.codept4).Select(p=>p.c).ToList();
 
             List<ParcelOwner> pList = new List<ParcelOwner>();
             foreach (var item in join)

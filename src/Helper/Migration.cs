@@ -217,8 +217,8 @@ namespace LTax4.Helper
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<BuildingUsed>));
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/BuildingUsed");
             List<BuildingUsed> buildingUseds = serializer.ReadObject(stream) as List<BuildingUsed>;
-            db.Database.ExecuteSqlRaw("truncate table building_used");
-            db.Database.ExecuteSqlRaw("alter table building_used auto_increment=1");
+            db.Database.ExecuteSqlRaw("truncate table bu");
+            db.Database.ExecuteSqlRaw("alter table bu auto_increment=1");
             db.BulkInsert(buildingUseds);
             db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             db.SaveChanges();
@@ -311,7 +311,7 @@ id, owner_id, annual, s_code, s_name, setup_date, parcel_code, b_code, address, 
 tambon_id, community, nearby, bkm, s_location, s_other, s_option, s_character, sign_type_id, sw, sl, 
 sa, no_side, stu, s_desc, sm, srate, tax, note, uid, create_at, modify_at, tax_status) values (
 @id, @owner_id, '1', @s_code, @s_name, @setup_date, @parcel_code, '440100', @address, @moo, @soi,  @road, 
-@tambon_id, @community, '1.ติดร้านค้า อาคารพาณิชย์', '1.สำนักงาน สถานบันเทิง สถานบริการ', @s_other, @s_location, @s_other, @s_option, @s_character, @sign_type_id, @sw, @sl, 
+@tambon_id, @community, '1.ติดร้านค้า อาคารพาณิชย์', '1.สำนักงาน สถานบันเทิง สถานบริการ', @s_location, @s_other, @s_option, @s_character, @sign_type_id, @sw, @sl, 
 @sa, @no_side, @stu, @s_desc, @sm, @srate, @tax, @note, @uid, NOW(), NOW(), @tax_status);";
 
 
@@ -333,6 +333,7 @@ sa, no_side, stu, s_desc, sm, srate, tax, note, uid, create_at, modify_at, tax_s
                            soi = item.soi,
                            road = item.road,
                            tambon_id = item.tambon_id,
+                           community = item.community,
                            nearby = item.nearby,
                            bkm = item.bkm,
                            s_location = item.s_location,
@@ -395,6 +396,95 @@ VALUES (@id, @type, @img_name) ";
             db.LtaxTask.Update(task);
             db.SaveChanges();
             return true;
+        }
+
+        //--------- new tax year: each row copied from the old year is put on the new year's rows  -----------
+        /// <summary>
+        /// Adds to otherLandused a copy of each land use of the land that ed was copied from
+        /// (old_lid), on ed and in ed's year, unless newLandused already holds it.
+        /// </summary>
+        public void LandusedImport(Land ed, List<Landused> newLandused, List<Landused> otherLandused)
+        {
+            foreach (var lu in db.Landused.AsNoTracking().Where(w => w.lid == ed.old_lid && w.annual != ed.annual).ToList())
+            {
+                if (newLandused.Any(n => n.lid == ed.lid && n.old_luid == lu.luid))
+                {
+                    continue;
+                }
+                lu.old_luid = lu.luid;
+                lu.luid = 0;
+                lu.lid = ed.lid;
+                lu.annual = ed.annual;
+                otherLandused.Add(lu);
+            }
+        }
+        /// <summary>
+        /// ed.c is a land of the new year, ed.d an owner of the land it was copied from: the owner
+        /// goes on the new land in the same line.
+        /// </summary>
+        public void LandownerImport(dynamic ed, List<LandOwner> otherLO)
+        {
+            otherLO.Add(new LandOwner { lid = ed.c.lid, owner_id = ed.d.owner_id, line_no = ed.d.line_no });
+        }
+        /// <summary>
+        /// Puts a building copied into the new year on the land and land use copied from its old
+        /// ones (old_lid, old_luid).
+        /// </summary>
+        public void plainT(Building ed)
+        {
+            var land = db.Land.AsNoTracking().FirstOrDefault(w => w.annual == ed.annual && w.old_lid == ed.ref_lid);
+            if (land == null)
+            {
+                return;
+            }
+            ed.ref_lid = land.lid;
+            var landused = db.Landused.AsNoTracking().FirstOrDefault(w => w.lid == land.lid && w.old_luid == ed.ref_luid);
+            if (landused != null)
+            {
+                ed.ref_luid = landused.luid;
+            }
+        }
+        /// <summary>
+        /// Adds to otherBU a copy of each use of the building that ed was copied from (old_bid), on
+        /// its copy in newBuilding and in that year.
+        /// </summary>
+        public void banerTaxImport(Building ed, List<Building> newBuilding, List<BuildingUsed> otherBU)
+        {
+            var building = newBuilding.FirstOrDefault(w => w.old_bid == ed.old_bid);
+            if (building == null)
+            {
+                return;
+            }
+            foreach (var bu in db.BuildingUsed.AsNoTracking().Where(w => w.bid == ed.old_bid && w.annual != building.annual).ToList())
+            {
+                bu.buid = 0;
+                bu.old_bid = bu.bid;
+                bu.bid = building.bid;
+                bu.annual = building.annual;
+                otherBU.Add(bu);
+            }
+        }
+        /// <summary>
+        /// Moves a room of the old year onto the copy of its condo in condos (old_cid), keeping its
+        /// own id in old_cdrid.
+        /// </summary>
+        public void CondoRoomImport(Cd_room d, List<Condo> condos)
+        {
+            var condo = condos.FirstOrDefault(w => w.old_cid == d.cdid);
+            if (condo != null)
+            {
+                d.cdid = condo.cdid;
+            }
+            d.old_cdrid = d.cdrid;
+            d.cdrid = 0;
+        }
+        /// <summary>
+        /// ed.c is a room of the new year, ed.d an owner of the room it was copied from: the owner
+        /// goes on the new room in the same line.
+        /// </summary>
+        public void CdrownerImport(dynamic ed, List<Condo_owner> otherROJ)
+        {
+            otherROJ.Add(new Condo_owner { cdr_id = ed.c.cdrid, owner_id = ed.d.owner_id, line_no = ed.d.line_no });
         }
     }
 }

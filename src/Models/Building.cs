@@ -41,6 +41,8 @@ namespace LTax4.Models
         private DateTime? _createAt;
         private DateTime? _modifyAt;
         private int _oldBid;
+        private string _btG;
+        private string _btM;
 
         public Building()
         {
@@ -452,6 +454,30 @@ namespace LTax4.Models
             set
             {
                 this._oldBid = value;
+            }
+        }
+
+        public string bt_g
+        {
+            get
+            {
+                return this._btG;
+            }
+            set
+            {
+                this._btG = value;
+            }
+        }
+
+        public string bt_m
+        {
+            get
+            {
+                return this._btM;
+            }
+            set
+            {
+                this._btM = value;
             }
         }
     }

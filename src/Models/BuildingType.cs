@@ -13,6 +13,9 @@ namespace LTax4.Models
         private int? _btPrice;
         private int? _fromYear;
         private int? _refAid;
+        private string _btG;
+        private string _btM;
+        private int? _btOldCode;
 
         public BuildingType()
         {
@@ -100,6 +103,42 @@ namespace LTax4.Models
             set
             {
                 this._refAid = value;
+            }
+        }
+
+        public string bt_g
+        {
+            get
+            {
+                return this._btG;
+            }
+            set
+            {
+                this._btG = value;
+            }
+        }
+
+        public string bt_m
+        {
+            get
+            {
+                return this._btM;
+            }
+            set
+            {
+                this._btM = value;
+            }
+        }
+
+        public int? bt_old_code
+        {
+            get
+            {
+                return this._btOldCode;
+            }
+            set
+            {
+                this._btOldCode = value;
             }
         }
     }

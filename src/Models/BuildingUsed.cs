@@ -24,6 +24,11 @@ namespace LTax4.Models
         private DateTime? _createAt;
         private DateTime? _modifyAt;
         private int _oldBid;
+        private string _btCode;
+        private string _btG;
+        private string _btM;
+        private double? _taxD;
+        private string _useful;
 
         public BuildingUsed()
         {
@@ -222,6 +227,66 @@ namespace LTax4.Models
             set
             {
                 this._oldBid = value;
+            }
+        }
+
+        public string bt_code
+        {
+            get
+            {
+                return this._btCode;
+            }
+            set
+            {
+                this._btCode = value;
+            }
+        }
+
+        public string bt_g
+        {
+            get
+            {
+                return this._btG;
+            }
+            set
+            {
+                this._btG = value;
+            }
+        }
+
+        public string bt_m
+        {
+            get
+            {
+                return this._btM;
+            }
+            set
+            {
+                this._btM = value;
+            }
+        }
+
+        public double? tax_d
+        {
+            get
+            {
+                return this._taxD;
+            }
+            set
+            {
+                this._taxD = value;
+            }
+        }
+
+        public string useful
+        {
+            get
+            {
+                return this._useful;
+            }
+            set
+            {
+                this._useful = value;
             }
         }
     }

@@ -97,7 +97,7 @@ namespace LTax4.Controllers.addHoc
             Cd_room cd_room = db.CondoRoom.AsNoTracking().Where(m => m.cdrid == ref_cdr_id).Select(m => m).FirstOrDefault();
             Condo condo = db.Condo.AsNoTracking().Where(m => m.cdid == cd_room.cdid).Select(m => m).FirstOrDefault();
             Districts districts = db.Districts.Where(m => m.district_code == condo.tambon_id).Select(m => m).FirstOrDefault();
-            CondoLand cdLand = db.CondoLand.Where(m => m.cdid == condo.cdid).Select(m => m).FirstOrDefault();
+            CondoLand cdLand = db.CondoLand.Where(m => m.CondoDistrictId == condo.cdid).Select(m => m).FirstOrDefault();
             Condo_owner cd_owner = db.CondoOwner.Where(m => m.cdr_id == cd_room.cdrid).Select(m => m).FirstOrDefault();
             pds.annual = annual;
             pds.ref_cdr_id = cd_room.cdrid;
@@ -170,11 +170,11 @@ namespace LTax4.Controllers.addHoc
            .Join(
                db.CondoOwner,
                c => c.cdrid,
-               d => d.cdroid,
+               d => d.cdr_id,
                (c, d) => new { c, d }
                    );
 
-            List<int> q5 = query.Where(m => m.d.line_no == 1).Select(m=>m.d.owner_id).Distinct().AsNoTracking().Take(100000).ToList();
+            List<int> q5 = query.Where(m => m.d.line_no == 1).Select(m=>m.d.owner_id).Distinct().Take(100000).ToList();
 
             int annual = 2563;
             foreach(int x in q5)
