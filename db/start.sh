@@ -3,6 +3,7 @@
 # db/schema.sql into the database `assesment` for the user test / YOUR_PASSWORD: the fallback
 # connection string of DatabaseContext. The schema is loaded when the database is new;
 # `--reset` drops the database first, so it starts empty.
+# The SQL mode is the old non-strict one: the migration's given SQL compares int columns with text.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 port=${DB_PORT:-10500}
@@ -19,7 +20,7 @@ if ! mariadb-admin --no-defaults --socket="$sock" -uroot ping >/dev/null 2>&1; t
   fi
   mariadbd --no-defaults --datadir="$data" --socket="$sock" --port="$port" --bind-address=127.0.0.1 \
     --user="$user" --lower-case-table-names=1 --character-set-server=utf8mb4 \
-    --collation-server=utf8mb4_unicode_ci --pid-file="$data/mysqld.pid" --log-error="$data/error.log" \
+    --collation-server=utf8mb4_unicode_ci --sql-mode=NO_ENGINE_SUBSTITUTION --pid-file="$data/mysqld.pid" --log-error="$data/error.log" \
     >/dev/null 2>&1 &
   for _ in $(seq 1 60); do
     mariadb-admin --no-defaults --socket="$sock" -uroot ping >/dev/null 2>&1 && break

@@ -1,0 +1,75 @@
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using LTax4.Models;
+using LTax4.Models.assesment;
+using Xunit;
+
+namespace LTax4.Tests
+{
+    [Collection("app")]
+    public class AdhocTests
+    {
+        private readonly LTaxApp app;
+        public AdhocTests(LTaxApp app) { this.app = app; }
+
+        /// <summary>A condo room of the owner with its 2563 notice row; the owner link's own key is not the room's.</summary>
+        private static (int room, int pds) Room(DatabaseContext db, int owner, int usedType, double price, double tax)
+        {
+            var room = new Cd_room { annual = 2563, total_area = 40, total_price = price };
+            db.CondoRoom.Add(room);
+            db.SaveChanges();
+            db.CondoOwner.Add(new Condo_owner { cdroid = room.cdrid + 5000, cdr_id = room.cdrid, owner_id = owner, line_no = 1 });
+            var pds = new PDS4_NEW { annual = 2563, owner_id = owner, ref_cdr_id = room.cdrid, used_type = usedType, total_tax = tax };
+            db.PDS4_NEW.Add(pds);
+            db.SaveChanges();
+            return (room.cdrid, pds.id);
+        }
+
+        [Fact]
+        public async Task AutoPds8AssessesEachCondoOwner()
+        {
+            int pds;
+            using (var db = new DatabaseContext())
+            {
+                pds = Room(db, 8801, 3, 1000000, 0).pds;
+            }
+            Assert.Equal(HttpStatusCode.OK, (await app.CreateClient().PostAsync("/adhoc/autoPDS8", null)).StatusCode);
+
+            using (var db = new DatabaseContext())
+            {
+                var pa = db.PA.Single(p => p.owner_id == 8801);
+                Assert.Equal((2563, 3000d, 300d, 2700d), (pa.annual, pa.pa_tax, pa.net_tax, (double)pa.reduce_tax));
+                var link = db.PA_PDS_LIST.Single(l => l.paid == pa.pa_id);
+                Assert.Equal((pds, 4, 3000d, "0.30%"), (link.pds_id, link.asset_type, link.totalTax, link.tax_rate_text));
+                var notice = db.PDS4_NEW.Find(pds);
+                Assert.Equal((40d, 3000d, 1000000d), ((double)notice.total_area, (double)notice.total_tax, (double)notice.net_price));
+            }
+        }
+
+        [Fact]
+        public async Task UpaRelinksTheOwnersNoticesAndSumsTheirTax()
+        {
+            int pa, pds;
+            using (var db = new DatabaseContext())
+            {
+                pds = Room(db, 8802, 3, 2000000, 120).pds;
+                var assessment = new PropertyAssessment { annual = 2563, owner_id = 8802 };
+                db.PA.Add(assessment);
+                db.SaveChanges();
+                pa = assessment.pa_id;
+                db.PA_PDS_LIST.Add(new PA_PDS_LIST { paid = pa, pds_id = 999999, asset_type = 3 });
+                db.SaveChanges();
+            }
+            Assert.Equal(HttpStatusCode.OK, (await app.CreateClient().GetAsync("/adhoc/upa/" + pa + "/8802")).StatusCode);
+
+            using (var db = new DatabaseContext())
+            {
+                var link = db.PA_PDS_LIST.Single(l => l.paid == pa);
+                Assert.Equal((pds, 4), (link.pds_id, link.asset_type));
+                Assert.Equal(120d, db.PA.Find(pa).pa_tax);
+                Assert.Equal(40d, db.PDS4_NEW.Find(pds).total_area);
+            }
+        }
+    }
+}
