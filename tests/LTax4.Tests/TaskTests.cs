@@ -115,7 +115,7 @@ namespace LTax4.Tests
         public async Task MigrationJobsLoadTheLegacySource()
         {
             app.Serve("src7/api/titlecode", "[{\"ot_id\":1,\"type_cat\":1,\"title_name\":\"นาย\",\"t_index\":1}]");
-            app.Serve("owners.php", "[{\"fname\":\"สมชาย\",\"lname\":\"ใจดี\",\"pop_id\":\"3100000000001\"}]");
+            app.Serve("owners.php", "[{\"fname\":\"สมชาย\",\"lname\":\"ใจดี\",\"pop_id\":\"3700000000007\"}]");
             app.Serve("src7/api/land", "[{\"lid\":1,\"parcel_code\":\"101\",\"annual\":2563},{\"lid\":2,\"parcel_code\":\"102\",\"annual\":2563}]");
             app.Serve("src7/api/landRelation", "[{\"lid\":1,\"owner_id\":5,\"line_no\":1}]");
             app.Serve("src7/api/signboardHeader", "[{\"id\":70,\"owner_id\":5,\"s_name\":\"ร้านค้า\",\"community\":\"ชุมชน\",\"s_location\":2,\"s_other\":\"อื่น\",\"s_option\":3,\"sw\":1.5,\"tax_status\":1}]");
@@ -147,7 +147,7 @@ namespace LTax4.Tests
             using (var db = new DatabaseContext())
             {
                 Assert.Equal("นาย", db.Title_code.Single().title_name);
-                Assert.Contains(db.Owner, o => o.fname == "สมชาย" && o.pop_id == "3100000000001");
+                Assert.Contains(db.Owner, o => o.fname == "สมชาย" && o.pop_id == "3700000000007");
                 Assert.Equal(new[] { "101", "102" }, db.Land.OrderBy(l => l.lid).Select(l => l.parcel_code).ToList());
                 Assert.Equal(5, db.LandOwner.Single().owner_id);
                 Assert.Equal("1", db.Landused.Single().u_r);
