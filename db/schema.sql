@@ -410,11 +410,11 @@ CREATE TABLE `pds_m` (
 );
 
 CREATE TABLE `pds_management` (
-    `PdsNumber` int NOT NULL AUTO_INCREMENT,
+    `pds_no` int NOT NULL AUTO_INCREMENT,
     `annual` int NOT NULL,
     `create_no` int NOT NULL,
     `create_at` datetime(6) NOT NULL,
-    PRIMARY KEY (`PdsNumber`)
+    PRIMARY KEY (`pds_no`)
 );
 
 CREATE TABLE `pds3` (

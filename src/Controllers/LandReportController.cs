@@ -77,7 +77,7 @@ namespace LTax4.Controllers
             // This inner join drops parcels whose district has no Districts row, so notin = total
             // minus the joined count; for example 120 parcels with 100 in the roll and 20 missing,
             // one without a district, gives notin 101.
-            var ff = notinlands.Join(_context.Districts, b => b.district, b => b.district_code, (b, c) => new // Join
+            var ff = notinlands.Join(_context.Districts, b => b.tambon_id, b => b.district_code, (b, c) => new // Join
             {
                 b.lid,
                 b.parcel_code,
@@ -89,7 +89,7 @@ namespace LTax4.Controllers
                 y = b.Ngan,
                 w = b.Wah,
                 b.l_type,
-                c.DISTRICT_NAME
+                DISTRICT_NAME = c.district
             });
             var aaa = JsonConvert.SerializeObject(ff);
             // ff is a deferred in-memory query and is enumerated again by each Count and ToList,
@@ -503,7 +503,7 @@ p.assessment_form AS interform,
             // materialized before the annual filter, so every such parcel of every year is loaded
             // first and only then narrowed to the requested annual.
             var landLs = _context.Land.AsNoTracking().Where(x => !_context.Landused.Any(t => t.lid == x.lid)).ToList()
-                .GroupJoin(_context.Districts.AsNoTracking(), b => b.district, b => b.district_code, (b, c) => new { b, c })
+                .GroupJoin(_context.Districts.AsNoTracking(), b => b.tambon_id, b => b.district_code, (b, c) => new { b, c })
                 .SelectMany(x => x.c.DefaultIfEmpty(), (b, c) => new { b, c })
                 .GroupJoin(_context.LandOwner.AsNoTracking(), b => b.b.b.lid, b => b.lid, (b, c) => new { b, c })
                 .SelectMany(x => x.c.DefaultIfEmpty(), (b, c) => new { b, c })
@@ -513,7 +513,7 @@ p.assessment_form AS interform,
                 {
                     land = b.b.b.b.b,
                     owner_id = b.c?.owner_id ?? 0,
-                    DISTRICT_NAME = b.b.b.c?.DISTRICT_NAME
+                    DISTRICT_NAME = b.b.b.c?.district
                 }).ToList();
             // This overwrites l_type on entities fetched with AsNoTracking, so the display value
             // never reaches the database; it must run after the list is built and before

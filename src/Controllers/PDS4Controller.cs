@@ -122,7 +122,7 @@ namespace LTax4.Controllers
                                   where c.district_code == t.tambon_id
                                   select c).FirstOrDefault();
                 var condoLand = (from c in condo_land
-                                 where c.cdid == t.cdid
+                                 where c.CondoDistrictId == t.cdid
                                  select c).FirstOrDefault();
                 // Rooms of the condos with cdid 131, 113 and 115 are always left out of the
                 // generated records.
@@ -520,7 +520,7 @@ namespace LTax4.Controllers
             var crm = _context.CondoRoom.Where(m => m.cdrid == cdrid).Select(m => m).AsNoTracking().FirstOrDefault();
             var cd = _context.Condo.Where(m => m.cdid == crm.cdid).Select(m => m).AsNoTracking().FirstOrDefault();
             var dist = _context.Districts.Where(m => m.district_code == cd.tambon_id).Select(m => m).FirstOrDefault();
-            var land = _context.CondoLand.Where(m => m.cdid == cd.cdid).Select(m => m).FirstOrDefault();
+            var land = _context.CondoLand.Where(m => m.CondoDistrictId == cd.cdid).Select(m => m).FirstOrDefault();
             // Only the owner with line_no 1 is taken for the room.
             var condoOwner = _context.CondoOwner.Where(m => m.cdr_id == crm.cdrid && m.line_no == 1)
                    .Select(m => m)

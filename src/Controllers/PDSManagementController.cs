@@ -74,7 +74,7 @@ namespace LTax4.Controllers
                 return BadRequest(ModelState);
             }
 
-            var report = bko.PDS3Management.Where(p => p.pds_no == create_no ).FirstOrDefault();
+            var report = bko.PDS3Management.Where(p => p.PdsNumber == create_no ).FirstOrDefault();
 
             if (report == null){
                 return NotFound();

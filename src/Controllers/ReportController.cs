@@ -372,10 +372,10 @@ namespace LTax4.Controllers
                 p.b_agri = 0;
                 p.b_area = 0;
                 p.b_living = 0;
-                p.b_mat = 0;
+                p.b_mat = "0";
                 p.b_order = 0;
                 p.b_other = 0;
-                p.b_type = 0;
+                p.b_type = "0";
                 p.b_waste = 0;
             });
 

@@ -525,6 +525,96 @@ namespace LTax4.Helper
         {
         }
         /// <summary>
+        /// Writes the roll rows of every parcel of the year into batch pdsNo, priced.
+        /// </summary>
+        public void createPDS3Table(int year, int pdsNo)
+        {
+            foreach (var lid in Context.Land.Where(p => p.annual == year).Select(p => p.lid).ToList())
+            {
+                createPDS3Bylid(year, pdsNo, lid);
+            }
+        }
+        /// <summary>
+        /// Like createPDS3Table, for the parcels of the year that have no active row in its roll yet.
+        /// </summary>
+        public void createPDS3Table2(int year, int pdsNo)
+        {
+            var inRoll = Context.PDS3_NEW.Where(p => p.annual == year && p.flag == 0).Select(p => p.lid).Distinct().ToList();
+            foreach (var lid in Context.Land.Where(p => p.annual == year && !inRoll.Contains(p.lid)).Select(p => p.lid).ToList())
+            {
+                createPDS3Bylid(year, pdsNo, lid);
+            }
+        }
+        /// <summary>
+        /// Writes the roll rows of one parcel into batch pdsNo and prices them: a row for each land
+        /// use, one more for each use of a building on it (mix_ratio its share), with the parcel's
+        /// line-1 owner and the building's owner. The parcel takes the next number of the batch.
+        /// </summary>
+        public List<PDS3_NEW> createPDS3Bylid(int year, int pdsNo, int lid)
+        {
+            var land = Context.Land.AsNoTracking().FirstOrDefault(p => p.lid == lid);
+            if (land == null)
+            {
+                return new List<PDS3_NEW>();
+            }
+            int l_owner_id = Context.LandOwner.Where(p => p.lid == lid && p.line_no == 1).Select(p => p.owner_id).FirstOrDefault();
+            int no = (Context.PDS3_NEW.Where(p => p.pds_no == pdsNo).Max(p => (int?)p.no) ?? 0) + 1;
+            int l_type;
+            int.TryParse(land.l_type, out l_type);
+            var rows = new List<PDS3_NEW>();
+            int b_order = 0;
+            foreach (var lu in Context.Landused.AsNoTracking().Where(p => p.lid == lid).OrderBy(p => p.luid).ToList())
+            {
+                foreach (var b in Context.Building.AsNoTracking().Where(p => p.ref_luid == lu.luid).OrderBy(p => p.bid).ToList().DefaultIfEmpty())
+                {
+                    if (b != null) b_order++;
+                    var uses = b == null ? new List<BuildingUsed>() : Context.BuildingUsed.AsNoTracking().Where(p => p.bid == b.bid).OrderBy(p => p.buid).ToList();
+                    foreach (var u in uses.DefaultIfEmpty())
+                    {
+                        var d = new PDS3_NEW
+                        {
+                            lid = lid, luid = lu.luid, bid = b?.bid ?? 0, buid = u?.buid ?? 0,
+                            l_owner_id = l_owner_id, b_owner_id = b?.oid ?? 0,
+                            no = no, org_name = gen.getMunicipal(), land_type = lHelp.getLandType(land.l_type),
+                            l_type_id = l_type, l_type = l_type, parcel_code = land.parcel_code,
+                            dn = land.dn, ln = land.ln, sn = land.sn,
+                            location = string.Join(" ", new[] { land.moo, land.soi, land.road }.Where(s => !string.IsNullOrEmpty(s))),
+                            rai = land.Rai, yawn = land.Ngan, wa = land.Wah,
+                            agri = lu.lu_type == 1 ? lu.total_wa : null, living = lu.lu_type == 2 ? lu.total_wa : null,
+                            other = lu.lu_type == 3 ? lu.total_wa : null, wasteland = lu.lu_type == 4 ? lu.total_wa : null,
+                            mixused = lu.lu_type == 5 ? lu.total_wa : null,
+                            lu_type = lu.lu_type, lu_area = lu.total_wa, remark = land.notes,
+                            l_first = rows.Count == 0 ? 1 : 0, b_first = u == null || u == uses[0] ? 1 : 0,
+                            pds_no = pdsNo, flag = 0, annual = year
+                        };
+                        if (b != null)
+                        {
+                            d.b_order = b_order;
+                            d.address = b.address;
+                            d.b_type = Context.BuildingType.Where(p => p.aid == b.b_type).Select(p => p.bt_desc).FirstOrDefault();
+                            d.b_mat = b.b_material.ToString();
+                            d.b_area = b.all_area;
+                            d.b_age = Math.Max(b.annual - b.build_year, 1);
+                            d.same_used = b.same_used;
+                        }
+                        if (u != null)
+                        {
+                            d.bu_type = u.used_type;
+                            d.mix_ratio = u.used_ratio;
+                            d.b_agri = u.used_type == 1 ? u.area : null;
+                            d.b_living = u.used_type == 2 ? u.area : null;
+                            d.b_other = u.used_type == 3 ? u.area : null;
+                            d.b_waste = u.used_type == 4 ? u.area : null;
+                        }
+                        rows.Add(d);
+                    }
+                }
+            }
+            Context.PDS3_NEW.AddRange(rows);
+            Context.SaveChanges();
+            return calUsedPrice17(rows);
+        }
+        /// <summary>
         /// Gives the inclusive count from end to start, start - end + 1. For example, start 10 and
         /// end 3 gives 8. Equal values give 1.
         /// </summary>

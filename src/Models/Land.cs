@@ -42,6 +42,13 @@ namespace LTax4.Models
         [Column("w")]
         public string Wah { get; set; }
         public double? total_wa { get; set; }
+        /// <summary>
+        /// The owner's name and address that the land tax list (PDS1) shows beside the parcel.
+        /// </summary>
+        [NotMapped]
+        public string full_name { get; set; }
+        [NotMapped]
+        public string address { get; set; }
         public string price { get; set; }
         public double? total_price { get; set; }
         public int? used_type { get; set; }

@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 namespace LTax4.reports {
     using DevExpress.XtraPrinting;
-    using DevExpress.XtraPrinting.Drawing;
     using DevExpress.XtraReports.UI;
     
     public class NoticeReport : DevExpress.XtraReports.UI.XtraReport {

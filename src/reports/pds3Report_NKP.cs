@@ -6,13 +6,8 @@ using DevExpress.DataAccess.ObjectBinding;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting;
 using System.Drawing.Printing;
-using DevExpress.XtraReports.Parameters;
-using DevExpress.XtraReports.Design;
 #endif
 #if !SL
-using DevExpress.DataAccess.ConnectionParameters;
-using DevExpress.DataAccess.Excel;
-using DevExpress.DataAccess.Web;
 #else
 using DevExpress.Xpf.Printing;
 #endif

@@ -36,7 +36,7 @@ namespace LTax4.Controllers.pds_report
             // are gone before prices are recomputed. The delete is not limited to the given year,
             // so it affects every year.
             _context.PDS3_NEW.BulkDelete(_context.PDS3_NEW.Where(l => !_context.PDS3Management
-                            .Select(b => b.pds_no)
+                            .Select(b => b.PdsNumber)
                             .Contains(l.pds_no)));
 
             // Only active entries (flag 0) of the requested year are recalculated; if none match,
@@ -67,14 +67,14 @@ namespace LTax4.Controllers.pds_report
             // This join runs in memory after ToList, and a lid with no matching Land row is
             // dropped from the result.
             return Ok((from p in t
-                       join q in _context.Land on p.lid equals q.land_code
+                       join q in _context.Land on p.lid equals q.lid
                        select new
                        {
                            lid = p.lid,
                            l_owner = p.l_owner,
                            name = q.full_name,
                            address = q.address,
-                           land_area = q.Land_Area,
+                           land_area = q.total_wa,
                            tax = p.tax
                        }).ToList());
 

@@ -95,6 +95,7 @@ namespace LTax4.Models.report {
         /// the key type or property means changing the table as well.
         /// </summary>
         [System.ComponentModel.DataAnnotations.Key]
+        [System.ComponentModel.DataAnnotations.Schema.Column("pds_no")]
         public int PdsNumber { get => _pds_no; set => _pds_no = value; }
         public int annual { get => _annual; set => _annual = value; }
         public int create_no { get => _create_no; set => _create_no = value; }
