@@ -1017,3 +1017,32 @@ LEFT JOIN `land_owner` lo ON lo.lid = l.lid AND lo.line_no = 1
 LEFT JOIN `building` b ON b.ref_luid = lu.luid
 LEFT JOIN `bu` u ON u.bid = b.bid
 LEFT JOIN `municipal` m ON m.mid = 1;
+
+-- Issue 8: what the condos-in-tax check (LandReportController, raw SQL) reads: the roll rows
+-- with the location of their parcel and their land owner, the parcel's owners with its code
+-- (both as the land table stores it), and the rate items.
+CREATE VIEW `pds3_new` AS
+SELECT p.id, p.annual, l.parcel_code, p.tax_rate, p.lu_type AS use_type, p.asset_price AS price,
+       p.total_tax AS tax_price, p.lu_area AS l_enty, NULL AS Al_enty, NULL AS Ai_enty, NULL AS As_enty,
+       NULL AS Aw_enty, NULL AS Awa_enty, d.province_code AS l_prov_code, d.amphoe_code AS l_amp_code,
+       d.district_code AS l_tam_code, d.province AS l_prov_name, d.amphoe AS l_amp_name,
+       d.district AS l_tam_name, p.l_owner_id AS l_owneraffair_id, o.prefix AS l_tiename,
+       o.fname AS l_fname, o.lname AS l_lname, o.address AS l_add_on, o.moo AS l_moo2, o.soi AS l_side,
+       o.road AS l_road, NULL AS l_russ_code, NULL AS assessment_form, NULL AS campaign_appraisal
+FROM `pds3` p
+JOIN `land` l ON l.lid = p.lid
+LEFT JOIN `districts` d ON d.district_code = l.tambon_id
+LEFT JOIN `owner` o ON o.owner_id = p.l_owner_id;
+
+CREATE VIEW `landowner` AS
+SELECT lo.id, lo.owner_id, lo.lid, lo.line_no, l.parcel_code
+FROM `land_owner` lo
+JOIN `land` l ON l.lid = lo.lid;
+
+CREATE TABLE `item_configs` (
+    `id` int NOT NULL AUTO_INCREMENT,
+    `cme_no` varchar(255) NULL,
+    `item0` double NULL,
+    `item1` double NULL,
+    PRIMARY KEY (`id`)
+);

@@ -1,7 +1,7 @@
 // Stand-in for DevExpress XtraReports (a report renderer whose layouts are not in the tree): the
 // report, band, control and data source types the report classes name, ReportInitializer, and
 // the exports the controllers call. A report's document is one page that lists the rows of its
-// DataSource with their fields; ExportToPdf writes it with iTextSharp in a Thai TrueType font
+// DataSource, a line for each field; ExportToPdf writes it with iTextSharp in a Thai TrueType font
 // (Debian's fonts-thai-tlwg), ExportToXlsx writes the same rows with EPPlus.
 using System;
 using System.Collections;
@@ -52,7 +52,7 @@ namespace DevExpress.XtraReports.UI
         public void ExportToPdf(Stream stream)
         {
             if (Pages.Count == 0) CreateDocument();
-            ThaiPdf.Write(stream, Pages.Select(p => (p.Title, p.Rows.Select(r => string.Join("; ", r.Select(f => f.Key + ": " + Page.Text(f.Value)))))));
+            ThaiPdf.Write(stream, Pages.Select(p => (p.Title, p.Rows.SelectMany(r => r.Select(f => f.Key + ": " + Page.Text(f.Value)).Append("")))));
         }
 
         public void ExportToPdf(string path) => ExportToPdf(path, null);

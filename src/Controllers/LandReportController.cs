@@ -148,11 +148,11 @@ namespace LTax4.Controllers
 
                 ReportSurveyLand report = new ReportSurveyLand { DataSource = list };
                 // The file name gets a new Guid so that concurrent requests write separate files.
-                var path = "C:\\Users\\lanvira\\Pictures\\testpdfpdf" + Guid.NewGuid().ToString();
-                report.ExportToPdf(@"C:\Temp\" + path + ".pdf", null);
+                var path = "wwwroot/temp/testpdfpdf" + Guid.NewGuid().ToString();
+                report.ExportToPdf(path + ".pdf", null);
                 // The FileStream is handed to FileStreamResult, which disposes it after the
                 // response is sent; the PDF file stays on disk.
-                return new FileStreamResult(new FileStream(@"C:\Temp\" + path + ".pdf", FileMode.Open), "application/pdf");
+                return new FileStreamResult(new FileStream(path + ".pdf", FileMode.Open), "application/pdf");
             }
             else
             {
@@ -176,7 +176,7 @@ namespace LTax4.Controllers
 
             // This join does not filter the outer PDS3_NEW rows by annual, so rows of other years
             // for the same lid are returned too, narrowed only to l_first == 1.
-            var lands = _context.PDS3_NEW.Join(pp, x => x.lid, x => x.lid, (c, d) => new // Join
+            var lands = _context.PDS3_NEW.AsEnumerable().Join(pp, x => x.lid, x => x.lid, (c, d) => new // Join
             {
                 c,
                 d

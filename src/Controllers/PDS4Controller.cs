@@ -116,7 +116,7 @@ namespace LTax4.Controllers
             // rooms give no values 1 to 5.
             int num = 1;
             var array = new List<PDS4_NEW>();
-            foreach (var t in condos)
+            foreach (var t in condos.ToList())
             {
                 var districts2 = (from c in districts
                                   where c.district_code == t.tambon_id
@@ -130,7 +130,7 @@ namespace LTax4.Controllers
                                   where (c.cdid != 131 && c.cdid != 113 && c.cdid != 115)
                                   where c.cdid == t.cdid
                                   select c);
-                foreach (var m in condorooms)
+                foreach (var m in condorooms.ToList())
                 {
                     var condo_owners = (from c in condoOwner
                                         where c.cdr_id == m.cdrid

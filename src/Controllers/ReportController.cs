@@ -114,7 +114,7 @@ namespace LTax4.Controllers
             // holding both sides of a parcel is listed once.
             var squery = lquery.Concat(bquery).GroupBy(p => p.owner_id).Select(p => p.First());
 
-            var query = db.OwnerDetailsView.Join(squery,
+            var query = db.OwnerDetailsView.AsEnumerable().Join(squery,
                 x => x.owner_id,
                 y => y.owner_id,
                 (x, y) => new
@@ -223,7 +223,7 @@ namespace LTax4.Controllers
 
             // One generatePDS3P call, and so several queries, runs per owner; the report is the
             // concatenation of every owner's rows.
-            foreach (var item in ownerid)
+            foreach (var item in ownerid.ToList())
             {
                 var second = generatePDS3P(annual, item.owner_id);
                 list.AddRange(second);
@@ -513,7 +513,7 @@ namespace LTax4.Controllers
             // The template is read from the parent of the working directory, so the result depends
             // on where the process starts. The document is loaded fully before the stream is
             // closed.
-            FileStream fstream = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"\ตัวอย่างแบบจดหมายแจ้งห้องแถว.docx", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            FileStream fstream = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"/ตัวอย่างแบบจดหมายแจ้งห้องแถว.docx", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             WordDocument doc = new WordDocument(fstream, FormatType.Docx);
             fstream.Close();
 

@@ -38,7 +38,7 @@ namespace LTax4.Controllers
         {
             _context.Signboards.Add(sb);
             _context.SaveChanges();
-            return CreatedAtAction("Sign_Boards", new IdHolder<Int32>(sb.id), sb);
+            return CreatedAtAction("Get", new IdHolder<Int32>(sb.id), sb);
         }
         //Add Put.
         [HttpPut("api/signboard/{id}")]

@@ -612,7 +612,10 @@ namespace LTax4.Helper
             }
             Context.PDS3_NEW.AddRange(rows);
             Context.SaveChanges();
-            return calUsedPrice17(rows);
+            calUsedPrice17(rows);
+            // The callers price the rows again, loaded by their own contexts.
+            Context.ChangeTracker.Clear();
+            return rows;
         }
         /// <summary>
         /// Gives the inclusive count from end to start, start - end + 1. For example, start 10 and

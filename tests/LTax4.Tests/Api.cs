@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using LTax4.Helper;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -30,11 +31,15 @@ namespace LTax4.Tests
 
         public LTaxApp()
         {
+            // The program runs from src/, as at the start: it reads its templates one folder above.
+            Directory.SetCurrentDirectory(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../src")));
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:8022");
             Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
             upstream = global::Upstream.Program.Build(Upstream, "http://127.0.0.1:8022");
             upstream.StartAsync().Wait();
         }
+
+        protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseContentRoot(Directory.GetCurrentDirectory());
 
         protected override void Dispose(bool disposing)
         {

@@ -290,13 +290,13 @@ namespace LTax4.Controllers.pds_report
                 _context.OwnerDetailsView
                     .Join(query, owner => owner.owner_id, grp => grp.Key, (a, b) => a);
 
-            foreach (var grp in query)
+            foreach (var grp in query.ToList())
             {
                 var report = pdsLists(annual, grp.Key);
                 var vReport = new PDS3PReport();
                 vReport.DataSource = report;
                 var filek = grp.Key.ToString();
-                vReport.ExportToPdf($@"c:\workspace\pft\files\{filek}.pdf");
+                vReport.ExportToPdf($@"{_hostingEnv}/files2/print/{filek}.pdf");
             }
 
             return Ok();
@@ -333,8 +333,8 @@ namespace LTax4.Controllers.pds_report
 
 
             var filename = Guid.NewGuid().ToString();
-            Directory.CreateDirectory(_hostingEnv + @"\files2\print");
-            report.ExportToPdf($@"{_hostingEnv}\files2\print\{filename}.pdf");
+            Directory.CreateDirectory(_hostingEnv + @"/files2/print");
+            report.ExportToPdf($@"{_hostingEnv}/files2/print/{filename}.pdf");
 
             var resultJson = new
             {
@@ -351,7 +351,7 @@ namespace LTax4.Controllers.pds_report
             new Helper.General();
 
             var stream2 = new FileStream(
-                Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"\template\pds3\pp3.docx",
+                Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"/template/pds3/pp3.docx",
                 FileMode.Open, FileAccess
                     .Read, FileShare.ReadWrite);
 
@@ -404,9 +404,9 @@ namespace LTax4.Controllers.pds_report
             doc.MailMerge.Execute(table);
 
             var filename = Guid.NewGuid().ToString();
-            Directory.CreateDirectory($"{_hostingEnv}\\files2\\print");
+            Directory.CreateDirectory($"{_hostingEnv}/files2/print");
             FileStream outputFileStream = new FileStream(
-                $"{_hostingEnv}\\files2\\print\\{filename}.docx",
+                $"{_hostingEnv}/files2/print/{filename}.docx",
                 FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 
             doc.Save(outputFileStream, FormatType.Docx);
@@ -439,8 +439,8 @@ namespace LTax4.Controllers.pds_report
             }
 
             var filename = Guid.NewGuid().ToString() + ".xlsx";
-            Directory.CreateDirectory(_hostingEnv + @"\files2\print");
-            var path = new FileInfo($@"{_hostingEnv}\files2\print\{filename}");
+            Directory.CreateDirectory(_hostingEnv + @"/files2/print");
+            var path = new FileInfo($@"{_hostingEnv}/files2/print/{filename}");
 
             using (var excelPackage = new ExcelPackage(path))
             {
@@ -522,7 +522,7 @@ namespace LTax4.Controllers.pds_report
             foreach (var nh in result)
             {
                 var newpds3 = _context.PDS3_NEW.AsNoTracking().Where(x => x.annual == year)
-                    .Where(x => x.l_owner_id == nh.lid).Select(s => s).AsNoTracking().ToList();
+                    .Where(x => x.lid == nh.lid).Select(s => s).AsNoTracking().ToList();
                 _context.BulkDelete(newpds3);
             }
 
