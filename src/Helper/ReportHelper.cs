@@ -561,6 +561,7 @@ namespace LTax4.Helper
             int no = (Context.PDS3_NEW.Where(p => p.pds_no == pdsNo).Max(p => (int?)p.no) ?? 0) + 1;
             int l_type;
             int.TryParse(land.l_type, out l_type);
+            string org_name = gen.getMunicipal();
             var rows = new List<PDS3_NEW>();
             int b_order = 0;
             foreach (var lu in Context.Landused.AsNoTracking().Where(p => p.lid == lid).OrderBy(p => p.luid).ToList())
@@ -575,7 +576,7 @@ namespace LTax4.Helper
                         {
                             lid = lid, luid = lu.luid, bid = b?.bid ?? 0, buid = u?.buid ?? 0,
                             l_owner_id = l_owner_id, b_owner_id = b?.oid ?? 0,
-                            no = no, org_name = gen.getMunicipal(), land_type = lHelp.getLandType(land.l_type),
+                            no = no, org_name = org_name, land_type = lHelp.getLandType(land.l_type),
                             l_type_id = l_type, l_type = l_type, parcel_code = land.parcel_code,
                             dn = land.dn, ln = land.ln, sn = land.sn,
                             location = string.Join(" ", new[] { land.moo, land.soi, land.road }.Where(s => !string.IsNullOrEmpty(s))),

@@ -243,6 +243,8 @@ namespace LTax4.Tests
 
             var notice = (await (await client.GetAsync($"/api/report/pds3p/json/{year}/{first}")).Json()).Single();
             Assert.Equal("นายAnan ใจดี", (string)notice["personName"]);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"/api/report/pds3/check/{year}/{first}")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"/api/report/pds3/check/{year + 1}/{first}")).StatusCode);
             Assert.StartsWith("12 หมู่ที่ 3 ถนนMain", (string)notice["long_address"]);
             Assert.Contains("PersonName: นายAnan ใจดี", await (await client.GetAsync($"/api/report/pds3p/{year}/{first}")).PdfText());
             var all = await (await client.GetAsync($"/api/report/pds3p/pdf/{year}")).PdfText();
@@ -323,6 +325,13 @@ namespace LTax4.Tests
             var updated = await (await client.PutAsync($"/api/report/pds4/update/{year}/{room}", null)).Json();
             Assert.Equal(60.0, (double)updated["other"]);
             Assert.Equal(3, (int)(await (await client.GetAsync($"/api/report/pds4/json/{pds_no}")).Json()).Single()["used_type"]);
+
+            // A second batch of the year; its rows alone can be deleted, the batch stays.
+            await client.PostAsync($"/api/report/pds4/{year}", null);
+            int again = (int)(await (await client.GetAsync($"api/pds4/{year}")).Json()).Single(b => (int)b["create_no"] == 2)["pds_no"];
+            Assert.Single(await (await client.GetAsync($"/api/report/pds4/json/{again}")).Json());
+            Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"/api/report/pds4/{again}")).StatusCode);
+            Assert.Empty(await (await client.GetAsync($"/api/report/pds4/json/{again}")).Json());
 
             Assert.Equal("Deleted", (string)(await (await client.DeleteAsync($"api/pds4/{pds_no}")).Json())["value"]);
             Assert.Empty(await (await client.GetAsync($"/api/report/pds4/json/{pds_no}")).Json());
