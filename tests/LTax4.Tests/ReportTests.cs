@@ -93,9 +93,9 @@ namespace LTax4.Tests
             using (var db = new DatabaseContext())
             {
                 var m = db.Municipal.FirstOrDefault();
-                if (m == null) db.Municipal.Add(m = new Municipal { m_name = "เทศบาลตำบลทดสอบ", tambon_id = "960101" });
-                else if (m.tambon_id == null) { m.tambon_id = "960101"; db.Update(m); }
-                foreach (var code in new[] { "960101", m.tambon_id }.Distinct().Where(c => !db.Districts.Any(d => d.district_code == c)))
+                if (m == null) db.Municipal.Add(m = new Municipal { m_name = "เทศบาลตำบลทดสอบ", tambon_id = "999901" });
+                else if (m.tambon_id == null) { m.tambon_id = "999901"; db.Update(m); }
+                foreach (var code in new[] { "999901", m.tambon_id }.Distinct().Where(c => !db.Districts.Any(d => d.district_code == c)))
                     db.Districts.Add(new Districts { district_code = code, district = "สุไหงโก-ลก", amphoe = "สุไหงโก-ลก", province = "นราธิวาส", zipcode = "96120" });
                 db.SaveChanges();
             }
@@ -117,7 +117,7 @@ namespace LTax4.Tests
         {
             using (var db = new DatabaseContext())
             {
-                var land = new Land { annual = year, parcel_code = $"96A{owner}-{++parcels}", l_type = "CH", dn = "77" + owner, price = price, Rai = "0", Ngan = "1", Wah = "0", tambon_id = "960101" };
+                var land = new Land { annual = year, parcel_code = $"96A{owner}-{++parcels}", l_type = "CH", dn = "77" + owner, price = price, Rai = "0", Ngan = "1", Wah = "0", tambon_id = "999901" };
                 db.Land.Add(land);
                 db.SaveChanges();
                 db.LandOwner.Add(new LandOwner { lid = land.lid, owner_id = owner, line_no = 1 });
@@ -278,7 +278,7 @@ namespace LTax4.Tests
             int room;
             using (var db = new DatabaseContext())
             {
-                var condo = new Condo { annual = year, cd_name = "Sky", bld_name = "A", reg_no = "9/2560", tambon_id = "960101" };
+                var condo = new Condo { annual = year, cd_name = "Sky", bld_name = "A", reg_no = "9/2560", tambon_id = "999901" };
                 db.Condo.Add(condo);
                 db.SaveChanges();
                 db.CondoLand.Add(new CondoLand { CondoDistrictId = condo.cdid, DocumentNumber = "555", SerialNumber = "66" });
