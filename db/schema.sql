@@ -998,13 +998,17 @@ CREATE TABLE `system_hide_tmp` (
 
 -- Views.
 
+-- One row an owner and title deed number the owner holds land under (dn NULL for none).
 CREATE VIEW `owner_details` AS
-SELECT o.owner_id, o.o_type, o.prefix, o.fname, o.lname, o.codept4, o.address, o.moo, o.soi, o.road,
-       t.tambon_name, a.amphoe_name, p.province_name, o.zip_code, o.pop_id
+SELECT DISTINCT o.owner_id, o.o_type, o.prefix, o.fname, o.lname, o.codept4, o.address, o.moo, o.soi, o.road,
+       t.tambon_name, a.amphoe_name, p.province_name, o.zip_code, o.pop_id,
+       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name, l.dn
 FROM `owner` o
 LEFT JOIN `sys_tambon` t ON t.tambon_id = o.tambon_id
 LEFT JOIN `sys_amphoe` a ON a.amphoe_id = o.amphoe_id
-LEFT JOIN `sys_province` p ON p.province_id = o.province_id;
+LEFT JOIN `sys_province` p ON p.province_id = o.province_id
+LEFT JOIN `land_owner` lo ON lo.owner_id = o.owner_id
+LEFT JOIN `land` l ON l.lid = lo.lid;
 
 CREATE VIEW `condo_owner_detail` AS
 SELECT co.line_no, co.cdr_id, o.prefix, o.fname, o.lname, o.pop_id
@@ -1045,5 +1049,38 @@ CREATE TABLE `signboard_image` (
     `signboard_id` int NULL,
     `image_type_id` int NULL,
     `path` longtext NULL,
+    PRIMARY KEY (`id`)
+);
+
+-- Issue 6: the GIS client's land information (LTaxGISController).
+
+-- One row a land and one of its owners.
+CREATE VIEW `owner_property` AS
+SELECT l.annual, l.flag, l.dn, CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS oname,
+       l.price, lo.line_no AS nm_in_land
+FROM `land` l
+JOIN `land_owner` lo ON lo.lid = l.lid
+JOIN `owner` o ON o.owner_id = lo.owner_id;
+
+CREATE TABLE `guild_view` (
+    `id` int NOT NULL AUTO_INCREMENT,
+    `annual` int NULL,
+    `flag` int NULL,
+    `dn` longtext NULL,
+    PRIMARY KEY (`id`)
+);
+
+CREATE TABLE `well_view` (
+    `id` int NOT NULL AUTO_INCREMENT,
+    `annual` int NULL,
+    `flag` int NULL,
+    `dn` longtext NULL,
+    PRIMARY KEY (`id`)
+);
+
+CREATE TABLE `water_supply` (
+    `id` int NOT NULL AUTO_INCREMENT,
+    `dn` longtext NULL,
+    `power` longtext NULL,
     PRIMARY KEY (`id`)
 );

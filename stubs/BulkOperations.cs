@@ -192,7 +192,7 @@ public static class BulkOperationExtensions
     private static object ToProvider(IProperty property, object value)
     {
         var converter = property.GetValueConverter();
-        return (converter == null ? value : converter.ConvertToProvider(value)) ?? DBNull.Value;
+        return converter == null ? value : converter.ConvertToProvider(value);
     }
 
     /// <summary>Inserts only the named columns; a name that is no column of the entity fails the insert.</summary>

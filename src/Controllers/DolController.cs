@@ -64,7 +64,7 @@ namespace LTax4.Controllers
                     if (id == 1)
                     {
                         List<DolParcel> dolParcels = new List<DolParcel>();
-                        for (int j = 0; j < dt.Rows.Count - 1; j++)
+                        for (int j = 0; j < dt.Rows.Count; j++)
                         {
                             dolParcel = new DolParcel();
                             for (int i = 0; i < dt.Columns.Count; i++)
@@ -143,7 +143,7 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolParcels.Count > 0)
                         {
-                            _context.Database.ExecuteSqlRaw("delete from dol_parcel");
+                            _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
                             _context.SaveChanges();
                             _context.BulkInsert<DolParcel>(dolParcels);
                         }
@@ -153,7 +153,7 @@ namespace LTax4.Controllers
                     if (id == 2)
                     {
                         List<DolNS3> dolNS3s = new List<DolNS3>();
-                        for (int j = 0; j < dt.Rows.Count - 1; j++)
+                        for (int j = 0; j < dt.Rows.Count; j++)
                         {
                             dolNS3 = new DolNS3();
                             for (int i = 0; i < dt.Columns.Count; i++)
@@ -225,7 +225,7 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3s.Count > 0)
                         {
-                            _context.Database.ExecuteSqlRaw("delete from dol_ns3");
+                            _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
                             _context.SaveChanges();
                             _context.BulkInsert<DolNS3>(dolNS3s);
                             return Ok(new { code = StatusCodes.Status200OK });
@@ -235,7 +235,7 @@ namespace LTax4.Controllers
                     if (id == 3)
                     {
                         List<DolNS3A> dolNS3As = new List<DolNS3A>();
-                        for (int j = 0; j < dt.Rows.Count - 1; j++)
+                        for (int j = 0; j < dt.Rows.Count; j++)
                         {
                             dolNS3A = new DolNS3A();
                             for (int i = 0; i < dt.Columns.Count; i++)
@@ -311,7 +311,7 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3As.Count > 0)
                         {
-                            _context.Database.ExecuteSqlRaw("delete from dol_ns3a");
+                            _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");
                             _context.SaveChanges();
                             _context.BulkInsert<DolNS3A>(dolNS3As);
                             return Ok(new { code = StatusCodes.Status200OK });
@@ -358,7 +358,7 @@ namespace LTax4.Controllers
                     DolCondo dolCondo;
                     //start loop steps
                     List<DolCondo> dolCondos = new List<DolCondo>();
-                    for (int j = 1; j < dt.Rows.Count; j++)
+                    for (int j = 0; j < dt.Rows.Count; j++)
                     {
                         dolCondo = new DolCondo();
                         for (int i = 0; i < dt.Columns.Count; i++)
@@ -414,7 +414,7 @@ namespace LTax4.Controllers
                     //start sql
                     if (dolCondos.Count > 0)
                     {
-                        _context.Database.ExecuteSqlRaw("delete from dol_condo");
+                        _context.Database.ExecuteSqlRaw("delete from tmp_condo");
                         _context.SaveChanges();
                         using (var db = new DatabaseContext())
                         {
@@ -445,11 +445,7 @@ namespace LTax4.Controllers
                                    "own_amphur",
                                    "own_province",
                                    "own_tel",
-                                   "province",
-                                   "tax_id",
-                                    "status",
-                                    "lastupd_user_id",
-                                    "lastupd_date"
+                                   "province"
 
                                 };
                             });
@@ -560,7 +556,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpParcel()
         {
-            _context.Database.ExecuteSqlRaw("delete from dol_parcel");
+            _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
             return Ok(new { code = "200"  });
         }
 
@@ -569,7 +565,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpCondo()
         {
-            _context.Database.ExecuteSqlRaw("delete from dol_condo");
+            _context.Database.ExecuteSqlRaw("delete from tmp_condo");
             return Ok(new { code = "200"  });
         }
 
@@ -578,7 +574,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpNS3()
         {
-            _context.Database.ExecuteSqlRaw("delete from dol_ns3");
+            _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
             return Ok(new { code = "200"  });
         }
 
@@ -587,7 +583,7 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public ActionResult delTmpNS3A()
         {
-            _context.Database.ExecuteSqlRaw("delete from dol_ns3a");
+            _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");
             return Ok(new { code = "200"  });
         }
 

@@ -189,12 +189,16 @@ namespace LTax4.Controllers
             var ls = (from pt in _context.OwnerPropertyView where pt.annual.Equals(annual) && pt.flag.Equals(0) select pt).ToList();
             var guildview = (from pt in _context.GuildView where pt.annual.Equals(annual) && pt.flag.Equals(0) select pt).ToList();
             var wellview = (from pt in _context.WellView where pt.annual.Equals(annual) && pt.flag.Equals(0) select pt).ToList();
-            var q = from lf in _context.Land
+            var q = from r in (from lf in _context.Land
                     where lf.annual.Equals(annual)
                     && lf.flag.Equals(0)
                     && (lf.parcel_code.Equals(pc))
-                    let dis = (from d in _context.Districts where d.code.Equals(lf.zone_id) select d.name).FirstOrDefault()
+                    let dis = (from d in _context.Districts where d.district_code.Equals(lf.tambon_id) select d.district).FirstOrDefault()
                     join fn in _context.OwnerDetailsView on lf.dn equals fn.dn
+                    select new { fn, lf, dis }).AsEnumerable()
+                    let fn = r.fn
+                    let lf = r.lf
+                    let dis = r.dis
                     select new
                     {
                         d = fn,
@@ -212,17 +216,17 @@ namespace LTax4.Controllers
                            annual = l.l.annual,
                            parcel_code = l.l.parcel_code,
                            dn = l.l.dn,
-                           rt = l.l.rt,
+                           rt = l.l.rw,
                            oname = l.d.name,
                            district = l.dis,
                            area = LandHelper.convert2Area(l.l.Rai, l.l.Ngan, l.l.Wah),
                            size = LandHelper.convert2AreaString(l.l.Rai, l.l.Ngan, l.l.Wah),
                            rows = LandHelper.convert2TN(l.l),
-                           type_land_desc = Lists.getLandType(l.l.l_class),
+                           type_land_desc = _landFunction.getLandType(l.l.l_type),
                            road = l.l.road,
                            price = l.l.price,
                            total_price = l.l.total_price,
-                           noted = l.l.noted,
+                           noted = l.l.notes,
 
                            owners = (from o in guildview where o.dn.Equals(l.d.dn) select o).ToList(),
                            groundpath = (from o in wellview where o.dn.Equals(l.d.dn) select o).ToList()
@@ -238,7 +242,7 @@ namespace LTax4.Controllers
                       where lf.annual.Equals(value.annual)
                       && lf.flag.Equals(0)
                       && lf.parcel_code.Equals(value.pc)
-                      let dis = (from d in _context.Districts where d.code.Equals(lf.zone_id) select d.name).FirstOrDefault()
+                      let dis = (from d in _context.Districts where d.district_code.Equals(lf.tambon_id) select d.district).FirstOrDefault()
                       join fn in _context.OwnerDetailsView on lf.dn equals fn.dn
                       select new
                       {
@@ -256,17 +260,17 @@ namespace LTax4.Controllers
                     annual = p.l.annual,
                     parcel_code = p.l.parcel_code,
                     dn = p.l.dn,
-                    rt = p.l.rt,
+                    rt = p.l.rw,
                     oname = p.d.name,
                     district = p.dis,
                     area = LandHelper.convert2Area(p.l.Rai, p.l.Ngan, p.l.Wah),
                     size = LandHelper.convert2AreaString(p.l.Rai, p.l.Ngan, p.l.Wah),
                     rows = LandHelper.convert2TN(p.l),
-                    type_land_desc = Lists.getLandType(p.l.l_class),
+                    type_land_desc = _landFunction.getLandType(p.l.l_type),
                     road = p.l.road,
                     price = p.l.price,
                     total_price = p.l.total_price,
-                    noted = p.l.noted,
+                    noted = p.l.notes,
 
                     owners = owners.Where(e => e.dn.Equals(p.l.dn)).ToList(),
                     watersources = (from w in _context.WaterSupply where w.dn.Equals(p.l.dn) select w.power).ToList(),

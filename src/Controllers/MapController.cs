@@ -50,7 +50,7 @@ namespace LTax4.Controllers
             String value = null;
             DirectoryInfo directory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
             directory = Directory.GetParent(directory.FullName);
-            if (System.IO.File.Exists(directory.FullName + @"\appsettings.json"))
+            if (System.IO.File.Exists(directory.FullName + @"/appsettings.json"))
             {
                 var builder = new ConfigurationBuilder().SetBasePath(directory.FullName).AddJsonFile("appsettings.json");
                 var config = builder.Build();
@@ -97,7 +97,7 @@ namespace LTax4.Controllers
             DirectoryInfo directory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
             directory = Directory.GetParent(directory.FullName);
 
-            if (System.IO.File.Exists(directory.FullName + @"\appsettings.json"))
+            if (System.IO.File.Exists(directory.FullName + @"/appsettings.json"))
             {
                 var builder = new ConfigurationBuilder().SetBasePath(directory.FullName).AddJsonFile("appsettings.json");
                 var config = builder.Build();
@@ -184,7 +184,7 @@ namespace LTax4.Controllers
                 DirectoryInfo directory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
                 directory = Directory.GetParent(directory.FullName);
 
-                if (System.IO.File.Exists(directory.FullName + @"\appsettings.json"))
+                if (System.IO.File.Exists(directory.FullName + @"/appsettings.json"))
                 {
                     var builder = new ConfigurationBuilder().SetBasePath(directory.FullName).AddJsonFile("appsettings.json");
                     var config = builder.Build();
@@ -231,7 +231,8 @@ namespace LTax4.Controllers
         public async Task<IActionResult> getPopup(String url)
         {
             HttpResponseMessage resultWebClient = null;
-            resultWebClient = await client.GetAsync(url);
+            // The route value keeps the %2F of the escaped URL: unescape it.
+            resultWebClient = await client.GetAsync(Uri.UnescapeDataString(url));
 
 
             if (resultWebClient.IsSuccessStatusCode)
@@ -269,7 +270,7 @@ namespace LTax4.Controllers
             using (HttpClient httpClient = new HttpClient())
             using (HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, ss))
             using (Stream stream = await (await httpClient.SendAsync(httpRequestMessage)).Content.ReadAsStreamAsync())
-            using (Stream streamToWriteTo = new FileStream(@"c:\ltax\22.png", FileMode.Create, FileAccess.Write, FileShare.None, 3145728, true))
+            using (Stream streamToWriteTo = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "22.png"), FileMode.Create, FileAccess.Write, FileShare.None, 3145728, true))
 
 
                 await stream.CopyToAsync(streamToWriteTo);
@@ -306,7 +307,7 @@ namespace LTax4.Controllers
             DirectoryInfo directory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
             directory = Directory.GetParent(directory.FullName);
 
-            if (System.IO.File.Exists(directory.FullName + @"\appsettings.json"))
+            if (System.IO.File.Exists(directory.FullName + @"/appsettings.json"))
             {
                 var builder = new ConfigurationBuilder().SetBasePath(directory.FullName).AddJsonFile("appsettings.json");
                 var config = builder.Build();

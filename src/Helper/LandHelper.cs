@@ -407,6 +407,24 @@ namespace LTax4.Helper
         }
 
         /// <summary>
+        /// The area as "rai-ngan-wa", each part read as convert2Area reads it. For example, "1",
+        /// null, "50" gives "1-0-50".
+        /// </summary>
+        public static string convert2AreaString(string r, string y, string w)
+        {
+            return Convert.ToDouble(r) + "-" + Convert.ToDouble(y) + "-" + Convert.ToDouble(w);
+        }
+
+        /// <summary>
+        /// The numbers that place a title deed on the land office map: map sheet, land number and
+        /// survey page, as "rw-ln-sn".
+        /// </summary>
+        public static string convert2TN(Land l)
+        {
+            return l.rw + "-" + l.ln + "-" + l.sn;
+        }
+
+        /// <summary>
         /// Same arithmetic as convert2Area. updatePrice uses it to compute each land-use row's
         /// total_wa.
         /// </summary>

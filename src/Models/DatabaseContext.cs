@@ -103,6 +103,21 @@ namespace LTax4.Models {
                         v => TextEncrypt.Encrypt (v),
                         v => TextEncrypt.Decrypt (v)
                     );
+
+                // The views that show a land's dn give the stored text, and read back as Land.dn.
+                modelBuilder.Entity<OwnerDetailsView> ()
+                    .Property (x => x.dn)
+                    .HasConversion (
+                        v => TextEncrypt.Encrypt (v),
+                        v => TextEncrypt.Decrypt (v)
+                    );
+
+                modelBuilder.Entity<OwnerPropertyView> ()
+                    .Property (x => x.dn)
+                    .HasConversion (
+                        v => TextEncrypt.Encrypt (v),
+                        v => TextEncrypt.Decrypt (v)
+                    );
             }
         }
 
@@ -279,6 +294,10 @@ namespace LTax4.Models {
         public DbSet<QueueEntry> Que { get; set; }
         public DbSet<Photo> Photo { get; set; }
         public DbSet<PDS_M> PDS_M { get; set; }
+        public DbSet<OwnerPropertyView> OwnerPropertyView { get; set; }
+        public DbSet<GuildView> GuildView { get; set; }
+        public DbSet<WellView> WellView { get; set; }
+        public DbSet<WaterSupply> WaterSupply { get; set; }
     }
 
 }

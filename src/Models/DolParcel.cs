@@ -69,7 +69,9 @@ namespace LTax4.Models
                 this.general = new General();
                 int year = this.general.getCurrentYear();
 
-                var query = from a in this.cxn.Land
+                // Land.dn is stored encrypted, so the lands are read (and dn decrypted) before the
+                // join with the staged parcel numbers.
+                var query = from a in this.cxn.Land.ToList()
                             join b in this.cxn.DolParcel on a.dn equals b.parcel_no
                             where !string.IsNullOrEmpty(b.parcel_no)
                             where a.annual == year

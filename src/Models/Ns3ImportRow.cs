@@ -213,10 +213,6 @@ namespace LTax4.Models
 
                 L.annual = year;
 
-                // The Land id is the import row's key, and the LandOwner link below depends on
-                // this.
-                L.lid = item.ParcelId;
-
                 L.dn = item.ns3_no;
                 L.l_type = "ต";
                 L.lp = item.page;

@@ -94,7 +94,7 @@ namespace LTax4.Models
 
                        };
 
-            foreach (var c in data)
+            foreach (var c in data.ToList())
             {
 
 

@@ -26,6 +26,12 @@ namespace LTax4.Models
         public string prefix { get; set; }
         public string fname { get; set; }
         public string lname { get; set; }
+        /// <summary>
+        /// Prefix, first name, a space and last name. The view has one row an owner and title deed
+        /// number (dn) the owner holds land under, so an owner with several lands has several rows.
+        /// </summary>
+        public string name { get; set; }
+        public string dn { get; set; }
         public string codept4 { get; set; }
         public string address { get; set; }
         [Column("moo")]

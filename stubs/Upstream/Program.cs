@@ -1,7 +1,8 @@
 // Stand-in for the outside servers the program calls (the DOPA reference data API, the DOL map
 // service, the legacy tax-source and image hosts, Google Cloud Storage), which can't be had here.
-// It answers each GET from the file at the same path under the folder it is given, stores the body
-// of a PUT or POST at that path, and deletes the file on DELETE. It serves plain-http hosts as an
+// It answers each GET from the file at the same path under the folder it is given (a path ending
+// in / names the file without it), stores the body of a PUT or POST at that path, and deletes the
+// file on DELETE. It serves plain-http hosts as an
 // HTTP proxy too (http_proxy), and any host whose URL a setting points at it.
 //   dotnet Upstream.dll FOLDER [URL]   (URL defaults to http://127.0.0.1:8022)
 using System.IO;
@@ -32,7 +33,7 @@ namespace Upstream
 
         private static async Task Answer(HttpContext context, string root)
         {
-            var path = Path.GetFullPath(Path.Combine(root, context.Request.Path.Value.TrimStart('/')));
+            var path = Path.GetFullPath(Path.Combine(root, context.Request.Path.Value.Trim('/')));
             if (!path.StartsWith(root))
             {
                 context.Response.StatusCode = StatusCodes.Status400BadRequest;
