@@ -96,7 +96,7 @@ namespace LTax4.Tests
                 if (m == null) db.Municipal.Add(m = new Municipal { m_name = "เทศบาลตำบลทดสอบ", tambon_id = "999901" });
                 else if (m.tambon_id == null) { m.tambon_id = "999901"; db.Update(m); }
                 foreach (var code in new[] { "999901", m.tambon_id }.Distinct().Where(c => !db.Districts.Any(d => d.district_code == c)))
-                    db.Districts.Add(new Districts { district_code = code, district = "สุไหงโก-ลก", amphoe = "สุไหงโก-ลก", province = "นราธิวาส", zipcode = "96120" });
+                    db.Districts.Add(new Districts { district_code = code, district = "สุไหงโก-ลก", amphoe_code = "9613", amphoe = "สุไหงโก-ลก", province_code = "96", province = "นราธิวาส", zipcode = "96120" });
                 db.SaveChanges();
             }
         }
