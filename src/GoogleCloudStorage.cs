@@ -30,11 +30,12 @@ namespace LTax4
 
                 string jsonPath = configurationBuilder["GoogleCloudStorage:pathToCredentialsFile"];
                 string bucketName = configurationBuilder["GoogleCloudStorage:bucketName"];
+                string baseUri = configurationBuilder["GoogleCloudStorage:baseUri"];
 
                 // The credentials file path is read from the same settings file, so it must point
                 // to a readable service account key.
                 googleCredential = GoogleCredential.FromFile(jsonPath);
-                storageClient = StorageClient.Create(googleCredential);
+                storageClient = baseUri == null ? StorageClient.Create(googleCredential) : new StorageClientBuilder { Credential = googleCredential, BaseUri = baseUri }.Build();
                 this.bucketName = bucketName;
             }
                

@@ -63,6 +63,7 @@ namespace LTax4.Controllers
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
                         file.CopyTo(stream);
+                    }
                         if (ImageExtensions.Contains(Path.GetExtension(fullPath).ToUpperInvariant()) && new FileInfo(fullPath).Length >0)
                         {
                             using (MagickImage image = new MagickImage(fullPath))
@@ -83,7 +84,6 @@ namespace LTax4.Controllers
 
                             }
                         }
-                    }
                 }
 
 

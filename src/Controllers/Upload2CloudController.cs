@@ -44,7 +44,7 @@ namespace LTax4.Controllers
                     var parent = Directory.GetParent(directory.FullName);
                     IConfigurationRoot config = new ConfigurationBuilder()
                          .SetBasePath(parent.FullName)
-                         .AddJsonFile("appsetting.json")
+                         .AddJsonFile("appsettings.json")
                         .Build();
 
                     var Gstorage_bucket = config["Gstorage_bucket"];
@@ -92,7 +92,7 @@ namespace LTax4.Controllers
                     var parent = Directory.GetParent(directory.FullName);
                     IConfigurationRoot config = new ConfigurationBuilder()
                          .SetBasePath(parent.FullName)
-                         .AddJsonFile("appsetting.json")
+                         .AddJsonFile("appsettings.json")
                         .Build();
 
                     var Gstorage_bucket = config["Gstorage_bucket"];
@@ -140,7 +140,7 @@ namespace LTax4.Controllers
                     var parent = Directory.GetParent(directory.FullName);
                     IConfigurationRoot config = new ConfigurationBuilder()
                          .SetBasePath(parent.FullName)
-                         .AddJsonFile("appsetting.json")
+                         .AddJsonFile("appsettings.json")
                         .Build();
 
                     var Gstorage_bucket = config["Gstorage_bucket"];

@@ -23,5 +23,12 @@ namespace LTax4.Models
         public int img_type { get; set; }
         public string img_name { get; set; }
         public DateTime create_at { get; set; }
+
+        public enum TypeImage
+        {
+            LandUsed = 1,
+            Building = 2,
+            Signboard = 3
+        }
     }
 }
