@@ -13,7 +13,7 @@ namespace LTax4.Tests
     public class RealStart : IDisposable
     {
         public static readonly string Src = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../src"));
-        public readonly HttpClient Client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:5095") };
+        public readonly HttpClient Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { BaseAddress = new Uri("http://127.0.0.1:5095") };
         private readonly Process process;
 
         public RealStart()
