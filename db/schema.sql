@@ -251,6 +251,7 @@ CREATE TABLE `land_owner` (
     `owner_id` int NOT NULL,
     `lid` int NOT NULL,
     `line_no` int NOT NULL,
+    `guild_owner_id` int NULL,
     PRIMARY KEY (`id`)
 );
 
@@ -324,6 +325,9 @@ CREATE TABLE `owner` (
     `create_at` datetime(6) NULL,
     `modify_at` datetime(6) NULL,
     `uid` int NOT NULL,
+    `guild_owner_id` int NULL,
+    -- Read by the owner_details view only.
+    `notification_type` int NOT NULL DEFAULT 0,
     PRIMARY KEY (`owner_id`)
 );
 
@@ -492,6 +496,10 @@ CREATE TABLE `pds3` (
     `net_price_by_ratio` double NULL,
     `same_used` int NOT NULL,
     `annual` int NOT NULL,
+    `report_annual_pda` int NULL,
+    `report_annual_pds` int NULL,
+    `notification_type` int NOT NULL,
+    `guild_owner_id` int NULL,
     `reduce_tax_code` int NULL,
     `reduce_tax_percent` double NULL,
     `reduce_tax` double NULL,
@@ -1002,7 +1010,8 @@ CREATE TABLE `system_hide_tmp` (
 CREATE VIEW `owner_details` AS
 SELECT DISTINCT o.owner_id, o.o_type, o.prefix, o.fname, o.lname, o.codept4, o.address, o.moo, o.soi, o.road,
        t.tambon_name, a.amphoe_name, p.province_name, o.zip_code, o.pop_id,
-       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name, l.dn
+       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name, l.dn,
+       o.notification_type, o.guild_owner_id
 FROM `owner` o
 LEFT JOIN `sys_tambon` t ON t.tambon_id = o.tambon_id
 LEFT JOIN `sys_amphoe` a ON a.amphoe_id = o.amphoe_id

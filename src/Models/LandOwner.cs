@@ -14,6 +14,7 @@ namespace LTax4.Models
         public int owner_id { get; set; }
         public int lid { get; set; }
         public int line_no { get; set; }        
+        public int? guild_owner_id { get; set; }
     }
 
     /// <summary>

@@ -44,6 +44,7 @@ namespace LTax4.Models
         public DateTime? create_at { get; set; }
         public DateTime? modify_at { get; set; }
         public int uid { get; set; }
+        public int? guild_owner_id { get; set; }
         
     }
 }

@@ -32,6 +32,8 @@ namespace LTax4.Models
         /// </summary>
         public string name { get; set; }
         public string dn { get; set; }
+        public int notification_type { get; set; }
+        public int? guild_owner_id { get; set; }
         public string codept4 { get; set; }
         public string address { get; set; }
         [Column("moo")]

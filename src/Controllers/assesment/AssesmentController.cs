@@ -438,7 +438,7 @@ namespace LTax4.Controllers.assesment
                        select new { b };
             double net_b_price;
             double all_area;
-            foreach (var row in bqry)
+            foreach (var row in bqry.ToList())
             {
                 model = new bPropery();
                 net_b_price = Convert.ToDouble(row.b.net_b_price);

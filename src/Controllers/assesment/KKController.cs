@@ -56,7 +56,7 @@ namespace LTax4.Controllers.assesment
                         .Join(_context.Owner, a => a.owner_id, b => b.owner_id, (a, b) => new { c = a, d = b })
                         .Where(a => a.d.o_type == 1)
                         .OrderBy(a => a.d.fname)
-                        .Select(a => new { a.c, a.d })
+                        .Select(a => new { a.c, a.d }).ToList()
                     )
                     {
                         var aa = new TaxReportRow
@@ -82,7 +82,7 @@ namespace LTax4.Controllers.assesment
                         .Where(a => a.d.codept4.StartsWith(search.search_text))
                         .Where(a => a.d.o_type == 1)
                         .OrderBy(a => a.d.fname)
-                        .Select(a => new { a.c, a.d })
+                        .Select(a => new { a.c, a.d }).ToList()
                     )
                     {
                         var aa = new TaxReportRow
@@ -107,7 +107,7 @@ namespace LTax4.Controllers.assesment
                     .Where(a => a.net_tax > 0)
                     .Join(_context.Owner, a => a.owner_id, b => b.owner_id, (a, b) => new { c = a, d = b })
                     .Where(a => a.d.o_type != 1)
-                    .Select(a => new { a.c, a.d })
+                    .Select(a => new { a.c, a.d }).ToList()
                 )
                 {
                     var item = new TaxReportRow
@@ -140,7 +140,7 @@ namespace LTax4.Controllers.assesment
                     .Join(_context.Owner, a => a.owner_id, b => b.owner_id, (a, b) => new { c = a, d = b })
                     .Where(a => a.d.codept4.StartsWith(search.search_text))                    
                     .Where(a => a.d.o_type == 1)
-                    .Select(a => new { a.c, a.d })
+                    .Select(a => new { a.c, a.d }).ToList()
                 )
                 {
                     var aa = new TaxReportRow
@@ -169,7 +169,7 @@ namespace LTax4.Controllers.assesment
                     .Where(a => a.net_tax > 0)
                     .Join(_context.Owner, a => a.owner_id, b => b.owner_id, (a, b) => new { c = a, d = b })
                     .Where(a => a.d.o_type != 1)
-                    .Select(a => new { a.c, a.d })
+                    .Select(a => new { a.c, a.d }).ToList()
                 )
                 {
                     var aa = new TaxReportRow

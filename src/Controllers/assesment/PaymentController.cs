@@ -178,7 +178,7 @@ namespace LTax4.Controllers.assesment
             int index = sNo.IndexOf('.') + 1;
             sNo = sNo.Substring(index, sNo.Length - index);
             rep.total_pay_satang = Convert.ToInt32(sNo);
-            var sNo2 = String.Format("{0:0.00}", number);
+            var sNo2 = String.Format("{0:0.00}", Convert.ToDecimal(pay.tax));
             int index2 = sNo2.IndexOf('.') + 1;
             sNo2 = sNo2.Substring(index2, sNo2.Length - index2);
             rep.tax_satang = Convert.ToInt32(sNo2);

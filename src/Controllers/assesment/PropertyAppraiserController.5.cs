@@ -38,7 +38,7 @@ namespace LTax4.Controllers.assesment
             ;
             List<AppraisalRow> pad = new List<AppraisalRow>();
             var pa1 = dbContext.PA.FirstOrDefault(p => p.pa_id == pa_id);
-            foreach (var p in pds)
+            foreach (var p in pds.ToList())
             {
                 Console.WriteLine("net price => " + p.c.b_net_price);
                 AppraisalRow pas = new AppraisalRow();

@@ -23,9 +23,9 @@ namespace LTax4.Controllers.assesment
 
         double SumTotalTaxByPaid(int a) {
             var result = from pa in dbContext.PA_PDS_LIST join pd in dbContext.PDS3_NEW on pa.pds_id equals pd.id select new {pa, pd};
-            // Joins each property item of appraisal a to its PDS3_NEW row; an appraisal with no
-            // items sums to 0.
-            var r = result.Where(w => w.pa.paid == a).Select(w => w.pd);
+            // Joins each pds3 item (asset_type 3) of appraisal a to its PDS3_NEW row; an appraisal
+            // with no items sums to 0.
+            var r = result.Where(w => w.pa.paid == a && w.pa.asset_type == 3).Select(w => w.pd);
 
             double sum = 0.0;
             foreach(var o in r){

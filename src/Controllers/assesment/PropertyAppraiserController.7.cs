@@ -11,7 +11,6 @@ using Z.EntityFramework.Extensions;
 using LTax4.Helper;
 using OfficeOpenXml;
 using LTax4.Models.report;
-using Syncfusion.Licensing;
 using LTax4.Models.assesment;
 
 namespace LTax4.Controllers.assesment
@@ -108,9 +107,9 @@ namespace LTax4.Controllers.assesment
             foreach (var i in hash_lists)
             {
 
-                // Each link's id is used as the PDS3_NEW key. Links with no matching survey record
-                // are skipped, but they are still deleted below.
-                pds3 = dbContext.PDS3_NEW.Find(i.id);
+                // Each link's pds_id is the PDS3_NEW key. Links with no matching survey record are
+                // skipped, but they are still deleted below.
+                pds3 = dbContext.PDS3_NEW.Find(i.pds_id);
                 if (pds3 != null)
                 {
                     // Setting flag_pds7 to 0 releases the survey record so it is no longer marked

@@ -16,7 +16,6 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Google.Apis.Storage.v1.Data;
 using Google.Cloud.Storage.V1;
-using DevExpress.Office.NumberConverters;
 using SixLabors.ImageSharp;
 
 namespace LTax4.Controllers.assesment
@@ -82,6 +81,17 @@ namespace LTax4.Controllers.assesment
             public int annual { get; set; }
             public int search_type { get; set; }
             public string search_text { get; set; }
+        }
+
+        /// <summary>
+        /// The search_type values of PASearch.
+        /// </summary>
+        public enum PaPdsSearchType
+        {
+            PDS,
+            DN,
+            NAME,
+            CONDO
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace LTax4.Controllers.assesment {
             var query = from pp in dbContext.PDS3_NEW
                         where pp.flag == 0
                         select pp;
-            var pp1 = query.Select(p => p);
+            var pp1 = query.Select(p => p).ToList();
             List<PDS3_NEW> a = new List<PDS3_NEW>();
             foreach (PDS3_NEW c in pp1) {
                     int lid = c.lid;

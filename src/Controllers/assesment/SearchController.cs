@@ -113,7 +113,7 @@ namespace LTax4.Controllers.assesment
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
                             oa.assesment_status == 0 && oa.DisplayName == model.text && oa.asset_type == 1
-                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking();
+                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
                     SearchProp spo = new SearchProp();
@@ -152,7 +152,7 @@ namespace LTax4.Controllers.assesment
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
                             oa.assesment_status == 0 && oa.DisplayName == model.text && oa.parcel_code.Equals(model.text)
-                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking();
+                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
                     SearchProp spo = new SearchProp();
@@ -191,7 +191,7 @@ namespace LTax4.Controllers.assesment
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
                             oa.assesment_status == 0 && o.fname.Contains(model.text)
-                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking();
+                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
                     SearchProp spo = new SearchProp();
@@ -230,7 +230,7 @@ namespace LTax4.Controllers.assesment
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
                             oa.assesment_status == 0 && o.pop_id == model.text
-                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking();
+                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
                     SearchProp spo = new SearchProp();
@@ -269,7 +269,7 @@ namespace LTax4.Controllers.assesment
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
                             oa.assesment_status == 0
-                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking();
+                            select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
                     SearchProp spo = new SearchProp();

@@ -91,6 +91,10 @@ namespace LTax4.Models.report
         public double? net_price_by_ratio { get; set; }
         public int same_used { get; set; }
         public int annual { get; set; }
+        public int? report_annual_pda { get; set; }
+        public int? report_annual_pds { get; set; }
+        public int notification_type { get; set; }
+        public int? guild_owner_id { get; set; }
         public int? reduce_tax_code { get; set; }
         public double? reduce_tax_percent { get; set; }
         public double? reduce_tax { get; set; }
