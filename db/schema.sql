@@ -1006,11 +1006,11 @@ CREATE TABLE `system_hide_tmp` (
 
 -- Views.
 
--- One row an owner and title deed number the owner holds land under (dn NULL for none).
+-- One row an owner and title deed number the owner holds land under (dn empty for none).
 CREATE VIEW `owner_details` AS
 SELECT DISTINCT o.owner_id, o.o_type, o.prefix, o.fname, o.lname, o.codept4, o.address, o.moo, o.soi, o.road,
        t.tambon_name, a.amphoe_name, p.province_name, o.zip_code, o.pop_id,
-       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name, l.dn,
+       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name, IFNULL(l.dn, '') AS dn,
        o.notification_type, o.guild_owner_id
 FROM `owner` o
 LEFT JOIN `sys_tambon` t ON t.tambon_id = o.tambon_id

@@ -128,7 +128,7 @@ namespace LTax4.Controllers.assesment
             }
             else if (searchType == (int)PaPdsSearchType.DN)
             {
-                var tmpSearch = ownerPDatas.Where(c => c.dn != null && c.dn.Contains(searchText)).Select(x => { x.name = x.prefix + x.fname + '\u0020' + x.lname; return x; });
+                var tmpSearch = ownerPDatas.Where(c => c.dn.Contains(searchText)).Select(x => { x.name = x.prefix + x.fname + '\u0020' + x.lname; return x; });
                 return Ok(tmpSearch);
 
             }
