@@ -13,6 +13,7 @@ using CsvHelper;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Configuration;
 using OfficeOpenXml;
+using Microsoft.EntityFrameworkCore;
 
 namespace LTax4.Controllers
 {
@@ -36,7 +37,7 @@ namespace LTax4.Controllers
             var dir = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
             dir = Directory.GetParent(dir.FullName);
 
-            if (System.IO.File.Exists(dir.FullName + @"\config.json"))
+            if (System.IO.File.Exists(dir.FullName + @"/config.json"))
             {
 
                 var builder = new ConfigurationBuilder()
@@ -156,7 +157,7 @@ namespace LTax4.Controllers
 
             using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
             {
-                List<dynamic> result = conn.Query("SELECT no FROM PDS_M WHERE annual=@annual AND sent_status=1 GROUP BY no", new { annual }).ToList();
+                List<dynamic> result = conn.Query("SELECT sent_no AS no FROM PDS_M WHERE annual=@annual AND sent_status=1 GROUP BY no", new { annual }).ToList();
 
                 return Ok(result);
             }

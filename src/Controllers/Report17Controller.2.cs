@@ -54,7 +54,7 @@ namespace LTax4.Controllers
             items.Add(data);
 
             LTax4.Models.OwnerDetailsView owner = Own;
-            FileStream fileStreamPath = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"\RES\PDS6.doc", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            FileStream fileStreamPath = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"/RES/PDS6.doc", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             WordDocument wordDocument = new WordDocument(fileStreamPath, FormatType.Docx);
             string address = owner.address;
             if (null != owner.MooNumber && !owner.MooNumber.Equals(string.Empty))

@@ -43,7 +43,7 @@ namespace LTax4.Controllers
                 // current time.
                 DateTime.TryParse(a.pa_date.ToString(), out ndate);
                 ndate.ToString("yyyy", culture);
-                res.rec_date = "วันที่ " + ndate.ToString("d", culture) + " " + ndate.ToString("MMMM", culture) + " พ.ศ. " + ndate.ToString("yyyy", culture);
+                res.rec_date = "วันที่ " + ndate.ToString("%d", culture) + " " + ndate.ToString("MMMM", culture) + " พ.ศ. " + ndate.ToString("yyyy", culture);
                 res.org_name = org_name;
                 res.tax = a.net_tax;
                 var a_e= Convert.ToDecimal(a.net_tax);

@@ -94,17 +94,17 @@ namespace LTax4.Controllers
             var query = dbContext.PDS4_NEW.Where(m => m.annual == annual && m.owner_id == owner_id).Select(m => m).ToList();
             // If no owner matches owner_id this is null, and the loop below throws as soon as any
             // row exists.
-            var owner = dbContext.Owner.Where(m => m.owner_id == owner_id).FirstOrDefault();
-            // Owner name and address come from the Owner table and overwrite the values on each
+            var owner = dbContext.OwnerDetailsView.Where(m => m.owner_id == owner_id).FirstOrDefault();
+            // Owner name and address come from the owner's details and overwrite the values on each
             // row.
             query.ForEach(m =>
             {
-                m.owner_name = owner.owner_name;
-                m.owner_name_mi = owner.owner_name_mi;
-                m.owner_name_sfx = owner.owner_name_sfx;
-                m.owner_addr = owner.owner_addr;
-                m.city = owner.owner_city;
-                m.zip_code = owner.owner_zip_code;
+                m.owner_name = owner.fname;
+                m.owner_name_mi = owner.prefix;
+                m.owner_name_sfx = owner.lname;
+                m.owner_addr = owner.address;
+                m.city = owner.amphoe_name;
+                m.zip_code = owner.zip_code;
 
                 m.org_name = org_name;
             });

@@ -111,11 +111,11 @@ namespace LTax4.Controllers
             b.rec_no="เลขที่รับแบบแสดงรายการภาษี. " + pa.pa_no.ToString();
             List<int> land_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==3).Select(e=>e.pds_id).ToList();
             int count_land = dbContext.PDS3_NEW.Where(e=>land_ids.Contains(e.id) && e.l_first==1 && e.flag==0).Select(e=>e).Count();
-            List<int> building_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==4).Select(e=>e.pds_id).ToList();
+            List<int> building_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==3).Select(e=>e.pds_id).ToList();
 
             int count_building = dbContext.PDS3_NEW.Where(e=>building_ids.Contains(e.id) && e.b_first==1 && e.flag==0).Select(e=>e).Count();
             
-            List<int> condo_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==2).Select(e=>e.pds_id).ToList();
+            List<int> condo_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==4).Select(e=>e.pds_id).ToList();
 
 
             int count_condo = dbContext.PDS4_NEW.Where(e=>condo_ids.Contains(e.id)).Select(e=>e).Count();
@@ -170,7 +170,7 @@ namespace LTax4.Controllers
             dataRow["province"] = "จ.(จังหวัด) "+owner.province_name;
             dataRow["zipcode"] = owner.zip_code;
             
-            dataRow["paid_annual"] = pa.paid_domain_no.ToString() + "/" + pa.annual.ToString();
+            dataRow["paid_annual"] = pa.pa_no.ToString() + "/" + pa.annual.ToString();
             dt.Rows.Add(dataRow);
 
             document.MailMerge.Execute(dt);

@@ -586,7 +586,7 @@ namespace LTax4.Helper
                             mixused = lu.lu_type == 5 ? lu.total_wa : null,
                             lu_type = lu.lu_type, lu_area = lu.total_wa, remark = land.notes,
                             l_first = rows.Count == 0 ? 1 : 0, b_first = u == null || u == uses[0] ? 1 : 0,
-                            pds_no = pdsNo, flag = 0, annual = year
+                            pds_no = pdsNo, flag = 0, flag_pds7 = 0, annual = year
                         };
                         if (b != null)
                         {

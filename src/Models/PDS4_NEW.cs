@@ -73,6 +73,18 @@ namespace LTax4.Models
         public string org_name { get; set; }
         [NotMapped]
         public string name { get; set; }
+        [NotMapped]
+        public string owner_name { get; set; }
+        [NotMapped]
+        public string owner_name_mi { get; set; }
+        [NotMapped]
+        public string owner_name_sfx { get; set; }
+        [NotMapped]
+        public string owner_addr { get; set; }
+        [NotMapped]
+        public string city { get; set; }
+        [NotMapped]
+        public string zip_code { get; set; }
 
 
 

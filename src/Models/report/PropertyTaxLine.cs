@@ -909,5 +909,18 @@ namespace LTax4.Models.report
                 _owner_name = value;
             }
         }
+        //-เจ้าของ
+        private Owner _Owner;
+        public Owner Owner
+        {
+            get
+            {
+                return _Owner;
+            }
+            set
+            {
+                _Owner = value;
+            }
+        }
     }
 }
