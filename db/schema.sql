@@ -423,6 +423,8 @@ CREATE TABLE `pds_m` (
     `sent_no` int NOT NULL,
     `create_at` datetime(6) NOT NULL,
     `modify_at` datetime(6) NULL,
+    -- The sent notices list (given SQL) reads the send number as `no`.
+    `no` int AS (`sent_no`) VIRTUAL,
     PRIMARY KEY (`id`)
 );
 

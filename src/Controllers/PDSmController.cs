@@ -157,7 +157,7 @@ namespace LTax4.Controllers
 
             using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
             {
-                List<dynamic> result = conn.Query("SELECT sent_no AS no FROM PDS_M WHERE annual=@annual AND sent_status=1 GROUP BY no", new { annual }).ToList();
+                List<dynamic> result = conn.Query("SELECT no FROM PDS_M WHERE annual=@annual AND sent_status=1 GROUP BY no", new { annual }).ToList();
 
                 return Ok(result);
             }
