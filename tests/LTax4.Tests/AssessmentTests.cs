@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using LTax4.Models;
 using LTax4.Models.assesment;
@@ -18,8 +17,6 @@ namespace LTax4.Tests
     {
         private readonly LTaxApp app;
         public AssessmentTests(LTaxApp app) { this.app = app; }
-
-        private static StringContent Body(JToken json) => new StringContent(json.ToString(), Encoding.UTF8, "application/json");
 
         /// <summary>
         /// An owner with a mixed-use land use of the year (100,000), a main home on it (300,000; 60 m²
@@ -79,13 +76,13 @@ namespace LTax4.Tests
             building["as_flag"] = "Y";
             building["totalTax"] = 30.0;
             building["netTax"] = 30.0;
-            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("api/assesement/pa/" + building["pa_id"], Body(building))).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("api/assesement/pa/" + building["pa_id"], Api.Body(building))).StatusCode);
             var sheet = (await (await client.GetAsync($"api/assesement/{id}")).Json())["assestment"];
             Assert.Equal((300000.0, 30.0), ((double)sheet["totalPrice"], (double)sheet["netTax"]));
             sheet["remark"] = "ตรวจแล้ว";
-            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync($"api/assesement/{id}", Body(sheet))).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync($"api/assesement/{id}", Api.Body(sheet))).StatusCode);
 
-            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync($"api/assesement/finish/{id}", Body(sheet))).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync($"api/assesement/finish/{id}", Api.Body(sheet))).StatusCode);
             var done = await (await client.GetAsync($"api/assesement/{id}")).Json();
             Assert.Equal((2, "ตรวจแล้ว"), ((int)done["assestment"]["as_status"], (string)done["assestment"]["remark"]));
             Assert.Equal(p.bid, (int)done["cPropertiesAssessment"].Single()["bid"]);
@@ -147,7 +144,7 @@ namespace LTax4.Tests
 
             pa["pa_no"] = "ภดส" + year;
             pa["net_tax"] = 1.25;
-            Assert.Equal("ภดส" + year, (string)(await (await client.PutAsync($"api/PropertyAppraiser/{pa_id}", Body(pa))).Json())["pa_no"]);
+            Assert.Equal("ภดส" + year, (string)(await (await client.PutAsync($"api/PropertyAppraiser/{pa_id}", Api.Body(pa))).Json())["pa_no"]);
             var listed = (await (await client.GetAsync($"api/PropertyAppraiser/json/{year}")).Json()).Single();
             Assert.Equal(("นายแจ้ง2621 ใจดี", "ภดส2621", 1.25), ((string)listed["name"], (string)listed["paNo"], (double)listed["tax"]));
             foreach (var path in new[] { $"1/แจ้ง{year}", "2/3960100012345" })
@@ -257,7 +254,7 @@ namespace LTax4.Tests
             Assert.Contains(await (await client.GetAsync("/api/dissents")).Json(), d => (int)d["ds_id"] == id);
             filed["ds_status"] = 1;
             filed["ds_staff_comment"] = "รับเรื่อง";
-            await client.PutAsync($"/api/dissent/{id}", Body(filed));
+            await client.PutAsync($"/api/dissent/{id}", Api.Body(filed));
             var read = await (await client.GetAsync($"/api/dissent/{id}")).Json();
             Assert.Equal((1, "รับเรื่อง", "ผู้คัดค้าน"), ((int)read["ds_status"], (string)read["ds_staff_comment"], (string)read["ds_name"]));
             Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"/api/dissent/{id}")).StatusCode);

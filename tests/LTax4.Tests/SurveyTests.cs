@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using LTax4.Helper;
 using LTax4.Models;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
@@ -28,24 +27,11 @@ namespace LTax4.Tests
 
         private static readonly string Doc = "S" + new Random().Next(100000, 999999);
 
-        private static int CurrentYear()
-        {
-            using (var db = new DatabaseContext())
-            {
-                if (!db.Annual.Any(a => a.current == 1))
-                {
-                    db.Annual.Add(new Annual { annual = 2568, current = 1 });
-                    db.SaveChanges();
-                }
-            }
-            return new General().getCurrentYear();
-        }
-
         private static int AddLand(string dn, string price)
         {
             using (var db = new DatabaseContext())
             {
-                var land = new Land { annual = CurrentYear(), dn = dn, sn = "7", Rai = "1", Ngan = "2", Wah = "50", price = price };
+                var land = new Land { annual = DolTests.CurrentYear(), dn = dn, sn = "7", Rai = "1", Ngan = "2", Wah = "50", price = price };
                 db.Land.Add(land);
                 db.SaveChanges();
                 return land.lid;
