@@ -1008,18 +1008,16 @@ CREATE TABLE `system_hide_tmp` (
 
 -- Views.
 
--- One row an owner and title deed number the owner holds land under (dn empty for none).
+-- One row an owner.
 CREATE VIEW `owner_details` AS
-SELECT DISTINCT o.owner_id, o.o_type, o.prefix, o.fname, o.lname, o.codept4, o.address, o.moo, o.soi, o.road,
+SELECT o.owner_id, o.o_type, o.prefix, o.fname, o.lname, o.codept4, o.address, o.moo, o.soi, o.road,
        t.tambon_name, a.amphoe_name, p.province_name, o.zip_code, o.pop_id,
-       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name, IFNULL(l.dn, '') AS dn,
+       CONCAT(IFNULL(o.prefix, ''), IFNULL(o.fname, ''), ' ', IFNULL(o.lname, '')) AS name,
        o.notification_type, o.guild_owner_id
 FROM `owner` o
 LEFT JOIN `sys_tambon` t ON t.tambon_id = o.tambon_id
 LEFT JOIN `sys_amphoe` a ON a.amphoe_id = o.amphoe_id
-LEFT JOIN `sys_province` p ON p.province_id = o.province_id
-LEFT JOIN `land_owner` lo ON lo.owner_id = o.owner_id
-LEFT JOIN `land` l ON l.lid = lo.lid;
+LEFT JOIN `sys_province` p ON p.province_id = o.province_id;
 
 CREATE VIEW `condo_owner_detail` AS
 SELECT co.line_no, co.cdr_id, o.prefix, o.fname, o.lname, o.pop_id

@@ -194,7 +194,8 @@ namespace LTax4.Controllers
                     && lf.flag.Equals(0)
                     && (lf.parcel_code.Equals(pc))
                     let dis = (from d in _context.Districts where d.district_code.Equals(lf.tambon_id) select d.district).FirstOrDefault()
-                    join fn in _context.OwnerDetailsView on lf.dn equals fn.dn
+                    join lo in _context.LandOwner on lf.lid equals lo.lid
+                    join fn in _context.OwnerDetailsView on lo.owner_id equals fn.owner_id
                     select new { fn, lf, dis }).AsEnumerable()
                     let fn = r.fn
                     let lf = r.lf
@@ -203,9 +204,9 @@ namespace LTax4.Controllers
                     {
                         d = fn,
                         l = lf,
-                        downs = (from p in ls where p.dn.Equals(fn.dn) select p.oname).ToList(),
-                        pt = (from p in ls where p.dn.Equals(fn.dn) select p.price).ToList(),
-                        pnd = (from p in ls where p.dn.Equals(fn.dn) select p.nm_in_land).ToList(),
+                        downs = (from p in ls where p.dn.Equals(lf.dn) select p.oname).ToList(),
+                        pt = (from p in ls where p.dn.Equals(lf.dn) select p.price).ToList(),
+                        pnd = (from p in ls where p.dn.Equals(lf.dn) select p.nm_in_land).ToList(),
                         dis
                     };
             var result = q.ToList();
@@ -228,8 +229,8 @@ namespace LTax4.Controllers
                            total_price = l.l.total_price,
                            noted = l.l.notes,
 
-                           owners = (from o in guildview where o.dn.Equals(l.d.dn) select o).ToList(),
-                           groundpath = (from o in wellview where o.dn.Equals(l.d.dn) select o).ToList()
+                           owners = (from o in guildview where o.dn.Equals(l.l.dn) select o).ToList(),
+                           groundpath = (from o in wellview where o.dn.Equals(l.l.dn) select o).ToList()
                        };
 
             return Ok(data);
@@ -243,7 +244,8 @@ namespace LTax4.Controllers
                       && lf.flag.Equals(0)
                       && lf.parcel_code.Equals(value.pc)
                       let dis = (from d in _context.Districts where d.district_code.Equals(lf.tambon_id) select d.district).FirstOrDefault()
-                      join fn in _context.OwnerDetailsView on lf.dn equals fn.dn
+                      join lo in _context.LandOwner on lf.lid equals lo.lid
+                      join fn in _context.OwnerDetailsView on lo.owner_id equals fn.owner_id
                       select new
                       {
                           d = fn,

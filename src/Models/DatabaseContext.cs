@@ -105,13 +105,6 @@ namespace LTax4.Models {
                     );
 
                 // The views that show a land's dn give the stored text, and read back as Land.dn.
-                modelBuilder.Entity<OwnerDetailsView> ()
-                    .Property (x => x.dn)
-                    .HasConversion (
-                        v => TextEncrypt.Encrypt (v),
-                        v => TextEncrypt.Decrypt (v)
-                    );
-
                 modelBuilder.Entity<OwnerPropertyView> ()
                     .Property (x => x.dn)
                     .HasConversion (

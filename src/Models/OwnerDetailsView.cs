@@ -27,11 +27,9 @@ namespace LTax4.Models
         public string fname { get; set; }
         public string lname { get; set; }
         /// <summary>
-        /// Prefix, first name, a space and last name. The view has one row an owner and title deed
-        /// number (dn) the owner holds land under, so an owner with several lands has several rows.
+        /// Prefix, first name, a space and last name.
         /// </summary>
         public string name { get; set; }
-        public string dn { get; set; }
         public int notification_type { get; set; }
         public int? guild_owner_id { get; set; }
         public string codept4 { get; set; }

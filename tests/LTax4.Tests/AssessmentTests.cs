@@ -104,6 +104,7 @@ namespace LTax4.Tests
             var client = app.Client();
             await client.PostAsync($"api/report/pds3/{year}", null);
             int pds3 = Seed.Roll(year, lid).Single().id, pds4;
+            Seed.Parcel(year, owner);
             using (var db = new DatabaseContext())
             {
                 var room = new Cd_room { annual = year, total_area = 40, total_price = 800000 };
@@ -210,6 +211,7 @@ namespace LTax4.Tests
             Assert.Equal(new[] { roomOwner }, await Search(0, $"ค้นหา{year} ห้องชุด"));
             Assert.Equal(new[] { landOwner, roomOwner }, await Search(0, "ค้นหา" + year));
             Assert.Equal(new[] { landOwner }, await Search(1, "77" + landOwner));
+            Assert.Equal(new[] { landOwner }, await Search(1, "CD" + year));
             Assert.Equal(new[] { landOwner, roomOwner }, await Search(2, ""));
             Assert.Equal(new[] { roomOwner }, await Search(3, "CD" + year));
         }
@@ -219,6 +221,8 @@ namespace LTax4.Tests
         {
             const int year = 2623;
             int owner = Seed.Owner("สินทรัพย์" + year);
+            Seed.Parcel(year, owner);
+            Seed.Parcel(year, owner);
             using (var db = new DatabaseContext())
             {
                 var parcel = new Land { annual = year, dn = "AS" + year, sn = "5", Rai = "1", Ngan = "2", Wah = "3" };

@@ -28,6 +28,7 @@ namespace LTax4.Tests
             int owner_id = await Assets.Owner(client, "3700000000007");
             int lid = (int)(await Assets.Land(client, 2577, "11F22อาคาร", "9401", owner_id))["land"]["lid"];
             int luid = await Assets.LandUse(client, lid, 1);
+            await Assets.Land(client, 2577, "11F23อาคาร", "9402", owner_id);
             var building = new JObject { ["annual"] = 2577, ["ref_luid"] = luid, ["oid"] = owner_id, ["b_type"] = b_type, ["address"] = "12/3", ["no_floor"] = "2", ["all_area"] = 120, ["main_home"] = 1 };
             var created = await client.PostAsync("/api/Building", Api.Body(building));
             Assert.Equal(HttpStatusCode.Created, created.StatusCode);

@@ -37,6 +37,8 @@ namespace LTax4.Tests
             Assert.Equal("1234", (string)condo["land"].Single()["dn"]);
 
             int owner_id = await Assets.Owner(client, "3900000000009", "วิไล", "รักดี");
+            await Assets.Land(client, 2579, "55H67ห้อง", "1235", owner_id);
+            await Assets.Land(client, 2579, "55H68ห้อง", "1236", owner_id);
             int cdrid = (int)(await (await client.PostAsync("/api/condo/room", Api.Body(new { cdid, annual = 2579, floor = "3", address = "77/1", total_area = 30, use_type = 2 }))).Json())["cdrid"];
             Assert.Equal(1, (int)(await (await client.PostAsync($"/api/condo/room/{cdrid}/owner/{owner_id}", null)).Json())["line_no"]);
             var rooms = await (await client.GetAsync($"/api/condo/{cdid}/room")).Json();

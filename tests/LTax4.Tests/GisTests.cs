@@ -129,7 +129,10 @@ namespace LTax4.Tests
                 db.Land.Add(land);
                 db.Owner.Add(owner);
                 db.SaveChanges();
-                db.LandOwner.Add(new LandOwner { lid = land.lid, owner_id = owner.owner_id, line_no = 1 });
+                var other = new Land { annual = year, dn = "LI-0", parcel_code = "03C03000", flag = 0 };
+                db.Land.Add(other);
+                db.SaveChanges();
+                db.LandOwner.AddRange(new LandOwner { lid = land.lid, owner_id = owner.owner_id, line_no = 1 }, new LandOwner { lid = other.lid, owner_id = owner.owner_id, line_no = 1 });
                 db.GuildView.Add(new GuildView { annual = year, flag = 0, dn = "LI-1" });
                 db.WellView.Add(new WellView { annual = year, flag = 0, dn = "LI-1" });
                 db.WaterSupply.Add(new WaterSupply { dn = "LI-1", power = "2HP" });

@@ -61,7 +61,9 @@ namespace LTax4.Tests
 
             var listed = (await (await client.GetAsync("/api/owner/list/2566")).Json()).Single(o => (int)o["owner_id"] == id);
             Assert.Equal("ท่าสาป", (string)listed["tambon_name"]);
-            Assert.Contains((await (await client.GetAsync("/api/owners")).Json()), o => (int)o["owner_id"] == id);
+            await Assets.Land(client, 2566, "13B01เจ้าของ", "8101", id);
+            await Assets.Land(client, 2566, "13B02เจ้าของ", "8102", id);
+            Assert.Single((await (await client.GetAsync("/api/owners")).Json()), o => (int)o["owner_id"] == id);
             Assert.Contains("ตำบล/แขวงท่าสาป", (string)(await (await client.GetAsync("/api/owners/detail/" + id)).Json())["long_address"]);
             Assert.Equal(id, (int)(await (await client.PostAsync("/api/owner/checkDup", Api.Body(new { pop_id = "3100000000001" }))).Json())["id"]);
 

@@ -112,12 +112,16 @@ namespace LTax4.Tests
             }
         }
 
-        /// <summary>A parcel of the year owned by owner (line 1), priced 250 a wah, with one land use of 100 wah.</summary>
+        /// <summary>
+        /// A parcel of the year owned by owner (line 1), priced 250 a wah, with one land use of 100 wah.
+        /// The owner's first parcel has the deed number 77{owner}, the n-th 77{owner}-{n}.
+        /// </summary>
         public static int Parcel(int year, int owner, int lu_type = 1, string price = "250", bool used = true)
         {
             using (var db = new DatabaseContext())
             {
-                var land = new Land { annual = year, parcel_code = $"96A{owner}-{++parcels}", l_type = "CH", dn = "77" + owner, price = price, Rai = "0", Ngan = "1", Wah = "0", tambon_id = "999901" };
+                int held = db.LandOwner.Count(o => o.owner_id == owner);
+                var land = new Land { annual = year, parcel_code = $"96A{owner}-{++parcels}", l_type = "CH", dn = "77" + owner + (held > 0 ? "-" + (held + 1) : ""), price = price, Rai = "0", Ngan = "1", Wah = "0", tambon_id = "999901" };
                 db.Land.Add(land);
                 db.SaveChanges();
                 db.LandOwner.Add(new LandOwner { lid = land.lid, owner_id = owner, line_no = 1 });
@@ -233,6 +237,7 @@ namespace LTax4.Tests
             int first = Seed.Owner("Anan");
             int second = Seed.Owner("Boon");
             Seed.Parcel(year, first);
+            Seed.Parcel(year, first);
             Seed.Parcel(year, second);
             using (var db = new DatabaseContext())
             {
@@ -241,7 +246,9 @@ namespace LTax4.Tests
             }
             await client.PostAsync($"api/report/pds3/{year}", null);
 
-            var notice = (await (await client.GetAsync($"/api/report/pds3p/json/{year}/{first}")).Json()).Single();
+            var rows = await (await client.GetAsync($"/api/report/pds3p/json/{year}/{first}")).Json();
+            Assert.Equal(2, rows.Count());
+            var notice = rows[0];
             Assert.Equal("นายAnan ใจดี", (string)notice["personName"]);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"/api/report/pds3/check/{year}/{first}")).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"/api/report/pds3/check/{year + 1}/{first}")).StatusCode);
@@ -275,6 +282,8 @@ namespace LTax4.Tests
             const int year = 2574;
             var client = app.Client();
             int owner = Seed.Owner("Condo");
+            Seed.Parcel(year, owner);
+            Seed.Parcel(year, owner);
             int room;
             using (var db = new DatabaseContext())
             {
@@ -414,6 +423,8 @@ namespace LTax4.Tests
             const int year = 2578;
             var client = app.Client();
             int owner = Seed.Owner("Sign");
+            Seed.Parcel(year, owner);
+            Seed.Parcel(year, owner);
             int type;
             using (var db = new DatabaseContext())
             {
