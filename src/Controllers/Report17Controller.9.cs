@@ -20,14 +20,14 @@ namespace LTax4.Controllers
             var municipal_name = (new General()).getMunicipal();
 
             // Rows are included only if they are unflagged (flag 0), belong to the given year and
-            // pa_id, and name the owner as either land owner or building owner. They are read
-            // without tracking because they are never saved.
+            // pa_id (linked as asset_type 3), and name the owner as either land owner or building
+            // owner. They are read without tracking because they are never saved.
             var pds_list = dbContext.PDS3_NEW
                 .Join(dbContext.PA_PDS_LIST,
                       pds => pds.id,
                       parent => parent.pds_id,
                       (pds, parent) => new { p1 = pds, p2 = parent })
-                .Where(x => x.p2.paid == pa_id)
+                .Where(x => x.p2.paid == pa_id && x.p2.asset_type == 3)
                 .Where(x => x.p1.annual == annual)
                 .Where(x => x.p1.l_owner_id == owner_input || x.p1.b_owner_id == owner_input)
                 .Where(x => x.p1.flag == 0)

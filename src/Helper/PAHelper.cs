@@ -91,7 +91,7 @@ namespace LTax4.Helper
         {
             var pds3_net = ctx.PA_PDS_LIST
                 .Join(ctx.PDS3_NEW, c => c.pds_id, d => d.id, (c, d) => new { c, d })
-                .Where(x => x.c.paid == pa_id)
+                .Where(x => x.c.paid == pa_id && x.c.asset_type == 3)
                 .Select(x => x.d);
             double total_pds3 = 0;
             foreach (var pds in pds3_net)
@@ -100,7 +100,7 @@ namespace LTax4.Helper
             }
             var pds4_net = ctx.PA_PDS_LIST
                 .Join(ctx.PDS4_NEW, c => c.pds_id, d => d.id, (c, d) => new { c, d })
-                .Where(x => x.c.paid == pa_id)
+                .Where(x => x.c.paid == pa_id && x.c.asset_type == 4)
                 .Select(x => x.d);
             foreach (var pds in pds4_net)
             {

@@ -1,8 +1,11 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using LTax4.Models;
 using LTax4.Models.assesment;
+using LTax4.Models.report;
+using Microsoft.EntityFrameworkCore;
 using Xunit;
 
 namespace LTax4.Tests
@@ -53,7 +56,11 @@ namespace LTax4.Tests
             int pa, pds;
             using (var db = new DatabaseContext())
             {
-                pds = Room(db, 8802, 3, 2000000, 120).pds;
+                int room = Room(db, 8802, 3, 2000000, 120).pds;
+                // A land row of the owner with the room row's id, as on a new database.
+                pds = Math.Max(db.PDS3_NEW.Max(p => p.id), db.PDS4_NEW.Max(p => p.id)) + 1;
+                db.Database.ExecuteSqlRaw("UPDATE pds4 SET id = {0} WHERE id = {1}", pds, room);
+                db.PDS3_NEW.Add(new PDS3_NEW { id = pds, annual = 2563, l_owner_id = 8802, b_owner_id = 8802, total_tax = 600 });
                 var assessment = new PropertyAssessment { annual = 2563, owner_id = 8802 };
                 db.PA.Add(assessment);
                 db.SaveChanges();
@@ -61,13 +68,14 @@ namespace LTax4.Tests
                 db.PA_PDS_LIST.Add(new PA_PDS_LIST { paid = pa, pds_id = 999999, asset_type = 3 });
                 db.SaveChanges();
             }
-            Assert.Equal(HttpStatusCode.OK, (await app.CreateClient().GetAsync("/adhoc/upa/" + pa + "/8802")).StatusCode);
+            for (int run = 0; run < 2; run++)
+                Assert.Equal(HttpStatusCode.OK, (await app.CreateClient().GetAsync("/adhoc/upa/" + pa + "/8802")).StatusCode);
 
             using (var db = new DatabaseContext())
             {
-                var link = db.PA_PDS_LIST.Single(l => l.paid == pa);
-                Assert.Equal((pds, 4), (link.pds_id, link.asset_type));
-                Assert.Equal(120d, db.PA.Find(pa).pa_tax);
+                var links = db.PA_PDS_LIST.Where(l => l.paid == pa).OrderBy(l => l.asset_type).ToList();
+                Assert.Equal(new[] { (pds, 3), (pds, 4) }, links.Select(l => (l.pds_id, l.asset_type)));
+                Assert.Equal(720d, db.PA.Find(pa).pa_tax);
                 Assert.Equal(40d, db.PDS4_NEW.Find(pds).total_area);
             }
         }

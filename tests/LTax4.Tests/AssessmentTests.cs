@@ -7,6 +7,7 @@ using LTax4.Models;
 using LTax4.Models.assesment;
 using LTax4.Models.payment;
 using LTax4.Models.report;
+using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -110,8 +111,10 @@ namespace LTax4.Tests
                 var room = new Cd_room { annual = year, total_area = 40, total_price = 800000 };
                 db.Add(room);
                 db.SaveChanges();
-                // An id apart from the roll row's: a notice's lines are found by the row's id.
-                int id = Math.Max(db.PDS4_NEW.Max(p => (int?)p.id) ?? 0, pds3) + 1;
+                // The land row and the room row share an id, as on a new database.
+                int id = Math.Max(db.PDS4_NEW.Max(p => (int?)p.id) ?? 0, db.PDS3_NEW.Max(p => p.id)) + 1;
+                db.Database.ExecuteSqlRaw("UPDATE pds3 SET id = {0} WHERE id = {1}", id, pds3);
+                pds3 = id;
                 var unit = new PDS4_NEW { id = id, annual = year, owner_id = owner, ref_cdr_id = room.cdrid, used_type = 3, total_tax = 4 };
                 db.Add(unit);
                 db.SaveChanges();
@@ -126,17 +129,17 @@ namespace LTax4.Tests
             var pa = await (await client.GetAsync($"api/PropertyAppraiser/{pa_id}")).Json();
             Assert.Equal(owner, (int)pa["owner_id"]);
             var rows = await (await client.GetAsync($"api/PropertyAppraiser/list/{pa_id}")).Json();
-            Assert.Equal(25000.0, (double)rows.Single(r => (int)r["id"] == pds3)["asset_price"]);
-            Assert.Equal(800000.0, (double)rows.Single(r => (int)r["id"] == pds4)["asset_price"]);
+            Assert.Equal(new[] { 25000.0, 800000.0 }, rows.Where(r => (int)r["id"] == pds3).Select(r => (double)r["asset_price"]));
 
-            var line = await (await client.PutAsync($"api/PropertyAppraiser/pds/{pa_id}/{pds4}", Api.Body(new { totalTax = 4.0, netTax = 3.0, usageReduce = 100000.0, taxRate = new[] { new { rate = 0.02 }, new { rate = 0.03 } } }))).Json();
+            var line = await (await client.PutAsync($"api/PropertyAppraiser/pds/{pa_id}/{pds4}?asset_type=4", Api.Body(new { totalTax = 4.0, netTax = 3.0, usageReduce = 100000.0, taxRate = new[] { new { rate = 0.02 }, new { rate = 0.03 } } }))).Json();
             Assert.Equal("0.02 - 0.03", (string)line["tax_rate_text"]);
             await client.PutAsync($"api/paList/group/{pa_id}/{pds3}/7", null);
             var reduced = Api.Body(new { reduceTaxCode = 2, reduceTaxPercent = "50", reduceTax = 1.25, netTax = 1.25, remark = "ลดหย่อน" });
             Assert.Equal(HttpStatusCode.NotFound, (await client.PutAsync($"api/paList/reduceTax/{pa_id}/0", reduced)).StatusCode);
-            await client.PutAsync($"api/paList/reduceTax/{pa_id}/{pds3}", reduced);
-            var link = await (await client.GetAsync($"api/paList/reduceTax/{pa_id}/{pds3}")).Json();
-            Assert.Equal((7, "ลดหย่อน", 1.25), ((int)link["asset_group"], (string)link["reduce_text"], (double)link["netTax"]));
+            await client.PutAsync($"api/paList/reduceTax/{pa_id}/{pds3}?asset_type=3", reduced);
+            var link = await (await client.GetAsync($"api/paList/reduceTax/{pa_id}/{pds3}?asset_type=3")).Json();
+            Assert.Equal((7, "ลดหย่อน", 1.25, (string)null), ((int)link["asset_group"], (string)link["reduce_text"], (double)link["netTax"], (string)link["tax_rate_text"]));
+            Assert.Equal(2, (await (await client.GetAsync($"/api/report/pds7/xls/{year}/{pa_id}/{owner}")).Cells()).Count);
             using (var db = new DatabaseContext())
             {
                 var unit = db.PDS4_NEW.Find(pds4);

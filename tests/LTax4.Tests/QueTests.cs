@@ -41,8 +41,8 @@ namespace LTax4.Tests
                 db.Owner.Add(o);
                 db.SaveChanges();
                 owner = o.owner_id;
-                Seed.Parcel(2563, owner);
-                Seed.Parcel(2563, owner);
+                Seed.Parcel(2660, owner);
+                Seed.Parcel(2660, owner);
                 db.PDS3_NEW.AddRange(
                     new PDS3_NEW { l_owner_id = owner, b_owner_id = owner, no = 11, dn = "55", rai = "1", living = 2.5, annual = 2563, l_first = 1 },
                     new PDS3_NEW { l_owner_id = 9999, b_owner_id = owner, no = 12, dn = "56", annual = 2563 },

@@ -43,16 +43,8 @@ namespace LTax4.Controllers.addHoc
         {
             //สร้างใหม่
             List<PA_PDS_LIST> pdsList = db.PA_PDS_LIST.Where(m => m.paid == pa_id).ToList();
-            foreach (PA_PDS_LIST x in pdsList)
-            {
-                int count = db.PDS3_NEW.Where(m => m.id == x.pds_id).ToList().Count();
-                //ถ้าไม่มีเร็คคอดรายงาน
-                if (count <= 0)
-                {
-                    db.PA_PDS_LIST.Remove(x);
-                    db.SaveChanges();
-                }
-            }
+            db.PA_PDS_LIST.RemoveRange(pdsList);
+            db.SaveChanges();
             List<PDS3_NEW> pds3 = paHelper.updatePDS3_PRICE(2563, owner_id);
             List<PA_PDS_LIST> pds3PAlist = new List<PA_PDS_LIST>();
             PA_PDS_LIST pds3PA;

@@ -159,10 +159,10 @@ namespace LTax4.Controllers.assesment
 
         //update PA list
         [HttpPut("api/PropertyAppraiser/pds/{pa_id}/{line_id}")]
-        public ActionResult updatePDSLine([FromRoute] int line_id, [FromRoute] int pa_id, ResultTax result)
+        public ActionResult updatePDSLine([FromRoute] int line_id, [FromRoute] int pa_id, ResultTax result, [FromQuery] int asset_type = 0)
         {
             var pa_list = dbContext.PA_PDS_LIST.Where(x => x.paid ==  pa_id)
-            .Where(x => x.pds_id == line_id).AsNoTracking()
+            .Where(x => x.pds_id == line_id && (asset_type == 0 || x.asset_type == asset_type)).AsNoTracking()
             .FirstOrDefault();
 
             pa_list.netTax = result.netTax;

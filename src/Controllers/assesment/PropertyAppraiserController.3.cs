@@ -15,7 +15,7 @@ namespace LTax4.Controllers.assesment
         [HttpPut("api/paList/group/{pa_id}/{line_id}/{gid}")]
         public ActionResult updatePDSLineGroup([FromRoute] int line_id, [FromRoute] int pa_id, int gid)
         {
-            var line = dbContext.PA_PDS_LIST.Where(w => w.paid == pa_id && w.pds_id == line_id).FirstOrDefault();
+            var line = dbContext.PA_PDS_LIST.Where(w => w.paid == pa_id && w.pds_id == line_id && w.asset_type == 3).FirstOrDefault();
             if (line.asset_type == 3)
             {
                 line.asset_group = gid;
@@ -26,10 +26,10 @@ namespace LTax4.Controllers.assesment
             return Ok();
         }
         [HttpPut("api/paList/reduceTax/{pa_id}/{line_id}")]
-        public ActionResult updateReduceTax([FromRoute] int line_id, [FromRoute] int pa_id, ResultTax result)
+        public ActionResult updateReduceTax([FromRoute] int line_id, [FromRoute] int pa_id, ResultTax result, [FromQuery] int asset_type = 0)
         {
             var line = dbContext.PA_PDS_LIST.AsNoTracking()
-                .Where(w => w.paid == pa_id && w.pds_id == line_id).FirstOrDefault();
+                .Where(w => w.paid == pa_id && w.pds_id == line_id && (asset_type == 0 || w.asset_type == asset_type)).FirstOrDefault();
             if (line == null)
             {
                 return NotFound();
@@ -45,9 +45,9 @@ namespace LTax4.Controllers.assesment
             return Ok(line);
         }
         [HttpGet("api/paList/reduceTax/{pa_id}/{line_id}")]
-        public ActionResult getInfoReduce([FromRoute] int line_id, [FromRoute] int pa_id)
+        public ActionResult getInfoReduce([FromRoute] int line_id, [FromRoute] int pa_id, [FromQuery] int asset_type = 0)
         {
-            var line = dbContext.PA_PDS_LIST.Where(w => w.paid == pa_id && w.pds_id == line_id).FirstOrDefault();
+            var line = dbContext.PA_PDS_LIST.Where(w => w.paid == pa_id && w.pds_id == line_id && (asset_type == 0 || w.asset_type == asset_type)).FirstOrDefault();
             return Ok(line);
         }
         [HttpGet("api/test/pa")]
