@@ -360,7 +360,6 @@ namespace LTax4.Controllers
                     _db.Annual.Remove(an);
                     _db.SaveChanges();
                 }
-                else
                 {
                     Annual annual = new Annual();
                     annual.annual = new_year;
@@ -417,10 +416,6 @@ namespace LTax4.Controllers
 
                 var newLandused = _db.Landused.AsNoTracking().Where(w => w.annual == new_year).ToList();
 
-                var allLandused = _db.Landused.AsNoTracking().Where(w => w.annual == old_year).ToList();
-                allLandused.ForEach(d => d.luid = 0);
-                allLandused.ForEach(d => d.annual = new_year);
-                _db.BulkInsert(allLandused);
                 List<Landused> otherLandused = new List<Landused>();
                 land.ForEach(ed =>
                 {
@@ -482,7 +477,10 @@ namespace LTax4.Controllers
                     _db.BulkDelete(rel_builduing_used);
                 }
 
-                var allB = _db.BuildingUsed.AsNoTracking().Where(w => w.annual == old_year).ToList();
+                List<BuildingUsed> otherBU = new List<BuildingUsed>();
+                buildAll.ForEach(ed => { mg.banerTaxImport(ed, newBuilding, otherBU); });
+
+                var allB = otherBU;
                 allB.ForEach(d => d.buid = 0);
                 allB.ForEach(d => d.annual = new_year);
                 allB.ForEach(d =>
@@ -503,10 +501,6 @@ namespace LTax4.Controllers
                     d.useful = d.useful + "";
                 });
                 _db.BulkInsert(allB);
-                List<BuildingUsed> otherBU = new List<BuildingUsed>();
-                buildAll.ForEach(ed => { mg.banerTaxImport(ed, newBuilding, otherBU); });
-
-                _db.BulkInsert(otherBU);
 
                 //Signboard
                 var rel_signboardconfig = _db.SignboardConfigs.AsNoTracking().Where(w => w.annual == new_year).ToList();
@@ -519,6 +513,11 @@ namespace LTax4.Controllers
                 signboardconfig.ForEach(d => d.annual = new_year);
                 _db.BulkInsert(signboardconfig);
 
+                var rel_signboard = _db.Signboards.AsNoTracking().Where(w => w.annual == new_year).ToList();
+                if (rel_signboard != null)
+                {
+                    _db.BulkDelete(rel_signboard);
+                }
                 var signboard = _db.Signboards.AsNoTracking().Where(w => w.annual == old_year).ToList();
                 signboard.ForEach(d => d.id = 0);
                 signboard.ForEach(d => d.annual = new_year);

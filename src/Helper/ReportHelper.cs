@@ -521,8 +521,18 @@ namespace LTax4.Helper
         private void saveErrLog(string code)
         {
         }
+        /// <summary>
+        /// The queued form of POST api/report/pds3/{year}: adds the next PDS3 batch of the year in
+        /// the job's param and writes its rows.
+        /// </summary>
         public void createPDS3P(int jobid)
         {
+            int year = Convert.ToInt32(Context.LtaxTask.Find(jobid).param);
+            var report = new PDS3Management { annual = year, create_at = DateTime.Now };
+            report.create_no = (Context.PDS3Management.Where(x => x.annual == year).Max(x => (int?)x.create_no) ?? 0) + 1;
+            Context.PDS3Management.Add(report);
+            Context.SaveChanges();
+            createPDS3Table(year, report.PdsNumber);
         }
         /// <summary>
         /// Writes the roll rows of every parcel of the year into batch pdsNo, priced.

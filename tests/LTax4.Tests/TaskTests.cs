@@ -76,7 +76,7 @@ namespace LTax4.Tests
                     new SignboardConfig { annual = 2601, sign_type = 1 }, new Signboard { annual = 2601, s_name = "s1" });
                 db.SaveChanges();
                 var room = new Cd_room { cdid = condo.cdid, annual = 2601, room_no = "r1" };
-                db.AddRange(room, new BuildingUsed { bid = building.bid, annual = 2601, area = 30 });
+                db.AddRange(room, new BuildingUsed { bid = building.bid, annual = 2601, area = 30, bt_code = "11" });
                 db.SaveChanges();
                 db.Add(new Condo_owner { cdr_id = room.cdrid, owner_id = 42, line_no = 1 });
                 db.SaveChanges();
@@ -85,29 +85,36 @@ namespace LTax4.Tests
 
             var client = app.Client();
             await client.GetAsync("/api/municipal");
-            Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("/api/task/addYear/2601/to/2602", null)).StatusCode);
-            int id = (await (await client.GetAsync("/api/jobs")).Json()).Where(j => (string)j["name"] == "สร้างปีภาษีใหม่").Max(j => (int)j["jobId"]);
-            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/jobs/run/" + id)).StatusCode);
-
-            using (var db = new DatabaseContext())
+            // A second run into the year that now exists gives the same rows.
+            for (int run = 0; run < 2; run++)
             {
-                Assert.Single(db.Annual.Where(a => a.annual == 2602));
-                Assert.Equal("doc", db.DocumentConfig.Single(d => d.annual == "2602").lt_desc);
-                var type = db.BuildingType.Single(t => t.annual == 2602);
-                var land = db.Land.Single(l => l.annual == 2602);
-                Assert.Equal(("p1", "d1", oldLand), (land.parcel_code, land.dn, land.old_lid));
-                var use = db.Landused.Single(u => u.lid == land.lid);
-                Assert.Equal((2602, oldUse), ((int)use.annual, (int)use.old_luid));
-                Assert.Equal(41, db.LandOwner.Single(o => o.lid == land.lid).owner_id);
-                var building = db.Building.Single(b => b.annual == 2602);
-                Assert.Equal((land.lid, use.luid, type.aid, 7000d, oldBuilding), (building.ref_lid, building.ref_luid, (int)building.b_type, (double)building.price_per_meter, building.old_bid));
-                Assert.Equal(30d, db.BuildingUsed.Single(u => u.bid == building.bid).area);
-                Assert.Single(db.SignboardConfigs.Where(s => s.annual == 2602));
-                Assert.Equal("s1", db.Signboards.Single(s => s.annual == 2602).s_name);
-                var condo = db.Condo.Single(c => c.annual == 2602);
-                var room = db.CondoRoom.Single(r => r.annual == 2602);
-                Assert.Equal((condo.cdid, oldRoom, "r1"), (room.cdid, room.old_cdrid, room.room_no));
-                Assert.Equal(42, db.CondoOwner.Single(o => o.cdr_id == room.cdrid).owner_id);
+                Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("/api/task/addYear/2601/to/2602", null)).StatusCode);
+                int id = (await (await client.GetAsync("/api/jobs")).Json()).Where(j => (string)j["name"] == "สร้างปีภาษีใหม่").Max(j => (int)j["jobId"]);
+                Assert.Contains((await (await client.GetAsync("/api/jobs/run/" + id)).Json())["annual"], a => (int)a == 2602);
+
+                using (var db = new DatabaseContext())
+                {
+                    Assert.Single(db.Annual.Where(a => a.annual == 2602));
+                    Assert.Equal("doc", db.DocumentConfig.Single(d => d.annual == "2602").lt_desc);
+                    var type = db.BuildingType.Single(t => t.annual == 2602);
+                    var land = db.Land.Single(l => l.annual == 2602);
+                    Assert.Equal(("p1", "d1", oldLand), (land.parcel_code, land.dn, land.old_lid));
+                    var use = db.Landused.Single(u => u.lid == land.lid);
+                    Assert.Equal((2602, oldUse), ((int)use.annual, (int)use.old_luid));
+                    Assert.Equal(41, db.LandOwner.Single(o => o.lid == land.lid).owner_id);
+                    var building = db.Building.Single(b => b.annual == 2602);
+                    Assert.Equal((land.lid, use.luid, type.aid, 7000d, oldBuilding), (building.ref_lid, building.ref_luid, (int)building.b_type, (double)building.price_per_meter, building.old_bid));
+                    var bu = db.BuildingUsed.Single(u => u.bid == building.bid);
+                    Assert.Equal((30d, 7000d), (bu.area.Value, bu.tax_d.Value));
+                    Assert.Equal(oldUse, db.Landused.Single(u => u.lid == oldLand).luid);
+                    Assert.Equal(2601, db.BuildingUsed.Single(u => u.bid == oldBuilding).annual);
+                    Assert.Single(db.SignboardConfigs.Where(s => s.annual == 2602));
+                    Assert.Equal("s1", db.Signboards.Single(s => s.annual == 2602).s_name);
+                    var condo = db.Condo.Single(c => c.annual == 2602);
+                    var room = db.CondoRoom.Single(r => r.annual == 2602);
+                    Assert.Equal((condo.cdid, oldRoom, "r1"), (room.cdid, room.old_cdrid, room.room_no));
+                    Assert.Equal(42, db.CondoOwner.Single(o => o.cdr_id == room.cdrid).owner_id);
+                }
             }
         }
 
@@ -165,7 +172,8 @@ namespace LTax4.Tests
         {
             var client = app.Client();
             await client.GetAsync("/api/municipal");
-            Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("/api/task/pds3/2563", null)).StatusCode);
+            int lid = Seed.Parcel(2604, Seed.Owner("Job"));
+            Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("/api/task/pds3/2604", null)).StatusCode);
             var job = (await (await client.GetAsync("/api/jobs")).Json()).OrderBy(j => (int)j["jobId"]).Last();
             int id = (int)job["jobId"];
             Assert.Equal("อยู่ระหว่างดำเนินการ", (string)job["status"]);
@@ -174,6 +182,9 @@ namespace LTax4.Tests
             Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200").GetAsync("/api/jobs/template")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/jobs/run/" + id)).StatusCode);
             Assert.Equal("ดำเนินการเสร็จสิ้น", (string)(await (await client.GetAsync("/api/jobs")).Json()).Single(j => (int)j["jobId"] == id)["status"]);
+            var batch = (await (await client.GetAsync("api/pds3/2604")).Json()).Single();
+            Assert.Equal(1, (int)batch["create_no"]);
+            Assert.Equal(lid, (int)(await (await client.GetAsync($"/api/report/pds3/json/{batch["pdsNumber"]}")).Json()).Single()["lid"]);
             Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync("/api/jobs/" + id)).StatusCode);
             Assert.DoesNotContain(await (await client.GetAsync("/api/jobs")).Json(), j => (int)j["jobId"] == id);
         }
