@@ -408,7 +408,10 @@ namespace LTax4.Controllers
                             if (colName.ToLower().Equals(nameof(dolCondo.own_tel )))  {  dolCondo.own_tel = oValue.ToString();  }
 
                         }
-                        dolCondos.Add(dolCondo);
+                        if (!dolCondo.reg_no.Equals(string.Empty))
+                        {
+                            dolCondos.Add(dolCondo);
+                        }
                     }
 
                     //start sql

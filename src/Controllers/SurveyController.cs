@@ -279,7 +279,7 @@ namespace LTax4.Controllers
                             sl.empty = ws.Cells[row, 7].Value?.ToString().Trim();
 
                             var data = landHelper.getLandByDoc(year.ToString(), sl.DocNumber);
-                            if (data != null)
+                            if (data.lid != 0)
                             {
                                 sl.LandId = data.lid;
                                 var qu = _context.Landused.Where(ad => ad.lid == sl.LandId).ToList();
@@ -291,7 +291,7 @@ namespace LTax4.Controllers
 
 
 
-                                    var res = landHelper.convertArea(value);
+                                    var res = landHelper.convertArea(value * 4);
                                     Landused lu1 = new Landused();
                                     lu1.lid = data.lid;
                                     lu1.lu_type = 1;
@@ -310,7 +310,7 @@ namespace LTax4.Controllers
                                 {
                                     double value = 0;
                                     double.TryParse(sl.empty, out value);
-                                    var res = landHelper.convertArea(value);
+                                    var res = landHelper.convertArea(value * 4);
                                     Landused lu1 = new Landused();
                                     lu1.lid = data.lid;
                                     lu1.lu_type = 4;
@@ -331,7 +331,7 @@ namespace LTax4.Controllers
                                 {
                                     double value = 0;
                                     double.TryParse(sl.living, out value);
-                                    var res = landHelper.convertArea(value);
+                                    var res = landHelper.convertArea(value * 4);
                                     Landused lu1 = new Landused();
                                     lu1.lid = data.lid;
                                     lu1.lu_type = 2;
@@ -350,7 +350,7 @@ namespace LTax4.Controllers
                                 {
                                     double value = 0;
                                     double.TryParse(sl.other, out value);
-                                    var res = landHelper.convertArea(value);
+                                    var res = landHelper.convertArea(value * 4);
                                     Landused lu1 = new Landused();
                                     lu1.lid = data.lid;
                                     lu1.lu_type = 3;

@@ -595,7 +595,7 @@ namespace LTax4.Helper
                             other = lu.lu_type == 3 ? lu.total_wa : null, wasteland = lu.lu_type == 4 ? lu.total_wa : null,
                             mixused = lu.lu_type == 5 ? lu.total_wa : null,
                             lu_type = lu.lu_type, lu_area = lu.total_wa, remark = land.notes,
-                            l_first = rows.Count == 0 ? 1 : 0, b_first = u == null || u == uses[0] ? 1 : 0,
+                            l_first = rows.Count == 0 ? 1 : 0, b_first = b != null && (u == null || u == uses[0]) ? 1 : 0,
                             pds_no = pdsNo, flag = 0, flag_pds7 = 0, annual = year
                         };
                         if (b != null)

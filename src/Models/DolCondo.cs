@@ -434,7 +434,7 @@ namespace LTax4.Models
             int _owner_id = 0;
             General gen = new General();
 
-            if (pop_id != null)
+            if (!string.IsNullOrEmpty(pop_id))
             {
                 var owner = gen.getOwnerByPersonID(pop_id);
 

@@ -58,7 +58,8 @@ namespace LTax4.Tests
             await Upload(client, "/api/dol/upload/1", "parcel_no,fname\nU-1,ก\nU-1,ข\nU-2,ค");
             await Upload(client, "/api/dol/upload/2", "ns3_no,fname\nN-1,ก\nN-2,ข");
             await Upload(client, "/api/dol/upload/3", "ns3a_no,fname\nA-1,ก\nA-2,ข");
-            var condo = await Upload(client, "/api/dol/upload/condo", "reg_no,room_no,line_no\nR-1,101,51\nR-1,102,51\nR-2,201,51");
+            // The condo file ends in a line break, as text files do.
+            var condo = await Upload(client, "/api/dol/upload/condo", "reg_no,room_no,line_no\nR-1,101,51\nR-1,102,51\nR-2,201,51\n");
             Assert.Equal(2, (int)condo["count"]);
             Assert.Equal(3, (int)condo["countFile"]);
 
@@ -165,12 +166,18 @@ namespace LTax4.Tests
         public async Task CondoImportMakesOneBuildingWithARoomAndOwnerAFirstLine()
         {
             CurrentYear();
+            using (var db = new DatabaseContext())
+            {
+                db.Owner.Add(new Owner { fname = "ไม่เกี่ยว", pop_id = "" });
+                db.SaveChanges();
+            }
             var client = app.Client();
             await Upload(client, "/api/dol/upload/condo",
                 "reg_no,condo_name,bld_name,floor_no,room_no,area,person_id,title,fname,lname,line_no\n"
                 + "CD-9,ทะเลงาม,A,3,301,32.5,3960100000041,นาย,สุข,สบาย,51\n"
                 + "CD-9,ทะเลงาม,A,3,302,40,3960100000042,นาง,สม,สบาย,51\n"
-                + "CD-9,ทะเลงาม,A,3,302,40,3960100000043,นาย,แสง,สบาย,52");
+                + "CD-9,ทะเลงาม,A,3,302,40,3960100000043,นาย,แสง,สบาย,52\n"
+                + "CD-9,ทะเลงาม,A,4,401,30,,นาย,ไร้,บัตร,51\n");
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/dol/importAll/condo")).StatusCode);
 
             using (var db = new DatabaseContext())
@@ -178,11 +185,12 @@ namespace LTax4.Tests
                 var condo = db.Condo.Single(c => c.reg_no == "CD-9");
                 Assert.Equal(("ทะเลงาม", "A"), (condo.cd_name, condo.bld_name));
                 var rooms = db.CondoRoom.Where(r => r.cdid == condo.cdid).OrderBy(r => r.address).ToList();
-                Assert.Equal(new[] { "301", "302" }, rooms.Select(r => r.address));
+                Assert.Equal(new[] { "301", "302", "401" }, rooms.Select(r => r.address));
                 Assert.Equal(32.5, rooms[0].area);
                 var owners = db.CondoOwner.Where(co => co.cdr_id == rooms[0].cdrid || co.cdr_id == rooms[1].cdrid)
                     .Join(db.Owner, co => co.owner_id, o => o.owner_id, (co, o) => o.pop_id).OrderBy(p => p).ToList();
                 Assert.Equal(new[] { "3960100000041", "3960100000042" }, owners);
+                Assert.Equal("ไร้", db.CondoOwner.Where(co => co.cdr_id == rooms[2].cdrid).Join(db.Owner, co => co.owner_id, o => o.owner_id, (co, o) => o.fname).Single());
             }
         }
     }

@@ -54,7 +54,7 @@ namespace LTax4.Tests
             var rows = await (await client.GetAsync($"/api/report/pds1/json/{year}")).Json();
             Assert.Equal(2, rows.Count());
             Assert.Equal(new[] { "1", "77" + owner, "1", "0", "1", "0" }, new[] { "no", "dn", "land_used_type", "rai", "yawn", "wa" }.Select(f => (string)rows[0][f]));
-            Assert.Equal("2", (string)rows[1]["b_no"]);
+            Assert.Equal("1", (string)rows[1]["b_no"]);
             Assert.Equal("2", (string)rows[1]["b_used_type"]);
             Assert.Null((string)rows[1]["no"]);
             Assert.Null((string)rows[1]["b_area"]);

@@ -101,14 +101,16 @@ namespace LTax4.Tests
                 db.Landused.Add(new Landused { lid = lid, lu_type = 3 });
                 db.SaveChanges();
             }
-            var rows = await (await app.Client().PostAsync("/api/survey/upload/xls", Sheet(new object[] { Doc + "u", "p", "w", 2601, 400 }))).Json();
-            Assert.Equal(lid, (int)rows.Single()["landId"]);
+            var rows = await (await app.Client().PostAsync("/api/survey/upload/xls", Sheet(new object[] { Doc + "u", "p", "w", 2601, 400 }, new object[] { Doc + "none", "p", "w", 5 }))).Json();
+            Assert.Equal(new[] { lid, 0 }, rows.Select(r => (int)r["landId"]));
+            Assert.Equal(new[] { "akb-332856299", "akb-332856262" }, rows.Select(r => (string)r["status"]));
             using (var db = new DatabaseContext())
             {
                 var used = db.Landused.Where(u => u.lid == lid).OrderBy(u => u.lu_type).ToList();
                 Assert.Equal(new int?[] { 1, 2 }, used.Select(u => u.lu_type));
-                Assert.Equal(("1", "2", "50.25", 26010.0), (used[0].u_r, used[0].u_y, used[0].u_w, used[0].total_price));
-                Assert.Equal(("0", "1", "0", 4000.0), (used[1].u_r, used[1].u_y, used[1].u_w, used[1].total_price));
+                Assert.Equal(("6", "2", "1", 2601.0, 26010.0), (used[0].u_r, used[0].u_y, used[0].u_w, used[0].total_wa.Value, used[0].total_price));
+                Assert.Equal(("1", "0", "0", 4000.0), (used[1].u_r, used[1].u_y, used[1].u_w, used[1].total_price));
+                Assert.False(db.Landused.Any(u => u.lid == 0));
             }
         }
 
