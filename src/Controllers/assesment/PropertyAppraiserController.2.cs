@@ -128,7 +128,8 @@ namespace LTax4.Controllers.assesment
             }
             else if (searchType == (int)PaPdsSearchType.DN)
             {
-                var dnOwners = (from lo in dbContext.LandOwner join l in dbContext.Land on lo.lid equals l.lid where l.dn != null select new { lo.owner_id, l.dn })
+                var ownerIds = ownerPDatas.Select(c => c.owner_id).ToList();
+                var dnOwners = (from lo in dbContext.LandOwner join l in dbContext.Land on lo.lid equals l.lid where l.dn != null && ownerIds.Contains(lo.owner_id) select new { lo.owner_id, l.dn })
                     .AsEnumerable().Where(x => x.dn.Contains(searchText)).Select(x => x.owner_id).ToList();
                 var tmpSearch = ownerPDatas.Where(c => dnOwners.Contains(c.owner_id)).Select(x => { x.name = x.prefix + x.fname + '\u0020' + x.lname; return x; });
                 return Ok(tmpSearch);
