@@ -50,8 +50,9 @@ namespace LTax4
             services.AddRouteAnalyzer();
             services.AddScoped<IUserService, UserService>();
 
-            // configure jwt authentication
-            var secret = "JWT_SIGNING_KEY_PLACEHOLDER_0000";
+            // configure jwt authentication: the signing key is the setting Secret of appsettings.json
+            var secret = new ConfigurationBuilder().SetBasePath(Directory.GetParent(Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory).FullName).FullName)
+                .AddJsonFile("appsettings.json").Build()["Secret"];
             services.Configure<LTax4.Helper.AppSettings>(appSettings => appSettings.Secret = secret);
             var key = Encoding.ASCII.GetBytes(secret);
             services.AddAuthentication(x =>

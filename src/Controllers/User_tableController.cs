@@ -86,6 +86,7 @@ namespace LTax4.Controllers
 
         // PUT: api/Users/5 ================================================================================================
         [HttpPut("api/users/{id}")]
+        [Authorize(Roles = "100")]
         public IActionResult PutUser_table([FromRoute] int id, [FromBody] User_table user_table)
         {
             if (!ModelState.IsValid)
@@ -109,6 +110,7 @@ namespace LTax4.Controllers
                 user_table.pass_word = userdb.pass_word;
             }
 
+            userdb.pass_word = user_table.pass_word;
             userdb.first_name = user_table.first_name;
             userdb.last_name = user_table.last_name;
             userdb.role = user_table.role;
@@ -139,6 +141,8 @@ namespace LTax4.Controllers
                 user_table.pass_word = userdb.pass_word;
             }
             user_table.uid = uid;
+            user_table.role = userdb.role;
+            user_table.u_status = userdb.u_status;
             userdb = user_table;
             try
             {

@@ -106,7 +106,7 @@ namespace LTax4.services
                     return userInfo;
 
                 var currentUser = db.user_table
-                                    .Where(x => x.uid == Convert.ToInt16(decrypt_uid))
+                                    .Where(x => x.uid == Convert.ToInt32(decrypt_uid))
                                     .Where(x => x.u_status == 0)
                                     .FirstOrDefault();
 

@@ -63,7 +63,7 @@ namespace LTax4.Tests
 
     public static class Api
     {
-        /// <summary>The key that Startup validates tokens with.</summary>
+        /// <summary>The key that Startup validates tokens with: the setting Secret of src/appsettings.json.</summary>
         public const string Secret = "JWT_SIGNING_KEY_PLACEHOLDER_0000";
 
         /// <summary>A token made as login makes it: the encrypted uid as Name, the role as Role.</summary>

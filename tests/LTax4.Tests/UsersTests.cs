@@ -30,12 +30,12 @@ namespace LTax4.Tests
 
             var self = app.Client("200", uid);
             Assert.Equal(uid, (int)(await (await self.GetAsync("/api/users/current")).Json())["uid"]);
-            Assert.Equal(HttpStatusCode.NoContent, (await admin.PutAsync("/api/users/" + uid, Api.Body(new { uid, first_name = "สมหญิง", last_name = "ใจดี", role = 300 }))).StatusCode);
-            Assert.Equal(HttpStatusCode.NoContent, (await self.PutAsync("/api/users/current", Api.Body(new { username = "renamed", first_name = "สมหญิง", last_name = "ใจงาม", role = 300 }))).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await admin.PutAsync("/api/users/" + uid, Api.Body(new { uid, first_name = "สมหญิง", last_name = "ใจดี", role = 300, pass_word = "changed" }))).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await self.PutAsync("/api/users/current", Api.Body(new { username = "renamed", first_name = "สมหญิง", last_name = "ใจงาม", role = 100, u_status = 1 }))).StatusCode);
             using (var db = new DatabaseContext())
             {
                 var user = db.user_table.Single(u => u.uid == uid);
-                Assert.Equal(("สมหญิง", "ใจงาม", 300, "secret", "renamed"), (user.first_name, user.last_name, user.role, user.pass_word, user.username));
+                Assert.Equal(("สมหญิง", "ใจงาม", 300, 0, "changed", "renamed"), (user.first_name, user.last_name, user.role, user.u_status, user.pass_word, user.username));
             }
 
             Assert.Equal(1, (int)(await (await admin.DeleteAsync("/api/users/" + uid)).Json())["u_status"]);
@@ -53,6 +53,7 @@ namespace LTax4.Tests
             Assert.Equal(HttpStatusCode.NotFound, (await admin.GetAsync("/api/users/999999")).StatusCode);
             Assert.Equal(HttpStatusCode.BadRequest, (await admin.PutAsync("/api/users/" + uid, Api.Body(new { uid = uid + 1 }))).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await admin.PutAsync("/api/users/999999", Api.Body(new { uid = 999999 }))).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200", uid).PutAsync("/api/users/" + uid, Api.Body(new { uid, role = 100 }))).StatusCode);
             Assert.Equal(HttpStatusCode.BadRequest, (await app.Client("100", uid).DeleteAsync("/api/users/" + uid)).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await admin.DeleteAsync("/api/users/999999")).StatusCode);
         }

@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.Tokens;
 using IConfiguration = Microsoft.Extensions.Configuration.IConfiguration;
 
@@ -26,9 +27,11 @@ namespace LTAX.Controllers
 
         private readonly DatabaseContext _context;
         private IUserService userService;
-        public AccountController(IUserService userService, DatabaseContext context)
+        private readonly AppSettings appSettings;
+        public AccountController(IUserService userService, DatabaseContext context, IOptions<AppSettings> appSettings)
         {
             this.userService = userService;
+            this.appSettings = appSettings.Value;
             this._context = context;
 
         }
@@ -139,7 +142,7 @@ namespace LTAX.Controllers
 
                 var tokenHandler = new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler();
                 DefConfig config;
-                var key = "JWT_SIGNING_KEY_PLACEHOLDER_0000";
+                var key = appSettings.Secret;
                 var tokenKey = Encoding.ASCII.GetBytes(key);
                 var tokenDescriptor = new SecurityTokenDescriptor
                 {
