@@ -64,8 +64,7 @@ namespace LTax4.Helper
             return true;
         }
         /// <summary>
-        /// Appends owners without clearing the owner table or touching the task flag, so each run
-        /// adds the full source list again.
+        /// Replaces the owner table with the source's owner list and marks the task finished.
         /// </summary>
         public async Task<bool> owner(int jobid)
         {
@@ -77,15 +76,19 @@ namespace LTax4.Helper
             // Count() throws if the response body is null or "null", because DeserializeObject
             // then returns null.
             Console.WriteLine("Count " + owners.Count().ToString());
+            db.Database.ExecuteSqlRaw("truncate table owner");
             await db.BulkInsertAsync(owners, bulk =>
             {
                 bulk.Table = "owner";
             });
+            task.flag = 2;
+            db.LtaxTask.Update(task);
+            db.SaveChanges();
             return true;
         }
         /// <summary>
         /// Replaces the land table with the source data, stamps every row with the current year and
-        /// extends land_tax_land from it.
+        /// rebuilds land_tax_land from it.
         /// </summary>
         public async Task<bool> ImportLandAsync(int jobid)
         {
@@ -112,7 +115,8 @@ namespace LTax4.Helper
             // row reloaded in this run gets the same year.
             db.Database.ExecuteSqlRaw("update land set c_yr =" + c_yr);
             // Runs after the bulk insert and the c_yr update, so each freshly numbered land id is
-            // copied into land_tax_land together with the year just set.
+            // copied into the emptied land_tax_land together with the year just set.
+            db.Database.ExecuteSqlRaw("truncate table land_tax_land");
             db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
@@ -141,8 +145,8 @@ namespace LTax4.Helper
             Console.WriteLine("Count landOwners " + landOwners.Count.ToString());
             db.BulkInsert(landOwners);
             // The same land-to-land_tax_land copy runs in each land, land-owner, land-use and
-            // building job, and nothing here clears land_tax_land first, so every run appends one
-            // more row per land id.
+            // building job, each after clearing land_tax_land, so it holds one row per land id.
+            db.Database.ExecuteSqlRaw("truncate table land_tax_land");
             db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
@@ -168,6 +172,7 @@ namespace LTax4.Helper
             db.Database.ExecuteSqlRaw("truncate table landused");
             db.Database.ExecuteSqlRaw("alter table landused auto_increment=1");
             db.BulkInsert(landuseds, bulk => bulk.Table = "landused");
+            db.Database.ExecuteSqlRaw("truncate table land_tax_land");
             db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             task = db.LtaxTask.Find(jobid);
             task.flag = 2;
@@ -195,6 +200,7 @@ namespace LTax4.Helper
             {
                 bulk.Table = "building";
             });
+            db.Database.ExecuteSqlRaw("truncate table land_tax_land");
             db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             db.SaveChanges();
             task = db.LtaxTask.Find(jobid);
@@ -220,6 +226,7 @@ namespace LTax4.Helper
             db.Database.ExecuteSqlRaw("truncate table bu");
             db.Database.ExecuteSqlRaw("alter table bu auto_increment=1");
             db.BulkInsert(buildingUseds);
+            db.Database.ExecuteSqlRaw("truncate table land_tax_land");
             db.Database.ExecuteSqlRaw("INSERT INTO land_tax_land(land_id,c_yr) SELECT id AS land_id,c_yr FROM land");
             db.SaveChanges();
             task = db.LtaxTask.Find(jobid);
@@ -277,7 +284,8 @@ namespace LTax4.Helper
         }
         /// <summary>
         /// Synchronous job that replaces signboard and signboard_image over a direct MySQL
-        /// connection, then marks the task finished.
+        /// connection, then marks the task finished; a failure is thrown to the caller, and the
+        /// task keeps its flag.
         /// </summary>
         public bool signboard(int jobid)
         {
@@ -316,7 +324,7 @@ sa, no_side, stu, s_desc, sm, srate, tax, note, uid, create_at, modify_at, tax_s
 
 
                     // One INSERT per header row; a null list from an empty or "null" body makes
-                    // this loop throw, and the exception is caught below.
+                    // this loop throw, and the exception is thrown on below.
                     foreach (var item in signboard_headers)
                     {
                        ConnectionDB.Execute(sqlStrHeader,
@@ -388,6 +396,7 @@ VALUES (@id, @type, @img_name) ";
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
 
