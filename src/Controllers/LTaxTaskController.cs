@@ -244,7 +244,7 @@ namespace LTax4.Controllers
             var itm = _db.LtaxTask.Where(w => w.flag == 0);
             itm = itm.Select(s => s);
             itm = itm.Take(1);
-            return Ok(itm.First());
+            return Ok(itm.FirstOrDefault());
         }
 
         [HttpGet("api/jobs/run/{taskid}")]
@@ -280,6 +280,7 @@ namespace LTax4.Controllers
 
                 List<Owner> owners = JsonConvert.DeserializeObject<List<Owner>>(getJSON.Result);
 
+                _db.Database.ExecuteSqlRaw("truncate table owner");
                 _db.BulkInsert(owners, b => { b.BatchSize = 5000; });
             }
 
@@ -710,6 +711,8 @@ CREATE TABLE `land` (
   `sector_code` int(11) DEFAULT NULL,
   `old_lid` int(11) DEFAULT NULL,
   `k_price` int(11) DEFAULT 0,
+  `newowner` int(11) DEFAULT NULL,
+  `annual` int(11) DEFAULT NULL,
   PRIMARY KEY (`lid`)
 );
 ");
@@ -822,6 +825,8 @@ CREATE TABLE `Building` (
   `bh_serial` varchar(255) DEFAULT NULL,
   `bh_serial_type` int(2) DEFAULT 1,
   `old_bid` int(11) DEFAULT NULL,
+  `newowner` int(11) DEFAULT NULL,
+  `annual` int(11) DEFAULT NULL,
   PRIMARY KEY (`bid`)
 );
 ");
@@ -904,7 +909,7 @@ CREATE TABLE `LandOwner` (
   PRIMARY KEY (`id`)
 );
 ");
-            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `LandOwner` ADD INDEX( `lid`, `del`, `newownerid`, `del`, `newowner`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `LandOwner` ADD INDEX( `lid`, `del`, `newowner`);");
 
 
             _db.Database.ExecuteSqlRaw(@"
@@ -1040,7 +1045,6 @@ CREATE TABLE `condoroom` (
   `cbuildnow` int(11) DEFAULT NULL,
   `addrstreet` varchar(20) DEFAULT NULL,
   `cdrm2` int(11) DEFAULT NULL,
-  `cdrid` int(11) DEFAULT NULL,
   `cdrtime` time DEFAULT NULL,
   `cdrsize` int(11) DEFAULT NULL,
   `cdrnumr` int(11) DEFAULT NULL,
@@ -1092,12 +1096,13 @@ CREATE TABLE `CondoOwner` (
 
             _db.Database.ExecuteSqlRaw(@"
 CREATE TABLE `ltax_task` (
-  `id` int(11) NOT NULL,
+  `id` int(11) NOT NULL AUTO_INCREMENT,
   `job_type` int(11) NOT NULL,
   `param` text DEFAULT NULL,
   `task_output` longtext DEFAULT NULL,
   `flag` int(11) DEFAULT NULL,
-  `modify_at` datetime(6) NOT NULL DEFAULT current_timestamp(6)
+  `modify_at` datetime(6) NOT NULL DEFAULT current_timestamp(6),
+  PRIMARY KEY (`id`)
 ) ENGINE = InnoDB DEFAULT CHARSET = utf8;
 ");
 
@@ -1334,7 +1339,7 @@ CREATE TABLE `signboard_config` (
   PRIMARY KEY (`id`) USING BTREE,
   INDEX `id`(`id`) USING BTREE,
   INDEX `cid`(`category1`) USING BTREE
-) ENGINE = InnoDB AUTO_INCREMENT = 106 CHARACTER SET = utf8 COLLATE = utf8_general_ci ROW_FORMAT = Compact;
+) ENGINE = InnoDB AUTO_INCREMENT = 106 CHARACTER SET = utf8 COLLATE = utf8_general_ci ROW_FORMAT = Dynamic;
 ");
             //Signboard
             _db.Database.ExecuteSqlRaw(@"
@@ -1405,13 +1410,14 @@ CREATE TABLE `signboard` (
   `tax_year` varchar(255) CHARACTER SET utf8 COLLATE utf8_general_ci DEFAULT NULL,
   `image_file` varchar(255) CHARACTER SET utf8 COLLATE utf8_general_ci DEFAULT NULL,
   `annual` int(11) DEFAULT NULL,
+  `old_id` int(11) DEFAULT NULL,
   PRIMARY KEY (`id`) USING BTREE,
   INDEX `id`(`id`) USING BTREE,
   INDEX `lrs`(`lrs`) USING BTREE,
   INDEX `lrc`(`senderrohr`) USING BTREE
 ) ENGINE = InnoDB AUTO_INCREMENT = 489 CHARACTER SET = utf8 COLLATE = utf8_general_ci ROW_FORMAT = Compact;
 ");
-            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `signboard` ADD INDEX( `old id`);");
+            _db.Database.ExecuteSqlRaw(@"ALTER TABLE `signboard` ADD INDEX( `old_id`);");
             _db.SaveChanges();
 
             return Ok();

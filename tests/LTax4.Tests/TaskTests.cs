@@ -96,6 +96,8 @@ namespace LTax4.Tests
                 {
                     Assert.Single(db.Annual.Where(a => a.annual == 2602));
                     Assert.Equal("doc", db.DocumentConfig.Single(d => d.annual == "2602").lt_desc);
+                    Assert.Equal("doc", db.DocumentConfig.Single(d => d.annual == "2601").lt_desc);
+                    Assert.Equal(oldType, db.BuildingType.Single(t => t.annual == 2601).aid);
                     var type = db.BuildingType.Single(t => t.annual == 2602);
                     var land = db.Land.Single(l => l.annual == 2602);
                     Assert.Equal(("p1", "d1", oldLand), (land.parcel_code, land.dn, land.old_lid));
@@ -150,11 +152,15 @@ namespace LTax4.Tests
                 // Job 3 (owners) is done in the request and leaves its job running.
                 await Run(client, id, id != jobs[1]);
             }
+            // A second run of the owner and land jobs replaces what the first loaded.
+            await Run(client, jobs[1], false);
+            await Run(client, jobs[2]);
 
             using (var db = new DatabaseContext())
             {
                 Assert.Equal("นาย", db.Title_code.Single().title_name);
-                Assert.Contains(db.Owner, o => o.fname == "สมชาย" && o.pop_id == "3700000000007");
+                var owner = db.Owner.Single();
+                Assert.Equal(("สมชาย", "3700000000007"), (owner.fname, owner.pop_id));
                 Assert.Equal(new[] { "101", "102" }, db.Land.OrderBy(l => l.lid).Select(l => l.parcel_code).ToList());
                 Assert.Equal(5, db.LandOwner.Single().owner_id);
                 Assert.Equal("1", db.Landused.Single().u_r);
@@ -163,7 +169,18 @@ namespace LTax4.Tests
                 var sign = db.Signboards.Single();
                 Assert.Equal((70, "ร้านค้า", "ชุมชน", 2, "อื่น", 3, 1.5), (sign.id, sign.s_name, sign.community, (int)sign.s_location, sign.s_other, (int)sign.s_option, (double)sign.SignWidth));
                 Assert.Equal("70:3:70.jpg", db.Database.SqlQueryRaw<string>("SELECT CONCAT(signboard_id, ':', image_type_id, ':', path) AS Value FROM signboard_image").Single());
-                Assert.Equal(db.Land.OrderBy(l => l.lid).Select(l => l.lid).ToList(), db.Database.SqlQueryRaw<int>("SELECT DISTINCT land_id AS Value FROM land_tax_land ORDER BY land_id").ToList());
+                Assert.Equal(db.Land.OrderBy(l => l.lid).Select(l => l.lid).ToList(), db.Database.SqlQueryRaw<int>("SELECT land_id AS Value FROM land_tax_land ORDER BY land_id").ToList());
+            }
+
+            // A source without the image list: the run fails, and the job stays in the list.
+            app.Serve("src8/api/signboardHeader", "[{\"id\":71,\"s_name\":\"ร้าน\"}]");
+            using (var db = new DatabaseContext())
+            {
+                var task = new LtaxTask { job_type = 6, param = "src8", modify_at = DateTime.Now };
+                db.LtaxTask.Add(task);
+                db.SaveChanges();
+                await Assert.ThrowsAnyAsync<Exception>(() => client.GetAsync("/api/jobs/run/" + task.id));
+                Assert.Contains(await (await client.GetAsync("/api/jobs")).Json(), j => (int)j["jobId"] == task.id);
             }
         }
 
@@ -177,11 +194,13 @@ namespace LTax4.Tests
             var job = (await (await client.GetAsync("/api/jobs")).Json()).OrderBy(j => (int)j["jobId"]).Last();
             int id = (int)job["jobId"];
             Assert.Equal("อยู่ระหว่างดำเนินการ", (string)job["status"]);
+            Assert.Equal(id, (int)(await (await client.GetAsync("/api/jobs/last")).Json())["id"]);
 
             Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200").GetAsync("/api/jobs/run/" + id)).StatusCode);
             Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200").GetAsync("/api/jobs/template")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/jobs/run/" + id)).StatusCode);
             Assert.Equal("ดำเนินการเสร็จสิ้น", (string)(await (await client.GetAsync("/api/jobs")).Json()).Single(j => (int)j["jobId"] == id)["status"]);
+            Assert.Equal(HttpStatusCode.NoContent, (await client.GetAsync("/api/jobs/last")).StatusCode);
             var batch = (await (await client.GetAsync("api/pds3/2604")).Json()).Single();
             Assert.Equal(1, (int)batch["create_no"]);
             Assert.Equal(lid, (int)(await (await client.GetAsync($"/api/report/pds3/json/{batch["pdsNumber"]}")).Json()).Single()["lid"]);
