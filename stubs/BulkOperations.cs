@@ -1,7 +1,8 @@
 // Stand-in for Z.EntityFramework.Extensions and Z.BulkOperations (bulk insert, update, delete
 // and save for EF Core). There is no licence here: LicenseManager keeps what it is given and
 // ValidateLicense always refuses. The bulk operations do their work through EF Core on a
-// context of their own, so value converters apply and the caller's context tracks nothing new.
+// context of their own, so value converters apply and the caller's context tracks nothing new;
+// inside the caller's transaction they run on its connection and in that transaction, as Z's do.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Storage;
 using Z.BulkOperations;
 
 namespace Z.BulkOperations
@@ -160,10 +162,16 @@ public static class BulkOperationExtensions
         return operation;
     }
 
-    /// <summary>A context of the caller's type, on the same connection string.</summary>
+    /// <summary>A context of the caller's type, on the same connection string, or on the caller's
+    /// connection and transaction when it has one open.</summary>
     private static DbContext Open<T>(DbContext context, BulkOperation<T> operation)
     {
         var db = (DbContext)Activator.CreateInstance(context.GetType());
+        if (context.Database.CurrentTransaction != null)
+        {
+            db.Database.SetDbConnection(context.Database.GetDbConnection());
+            db.Database.UseTransaction(context.Database.CurrentTransaction.GetDbTransaction());
+        }
         db.ChangeTracker.AutoDetectChangesEnabled = false;
         if (operation.BulkCopyTimeout > 0)
         {

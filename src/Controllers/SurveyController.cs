@@ -56,11 +56,15 @@ namespace LTax4.Controllers
                     string uploadName = Path.GetFileName(file.FileName);
                     fullPath = Path.GetFullPath(Path.Combine(newPath, uploadName));
                     string basePath = Path.GetFullPath(newPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-                    if (string.IsNullOrEmpty(uploadName) || !fullPath.StartsWith(basePath, StringComparison.Ordinal))
+                    // Only an image whose name ends in one of its format's extensions is kept, and
+                    // never over a file that is already there.
+                    var format = SixLabors.ImageSharp.Image.DetectFormat(file.OpenReadStream());
+                    if (string.IsNullOrEmpty(uploadName) || !fullPath.StartsWith(basePath, StringComparison.Ordinal)
+                        || format == null || !format.FileExtensions.Contains(Path.GetExtension(uploadName).TrimStart('.').ToLowerInvariant()))
                     {
-                        throw new InvalidOperationException("Invalid file name.");
+                        throw new InvalidOperationException("Invalid file name or type.");
                     }
-                    using (var stream = new FileStream(fullPath, FileMode.Create))
+                    using (var stream = new FileStream(fullPath, FileMode.CreateNew))
                     {
                         file.CopyTo(stream);
                     }
@@ -97,9 +101,9 @@ namespace LTax4.Controllers
             {
                 Console.WriteLine(StringTable.akb(-332856090) + ex.ToString());
 
-                PathResponse<int, String> retjson = new PathResponse<int, string>(200, ex.ToString());
+                PathResponse<int, String> retjson = new PathResponse<int, string>(500, ex.Message);
 
-                return Ok(retjson);
+                return StatusCode(500, retjson);
             }
         }
 
@@ -200,9 +204,9 @@ namespace LTax4.Controllers
             }
             catch (System.Exception ex)
             {
-                PathResponse<int, String> retjson = new PathResponse<int, string>(200, ex.ToString());
+                PathResponse<int, String> retjson = new PathResponse<int, string>(500, ex.Message);
 
-                return Ok(retjson);
+                return StatusCode(500, retjson);
             }
         }
 
@@ -264,6 +268,7 @@ namespace LTax4.Controllers
                     var landHelper = new LandHelper();
                     int year = gene.getCurrentYear();
                     using (var pck = new OfficeOpenXml.ExcelPackage(fileInfo))
+                    using (var tx = _context.Database.BeginTransaction())
                     {
                         ExcelWorksheet ws = pck.Workbook.Worksheets[0];
                         int rowCount = ws.Dimension.End.Row;     //get row count
@@ -374,6 +379,7 @@ namespace LTax4.Controllers
                             }
                             Listland.Add(sl);
                         }
+                        tx.Commit();
                         return Ok(Listland);
                     }
 
@@ -385,9 +391,9 @@ namespace LTax4.Controllers
             }
             catch (System.Exception ex)
             {
-                PathResponse<int, String> retjson = new PathResponse<int, string>(200, ex.ToString());
+                PathResponse<int, String> retjson = new PathResponse<int, string>(500, ex.Message);
 
-                return Ok(retjson);
+                return StatusCode(500, retjson);
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using LTax4.Models;
@@ -54,15 +55,25 @@ namespace LTax4.Tests
         [Fact]
         public async Task PhotoIsStoredUnderTheHiddenFolder()
         {
-            var answer = await (await app.Client().PostAsync("/api/survey/upload", UploadTests.Form(UploadTests.Png(4, 4), "P_100_5_13_7.jpg"))).Json();
+            var client = app.Client();
+            var name = "P_100_5_13_7_" + Doc + ".png";
+            var answer = await (await client.PostAsync("/api/survey/upload", UploadTests.Form(UploadTests.Png(4, 4), name))).Json();
             var path = (string)answer["path"];
-            Assert.Equal(Path.Combine(app.Services.GetService<IWebHostEnvironment>().WebRootPath, "akb-332825293", "P_100_5_13_7.jpg"), path);
+            Assert.Equal(Path.Combine(app.Services.GetService<IWebHostEnvironment>().WebRootPath, "akb-332825293", name), path);
             Assert.Equal(UploadTests.Png(4, 4), File.ReadAllBytes(path));
-            // ".JPG" is none of the hidden extension tokens, so no survey_photo row is made.
+            // ".PNG" is none of the hidden extension tokens, so no survey_photo row is made.
             using (var db = new DatabaseContext())
             {
-                Assert.False(db.Photo.Any(p => p.filename == "P_100_5_13_7.jpg"));
+                Assert.False(db.Photo.Any(p => p.filename == name));
             }
+
+            // A second photo of the same name, or a file that is no image, is refused with the reason.
+            var again = await client.PostAsync("/api/survey/upload", UploadTests.Form(UploadTests.Png(8, 8), name));
+            Assert.Equal(HttpStatusCode.InternalServerError, again.StatusCode);
+            Assert.Equal("The file '" + path + "' already exists.", (string)(await again.Json())["path"]);
+            Assert.Equal(UploadTests.Png(4, 4), File.ReadAllBytes(path));
+            Assert.Equal(HttpStatusCode.InternalServerError, (await client.PostAsync("/api/survey/upload", UploadTests.Form(new byte[] { 60, 98, 62 }, Doc + ".html"))).StatusCode);
+            Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(path), Doc + ".html")));
         }
 
         [Fact]
@@ -82,6 +93,7 @@ namespace LTax4.Tests
         public async Task LandPricesAreImported()
         {
             var lid = AddLand(Doc, null);
+            Assert.Equal(HttpStatusCode.InternalServerError, (await app.Client().PostAsync("/api/landPrice/upload/xls", UploadTests.Form(new byte[] { 1, 2, 3 }, "sheet.xlsx"))).StatusCode);
             var rows = await (await app.Client().PostAsync("/api/landPrice/upload/xls", Sheet(new object[] { Doc, "7", 100 }, new object[] { Doc + "x", "7", 5 }))).Json();
             Assert.Equal(new[] { lid, 0 }, rows.Select(r => (int)r["landId"]));
             Assert.Equal(new[] { "akb-332856299", "akb-332856262" }, rows.Select(r => (string)r["status"]));
@@ -96,10 +108,18 @@ namespace LTax4.Tests
         public async Task LandUsesAreReplacedFromTheSheet()
         {
             var lid = AddLand(Doc + "u", "10");
+            var unpriced = AddLand(Doc + "n", "");
             using (var db = new DatabaseContext())
             {
                 db.Landused.Add(new Landused { lid = lid, lu_type = 3 });
+                db.Landused.Add(new Landused { lid = unpriced, lu_type = 3 });
                 db.SaveChanges();
+            }
+            // A land with no price stops the import, and no land's uses are changed.
+            Assert.Equal(HttpStatusCode.InternalServerError, (await app.Client().PostAsync("/api/survey/upload/xls", Sheet(new object[] { Doc + "u", "p", "w", 5 }, new object[] { Doc + "n", "p", "w", 5 }))).StatusCode);
+            using (var db = new DatabaseContext())
+            {
+                Assert.Equal(new int?[] { 3, 3 }, db.Landused.Where(u => u.lid == lid || u.lid == unpriced).Select(u => u.lu_type));
             }
             var rows = await (await app.Client().PostAsync("/api/survey/upload/xls", Sheet(new object[] { Doc + "u", "p", "w", 2601, 400 }, new object[] { Doc + "none", "p", "w", 5 }))).Json();
             Assert.Equal(new[] { lid, 0 }, rows.Select(r => (int)r["landId"]));
