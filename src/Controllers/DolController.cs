@@ -143,9 +143,13 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolParcels.Count > 0)
                         {
-                            _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
-                            _context.SaveChanges();
-                            _context.BulkInsert<DolParcel>(dolParcels);
+                            using (var tx = _context.Database.BeginTransaction())
+                            {
+                                _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
+                                _context.SaveChanges();
+                                _context.BulkInsert<DolParcel>(dolParcels);
+                                tx.Commit();
+                            }
                         }
                         return Ok(new { code = StatusCodes.Status200OK});
                     }
@@ -225,9 +229,13 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3s.Count > 0)
                         {
-                            _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
-                            _context.SaveChanges();
-                            _context.BulkInsert<DolNS3>(dolNS3s);
+                            using (var tx = _context.Database.BeginTransaction())
+                            {
+                                _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
+                                _context.SaveChanges();
+                                _context.BulkInsert<DolNS3>(dolNS3s);
+                                tx.Commit();
+                            }
                             return Ok(new { code = StatusCodes.Status200OK });
                         }
 
@@ -311,9 +319,13 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3As.Count > 0)
                         {
-                            _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");
-                            _context.SaveChanges();
-                            _context.BulkInsert<DolNS3A>(dolNS3As);
+                            using (var tx = _context.Database.BeginTransaction())
+                            {
+                                _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");
+                                _context.SaveChanges();
+                                _context.BulkInsert<DolNS3A>(dolNS3As);
+                                tx.Commit();
+                            }
                             return Ok(new { code = StatusCodes.Status200OK });
                         }
                     }
@@ -417,42 +429,46 @@ namespace LTax4.Controllers
                     //start sql
                     if (dolCondos.Count > 0)
                     {
-                        _context.Database.ExecuteSqlRaw("delete from tmp_condo");
-                        _context.SaveChanges();
-                        using (var db = new DatabaseContext())
+                        using (var tx = _context.Database.BeginTransaction())
                         {
-                            var logger = new StringBuilder();
-                            var config = new Action<BulkOperation<DolCondo>>(bulk =>
+                            _context.Database.ExecuteSqlRaw("delete from tmp_condo");
+                            _context.SaveChanges();
+                            using (var db = new DatabaseContext())
                             {
-                                bulk.LogWriter = new StringWriter(logger);
-                                bulk.UseCustomColumnList = true;
-                                bulk.CustomColumnList = new List<string>
+                                var logger = new StringBuilder();
+                                var config = new Action<BulkOperation<DolCondo>>(bulk =>
                                 {
-                                   "reg_no",
-                                   "condo_name",
-                                   "bld_name",
-                                   "floor_no",
-                                   "room_no",
-                                   "area",
-                                   "person_id",
-                                   "title",
-                                   "fname",
-                                   "lname",
-                                   "line_no",
-                                   "own_no",
-                                   "own_moo",
-                                   "own_soi",
-                                   "own_village",
-                                   "own_road",
-                                   "own_tambol",
-                                   "own_amphur",
-                                   "own_province",
-                                   "own_tel",
-                                   "province"
+                                    bulk.LogWriter = new StringWriter(logger);
+                                    bulk.UseCustomColumnList = true;
+                                    bulk.CustomColumnList = new List<string>
+                                    {
+                                       "reg_no",
+                                       "condo_name",
+                                       "bld_name",
+                                       "floor_no",
+                                       "room_no",
+                                       "area",
+                                       "person_id",
+                                       "title",
+                                       "fname",
+                                       "lname",
+                                       "line_no",
+                                       "own_no",
+                                       "own_moo",
+                                       "own_soi",
+                                       "own_village",
+                                       "own_road",
+                                       "own_tambol",
+                                       "own_amphur",
+                                       "own_province",
+                                       "own_tel",
+                                       "province"
 
-                                };
-                            });
-                            db.BulkInsert<DolCondo>(dolCondos,config);
+                                    };
+                                });
+                                _context.BulkInsert<DolCondo>(dolCondos,config);
+                            }
+                            tx.Commit();
                         }
                         int count = dolCondos.GroupBy(p => new { p.reg_no }).Count();
                         int counts = dolCondos.Count();
@@ -519,6 +535,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll")]
         [HttpGet]
+        [Authorize(Roles = "100")]
         public ActionResult importAll()
         {
             DolParcel dolParcel = new DolParcel();
@@ -528,6 +545,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll/ns3")]
         [HttpGet]
+        [Authorize(Roles = "100")]
         public ActionResult importAllNS3()
         {
             DolNS3 dolParcel = new DolNS3();
@@ -537,6 +555,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll/ns3a")]
         [HttpGet]
+        [Authorize(Roles = "100")]
         public ActionResult importAllNS3A()
         {
             DolNS3A dolParcel = new DolNS3A();
