@@ -76,16 +76,19 @@ namespace LTax4.Models
                             where !string.IsNullOrEmpty(b.parcel_no)
                             where a.annual == year
                             where a.flag == 0
-                            select new { a.lid, b.aid, b.parcel_no, a.parcel_code, a.dn, r = a.Rai, y = a.Ngan, w = a.Wah, b.rai, b.ngan, b.wa, b.fname };
+                            select new { a.lid, b.aid, b.parcel_no, a.parcel_code, a.dn, r = a.Rai, y = a.Ngan, w = a.Wah, b.rai, b.ngan, b.wa, b.subwa, b.fname };
                 if (query.Count() > 0)
                 {
                     foreach (var rs in query.ToList())
                     {
                         var rec = this.cxn.DolParcel.FirstOrDefault(p => p.aid == rs.aid);
                         rec.check_dup = "1";
-                        // Area matches only when rai, ngan and wa are identical as text, with no
-                        // numeric parsing.
-                        if (rs.r.Equals(rs.rai) && rs.y.Equals(rs.ngan) && rs.w.Equals(rs.wa))
+                        // Area matches only when rai and ngan are identical as text and wa is the
+                        // text that importAll stores for the parcel's wa plus subwa.
+                        double wa1 = 0.0, wa2 = 0.0;
+                        double.TryParse(rs.wa, out wa1);
+                        double.TryParse(rs.subwa, out wa2);
+                        if (string.Equals(rs.r, rs.rai) && string.Equals(rs.y, rs.ngan) && string.Equals(rs.w, Convert.ToString(wa1 + wa2)))
                         {
                             rec.check_area = "1";
                         }
@@ -93,8 +96,8 @@ namespace LTax4.Models
                         var name = getOwner(rs.lid);
                         var name_dol = rs.fname;
                         // Jaro-Winkler compares only first names, and a score of 0.8 or more
-                        // counts as the same owner.
-                        var sc = jw.Similarity(name, name_dol);
+                        // counts as the same owner. A parcel with no first name matches no owner.
+                        var sc = name_dol == null ? 0 : jw.Similarity(name, name_dol);
                         if (sc >= 0.8)
                         {
                             rec.check_owner = "1";
@@ -105,9 +108,9 @@ namespace LTax4.Models
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-
+                throw;
             }
         }
 
@@ -147,8 +150,9 @@ namespace LTax4.Models
                 var parcel = rs.parcel;
                 var rec = new Land();
                 // The parcel's district is the first district whose amphoe name contains the
-                // parcel's amphur. If none matches, the municipality's own tambon is used.
-                var dis = districts.Where(d => d.amphoe.Contains(parcel.amphur)).FirstOrDefault();
+                // parcel's amphur and whose name contains its tambol. If none matches, the
+                // municipality's own tambon is used.
+                var dis = districts.Where(d => d.amphoe.Contains(parcel.amphur) && d.district.Contains(parcel.tambol ?? string.Empty)).FirstOrDefault();
                 if (dis != null)
                 {
                     rec.tambon_id = dis.district_code;

@@ -76,7 +76,9 @@ namespace LTax4.Models
 
             int year = gen.getCurrentYear();
 
-            var land = this.context.Land;
+            // Land.dn is stored encrypted, so the lands are read (and dn decrypted) before the
+            // join with the staged parcel numbers.
+            var land = this.context.Land.ToList();
             var parcel = this.context.DolParcel;
 
             // Land and DolParcel are matched on the document number (dn) equal to parcel_no.
@@ -113,6 +115,7 @@ namespace LTax4.Models
                              Rai = a.b.rai,
                              Ngan = a.b.ngan,
                              Wa = a.b.wa,
+                             SubWa = a.b.subwa,
                              a.b.fname,
                              OwnerId = a.a.lid
                          };
@@ -123,8 +126,11 @@ namespace LTax4.Models
                 // current year, so check_dup is always set.
                 dp.check_dup = "T";
                 // This is an exact string comparison, so "1" and "01", or "25" and "25.0", count
-                // as different areas.
-                if (item.Section.Equals(item.Rai) && item.Sheet.Equals(item.Ngan) && item.Plot.Equals(item.Wa))
+                // as different areas; wa is compared as the import stores it, wa plus subwa.
+                double wa = 0, swa = 0;
+                double.TryParse(item.Wa, out wa);
+                double.TryParse(item.SubWa, out swa);
+                if (string.Equals(item.Section, item.Rai) && string.Equals(item.Sheet, item.Ngan) && string.Equals(item.Plot, (wa + swa).ToString()))
                 {
                     dp.check_area = "T";
                 }
@@ -133,9 +139,10 @@ namespace LTax4.Models
                 string fullname = getOwnerName(item.OwnerId);
                 string fullname1 = item.fname;
 
-                var sim = jw.Similarity(fullname, fullname1);
+                var sim = fullname1 == null ? 0 : jw.Similarity(fullname, fullname1);
                 // Similarity runs from 0 to 1, and 0.8 or more counts as the same owner. A parcel
-                // whose land has no line-1 owner is compared against an empty name.
+                // whose land has no line-1 owner is compared against an empty name, and a parcel
+                // with no first name matches no owner.
                 if (sim >= 0.8)
                 {
                     dp.check_owner = "T";
@@ -336,8 +343,8 @@ namespace LTax4.Models
                 var lo = new LandOwner();
                 lo.lid = L.lid;
                 lo.owner_id = ownr;
-                // A non-numeric line_no becomes 0.
-                int.TryParse(item.line_no, out int ln);
+                // The head row ("หัว") is the first owner line, so a non-numeric line_no becomes 1.
+                if (!int.TryParse(item.line_no, out int ln)) ln = 1;
                 lo.line_no = ln;
 
                 // A pair of lid and owner_id already present is not added again.

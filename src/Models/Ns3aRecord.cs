@@ -70,8 +70,9 @@ namespace LTax4.Models
 
             // Compares land-office parcels with this year's register plots (flag 0) that have the
             // same document number. A parcel that matches several plots is handled once per match.
-            // Its flags are only ever set, never cleared.
-            var data = from a in db.Land
+            // Its flags are only ever set, never cleared. Land.dn is stored encrypted, so the
+            // plots are read (and dn decrypted) before the join.
+            var data = from a in db.Land.ToList()
                        join b in db.DolParcel on a.dn equals b.parcel_no
                        where !String.IsNullOrEmpty(b.parcel_no)
                        && a.annual == thisYear
@@ -88,6 +89,7 @@ namespace LTax4.Models
                            rai = b.rai,
                            ngan = b.ngan,
                            wa = b.wa,
+                           subwa = b.subwa,
 
                            owner_name = b.fname,
                            lid = a.lid
@@ -104,8 +106,12 @@ namespace LTax4.Models
                 dolp.check_dup = Chk.Yes;
 
                 // The area matches only when the stored text of rai, ngan and wa is identical for
-                // all three units, so "05" and "5" count as different.
-                if(c.r.Equals(c.rai) && c.y.Equals(c.ngan) && c.w.Equals((c.wa))){
+                // all three units, so "05" and "5" count as different; wa is compared as the
+                // import stores it, wa plus subwa.
+                double wa13 = 0, wa14 = 0;
+                double.TryParse(c.wa, out wa13);
+                double.TryParse(c.subwa, out wa14);
+                if(string.Equals(c.r, c.rai) && string.Equals(c.y, c.ngan) && string.Equals(c.w, (wa13 + wa14).ToString())){
                     //area
                     dolp.check_area = Chk.Yes;
                 }
@@ -114,8 +120,8 @@ namespace LTax4.Models
                 // The match uses Jaro-Winkler similarity at 0.8 or above, so small spelling
                 // differences still count. Only first names are compared: the parcel's fname
                 // against the fname of the register's line-1 owner. When that owner is not found,
-                // the empty string is compared.
-                if (new F23.StringSimilarity.JaroWinkler().Similarity(owner_check_match, c.owner_name) >= 0.8)
+                // the empty string is compared; a parcel with no first name matches no owner.
+                if (c.owner_name != null && new F23.StringSimilarity.JaroWinkler().Similarity(owner_check_match, c.owner_name) >= 0.8)
                 {
                     dolp.check_owner = Chk.Yes;
                 }

@@ -38,9 +38,9 @@ namespace LTax4.Tests
             return await response.Json();
         }
 
-        private static Land AddLand(DatabaseContext db, int year, string dn, string owner)
+        private static Land AddLand(DatabaseContext db, int year, string dn, string owner, string rai = "1", string wah = "50")
         {
-            var land = new Land { annual = year, dn = dn, l_type = "1", flag = 0, Rai = "1", Ngan = "2", Wah = "50" };
+            var land = new Land { annual = year, dn = dn, l_type = "1", flag = 0, Rai = rai, Ngan = "2", Wah = wah };
             var o = new Owner { o_type = 1, prefix = "นาย", fname = owner, lname = "ทดสอบ" };
             db.Land.Add(land);
             db.Owner.Add(o);
@@ -90,18 +90,29 @@ namespace LTax4.Tests
             int year = CurrentYear();
             using (var db = new DatabaseContext())
             {
-                AddLand(db, year, "CHK-1", "สมชาย");
+                // A land with no rai (checked first), and one imported as wa plus subwa.
+                AddLand(db, year, "CHK-0", "สมศรี", rai: null);
+                AddLand(db, year, "CHK-1", "สมชาย", wah: "50.5");
             }
             var client = app.Client();
-            await Upload(client, "/api/dol/upload/1", "parcel_no,rai,ngan,wa,fname\nCHK-1,1,2,50,สมชาย\nCHK-1,1,2,49,วิไลวรรณ\nCHK-2,1,2,50,สมชาย");
+            await Upload(client, "/api/dol/upload/1", "parcel_no,rai,ngan,wa,subwa,fname\nCHK-1,1,2,50,0.5,สมชาย\nCHK-1,1,2,49,,วิไลวรรณ\nCHK-2,1,2,50,,สมชาย\nCHK-0,1,2,50,,สมศรี");
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/dol/check")).StatusCode);
 
             using (var db = new DatabaseContext())
             {
                 var rows = db.DolParcel.OrderBy(p => p.aid).ToList();
-                Assert.Equal(new[] { "1", "1", null }, rows.Select(p => p.check_dup));
-                Assert.Equal(new[] { "1", null, null }, rows.Select(p => p.check_area));
-                Assert.Equal(new[] { "1", null, null }, rows.Select(p => p.check_owner));
+                Assert.Equal(new[] { "1", "1", null, "1" }, rows.Select(p => p.check_dup));
+                Assert.Equal(new[] { "1", null, null, null }, rows.Select(p => p.check_area));
+                Assert.Equal(new[] { "1", null, null, "1" }, rows.Select(p => p.check_owner));
+            }
+
+            // A file with no first names: the deed and area are checked, the owner matches no one.
+            await Upload(client, "/api/dol/upload/1", "parcel_no,rai,ngan,wa,subwa\nCHK-1,1,2,50,0.5");
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/dol/check")).StatusCode);
+            using (var db = new DatabaseContext())
+            {
+                var row = db.DolParcel.Single();
+                Assert.Equal(("1", "1", null), (row.check_dup, row.check_area, row.check_owner));
             }
         }
 
@@ -112,19 +123,21 @@ namespace LTax4.Tests
             using (var db = new DatabaseContext())
             {
                 db.Districts.Add(new Districts { province_code = "96", province = "นราธิวาส", amphoe_code = "9602", amphoe = "อำเภอตากใบ", district_code = "960201", district = "เจ๊ะเห" });
+                db.Districts.Add(new Districts { province_code = "96", province = "นราธิวาส", amphoe_code = "9602", amphoe = "อำเภอตากใบ", district_code = "960202", district = "ไพรวัน" });
                 db.SaveChanges();
             }
             var client = app.Client();
             await Upload(client, "/api/dol/upload/1",
-                "parcel_no,amphur,utm_map1,utm_map2,utm_map3,utm_map4,rai,ngan,wa,subwa,line_no,pers_id,title,fname,lname,own_province,own_amphur,own_tambol\n"
-                + "IMP-1,ตากใบ,5,4,3,2,2,1,25,0.5,1,3960100000011,นาย,อาลี,ดอเลาะ,นราธิวาส,ตากใบ,เจ๊ะเห\n"
-                + "IMP-1,ตากใบ,5,4,3,2,2,1,25,0.5,2,,นาง,ฟาตีมะ,ดอเลาะ,,,");
+                "parcel_no,amphur,tambol,utm_map1,utm_map2,utm_map3,utm_map4,rai,ngan,wa,subwa,line_no,pers_id,title,fname,lname,own_province,own_amphur,own_tambol\n"
+                + "IMP-1,ตากใบ,ไพรวัน,5,4,3,2,2,1,25,0.5,1,3960100000011,นาย,อาลี,ดอเลาะ,นราธิวาส,ตากใบ,เจ๊ะเห\n"
+                + "IMP-1,ตากใบ,ไพรวัน,5,4,3,2,2,1,25,0.5,2,,นาง,ฟาตีมะ,ดอเลาะ,,,");
+            Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200").GetAsync("/api/dol/importAll")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/dol/importAll")).StatusCode);
 
             using (var db = new DatabaseContext())
             {
                 var land = db.Land.Single(l => l.dn == "IMP-1");
-                Assert.Equal((year, "1", "5432", "960201", "2", "1", "25.5"), (land.annual.Value, land.l_type, land.rw, land.tambon_id, land.Rai, land.Ngan, land.Wah));
+                Assert.Equal((year, "1", "5432", "960202", "2", "1", "25.5"), (land.annual.Value, land.l_type, land.rw, land.tambon_id, land.Rai, land.Ngan, land.Wah));
                 var owners = db.LandOwner.Where(lo => lo.lid == land.lid).OrderBy(lo => lo.line_no)
                     .Join(db.Owner, lo => lo.owner_id, o => o.owner_id, (lo, o) => new { lo.line_no, o.fname, o.pop_id, o.province_id, o.amphoe_id, o.tambon_id }).ToList();
                 Assert.Equal(2, owners.Count);
@@ -147,6 +160,8 @@ namespace LTax4.Tests
                 if (db.Land.Find(aid) == null) db.Land.Add(new Land { lid = aid, dn = "NS3-other" });
                 db.SaveChanges();
             }
+            Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200").GetAsync("/api/dol/importAll/ns3")).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, (await app.Client("200").GetAsync("/api/dol/importAll/ns3a")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/dol/importAll/ns3")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/dol/importAll/ns3a")).StatusCode);
 
@@ -154,6 +169,8 @@ namespace LTax4.Tests
             {
                 var ns3 = db.Land.Single(l => l.dn == "NS3-1");
                 Assert.Equal((year, "ต", "7", "8", "10.25"), (ns3.annual.Value, ns3.l_type, ns3.ln, ns3.lp, ns3.Wah));
+                // The head row's owner is the first owner line.
+                Assert.Equal(1, db.LandOwner.Single(lo => lo.lid == ns3.lid).line_no);
                 var ns3a = db.Land.Single(l => l.dn == "NS3A-1");
                 Assert.Equal((year, "51-36", "12"), (ns3a.annual.Value, ns3a.rw, ns3a.ln));
                 var holders = db.LandOwner.Where(lo => lo.lid == ns3.lid || lo.lid == ns3a.lid)
