@@ -23,15 +23,16 @@ namespace LTax4.Helper
 
         /// <summary>
         /// Reads the whole file and makes the first line the column names. Every later line becomes
-        /// one row, with fields matched to columns by position. Lines are split on '\n' and fields
-        /// on every comma, with no quote handling.
+        /// one row, with fields matched to columns by position. Lines are split on '\n', less a '\r'
+        /// at their end (a line break at the end of the file makes no row), and fields on every
+        /// comma, with no quote handling.
         /// </summary>
         public static DataTable GetDataTabletFromCSVFile(string csv_file_path)
         {
             DataTable csvData = new DataTable();
             csvData.Clear();
 
-            IEnumerable<string[]> rows = File.ReadAllText(csv_file_path).Split('\n').Select(row => row.Split(','));
+            IEnumerable<string[]> rows = File.ReadAllText(csv_file_path).TrimEnd('\r', '\n').Split('\n').Select(row => row.TrimEnd('\r').Split(','));
 
             int j, i;
             int count = 0;

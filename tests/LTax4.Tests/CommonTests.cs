@@ -23,7 +23,8 @@ namespace LTax4.Tests
                 db.DolParcel.Add(new DolParcel { parcel_no = "old" });
                 db.SaveChanges();
             }
-            var csv = "province,parcel_no,rai,ngan,wa,fname\n95,1001,1,2,3,สมชาย\n95,1002,0,1,0,สมหญิง\n95,,0,0,0,ไม่มีเลขที่\n";
+            // Lines end as a Windows program writes them.
+            var csv = "province,parcel_no,rai,ngan,wa,fname\r\n95,1001,1,2,3,สมชาย\r\n95,1002,0,1,0,สมหญิง\r\n95,,0,0,0,ไม่มีเลขที่\r\n";
             var form = new MultipartFormDataContent { { new ByteArrayContent(Encoding.UTF8.GetBytes(csv)), "file", "parcels.csv" } };
             Assert.Equal(200, (int)(await (await client.PostAsync("/api/upload", form)).Json())["result_code"]);
             using (var db = new DatabaseContext())
