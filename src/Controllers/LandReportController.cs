@@ -74,9 +74,8 @@ namespace LTax4.Controllers
             // so the change stays in memory.
             notinlands.ForEach(b => b.l_type = _landhelper.getLandType(b.l_type));
 
-            // This inner join drops parcels whose district has no Districts row, so notin = total
-            // minus the joined count; for example 120 parcels with 100 in the roll and 20 missing,
-            // one without a district, gives notin 101.
+            // This inner join drops parcels whose district has no Districts row from the listed
+            // lands; notin counts every parcel missing from the roll, listed or not.
             var ff = notinlands.Join(_context.Districts, b => b.tambon_id, b => b.district_code, (b, c) => new // Join
             {
                 b.lid,
@@ -92,9 +91,9 @@ namespace LTax4.Controllers
                 DISTRICT_NAME = c.district
             });
             var aaa = JsonConvert.SerializeObject(ff);
-            // ff is a deferred in-memory query and is enumerated again by each Count and ToList,
-            // repeating the join.
-            return Ok(new { total = qq.Count(), notin = (qq.Count() - ff.Count()), lands = ff.ToList() });
+            // ff is a deferred in-memory query and is enumerated again by ToList, repeating the
+            // join.
+            return Ok(new { total = qq.Count(), notin = notinlands.Count(), lands = ff.ToList() });
         }
 
         [HttpGet("api/land/survey/{lid}")]
@@ -105,13 +104,19 @@ namespace LTax4.Controllers
             var ssss = _context.Land.AsNoTracking().Where(x => x.lid == lid).FirstOrDefault();
             if (ssss != null)
             {
-                // Owner line 1 is taken as the owner shown on the form; if the parcel has no
-                // line-1 owner, ards is null and the next query throws.
+                // Owner line 1 is taken as the owner shown on the form; a parcel with no line-1
+                // owner, or an owner with no OwnerDetailsView row, has no form.
                 var ards = _context.LandOwner.AsNoTracking().Where(x => x.lid == lid && x.line_no == 1).FirstOrDefault();
+                if (ards == null)
+                {
+                    return NotFound();
+                }
 
-                // If the owner has no OwnerDetailsView row, ownerdetail is null and the field
-                // copies below throw.
                 var ownerdetail = _context.OwnerDetailsView.AsNoTracking().Where(x => x.owner_id == ards.owner_id).FirstOrDefault();
+                if (ownerdetail == null)
+                {
+                    return NotFound();
+                }
 
                 var b = new SurveyLand();
                 b.org_name = genHelper.getMunicipal();
@@ -151,8 +156,8 @@ namespace LTax4.Controllers
                 var path = "wwwroot/temp/testpdfpdf" + Guid.NewGuid().ToString();
                 report.ExportToPdf(path + ".pdf", null);
                 // The FileStream is handed to FileStreamResult, which disposes it after the
-                // response is sent; the PDF file stays on disk.
-                return new FileStreamResult(new FileStream(path + ".pdf", FileMode.Open), "application/pdf");
+                // response is sent; the PDF file is deleted when it closes.
+                return new FileStreamResult(new FileStream(path + ".pdf", FileMode.Open, FileAccess.Read, FileShare.None, 4096, FileOptions.DeleteOnClose), "application/pdf");
             }
             else
             {
@@ -174,9 +179,8 @@ namespace LTax4.Controllers
                 lid = x.Key
             }).ToList();
 
-            // This join does not filter the outer PDS3_NEW rows by annual, so rows of other years
-            // for the same lid are returned too, narrowed only to l_first == 1.
-            var lands = _context.PDS3_NEW.AsEnumerable().Join(pp, x => x.lid, x => x.lid, (c, d) => new // Join
+            // The outer PDS3_NEW rows are the year's too, narrowed to l_first == 1.
+            var lands = _context.PDS3_NEW.Where(x => x.annual == annual).AsEnumerable().Join(pp, x => x.lid, x => x.lid, (c, d) => new // Join
             {
                 c,
                 d

@@ -472,10 +472,10 @@ namespace LTax4.Controllers
             var municipal = new General().getMunicipal();
             var reports = new List<PDS4>();
 
-            // No annual filter is applied here, so this report covers every year's rows that have
-            // a matching owner.
+            // Only the year's rows that have a matching owner are listed.
             var record = (
               from c in _context.PDS4_NEW
+              where c.annual == annual
               join d in _context.OwnerDetailsView on c.owner_id equals d.owner_id
               select new
               {
@@ -498,10 +498,11 @@ namespace LTax4.Controllers
             xtr.DataSource = reports;
             var reportPath =  "PDS4_"+Guid.NewGuid().ToString();
             // The report is written to the Reports folder relative to the process working
-            // directory under a fresh GUID name. It is then reopened for the response.
+            // directory under a fresh GUID name. It is then reopened for the response and
+            // deleted when that closes.
             xtr.ExportToPdf("Reports/"+ reportPath+ ".pdf");
 
-            return new FileStreamResult(new FileStream("Reports/" + reportPath + ".pdf", FileMode.Open), MediaTypeNames.Application.Pdf);
+            return new FileStreamResult(new FileStream("Reports/" + reportPath + ".pdf", FileMode.Open, FileAccess.Read, FileShare.None, 4096, FileOptions.DeleteOnClose), MediaTypeNames.Application.Pdf);
         }
 
         /// <summary>

@@ -81,8 +81,8 @@ namespace LTax4.Controllers
             }
 
 
-            // Only the management row is removed here. PDS3_NEW rows with this pds_no are not
-            // touched by this action.
+            // The batch's PDS3_NEW rows go with its management row, in the same SaveChanges.
+            bko.PDS3_NEW.RemoveRange(bko.PDS3_NEW.Where(p => p.pds_no == create_no));
             bko.PDS3Management.Remove (report);
             bko.SaveChanges();
 

@@ -163,17 +163,19 @@ namespace LTax4.Controllers
             }
         }
 
+        [Authorize]
         [HttpGet("api/extra/sentThailandPost/{annual}")]
         public ActionResult getSentToThailandPost([FromRoute] int annual)
         {
             using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
             {
-                List<int> result = conn.Query<int>("SELECT DISTINCT(sent_no) FROM PDS_M WHERE sent_status=1 AND sent_way=3 ORDER BY sent_no ASC").ToList();
+                List<int> result = conn.Query<int>("SELECT DISTINCT(sent_no) FROM PDS_M WHERE annual=@annual AND sent_status=1 AND sent_way=3 ORDER BY sent_no ASC", new { annual }).ToList();
                 return Ok(result);
 
             }
         }
 
+        [Authorize]
         [HttpGet("api/extra/sentThailandPostData/{annual}/{no}")]
         public ActionResult getPDS3Data2ThailandPost([FromRoute] int annual, int no)
         {
@@ -183,9 +185,9 @@ namespace LTax4.Controllers
 
              using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
              {
-                 string sqlSt = "SELECT p.owner_id FROM PDS_M p WHERE sent_status=1 AND sent_way=3 AND sent_no=@no";
+                 string sqlSt = "SELECT p.owner_id FROM PDS_M p WHERE annual=@annual AND sent_status=1 AND sent_way=3 AND sent_no=@no";
 
-                 var ources = conn.Query<int>(sqlSt, new { no }).ToList();
+                 var ources = conn.Query<int>(sqlSt, new { annual, no }).ToList();
 
                  foreach (var oid in ources)
                  {
@@ -306,6 +308,7 @@ namespace LTax4.Controllers
         }
 
 
+        [Authorize]
         [HttpGet("api/extra/pds4/sentThailandPostData/{annual}")]
         public ActionResult getPDS4Data2ThailandPost([FromRoute] int annual)
         {
@@ -315,9 +318,9 @@ namespace LTax4.Controllers
 
             using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
             {
-                string sqlSt = "SELECT DISTINCT(p.owner_id) FROM PDS_M p WHERE sent_status=1 AND sent_way=3";
+                string sqlSt = "SELECT DISTINCT(p.owner_id) FROM PDS_M p WHERE annual=@annual AND sent_status=1 AND sent_way=3";
 
-                var ources = conn.Query<int>(sqlSt).ToList();
+                var ources = conn.Query<int>(sqlSt, new { annual }).ToList();
 
                 foreach (var oid in ources)
                 {
@@ -409,6 +412,7 @@ namespace LTax4.Controllers
             return File(stream, "application/vnd.ms-excel", excelName);
         }
 
+        [Authorize]
         [HttpGet("api/extra/decode")]
         public ActionResult decodeLand([FromRoute] int annual)
         {

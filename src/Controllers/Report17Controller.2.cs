@@ -23,6 +23,10 @@ namespace LTax4.Controllers
         public ActionResult getPDS6Word(int pa_id)
         {
             LTax4.Models.assesment.PropertyAssessment PA = dbContext.PA.Where(m => m.pa_id == pa_id).FirstOrDefault();
+            if (PA == null)
+            {
+                return NotFound();
+            }
             LTax4.Models.report.PDS6 data = new LTax4.Models.report.PDS6();
             string ORGNAME = (new General()).getMunicipal();
             OwnerDetailsView Own = dbContext.OwnerDetailsView.Where(m => m.owner_id == PA.owner_id).Select(m => m).FirstOrDefault();

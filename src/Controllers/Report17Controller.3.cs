@@ -2,6 +2,7 @@ using System.IO;
 using System.Data;
 using System.Linq;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Formatters;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
@@ -15,10 +16,15 @@ namespace LTax4.Controllers
     public partial class Report17Controller : ControllerBase
     {
 
+        [Authorize]
         [HttpGet("api/report/extra/{pa_id}")]
         public ActionResult<Land> getExtrareport([FromRoute] int pa_id)
         {
             PropertyAssessment pa = dbContext.PA.Where(o => o.pa_id == pa_id).FirstOrDefault();
+            if (pa == null)
+            {
+                return NotFound();
+            }
             DataTable dt;
             // The template is read from a templates folder one level above the current working
             // directory, so the process's start directory decides which file is found.
@@ -104,6 +110,7 @@ namespace LTax4.Controllers
 
 
 
+        [Authorize]
         [HttpGet("api/report/extra/year/{year}/take/{take}/skip/{skip}")]
         public ActionResult getExtrareportFromID([FromRoute] int year,int take, int skip)
         {

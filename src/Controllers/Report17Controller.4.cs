@@ -6,6 +6,7 @@ using Syncfusion.DocIO.DLS;
 using Syncfusion.DocIO;
 using System.Data;
 using System.Globalization;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using LTax4.Helper;
@@ -14,6 +15,7 @@ namespace LTax4.Controllers
 {
     public partial class Report17Controller : ControllerBase
     {
+        [Authorize]
         [HttpGet("api/report/pds6/year/{year}/take/{take}/skip/{skip}")]
         public ActionResult getPDS6FromID([FromRoute] int year, int take, int skip)
         {
@@ -73,7 +75,6 @@ namespace LTax4.Controllers
                     PDS6.name = prefix + fname + " " + lname;
                 }
                 PDS6.rec_no = item.pa_no;
-                PDS6.rec_no = item.pa_id.ToString();
                 PDS6.pa_id = item.pa_id;
                 PDS6.no_land = no_land.ToString();
                 PDS6.no_building = no_building.ToString();
@@ -85,12 +86,12 @@ namespace LTax4.Controllers
                     address = full_name.address;
                     if (full_name.MooNumber != null && !full_name.MooNumber.Equals(string.Empty))
                     {
-                        address += " ตรอก/ซอย" + full_name.MooNumber;
+                        address += " หมู่ที่ " + full_name.MooNumber;
                     }
 
                     if (full_name.SoiName != null && !full_name.SoiName.Equals(string.Empty))
                     {
-                        address += " ถนน/หมู่" + full_name.SoiName;
+                        address += " ตรอก/ซอย" + full_name.SoiName;
                     }
 
                     if (full_name.RoadName != null && !full_name.RoadName.Equals(string.Empty))
@@ -146,6 +147,7 @@ namespace LTax4.Controllers
         }
 
 
+        [Authorize]
         [HttpGet("api/report/pds7/year/{year}/take/{take}/skip/{skip}")]
         public ActionResult getPDS7FromID([FromRoute] int year, int take, int skip)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using iTextSharp.text.pdf;
@@ -17,6 +18,7 @@ namespace LTax4.Controllers
 {
     public partial class Report17Controller : ControllerBase
     {
+        [Authorize]
         [HttpGet("api/report/pds8/year/{year}/take/{take}/skip/{skip}")]
         public ActionResult getPDS8FromID([FromRoute] int year, int take, int skip)
         {
@@ -63,6 +65,7 @@ namespace LTax4.Controllers
         }
 
         [Microsoft.AspNetCore.Authorization.Authorize]
+        [Authorize]
         [HttpGet("/api/report/pds6/pdf/all/{annual}")]
         public ActionResult getPDS6All(int annual)
         {
@@ -138,7 +141,7 @@ namespace LTax4.Controllers
 
              report.ExportToPdf(tempPath + ".pdf");
 
-             return new FileStreamResult(new FileStream(tempPath + ".pdf",FileMode.Open), "application/pdf");
+             return new FileStreamResult(new FileStream(tempPath + ".pdf",FileMode.Open, FileAccess.Read, FileShare.None, 4096, FileOptions.DeleteOnClose), "application/pdf");
 
         }
     }

@@ -53,8 +53,8 @@ namespace LTax4.Controllers
             string name = "temp" + Guid.NewGuid().ToString();
             report.ExportToPdf("wwwroot/temp/" + name + ".pdf");
             // The file is reopened from disk after export; the stream is handed to the response,
-            // which disposes it once sent.
-            return new FileStreamResult(new FileStream("wwwroot/temp/" + name + ".pdf", FileMode.Open), "application/pdf");
+            // which disposes it once sent, and the file is deleted when it closes.
+            return new FileStreamResult(new FileStream("wwwroot/temp/" + name + ".pdf", FileMode.Open, FileAccess.Read, FileShare.None, 4096, FileOptions.DeleteOnClose), "application/pdf");
         }
 
         [HttpGet("/api/report/pds2/json/{annual}")]

@@ -51,8 +51,9 @@ namespace LTax4.Controllers
                 // The zone is the first fetched row on the same land unit (luid) that is flagged
                 // as the first row of its land. It is searched only among the rows already
                 // filtered by owner, year and pa_id, so its land use type decides how mixed-use
-                // rows are treated.
-                var zone = pds_list.Where(x => x.p1.luid == pds.p1.luid).Where(x => x.p1.l_first == 1).FirstOrDefault();
+                // rows are treated; with no such row, the row itself, which carries the same land
+                // use type, stands in for it.
+                var zone = pds_list.Where(x => x.p1.luid == pds.p1.luid).Where(x => x.p1.l_first == 1).FirstOrDefault() ?? pds;
 
                 PropertyTaxLine temp_pds = new PropertyTaxLine
                 {
@@ -256,10 +257,11 @@ namespace LTax4.Controllers
                     if (pds.p1.mix_ratio != 100)
                     {
 
-                        // This is the building value less depreciation by percentage. For example,
-                        // 200 m² at 5,000 per m² with a rate of 10 gives 1,000,000 - 100,000 =
-                        // 900,000.
-                        temp_pds.asset_price = ((pds.p1.b_area * pds.p1.price_per_meter) - (((pds.p1.b_area * pds.p1.price_per_meter) * pds.p1.depreciation_rate) / 100));
+                        // This is the building value less depreciation by percentage, taken at the
+                        // mix ratio's share (a null ratio as the full value). For example, 200 m² at
+                        // 5,000 per m² with a rate of 10 gives 1,000,000 - 100,000 = 900,000, and a
+                        // mix ratio of 40 gives 360,000.
+                        temp_pds.asset_price = ((pds.p1.b_area * pds.p1.price_per_meter) - (((pds.p1.b_area * pds.p1.price_per_meter) * pds.p1.depreciation_rate) / 100)) * (pds.p1.mix_ratio ?? 100) / 100;
                         temp_pds.reduce = pds.p2.usageReduce;
                         temp_pds.net_asset_price = temp_pds.asset_price - temp_pds.reduce;
                         temp_pds.total_tax = pds.p2.totalTax;

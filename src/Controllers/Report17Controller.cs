@@ -35,6 +35,7 @@ namespace LTax4.Controllers
             this.mapper = mapper;
             contentRootPath = env.ContentRootPath;
         }
+        [Authorize]
         [HttpGet("/api/report/pds1/pdf/{annual}")]
         public ActionResult getPDF(int annual)
         {
@@ -94,6 +95,10 @@ namespace LTax4.Controllers
         public ActionResult getPDS6(int pa_id)
         {
             PropertyAssessment pa = dbContext.PA.Where(e => e.pa_id == pa_id).FirstOrDefault();
+            if (pa == null)
+            {
+                return NotFound();
+            }
             PDS6 b = new PDS6();
             String municipal_name = new Helper.General().getMunicipal();
             var owner = dbContext.OwnerDetailsView.Where(e => e.owner_id == pa.owner_id).Select(e => e).FirstOrDefault();

@@ -358,9 +358,7 @@ namespace LTax4.Helper
                                             d.tax_rate = 0.30;
                                         }
                                         d.net_asset_price = d.net_price_by_ratio - d.reduce;
-                                        // The tax here is worked out on the whole ratio value, not
-                                        // on net_asset_price.
-                                        d.total_tax = (d.net_price_by_ratio * d.tax_rate) / 100;
+                                        d.total_tax = (d.net_asset_price * d.tax_rate) / 100;
                                     }
                                 }
                             }

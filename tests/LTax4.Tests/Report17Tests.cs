@@ -60,6 +60,7 @@ namespace LTax4.Tests
             Assert.Null((string)rows[1]["b_area"]);
             Assert.Null((string)rows[1]["rai"]);
             Assert.Contains("dn: 77" + owner, await (await client.GetAsync($"/api/report/pds1/pdf/{year}")).PdfText());
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync($"/api/report/pds1/pdf/{year}")).StatusCode);
             var cells = await (await client.GetAsync($"/api/report/pds1/xls/{year}")).Cells();
             Assert.Equal(3, cells.Count);
             Assert.Equal("77" + owner, cells[1][cells[0].IndexOf("dn")]);
@@ -75,8 +76,10 @@ namespace LTax4.Tests
             var row = (await (await client.GetAsync($"/api/report/pds2/json/{year}")).Json()).Single();
             Assert.Equal("Tower", (string)row["condo_name"]);
             Assert.Equal(new General().getMunicipalLong(), (string)row["org_name"]);
+            int temps = Directory.GetFiles("wwwroot/temp").Length;
             var pdf = await (await client.GetAsync($"/api/report/pds2/pdf/{year}")).PdfText();
             Assert.Contains("condo_no: 5/1", pdf);
+            Assert.Equal(temps, Directory.GetFiles("wwwroot/temp").Length);
             Assert.DoesNotContain("Printed", pdf);
             var cells = await (await client.GetAsync($"/api/report/pds2/xls/{year}")).Cells();
             Assert.Equal("Tower", cells[1][cells[0].IndexOf("condo_name")]);
@@ -97,14 +100,22 @@ namespace LTax4.Tests
             var word = Output.DocxText(await (await client.GetAsync($"/api/report/pds6/doc/{pa}")).Content.ReadAsByteArrayAsync());
             Assert.StartsWith("นายNotice ใจดี\n05 มีนาคม พ.ศ. 2562\n1\n1\n1\n1,500.00\nหนึ่งพันห้าร้อยบาทถ้วน\n", word);
             Assert.EndsWith("\n12 ม.3 ถ.Main\nตำบล\nอำเภอ\nจังหวัด\n96120\n7\n2642\n" + pa, word);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/report/pds6/pdf/987654")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/report/pds6/doc/987654")).StatusCode);
 
             int other = Seed.Owner("Second");
             int second = Notice(year, other, null);
+            using (var db = new DatabaseContext())
+                db.Database.ExecuteSqlRaw("UPDATE owner SET soi = 'Lane' WHERE owner_id = {0}", other);
             var batch = Output.DocxText(await (await client.GetAsync($"api/report/pds6/year/{year}/take/10/skip/0")).Content.ReadAsByteArrayAsync());
             Assert.Contains("นายNotice ใจดี\n05 มีนาคม 2562\n1\n1\n1\n1,500.00\n", batch);
-            Assert.Contains("\n12 ตรอก/ซอย3 ถนนMain\n", batch);
+            Assert.Contains("\n12 หมู่ที่ 3 ถนนMain\n", batch);
+            Assert.Contains("\n12 หมู่ที่ 3 ตรอก/ซอยLane ถนนMain\n", batch);
             Assert.Contains("นายSecond ใจดี", batch);
-            Assert.Contains("\n" + second + "\n2642", batch);
+            Assert.Contains("\n96120\n7\n2642", batch);
+            Assert.Contains("\n96120\n\n2642", batch);
+            foreach (var url in new[] { $"api/report/pds6/year/{year}/take/10/skip/0", $"/api/report/pds6/pdf/all/{year}" })
+                Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync(url)).StatusCode);
 
             var all = await (await client.GetAsync($"/api/report/pds6/pdf/all/{year}")).PdfText();
             Assert.Contains("name: นายSecond ใจดี", all);
@@ -136,9 +147,19 @@ namespace LTax4.Tests
             Assert.Equal(2, cells.Count);
             Assert.Equal("39", cells[1][cells[0].IndexOf("total_tax")]);
 
+            // A mixed use whose land use has no first row on the notice, and the owner's building
+            // on another's land at a 40 % share of 10 m² at 1,000 less 10 %.
+            var mixed = Add(new PDS3_NEW { annual = year, l_owner_id = owner, b_owner_id = owner, luid = 5, mix_ratio = 50, lu_type = 3, bu_type = 6, net_price_by_ratio = 8000 });
+            var share = Add(new PDS3_NEW { annual = year, l_owner_id = 987654, b_owner_id = owner, b_first = 1, mix_ratio = 40, b_area = 10, price_per_meter = 1000, depreciation_rate = 10 });
+            foreach (var row in new[] { mixed, share })
+                Add(new PA_PDS_LIST { paid = pa, pds_id = row.id, asset_type = 3 });
+            cells = await (await client.GetAsync($"/api/report/pds7/xls/{year}/{pa}/{owner}")).Cells();
+            Assert.Equal(new[] { "3600", "40000", "8000" }, cells.Skip(1).Select(r => r[cells[0].IndexOf("asset_price")]).OrderBy(v => v));
+
             Notice(year, Seed.Owner("Other"));
             var merged = await (await client.GetAsync($"api/report/pds7/year/{year}/take/10/skip/0")).PdfText();
             Assert.Equal(2, Regex.Matches(merged, "PDS7Report").Count);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync($"api/report/pds7/year/{year}/take/10/skip/0")).StatusCode);
         }
 
         [Fact]
@@ -160,6 +181,7 @@ namespace LTax4.Tests
             var merged = await (await client.GetAsync($"api/report/pds8/year/{year}/take/10/skip/0")).PdfText();
             Assert.Equal(2, Regex.Matches(merged, "PDS8Report").Count);
             Assert.Contains("condo_name: Sky" + owner, merged);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync($"api/report/pds8/year/{year}/take/10/skip/0")).StatusCode);
         }
 
         [Fact]
@@ -171,11 +193,14 @@ namespace LTax4.Tests
             var pa = Add(new PropertyAssessment { annual = year, owner_id = owner, pa_tax = 1000, reduce_tax = 300, old_tax = "500", reduce_tax_law = 50, net_tax = 250 });
             var doc = Output.DocxText(await (await client.GetAsync($"api/report/extra/{pa.pa_id}")).Content.ReadAsByteArrayAsync());
             Assert.Equal("1,000.00\n300.00\n300.00\n700.00\n500\n50\n250.00\n200.00\n\n\nนายReduce ใจดี", doc);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("api/report/extra/987654")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync($"api/report/extra/{pa.pa_id}")).StatusCode);
 
             Add(new PropertyAssessment { annual = year, owner_id = owner, pa_tax = 800, reduce_tax = null, net_tax = 800 });
             var page = Output.DocxText(await (await client.GetAsync($"api/report/extra/year/{year}/take/10/skip/0")).Content.ReadAsByteArrayAsync());
             // The page's format "#,##0.--" drops the decimal point: no digit follows it.
             Assert.StartsWith("1,000--\n300--\n300--\n700--\n500\n50\n250--\n200--\n\n\nนายReduce ใจดี\n\n800--\n\n\n\n\n\n800--\n", page);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync($"api/report/extra/year/{year}/take/10/skip/0")).StatusCode);
         }
 
         [Fact]
@@ -204,7 +229,17 @@ namespace LTax4.Tests
             Assert.Equal(new[] { owner }, await Listed(no));
             Assert.Equal(new[] { owner, waiting }, await Listed(999999999));
             Assert.Contains(no, (await (await client.GetAsync($"api/extra/sentPDS/{year}")).Json()).Select(n => (int)n["no"]));
-            Assert.Contains(no, (await (await client.GetAsync($"api/extra/sentThailandPost/{year}")).Json()).Select(n => (int)n));
+            // An owner with a parcel and a room this year, sent by post next year only.
+            int later = Seed.Owner("Later");
+            Add(new PDS3_NEW { annual = year, l_owner_id = later, dn = "L" + later });
+            Add(new PDS4_NEW { annual = year, owner_id = later, condo_no = "L" + later });
+            foreach (var n in new[] { no, no + 1 })
+                Add(new PDS_M { annual = year + 1, owner_id = later, sent_status = 1, sent_way = 3, sent_no = n });
+            var post = (await (await client.GetAsync($"api/extra/sentThailandPost/{year}")).Json()).Select(n => (int)n);
+            Assert.Contains(no, post);
+            Assert.DoesNotContain(no + 1, post);
+            foreach (var url in new[] { $"api/extra/sentThailandPost/{year}", $"api/extra/sentThailandPostData/{year}/{no}", $"api/extra/pds4/sentThailandPostData/{year}" })
+                Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync(url)).StatusCode);
 
             var csv = await (await client.GetAsync($"api/extra/sentThailandPostData/{year}/{no}")).Content.ReadAsStringAsync();
             var lines = csv.Trim('\uFEFF').Split("\r\n");
@@ -213,11 +248,14 @@ namespace LTax4.Tests
             Assert.Equal("นายMail ใจดี", land[header.IndexOf("เจ้าของที่ดิน/ผู้ครอบครอบที่ดิน")]);
             Assert.Equal("หมู่ที่ 3", land[header.IndexOf("Send to หมู่ที่")]);
             Assert.Equal("D" + owner, land[header.IndexOf("เลขที่เอกสารสิทธิ์")]);
+            Assert.Equal(2, header.Count(h => h == "ตำบล/แขวง"));
+            Assert.DoesNotContain(lines, l => l.StartsWith(later + "|"));
 
             var rooms = Output.Cells(await (await client.GetAsync($"api/extra/pds4/sentThailandPostData/{year}")).Content.ReadAsByteArrayAsync());
             var room = rooms.Single(r => r[rooms[0].IndexOf("owner id")] == owner.ToString());
             Assert.Equal("88/" + owner, room[rooms[0].IndexOf("room no")]);
             Assert.Equal(" ถนน Main", room[rooms[0].IndexOf("road soi")]);
+            Assert.DoesNotContain(rooms, r => r[rooms[0].IndexOf("owner id")] == later.ToString());
         }
 
         [Fact]
@@ -233,6 +271,7 @@ namespace LTax4.Tests
             var before = Stored();
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("api/extra/encode")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("api/extra/decode")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync("api/extra/decode")).StatusCode);
             Assert.Equal(before, Stored());
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("api/extra/bCal")).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("api/getConnection")).StatusCode);

@@ -174,6 +174,7 @@ namespace LTax4.Tests
 
             Assert.Equal("Deleted", (string)(await (await client.DeleteAsync($"api/pds3/{pds_no}")).Json())["value"]);
             Assert.DoesNotContain(await (await client.GetAsync($"api/pds3/{year}")).Json(), b => (int)b["pdsNumber"] == pds_no);
+            Assert.Equal(200, (int)(await (await client.PostAsync($"api/pds3/{year}/{lid}", null)).Json())["value"]);
             Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"api/pds3/{pds_no}")).StatusCode);
         }
 
@@ -223,10 +224,30 @@ namespace LTax4.Tests
             Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"/api/report/pds3/{rows[0].id}")).StatusCode);
 
             // Regenerating the owner writes each of its parcels once.
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().PostAsync($"api/pds3/createNewPDS3/{owner}/{year}", null)).StatusCode);
             var lands = await (await client.PostAsync($"api/pds3/createNewPDS3/{owner}/{year}", null)).Json();
             Assert.Equal(new[] { lid, outside }, lands.Select(l => (int)l["lid"]).OrderBy(l => l));
             Assert.Single(Seed.Roll(year, lid));
             Assert.Single(Seed.Roll(year, outside));
+
+            // A building of mixed use 6, half of it, on a parcel's second land use: 12,500 of the
+            // first use's 25,000 less the reduction of 12,500 - 5,000, taxed at 0.02 % of the net.
+            int mixed = Seed.Parcel(year, owner);
+            using (var db = new DatabaseContext())
+            {
+                var use = new Landused { lid = mixed, lu_type = 3, total_wa = 100, u_y = "1", annual = year };
+                db.Landused.Add(use);
+                db.SaveChanges();
+                var building = new Building { annual = year, ref_lid = mixed, ref_luid = use.luid, oid = owner, all_area = 10, price_per_meter = 1000, depreciation_price = 0, build_year = year - 5, same_used = 1 };
+                db.Building.Add(building);
+                db.SaveChanges();
+                db.BuildingUsed.Add(new BuildingUsed { bid = building.bid, used_type = 6, area = 10, used_ratio = 50, annual = year });
+                db.SaveChanges();
+            }
+            Assert.Equal(HttpStatusCode.OK, (await client.PostAsync($"/api/report/pds3/update/{year}/{mixed}", null)).StatusCode);
+            var share = Seed.Roll(year, mixed).Single(r => r.bid != 0);
+            Assert.Equal(5000.0, share.net_asset_price);
+            Assert.Equal(1.0, share.total_tax);
         }
 
         [Fact]
@@ -242,6 +263,12 @@ namespace LTax4.Tests
             using (var db = new DatabaseContext())
             {
                 db.Annual.Add(new Annual { annual = year, current = 1 });
+                // A parcel with no owner, and a building of the second owner on a parcel of another year.
+                var ownerless = new Land { annual = year, parcel_code = "96A0-" + year, l_type = "CH", dn = "0", price = "250", Rai = "0", Ngan = "1", Wah = "0" };
+                db.Land.Add(ownerless);
+                db.SaveChanges();
+                db.Landused.Add(new Landused { lid = ownerless.lid, lu_type = 1, total_wa = 100, annual = year });
+                db.PDS3_NEW.Add(new PDS3_NEW { annual = year + 100, l_owner_id = first, b_owner_id = second, dn = "Elsewhere" });
                 db.SaveChanges();
             }
             await client.PostAsync($"api/report/pds3/{year}", null);
@@ -265,11 +292,14 @@ namespace LTax4.Tests
             var merged = await (await client.PostAsync($"api/report/generate/pds3/pdf/{year}", Api.Body(new { oid = new[] { first, second } }))).Json();
             var text = Output.PdfText(Output.Written("files2/print", (string)merged["file"]));
             Assert.True(text.IndexOf("นายAnan") < text.IndexOf("นายBoon") && text.IndexOf("นายAnan") >= 0);
+            Assert.DoesNotContain("Elsewhere", text);
             var csv = new HttpRequestMessage(HttpMethod.Get, $"api/report/pds3p/{year}/genfile/0/10/csv");
             csv.Headers.Accept.ParseAdd("text/csv");
             var lines = (await (await client.SendAsync(csv)).Content.ReadAsStringAsync()).Trim().Split('\n');
             Assert.Equal(3, lines.Length);
             Assert.Contains(lines, l => l.Contains("Boon"));
+            foreach (var url in new[] { $"api/report/pds3p/{year}/genfile/0/10/csv", $"api/report/pds3p/{year}/genfile/0/10/pdf" })
+                Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync(url)).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"api/report/pds3p/{year}/genfile/0/10/pdf")).StatusCode);
             Assert.Contains("นายBoon", Output.PdfText(Output.Written("files2/print", second + ".pdf")));
             var sheet = await (await client.PostAsync($"api/report/generate/pds3/owner/{year}", Api.Body(new { oid = new[] { second } }))).Json();
@@ -316,7 +346,16 @@ namespace LTax4.Tests
             Assert.StartsWith("owner_id", csv);
             Assert.Contains("Condo", csv);
             Assert.Contains("o_name: นาย-Condo-ใจดี", await (await client.GetAsync($"/api/report/pds4p/{year}/{owner}")).PdfText());
-            Assert.Contains("condo_no: 88/8", await (await client.GetAsync($"/api/report/pds4p/pdf/{year}")).PdfText());
+            using (var db = new DatabaseContext())
+            {
+                db.PDS4_NEW.Add(new PDS4_NEW { annual = year + 100, owner_id = owner, condo_no = "99/9" });
+                db.SaveChanges();
+            }
+            int reports = Directory.GetFiles("Reports").Length;
+            var rooms = await (await client.GetAsync($"/api/report/pds4p/pdf/{year}")).PdfText();
+            Assert.Contains("condo_no: 88/8", rooms);
+            Assert.DoesNotContain("99/9", rooms);
+            Assert.Equal(reports, Directory.GetFiles("Reports").Length);
             Assert.Equal("Condo", (await (await client.GetAsync($"/api/report/pds4p/xls/{year}")).Cells())[1][3]);
             var merged = await (await client.PostAsync($"/api/report/generate/pds4/pdf/{year}", Api.Body(new { oid = new[] { owner, owner } }))).Json();
             Assert.Equal(2, Regex.Matches(Output.PdfText(Output.Written("Reports", (string)merged["filename"])), "PDS4PReport").Count);
@@ -394,12 +433,19 @@ namespace LTax4.Tests
             var client = app.Client();
             int owner = Seed.Owner("Check");
             int taxed = Seed.Parcel(year, owner);
+            Seed.Parcel(year, owner, price: "0");
             await client.PostAsync($"api/report/pds3/{year}", null);
             int unpriced = Seed.Parcel(year, owner, price: null, used: false);
+            using (var db = new DatabaseContext())
+            {
+                db.PDS3_NEW.Add(new PDS3_NEW { annual = year + 100, lid = taxed, l_first = 1, tax_rate = 0.01 });
+                db.SaveChanges();
+            }
 
             Assert.Equal(unpriced, (int)(await (await client.GetAsync($"api/land/no_price/{year}")).Json()).Single()["lid"]);
             var notIn = await (await client.GetAsync($"api/land/notInPDS3/{year}")).Json();
-            Assert.Equal(2, (int)notIn["total"]);
+            Assert.Equal(3, (int)notIn["total"]);
+            Assert.Equal(1, (int)notIn["notin"]);
             Assert.Equal("สุไหงโก-ลก", (string)notIn["lands"].Single()["districT_NAME"]);
             Assert.Equal("โฉนด", (string)notIn["lands"].Single()["l_type"]);
             Assert.Equal(taxed, (int)(await (await client.GetAsync($"api/land/inTax/{year}")).Json()).Single()["lid"]);
@@ -411,10 +457,23 @@ namespace LTax4.Tests
             Assert.Equal(unpriced, (int)unused["land"]["lid"]);
             Assert.Equal("นายCheck ใจดี", (string)unused["owner_name"]);
 
+            int temps = Directory.GetFiles("wwwroot/temp").Length;
             var survey = await (await client.GetAsync($"api/land/survey/{taxed}")).PdfText();
             Assert.Contains("owner_name: นายCheck ใจดี", survey);
             Assert.Contains($"parcel_code: 96A{owner}-", survey);
+            Assert.Equal(temps, Directory.GetFiles("wwwroot/temp").Length);
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("api/land/survey/987654")).StatusCode);
+            // A parcel with no owner, then with a line-1 owner that is not there, has no form.
+            using (var db = new DatabaseContext())
+            {
+                var land = new Land { annual = year, parcel_code = "96A0-" + year, dn = "0" };
+                db.Land.Add(land);
+                db.SaveChanges();
+                Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/land/survey/{land.lid}")).StatusCode);
+                db.LandOwner.Add(new LandOwner { lid = land.lid, owner_id = 987654, line_no = 1 });
+                db.SaveChanges();
+                Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/land/survey/{land.lid}")).StatusCode);
+            }
         }
 
         [Fact]

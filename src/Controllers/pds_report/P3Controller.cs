@@ -142,6 +142,10 @@ namespace LTax4.Controllers.pds_report
                 .AsNoTracking().FirstOrDefault();
 
             List<ParcelOwner> pdss = new List<ParcelOwner>();
+            if (ownerInfo == null)
+            {
+                return pdss;
+            }
 
             var list = _context.PDS3_NEW.Where(x => x.annual == year && x.l_owner_id == ownerInfo.owner_id)
                 .Where(x => x.flag == 0).Select(s => s).AsNoTracking().ToList();
@@ -150,7 +154,7 @@ namespace LTax4.Controllers.pds_report
                 .ToList().ForEach(s => { s.b_owner_id = s.l_owner_id; });
 
             var list2 = _context.PDS3_NEW
-                .Where(x => x.b_owner_id == ownerInfo.owner_id && x.l_owner_id != ownerInfo.owner_id)
+                .Where(x => x.annual == year && x.b_owner_id == ownerInfo.owner_id && x.l_owner_id != ownerInfo.owner_id)
                 .Where(x => x.flag == 0)
                 .Select(s => s);
             list2.ToList().ForEach(s => { s.l_owner_id = s.b_owner_id; });
@@ -264,6 +268,7 @@ namespace LTax4.Controllers.pds_report
             return pdss;
         }
 
+        [Authorize]
         [HttpGet("api/report/pds3p/{annual}/genfile/{skip}/{take}/csv")]
         public ActionResult genPDS3pGenFIle(int annual, int skip, int take)
         {
@@ -278,6 +283,7 @@ namespace LTax4.Controllers.pds_report
             return Ok(query2);
         }
 
+        [Authorize]
         [HttpGet("api/report/pds3p/{annual}/genfile/{skip}/{take}/pdf")]
         public ActionResult genPDS3pGenFIlePDF(int annual, int skip, int take)
         {
@@ -456,6 +462,7 @@ namespace LTax4.Controllers.pds_report
             return Ok(resultJson);
         }
 
+        [Authorize]
         [HttpPost("api/pds3/createNewPDS3/{oid}/{year}")]
         public ActionResult createPDS3FromOID(int oid, int year)
         {

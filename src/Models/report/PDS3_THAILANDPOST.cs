@@ -61,7 +61,7 @@ namespace LTax4.Models.report
         public string oBRoad{get;set;}
         [Name("ตรอก/ซอย")]
         public string oBSoi{get;set;}
-        [Name("ตรอก/ซอย")]
+        [Name("ตำบล/แขวง")]
         public string oBTambon{get;set;}
         [Name("อำเภอ/เขต")]
         public string oBAmphoe{get;set;}
