@@ -65,7 +65,6 @@ namespace LTax4.Controllers
         }
 
         [Microsoft.AspNetCore.Authorization.Authorize]
-        [Authorize]
         [HttpGet("/api/report/pds6/pdf/all/{annual}")]
         public ActionResult getPDS6All(int annual)
         {

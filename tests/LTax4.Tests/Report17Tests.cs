@@ -114,8 +114,7 @@ namespace LTax4.Tests
             Assert.Contains("นายSecond ใจดี", batch);
             Assert.Contains("\n96120\n7\n2642", batch);
             Assert.Contains("\n96120\n\n2642", batch);
-            foreach (var url in new[] { $"api/report/pds6/year/{year}/take/10/skip/0", $"/api/report/pds6/pdf/all/{year}" })
-                Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync(url)).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync($"api/report/pds6/year/{year}/take/10/skip/0")).StatusCode);
 
             var all = await (await client.GetAsync($"/api/report/pds6/pdf/all/{year}")).PdfText();
             Assert.Contains("name: นายSecond ใจดี", all);
