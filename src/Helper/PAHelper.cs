@@ -66,9 +66,9 @@ namespace LTax4.Helper
                         }
                         else
                         {
+                            x.c.reduce = 50000000;
                             x.c.total_tax = (x.c.total_price - x.c.reduce) * 0.0003;
                             x.c.tax_rate = "0.3";
-                            x.c.reduce = x.c.total_price;
                         }
 
 

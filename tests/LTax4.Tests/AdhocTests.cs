@@ -32,10 +32,11 @@ namespace LTax4.Tests
         [Fact]
         public async Task AutoPds8AssessesEachCondoOwner()
         {
-            int pds;
+            int pds, home;
             using (var db = new DatabaseContext())
             {
                 pds = Room(db, 8801, 3, 1000000, 0).pds;
+                home = Room(db, 8803, 2, 60000000, 0).pds;
             }
             Assert.Equal(HttpStatusCode.OK, (await app.CreateClient().PostAsync("/adhoc/autoPDS8", null)).StatusCode);
 
@@ -47,16 +48,22 @@ namespace LTax4.Tests
                 Assert.Equal((pds, 4, 3000d, "0.30%"), (link.pds_id, link.asset_type, link.totalTax, link.tax_rate_text));
                 var notice = db.PDS4_NEW.Find(pds);
                 Assert.Equal((40d, 3000d, 1000000d), ((double)notice.total_area, (double)notice.total_tax, (double)notice.net_price));
+                // A home of 60,000,000 is taxed on what is above 50,000,000.
+                var house = db.PA.Single(p => p.owner_id == 8803);
+                Assert.Equal((3000d, 3000d), (Math.Round(house.pa_tax, 2), Math.Round(house.net_tax, 2)));
+                notice = db.PDS4_NEW.Find(home);
+                Assert.Equal((50000000d, 3000d), ((double)notice.reduce, Math.Round((double)notice.total_tax, 2)));
             }
         }
 
         [Fact]
         public async Task UpaRelinksTheOwnersNoticesAndSumsTheirTax()
         {
-            int pa, pds;
+            int pa, pds, home;
             using (var db = new DatabaseContext())
             {
                 int room = Room(db, 8802, 3, 2000000, 120).pds;
+                home = Room(db, 8802, 2, 60000000, 0).pds;
                 // A land row of the owner with the room row's id, as on a new database.
                 pds = Math.Max(db.PDS3_NEW.Max(p => p.id), db.PDS4_NEW.Max(p => p.id)) + 1;
                 db.Database.ExecuteSqlRaw("UPDATE pds4 SET id = {0} WHERE id = {1}", pds, room);
@@ -73,9 +80,10 @@ namespace LTax4.Tests
 
             using (var db = new DatabaseContext())
             {
-                var links = db.PA_PDS_LIST.Where(l => l.paid == pa).OrderBy(l => l.asset_type).ToList();
-                Assert.Equal(new[] { (pds, 3), (pds, 4) }, links.Select(l => (l.pds_id, l.asset_type)));
-                Assert.Equal(720d, db.PA.Find(pa).pa_tax);
+                var links = db.PA_PDS_LIST.Where(l => l.paid == pa).OrderBy(l => l.asset_type).ThenBy(l => l.pds_id).ToList();
+                Assert.Equal(new[] { (pds, 3), (home, 4), (pds, 4) }, links.Select(l => (l.pds_id, l.asset_type)));
+                Assert.Equal(3720d, Math.Round(db.PA.Find(pa).pa_tax, 2));
+                Assert.Equal(50000000d, db.PDS4_NEW.Find(home).reduce);
                 Assert.Equal(40d, db.PDS4_NEW.Find(pds).total_area);
             }
         }

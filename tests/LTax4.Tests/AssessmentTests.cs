@@ -46,10 +46,10 @@ namespace LTax4.Tests
             }
         }
 
-        private static (int land, int building) Status(int lid, int bid)
+        private static (int land, int building, int room) Status(int lid, int bid, int cdrid)
         {
             using (var db = new DatabaseContext())
-                return (db.Land.Find(lid).assesment_status, db.Building.Find(bid).assesment_status);
+                return (db.Land.Find(lid).assesment_status, db.Building.Find(bid).assesment_status, db.CondoRoom.Find(cdrid).assesment_status);
         }
 
         [Fact]
@@ -87,12 +87,15 @@ namespace LTax4.Tests
             var done = await (await client.GetAsync($"api/assesement/{id}")).Json();
             Assert.Equal((2, "ตรวจแล้ว"), ((int)done["assestment"]["as_status"], (string)done["assestment"]["remark"]));
             Assert.Equal(p.bid, (int)done["cPropertiesAssessment"].Single()["bid"]);
-            Assert.Equal((1, 1), Status(p.lid, p.bid));
+            Assert.Equal((1, 1, 0), Status(p.lid, p.bid, p.cdrid));
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PutAsync("api/assesement/pa/" + land["pa_id"], Api.Body(land))).StatusCode);
             Assert.Equal("N", (string)(await (await client.GetAsync($"api/assesement/check/{year}/{p.owner}")).Json())["status"]);
 
             Assert.Equal(HttpStatusCode.NoContent, (await client.DeleteAsync($"api/assesement/{id}")).StatusCode);
-            Assert.Equal((0, 0), Status(p.lid, p.bid));
+            Assert.Equal((0, 0, 0), Status(p.lid, p.bid, p.cdrid));
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/assesement/{id}")).StatusCode);
+            foreach (var path in new[] { $"api/assesement/{id}", $"api/assesement/finish/{id}" })
+                Assert.Equal(HttpStatusCode.NotFound, (await client.PutAsync(path, Api.Body(sheet))).StatusCode);
         }
 
         [Fact]
@@ -104,21 +107,27 @@ namespace LTax4.Tests
             int lid = Seed.Parcel(year, owner);
             var client = app.Client();
             await client.PostAsync($"api/report/pds3/{year}", null);
-            int pds3 = Seed.Roll(year, lid).Single().id, pds4;
+            int pds3 = Seed.Roll(year, lid).Single().id, pds4, home, shared;
             Seed.Parcel(year, owner);
             using (var db = new DatabaseContext())
             {
                 var room = new Cd_room { annual = year, total_area = 40, total_price = 800000 };
-                db.Add(room);
+                var house = new Cd_room { annual = year, total_area = 120, total_price = 60000000 };
+                // A share of 100,000 in a building used with others.
+                var part = new PDS3_NEW { annual = year, flag = 1, flag_pds7 = 0, l_owner_id = owner, b_owner_id = owner, mix_ratio = 60, net_price_by_ratio = 100000, bu_type = 1, lu_type = 1 };
+                db.AddRange(room, house, part);
                 db.SaveChanges();
                 // The land row and the room row share an id, as on a new database.
                 int id = Math.Max(db.PDS4_NEW.Max(p => (int?)p.id) ?? 0, db.PDS3_NEW.Max(p => p.id)) + 1;
                 db.Database.ExecuteSqlRaw("UPDATE pds3 SET id = {0} WHERE id = {1}", id, pds3);
                 pds3 = id;
                 var unit = new PDS4_NEW { id = id, annual = year, owner_id = owner, ref_cdr_id = room.cdrid, used_type = 3, total_tax = 4 };
-                db.Add(unit);
+                // A home of 60,000,000 whose id is that of another notice's land row too.
+                home = id + 1;
+                db.AddRange(unit, new PDS4_NEW { id = home, annual = year, owner_id = owner, ref_cdr_id = house.cdrid, used_type = 2 },
+                    new PDS3_NEW { id = home, annual = year, flag = 1, flag_pds7 = 1 });
                 db.SaveChanges();
-                pds4 = unit.id;
+                (pds4, shared) = (unit.id, part.id);
             }
 
             var created = await (await client.PostAsync($"api/PropertyAppraiser/{year}/{owner}", null)).Json();
@@ -128,8 +137,27 @@ namespace LTax4.Tests
             Assert.Equal((HttpStatusCode.BadRequest, pa_id), (again.StatusCode, (int)(await again.Json())["id"]));
             var pa = await (await client.GetAsync($"api/PropertyAppraiser/{pa_id}")).Json();
             Assert.Equal(owner, (int)pa["owner_id"]);
-            var rows = await (await client.GetAsync($"api/PropertyAppraiser/list/{pa_id}")).Json();
-            Assert.Equal(new[] { 25000.0, 800000.0 }, rows.Where(r => (int)r["id"] == pds3).Select(r => (double)r["asset_price"]));
+            using (var db = new DatabaseContext())
+            {
+                var house = db.PDS4_NEW.Find(home);
+                Assert.Equal((50000000.0, 3000.0), (house.reduce.Value, Math.Round(house.total_tax.Value, 2)));
+                db.PA_PDS_LIST.Add(new PA_PDS_LIST { paid = pa_id, pds_id = shared, asset_type = 3, usageReduce = 30000 });
+                db.SaveChanges();
+            }
+            // The list links the land row, then the room row, again when its link is gone, though
+            // the other row of its id is still linked.
+            foreach (int gone in new[] { 0, 3, 4 })
+            {
+                using (var db = new DatabaseContext())
+                {
+                    db.PA_PDS_LIST.RemoveRange(db.PA_PDS_LIST.Where(l => l.paid == pa_id && l.pds_id == pds3 && l.asset_type == gone));
+                    db.SaveChanges();
+                }
+                var rows = await (await client.GetAsync($"api/PropertyAppraiser/list/{pa_id}")).Json();
+                Assert.Equal(new[] { 25000.0, 800000.0 }, rows.Where(r => (int)r["id"] == pds3).Select(r => (double)r["asset_price"]));
+                var share = rows.Single(r => (int)r["id"] == shared);
+                Assert.Equal((30000.0, 70000.0), ((double)share["reduce"], (double)share["net_asset_price"]));
+            }
 
             var line = await (await client.PutAsync($"api/PropertyAppraiser/pds/{pa_id}/{pds4}?asset_type=4", Api.Body(new { totalTax = 4.0, netTax = 3.0, usageReduce = 100000.0, taxRate = new[] { new { rate = 0.02 }, new { rate = 0.03 } } }))).Json();
             Assert.Equal("0.02 - 0.03", (string)line["tax_rate_text"]);
@@ -148,7 +176,8 @@ namespace LTax4.Tests
 
             pa["pa_no"] = "ภดส" + year;
             pa["net_tax"] = 1.25;
-            Assert.Equal("ภดส" + year, (string)(await (await client.PutAsync($"api/PropertyAppraiser/{pa_id}", Api.Body(pa))).Json())["pa_no"]);
+            var saved = await (await app.Client("100", 2).PutAsync($"api/PropertyAppraiser/{pa_id}", Api.Body(pa))).Json();
+            Assert.Equal(("ภดส" + year, 1), ((string)saved["pa_no"], (int)saved["create_by"]));
             var listed = (await (await client.GetAsync($"api/PropertyAppraiser/json/{year}")).Json()).Single();
             Assert.Equal(("นายแจ้ง2621 ใจดี", "ภดส2621", 1.25), ((string)listed["name"], (string)listed["paNo"], (double)listed["tax"]));
             foreach (var path in new[] { $"1/แจ้ง{year}", "2/3960100012345" })
@@ -167,7 +196,7 @@ namespace LTax4.Tests
             Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"api/PropertyAppraiser/{pa_id}")).StatusCode);
             using (var db = new DatabaseContext())
             {
-                Assert.Equal(0, db.PDS3_NEW.Find(pds3).flag_pds7);
+                Assert.Equal((0, 1), (db.PDS3_NEW.Find(pds3).flag_pds7, db.PDS3_NEW.Find(home).flag_pds7));
                 Assert.False(db.PA_PDS_LIST.Any(l => l.paid == pa_id));
             }
             Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"api/PropertyAppraiser/{pa_id}")).StatusCode);
@@ -179,9 +208,20 @@ namespace LTax4.Tests
             const int year = 2622, guild = 2622;
             Seed.Office();
             int landOwner = Seed.Owner("ค้นหา" + year), roomOwner;
-            int lid = Seed.Parcel(year, landOwner);
+            int lid = Seed.Parcel(year, landOwner), alone, shared;
             using (var db = new DatabaseContext())
             {
+                // A building of 10 m² at 1,000 on land of 25,000, in one row alone and in one
+                // shared with no row marked first.
+                var building = new Building { annual = year, all_area = 10, price_per_meter = 1000 };
+                db.Add(building);
+                db.SaveChanges();
+                var rows = new[] { new PDS3_NEW { annual = year, bid = building.bid, b_area = 10, total_price = 25000, lu_type = 3 },
+                    new PDS3_NEW { annual = year, bid = building.bid, b_area = 10, total_price = 25000, same_used = 1, mix_ratio = 40 } };
+                db.AddRange(rows);
+                db.SaveChanges();
+                (alone, shared) = (rows[0].id, rows[1].id);
+
                 var owner = new Owner { o_type = 1, prefix = "นาง", fname = "ค้นหา" + year, lname = "ห้องชุด", guild_owner_id = guild };
                 var condo = new Land { annual = year, dn = "CD" + year, parcel_code = "96C" + year };
                 db.AddRange(owner, condo);
@@ -195,6 +235,8 @@ namespace LTax4.Tests
             Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("api/PropertyAppraiser", null)).StatusCode);
             var row = Seed.Roll(year, lid).Single();
             Assert.Equal(("0.01", 25000.0), (row.tax_rate_text, row.total_price.Value));
+            using (var db = new DatabaseContext())
+                Assert.Equal((105.0, 14000.0), (db.PDS3_NEW.Find(alone).total_tax.Value, db.PDS3_NEW.Find(shared).net_price_by_ratio.Value));
 
             using (var db = new DatabaseContext())
             {
@@ -230,10 +272,12 @@ namespace LTax4.Tests
             {
                 var parcel = new Land { annual = year, dn = "AS" + year, sn = "5", Rai = "1", Ngan = "2", Wah = "3" };
                 var unit = new Cd_room { annual = year, address = "99/1", total_area = 35 };
-                db.AddRange(parcel, unit, new Assessment { owner_id = owner, annual = year, refNo = "R" + year, as_date = new DateTime(2019, 3, 5) });
+                var other = new Owner { o_type = 1, prefix = "นาย", fname = "อื่น" + year, lname = "ใจดี" };
+                db.AddRange(parcel, unit, other, new Assessment { owner_id = owner, annual = year, refNo = "R" + year, as_date = new DateTime(2019, 3, 5) });
                 db.SaveChanges();
-                db.OwnerAsset.AddRange(new OwnerAsset { id = "L" + year, owner_id = owner, annual = year, ParcelId = parcel.lid, asset_type = 1, DisplayName = "AS" + year },
-                    new OwnerAsset { id = "C" + year, owner_id = owner, annual = year, ParcelId = unit.cdrid, asset_type = 3 });
+                db.OwnerAsset.AddRange(new OwnerAsset { id = "L" + year, owner_id = owner, annual = year, ParcelId = parcel.lid, asset_type = 1, DisplayName = "AS" + year, parcel_code = "96P" + year },
+                    new OwnerAsset { id = "C" + year, owner_id = owner, annual = year, ParcelId = unit.cdrid, asset_type = 3 },
+                    new OwnerAsset { id = "O" + year, owner_id = other.owner_id, annual = year, ParcelId = parcel.lid, asset_type = 1 });
                 db.SaveChanges();
             }
             var client = app.Client();
@@ -246,7 +290,8 @@ namespace LTax4.Tests
             var room = (await Search("first", "สินทรัพย์" + year)).Single(a => (string)a["prop_type"] == "ห้องชุด");
             Assert.Equal(("99/1", "35"), ((string)room["prop_number"], (string)room["area"]));
             Assert.Equal(2, (await Search("pop_id", "3960100012345")).Count());
-            Assert.Equal(2, (await Search("owner_id", "")).Count());
+            Assert.Equal(2, (await Search("owner_id", owner.ToString())).Count());
+            Assert.Equal(owner, (int)(await Search("pid", "96P" + year)).Single()["owner_id"]);
 
             var sheet = (await (await client.PostAsync("api/assesment/search", Api.Body(new { annual = year }))).Json()).Single();
             Assert.Equal(("R2623", "05/03/2019", "นาย สินทรัพย์2623 ใจดี"), ((string)sheet["refNo"], (string)sheet["as_date"], (string)sheet["owner_name"]));

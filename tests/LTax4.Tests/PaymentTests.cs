@@ -54,6 +54,8 @@ namespace LTax4.Tests
             Assert.Contains("total_pay_text: หนึ่งพันสองร้อยเอ็ดบาทห้าสิบเอ็ดสตางค์", receipt);
             Assert.Contains("total_pay_satang: 51", receipt);
             Assert.Contains("tax_satang: 25", receipt);
+            Assert.Contains("year: 2574", receipt);
+            Assert.Contains("ref_notice_date: 05 มี.ค. 2562", receipt);
             receipt = await (await client.GetAsync($"api/Pay/pdf/{other}")).PdfText();
             Assert.Contains("total_pay_text: ยี่สิบเอ็ดบาทถ้วน", receipt);
             Assert.Contains("tax_satang: 0", receipt);
@@ -66,6 +68,9 @@ namespace LTax4.Tests
                 Assert.Equal((1, "ออกผิด"), (cancelled.flag, cancelled.remark));
                 Assert.NotNull(cancelled.cancel_date);
             }
+            // Payments saved at once each get a receipt number of their own.
+            var together = await Task.WhenAll(Enumerable.Range(0, 4).Select(_ => Pay(1, 1)));
+            Assert.Equal(4, together.Select(Run).Distinct().Count());
         }
 
         [Fact]
@@ -97,6 +102,7 @@ namespace LTax4.Tests
             Assert.Equal(kk1, await List("kk1", 1, null));
             Assert.Equal(new[] { ("ค", 70.0, 0.0, 0.0) }, await List("kk1", 2, null));
             Assert.Equal(new[] { ("ก", 100.0, 40.0, 60.0) }, await List("kk2", 1, "KK" + year));
+            Assert.Equal(new[] { ("ก", 100.0, 40.0, 60.0) }, await List("kk2", 1, null));
             Assert.Equal(new[] { ("ค", 70.0, 0.0, 70.0) }, await List("kk2", 2, null));
         }
     }

@@ -212,10 +212,12 @@ namespace LTax4.Controllers.addHoc
                         }
                         else
                         {
-                            pdss.usageReduce = (double)y.total_price;
-                            pdss.netTax = 0;
+                            pdss.usageReduce = y.reduce ?? 0;
+                            pdss.totalTax = y.total_tax ?? 0;
+                            pdss.netTax = pdss.totalTax;
                             pdss.reduceTax = 0;
-                            y.reduce = y.total_price;
+                            x1 += pdss.totalTax;
+                            x2 += pdss.netTax;
                         }
                     }
                     else
@@ -298,9 +300,9 @@ namespace LTax4.Controllers.addHoc
                         }
                         else
                         {
+                            br2.c.reduce = 50000000.0;
                             br2.c.total_tax = ((br2.c.total_price != null & br2.c.reduce != null) ? new double?(((double)br2.c.total_price - (double)br2.c.reduce) * 0.0003) : null);
                             br2.c.tax_rate = "0.03% (ที่พัก)";
-                            br2.c.reduce = br2.c.total_price;
                             }
                     }
                 }                

@@ -92,7 +92,7 @@ namespace LTax4.Controllers.assesment
             }
             catch (DbUpdateConcurrencyException)
             {
-                return Ok(model);
+                return NotFound();
             }
 
             return NoContent();
@@ -184,7 +184,7 @@ namespace LTax4.Controllers.assesment
             }
             catch (DbUpdateConcurrencyException)
             {
-                return Ok(model);
+                return NotFound();
             }
 
             return NoContent();
@@ -199,7 +199,7 @@ namespace LTax4.Controllers.assesment
             target.as_status = 2;
             try
             {
-                List<PropertiesAssessment> pas = _context.PropertiesAssessment.Where(a => a.as_id == target.as_id).ToList();
+                List<PropertiesAssessment> pas = _context.PropertiesAssessment.Where(a => a.as_id == target.as_id).Where(a => a.as_flag == "Y").ToList();
 
                 var dts = _context.PropertiesAssessment.Where(a => a.as_id == model.as_id).Where(a => a.as_flag != "Y").Select(a => a);
                 _context.BulkDelete(dts);
@@ -231,7 +231,7 @@ namespace LTax4.Controllers.assesment
             }
             catch (DbUpdateConcurrencyException)
             {
-                return Ok(model);
+                return NotFound();
             }
 
             return NoContent();

@@ -138,7 +138,7 @@ namespace LTax4.Controllers.assesment
                     .Where(a => a.annual == search.annual)
                     .Where(a => a.net_tax > 0)
                     .Join(_context.Owner, a => a.owner_id, b => b.owner_id, (a, b) => new { c = a, d = b })
-                    .Where(a => a.d.codept4.StartsWith(search.search_text))                    
+                    .Where(a => string.IsNullOrEmpty(search.search_text) || a.d.codept4.StartsWith(search.search_text))
                     .Where(a => a.d.o_type == 1)
                     .Select(a => new { a.c, a.d }).ToList()
                 )

@@ -48,45 +48,46 @@ namespace LTax4.Controllers.assesment
             General general = new General();
             int year = general.getCurrentYear();
 
-            //get recep
-            var recep = (
-                from r in this.context.Recp
-                where r.year == year
-                select r
-            ).FirstOrDefault();
-
-            pay.flag = 0;
-            if (recep == null)
+            // The counter row stays locked until the payment and its number are committed.
+            using (var tx = this.context.Database.BeginTransaction())
             {
-                Recp re = new Recp();
-                re.current = 1;
-                re.year = year;
-                re.run = 0;
-                this.context.Recp.Add(re);
+                //get recep
+                var recep = this.context.Recp.FromSqlInterpolated($"SELECT * FROM recp WHERE year = {year} FOR UPDATE").AsEnumerable().FirstOrDefault();
+
+                pay.flag = 0;
+                if (recep == null)
+                {
+                    Recp re = new Recp();
+                    re.current = 1;
+                    re.year = year;
+                    re.run = 0;
+                    this.context.Recp.Add(re);
+                    this.context.SaveChanges();
+
+                    recep = re;
+                }
+
+                //get user_table
+                User_table user = (
+                    from u in this.context.user_table
+                    where u.uid == uid
+                    select u
+                ).FirstOrDefault();
+
+                //insert recep & payment
+                recep.run = recep.run + 1;
+                string rNumber = recep.run.ToString().PadLeft(6, '0');
+                pay.rec_no = "ชก" + year.ToString() + "-" + rNumber;
+                pay.create_at = DateTime.Now;
+                pay.staff_name = user.first_name + " " + user.last_name;
+                pay.uid = uid;
+                this.context.Payment.Add(pay);
                 this.context.SaveChanges();
 
-                recep = re;
+                this.context.Recp.Update(recep);
+                this.context.SaveChanges();
+                tx.Commit();
             }
-
-            //get user_table
-            User_table user = (
-                from u in this.context.user_table
-                where u.uid == uid
-                select u
-            ).FirstOrDefault();
-
-            //insert recep & payment
-            recep.run = recep.run + 1;
-            string rNumber = recep.run.ToString().PadLeft(6, '0');
-            pay.rec_no = "ชก" + year.ToString() + "-" + rNumber;
-            pay.create_at = DateTime.Now;
-            pay.staff_name = user.first_name + " " + user.last_name;
-            pay.uid = uid;
-            this.context.Payment.Add(pay);
-            this.context.SaveChanges();
-
-            this.context.Recp.Update(recep);
-            this.context.SaveChanges();
 
             return Ok(pay);
         }
@@ -147,11 +148,11 @@ namespace LTax4.Controllers.assesment
             }
             NoticeDate.ToString("d", th_culture);
 
-            rep.ref_notice_date = NoticeDate.ToString("dd", th_culture) + " " + NoticeDate.ToString("MMM", th_culture) + " " + NoticeDate.ToString("d", th_culture);
+            rep.ref_notice_date = NoticeDate.ToString("dd", th_culture) + " " + NoticeDate.ToString("MMM", th_culture) + " " + NoticeDate.ToString("yyyy", th_culture);
 
             rep.date = recDate.ToString("dd", th_culture);
             rep.month = recDate.ToString("MMM", th_culture);
-            rep.year = recDate.ToString("d", th_culture);
+            rep.year = recDate.ToString("yyyy", th_culture);
             rep.tax_year = pay.tax_year;
             rep.flname = pay.flname;
             rep.address = pay.address;

@@ -51,9 +51,9 @@ namespace LTax4.Controllers.assesment
                             pd.c.reduce = pd.c.total_price;
                         }else
                         {
+                            pd.c.reduce = 50000000;
                             pd.c.total_tax = (pd.c.total_price - pd.c.reduce) * 0.0003;
                             pd.c.tax_rate = "0.0003";
-                            pd.c.reduce = pd.c.total_price;
 
                         }
 

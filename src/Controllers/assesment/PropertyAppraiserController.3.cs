@@ -140,9 +140,10 @@ namespace LTax4.Controllers.assesment
                 DateTime.TryParse(pa.pa_date.ToString(), out test);
                 pa.pa_date = test.AddDays(1);
             }
+            var create_by = find.create_by;
             find = pa;
             find.modify_at = DateTime.Now;
-            find.create_by = uid;
+            find.create_by = create_by;
             dbContext.PA.Update(find);
             dbContext.BulkSaveChanges();
             return Ok(find);

@@ -37,8 +37,8 @@ namespace LTax4.Controllers.assesment
                 }
             }
             // Read only after the deletions so removed links are not treated as present. This list
-            // holds links of every asset type for the appraisal.
-            var olds3s = dbContext.PA_PDS_LIST.Where(w => w.paid == paid).AsNoTracking().ToList();
+            // holds the appraisal's land (type 3) links only.
+            var olds3s = dbContext.PA_PDS_LIST.Where(w => w.paid == paid && w.asset_type == 3).AsNoTracking().ToList();
 
             var helper = new PAHelper();
             // Each returned record's id becomes the pds_id of a new link.
@@ -47,7 +47,7 @@ namespace LTax4.Controllers.assesment
             var assignList = new List<PA_PDS_LIST>();
             foreach (var item in results)
             {
-                // With no links at all, every returned record is linked.
+                // With no land links at all, every returned record is linked.
                 if (olds3s.Count != 0)
                 {
                     // A record is linked only when no existing link carries its id.
@@ -89,9 +89,9 @@ namespace LTax4.Controllers.assesment
                     dbContext.SaveChanges();
                 }
             }
-            // Read after the type 3 bulk insert and the type 4 deletions, so it includes the links
-            // just added and excludes the ones removed.
-            var olds4s = dbContext.PA_PDS_LIST.Where(w => w.paid == paid).ToList();
+            // Read after the type 4 deletions, so it excludes the ones removed; it holds the
+            // appraisal's building (type 4) links only.
+            var olds4s = dbContext.PA_PDS_LIST.Where(w => w.paid == paid && w.asset_type == 4).ToList();
 
             var results4 = helper.updatePDS4_PRICE(ownerid, year);
 

@@ -243,10 +243,11 @@ namespace LTax4.Controllers.assesment
                         else
                         {
                             pas.asset_price_ratio = p.c.net_price_by_ratio;
-                            double red = 0;
-                            // Relief is either the whole ratio price or nothing. If the ratio
+                            double red = p.d.usageReduce;
+                            // Relief is the usageReduce, at most the ratio price. If the ratio
                             // price is 50,000, a usageReduce of 80,000 gives a relief of 50,000
-                            // and a net of 0, while a usageReduce of 30,000 gives a relief of 0.
+                            // and a net of 0, while a usageReduce of 30,000 gives a relief of
+                            // 30,000.
                             if (p.d.usageReduce > pas.asset_price_ratio)
                                 red = pas.asset_price_ratio ?? 0;
                             pas.reduce = (red);

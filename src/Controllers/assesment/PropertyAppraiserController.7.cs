@@ -107,10 +107,10 @@ namespace LTax4.Controllers.assesment
             foreach (var i in hash_lists)
             {
 
-                // Each link's pds_id is the PDS3_NEW key. Links with no matching survey record are
-                // skipped, but they are still deleted below.
+                // A land link's (type 3) pds_id is the PDS3_NEW key. Other links and links with no
+                // matching survey record are skipped, but they are still deleted below.
                 pds3 = dbContext.PDS3_NEW.Find(i.pds_id);
-                if (pds3 != null)
+                if (pds3 != null && i.asset_type == 3)
                 {
                     // Setting flag_pds7 to 0 releases the survey record so it is no longer marked
                     // as linked.

@@ -61,12 +61,11 @@ namespace LTax4.Controllers.assesment {
                         c.asset_price = c.total_price + c.b_net_price;
                         if (c.same_used == 1) {
                             // A shared building takes its value from the row marked b_first for
-                            // the same bid; FirstOrDefault returns null when no such row exists,
-                            // and reading asset_price then throws.
-                            var cc = query.Where(d => d.bid == c.bid)
+                            // the same bid; with no such row it takes its own value.
+                            var cc = (query.Where(d => d.bid == c.bid)
                                        .Where(d => d.b_first == 1)
                                        .Where(d => d.flag == 0)
-                                       .Select(d => d).FirstOrDefault().asset_price;
+                                       .Select(d => d).FirstOrDefault() ?? c).asset_price;
                             // The shared value is split by mix_ratio as a percentage, e.g.
                             // 1,000,000 × 40 / 100 = 400,000.
                             c.net_price_by_ratio = (cc * c.mix_ratio) / 100;
@@ -182,9 +181,9 @@ namespace LTax4.Controllers.assesment {
                                 c.reduce = 0;
                                 c.tax_rate = 0.3;
                             }
-                            // total_tax is not recomputed here, so an unshared row keeps its
-                            // stored tax unless the check below zeroes it.
+                            // Tax uses the rate as a percentage of what is left after the reduction.
                             c.net_asset_price = c.asset_price - c.reduce;
+                            c.total_tax = ((c.net_asset_price * c.tax_rate) / 100);
                         }
                     }
                     // Any row with nothing left to tax gets rate and tax 0, including rows with no

@@ -151,7 +151,7 @@ namespace LTax4.Controllers.assesment
                 var query = (from oa in _context.OwnerAsset
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
-                            oa.assesment_status == 0 && oa.DisplayName == model.text && oa.parcel_code.Equals(model.text)
+                            oa.assesment_status == 0 && oa.parcel_code.Equals(model.text)
                             select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
@@ -268,7 +268,7 @@ namespace LTax4.Controllers.assesment
                 var query = (from oa in _context.OwnerAsset
                             join o in _context.OwnerDetailsView on oa.owner_id equals o.owner_id
                             where oa.annual == model.annual &&
-                            oa.assesment_status == 0
+                            oa.assesment_status == 0 && oa.owner_id.ToString() == model.text
                             select new { Id = oa, o.fname, o.lname, o.prefix }).AsNoTracking().ToList();
                 foreach (var item in query)
                 {
