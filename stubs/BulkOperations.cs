@@ -1,7 +1,8 @@
 // Stand-in for Z.EntityFramework.Extensions and Z.BulkOperations (bulk insert, update, delete
 // and save for EF Core). There is no licence here: LicenseManager keeps what it is given and
 // ValidateLicense always refuses. The bulk operations do their work through EF Core on a
-// context of their own, so value converters apply and the caller's context tracks nothing new.
+// context of their own, so value converters apply and the caller's context tracks nothing new;
+// as in the library, they join the transaction the caller's context has begun.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Storage;
 using Z.BulkOperations;
 
 namespace Z.BulkOperations
@@ -160,11 +162,20 @@ public static class BulkOperationExtensions
         return operation;
     }
 
-    /// <summary>A context of the caller's type, on the same connection string.</summary>
+    /// <summary>
+    /// A context of the caller's type, on the same connection string, or in the caller's
+    /// transaction on its connection when it has begun one.
+    /// </summary>
     private static DbContext Open<T>(DbContext context, BulkOperation<T> operation)
     {
         var db = (DbContext)Activator.CreateInstance(context.GetType());
         db.ChangeTracker.AutoDetectChangesEnabled = false;
+        var transaction = context.Database.CurrentTransaction;
+        if (transaction != null)
+        {
+            db.Database.SetDbConnection(context.Database.GetDbConnection());
+            db.Database.UseTransaction(transaction.GetDbTransaction());
+        }
         if (operation.BulkCopyTimeout > 0)
         {
             db.Database.SetCommandTimeout(operation.BulkCopyTimeout);

@@ -385,6 +385,7 @@ namespace LTax4.Controllers
             }
         }
 
+        [Authorize]
         [HttpGet("api/building/list/{year}")]
         public ActionResult getBuildingByYear(int year)
         {

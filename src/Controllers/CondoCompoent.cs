@@ -156,6 +156,7 @@ namespace LTax4.Controllers
             }
         }
 
+        [Authorize(Roles = "100,200,201,202,203")]
         [HttpPut("api/condo/{id}")]
         public ActionResult updateCondo(int id, Condo cd)
         {
@@ -177,6 +178,7 @@ namespace LTax4.Controllers
             return NoContent();
         }
 
+        [Authorize(Roles = "100,200,201,202,203,204")]
         [HttpPost("api/condo/land")]
         public ActionResult AddLandCondo([FromBody] CondoLand cdl)
         {
@@ -186,6 +188,7 @@ namespace LTax4.Controllers
             return CreatedAtAction(nameof(GetCondoById), new { id = cdl.CondoDistrictId }, cdl);
         }
 
+        [Authorize(Roles = "100,200,203")]
         [HttpDelete("api/condo/land/{id}")]
         public ActionResult delLandCondo(int id)
         {
@@ -201,6 +204,7 @@ namespace LTax4.Controllers
             return Ok();
         }
 
+        [Authorize(Roles = "100,200,203")]
         [HttpDelete("api/condo/{id}")]
         public ActionResult delCondo(int id)
         {
@@ -329,6 +333,7 @@ namespace LTax4.Controllers
             return NoContent();
         }
 
+        [Authorize(Roles = "100,200,201,202,203")]
         [HttpPut("api/condo/{cdid}/{floor}/{price}")]
         public ActionResult updatePrice([FromRoute] int cdid, string floor, int price)
         {

@@ -93,7 +93,10 @@ namespace LTax4.Controllers
 
                 if (file.Length > 0)
                 {
-                    string ep = Environment.CurrentDirectory;
+                    // The uploads have a folder of their own: no upload takes the place of a
+                    // file of the program's.
+                    string ep = Path.Combine(Environment.CurrentDirectory, "upFilesGIS");
+                    Directory.CreateDirectory(ep);
                     using (var fileStream = new FileStream(Path.Combine(ep, Path.GetFileName(file.FileName)), FileMode.Create))
                     {
                         file.CopyTo(fileStream);

@@ -231,8 +231,14 @@ namespace LTax4.Controllers
         public async Task<IActionResult> getPopup(String url)
         {
             HttpResponseMessage resultWebClient = null;
-            // The route value keeps the %2F of the escaped URL: unescape it.
-            resultWebClient = await client.GetAsync(Uri.UnescapeDataString(url));
+            // The route value keeps the %2F of the escaped URL: unescape it. Popups come from the
+            // DOL's map hosts (land.go.th, dol.go.th), never from another host.
+            var popup = new Uri(Uri.UnescapeDataString(url));
+            if (!popup.Host.EndsWith(".land.go.th") && !popup.Host.EndsWith(".dol.go.th"))
+            {
+                return BadRequest();
+            }
+            resultWebClient = await client.GetAsync(popup);
 
 
             if (resultWebClient.IsSuccessStatusCode)

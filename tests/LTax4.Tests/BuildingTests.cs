@@ -41,6 +41,7 @@ namespace LTax4.Tests
             Assert.Equal(owner_id, (int)got["owner"].Single()["owner_id"]);
             Assert.Equal("บ้านเดี่ยว", (string)(await (await client.GetAsync("/api/lands/lu/" + luid)).Json())["buildings"].Single()["building_type"]);
             var listed = (await (await client.GetAsync("/api/building/list/2577")).Json()).Single();
+            Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync("/api/building/list/2577")).StatusCode);
             Assert.Equal(new[] { "บ้านเดี่ยว", "สมชาย" }, new[] { (string)listed["buildingtype"]["bt_desc"], (string)listed["o"]["fname"] });
 
             building["bid"] = bid;

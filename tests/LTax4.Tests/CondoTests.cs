@@ -36,6 +36,14 @@ namespace LTax4.Tests
             Assert.Equal("ชุดใหม่", (string)condo["condo"]["cd_name"]);
             Assert.Equal("1234", (string)condo["land"].Single()["dn"]);
 
+            // A role that may not change condos changes nothing.
+            var viewer = app.Client("300");
+            Assert.Equal(HttpStatusCode.Forbidden, (await viewer.PutAsync("/api/condo/" + cdid, Api.Body(new { cdid, annual = 2579, cd_name = "ชุดอื่น" }))).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, (await viewer.PostAsync("/api/condo/land", Api.Body(new { CondoDistrictId = cdid }))).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, (await viewer.DeleteAsync("/api/condo/land/" + (int)condo["land"].Single()["id"])).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, (await viewer.PutAsync($"/api/condo/{cdid}/3/1", null)).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, (await viewer.DeleteAsync("/api/condo/" + cdid)).StatusCode);
+
             int owner_id = await Assets.Owner(client, "3900000000009", "วิไล", "รักดี");
             await Assets.Land(client, 2579, "55H67ห้อง", "1235", owner_id);
             await Assets.Land(client, 2579, "55H68ห้อง", "1236", owner_id);

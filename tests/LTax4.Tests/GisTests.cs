@@ -65,13 +65,14 @@ namespace LTax4.Tests
         }
 
         [Fact]
-        public async Task UploadKeepsTheFileInTheWorkingFolder()
+        public async Task UploadKeepsTheFileInItsFolder()
         {
             var client = app.CreateClient();
             var form = new MultipartFormDataContent();
-            form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("sqlite")), "file", "gis-upload.sqlite");
+            string content = "sqlite " + Guid.NewGuid();
+            form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes(content)), "file", "gis-upload.sqlite");
             Assert.Equal(200, (int)(await (await client.PostAsync("/api/LTaxGIS/upload", form)).Json())["status"]);
-            Assert.Equal("sqlite", File.ReadAllText(Path.Combine(Environment.CurrentDirectory, "gis-upload.sqlite")));
+            Assert.Equal(content, File.ReadAllText(Path.Combine(Environment.CurrentDirectory, "upFilesGIS", "gis-upload.sqlite")));
 
             var empty = new MultipartFormDataContent();
             empty.Add(new ByteArrayContent(new byte[0]), "file", "gis-empty.sqlite");

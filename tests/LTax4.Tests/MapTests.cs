@@ -27,11 +27,13 @@ namespace LTax4.Tests
         }
 
         [Fact]
-        public async Task PopupIsFetchedFromTheGivenUrl()
+        public async Task PopupIsFetchedFromTheGivenUrlOfTheMapHost()
         {
             app.Serve("popup/info.html", "<b>04D04001</b>");
-            var response = await app.Client().GetAsync("/api/map/popup/" + Uri.EscapeDataString("http://dol.example/popup/info.html"));
+            var response = await app.Client().GetAsync("/api/map/popup/" + Uri.EscapeDataString("http://proapp1.land.go.th:8003/popup/info.html"));
             Assert.Equal("<b>04D04001</b>", await response.Content.ReadAsStringAsync());
+            var elsewhere = await app.Client().GetAsync("/api/map/popup/" + Uri.EscapeDataString("http://dol.example/popup/info.html"));
+            Assert.Equal(HttpStatusCode.BadRequest, elsewhere.StatusCode);
         }
 
         [Fact]

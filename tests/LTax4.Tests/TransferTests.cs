@@ -30,6 +30,11 @@ namespace LTax4.Tests
                 Assert.Contains(db.LandOwner, o => o.lid == 7002 && o.owner_id == 1);
                 Assert.All(db.Building.Where(b => b.ref_lid == 7002), b => Assert.Equal(1, b.oid));
             }
+
+            // An empty list fails on the parcel's building, and the parcel keeps its owners.
+            await Assert.ThrowsAsync<System.ArgumentOutOfRangeException>(() => app.Client().PutAsync("/api/transfer/1/7001", Api.Body(new object[0])));
+            using (var db = new DatabaseContext())
+                Assert.Equal(new[] { 31, 32 }, db.LandOwner.Where(o => o.lid == 7001).OrderBy(o => o.line_no).Select(o => o.owner_id));
         }
 
         [Fact]
