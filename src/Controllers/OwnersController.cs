@@ -393,7 +393,7 @@ namespace LTax4.Controllers
         [Route("api/owners/search/property")]
         public ActionResult SearchOwnerFromProperty([FromBody]OwnerSearch model)
         {
-            if (!model.cid.Equals(string.Empty))
+            if (!string.IsNullOrEmpty(model.cid))
             {
             
                 var onlyfname = _context.Owner
@@ -420,7 +420,7 @@ namespace LTax4.Controllers
                 
                 return Ok(owners);
 
-            } else if (!model.parcel_code.Equals(string.Empty))
+            } else if (!string.IsNullOrEmpty(model.parcel_code))
             {             
                 
                 var data = new LTax4.Helper.LandHelper();
@@ -453,7 +453,7 @@ namespace LTax4.Controllers
                 }
                 
             }
-            if (!model.dn.Equals(string.Empty))
+            if (!string.IsNullOrEmpty(model.dn))
             {                
                 var data = new LTax4.Helper.LandHelper();
                 Land land = data.getLandByDoc(model.annual.ToString(), model.dn);
@@ -484,7 +484,7 @@ namespace LTax4.Controllers
                     return Ok(owners);
                 }                
             }
-            if (!model.name.Equals(string.Empty))
+            if (!string.IsNullOrEmpty(model.name))
             {
                 var is_combine_name = model.name.Contains("~");
                 var data = new List<string>();
@@ -549,7 +549,7 @@ namespace LTax4.Controllers
                 
                 
             }
-            else if (!model.baddr.Equals(string.Empty))
+            else if (!string.IsNullOrEmpty(model.baddr))
             {
 
 
@@ -579,7 +579,7 @@ namespace LTax4.Controllers
                     return Ok(owners);
                 }
             }
-            else if (!model.condo.Equals(string.Empty))
+            else if (!string.IsNullOrEmpty(model.condo))
             {
               
                 var condo = (from u in _context.CondoRoom
@@ -614,7 +614,7 @@ namespace LTax4.Controllers
                     }
                     return Ok(owners);
                 }
-            }else if (!model.sb.Equals(String.Empty)){
+            }else if (!string.IsNullOrEmpty(model.sb)){
                 
                 
 

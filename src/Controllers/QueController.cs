@@ -48,7 +48,7 @@ namespace LTax4.Controllers
         public ActionResult updateQ(int id, int status)
         {
             var q = _context.Que.Where(p => p.qid == id).Select(p => p).FirstOrDefault();
-            q.status = 1;
+            q.status = status;
 
             _context.Que.Update(q);
             _context.BulkSaveChanges();
@@ -94,7 +94,7 @@ namespace LTax4.Controllers
         public ActionResult getAllOwnerFlag0(string tambon_id)
         {
             var list = new List<OwnerDetail>();
-            var owner_id = _context.Que.Where(p => p.status == 0).Select(p => p.owner_id);
+            var owner_id = _context.Que.Where(p => p.status == 0).Where(p => _context.Owner.Any(o => o.owner_id == p.owner_id && o.tambon_id == tambon_id)).Select(p => p.owner_id);
 
             foreach (int id in owner_id)
             {
@@ -133,20 +133,20 @@ namespace LTax4.Controllers
         public ActionResult getPDS3P_PDF([FromRoute] int annual)
         {
             var org_name = this.g.getMunicipal();
-            var join = _context.OwnerDetailsView.Join(_context.Que, c => c.owner_id, d => d.owner_id, (c, d) => new { c, d }).Where(p => p.d.status == 0).OrderBy(p => p.c.codept4).Select(p=>p.c).ToList();
+            var join = _context.OwnerDetailsView.Join(_context.Que, c => c.owner_id, d => d.owner_id, (c, d) => new { c, d }).Where(p => p.d.status == 0 && p.d.annual == annual).OrderBy(p => p.c.codept4).Select(p=>p.c).ToList();
 
             List<ParcelOwner> pList = new List<ParcelOwner>();
             foreach (var item in join)
             {
 
-                var query = _context.PDS3_NEW.Where(p => p.l_owner_id == item.owner_id).Where(p => p.flag== 0);
+                var query = _context.PDS3_NEW.Where(p => p.l_owner_id == item.owner_id).Where(p => p.flag== 0 && p.annual == annual);
                 var query2 = query.Where(p => p.l_owner_id != p.b_owner_id).ToList();
                 query2.ForEach(p => p.flag = 3);
                 var query3 = query.Where(p => p.l_first == 1).ToList();
                 query3.ForEach(p => p.l_first = 0);
 
 
-                var query4 = _context.PDS3_NEW.Where(p => p.b_owner_id == item.owner_id).Where(p => p.flag== 0);
+                var query4 = _context.PDS3_NEW.Where(p => p.b_owner_id == item.owner_id).Where(p => p.flag== 0 && p.annual == annual);
                 var query5 = query4.Where(p => p.l_owner_id != p.b_owner_id).ToList();
                 query5.ForEach(p => p.flag = 3);
 

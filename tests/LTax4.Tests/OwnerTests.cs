@@ -103,6 +103,8 @@ namespace LTax4.Tests
                 Assert.Equal("นายประเสริฐ~ศรีสุข", (string)found["fname"]);
                 Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { "no_land", "no_building", "no_signboard", "no_condo" }.Select(n => (int)found[n]));
             }
+            var byNameOnly = await (await client.PostAsync("/api/owners/search/property", Api.Body(new { annual, name = "ประเสริฐ~ศรี" }))).Json();
+            Assert.Equal(owner_id, (int)byNameOnly.Single()["owner_id"]);
             var byCode = await (await client.PostAsync("/api/owners/search/asset", Api.Body(new { search_type = "pc", text = "12A34ค้นหา", annual }))).Json();
             Assert.Equal(owner_id, (int)byCode.Single()["owner_id"]);
             Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsync("/api/owners/search/asset", Api.Body(new { search_type = "dn", text = "7001", annual = annual + 1 }))).StatusCode);

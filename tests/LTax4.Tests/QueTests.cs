@@ -27,6 +27,8 @@ namespace LTax4.Tests
             int qid = (int)mine.First()["qid"];
             Assert.Equal(HttpStatusCode.OK, (await client.PutAsync("/api/que/" + qid + "/1", null)).StatusCode);
             Assert.Equal(new[] { "b.pdf" }, (await (await client.GetAsync("/api/que")).Json()).Where(q => (int)q["create_by"] == 73).Select(q => (string)q["flname"]));
+            Assert.Equal(HttpStatusCode.OK, (await client.PutAsync("/api/que/" + qid + "/0", null)).StatusCode);
+            Assert.Equal(new[] { "a.pdf", "b.pdf" }, (await (await client.GetAsync("/api/que/uid/73")).Json()).Select(q => (string)q["flname"]));
             await client.GetAsync("/api/que/close/all");
             Assert.Empty(await (await client.GetAsync("/api/que")).Json());
         }
@@ -34,27 +36,31 @@ namespace LTax4.Tests
         [Fact]
         public async Task Pds3RowsAreListedForTheQueuedOwners()
         {
-            int owner;
+            int owner, neighbour;
             using (var db = new DatabaseContext())
             {
-                var o = new Owner { o_type = 1, prefix = "นาย", fname = "คิว", lname = "ทดสอบ", codept4 = "1" };
-                db.Owner.Add(o);
+                var o = new Owner { o_type = 1, prefix = "นาย", fname = "คิว", lname = "ทดสอบ", codept4 = "1", tambon_id = "999901" };
+                var n = new Owner { o_type = 1, prefix = "นาง", fname = "คิว", lname = "ข้างเคียง", codept4 = "2", tambon_id = "999902" };
+                db.Owner.AddRange(o, n);
                 db.SaveChanges();
                 owner = o.owner_id;
+                neighbour = n.owner_id;
                 Seed.Parcel(2660, owner);
                 Seed.Parcel(2660, owner);
                 db.PDS3_NEW.AddRange(
                     new PDS3_NEW { l_owner_id = owner, b_owner_id = owner, no = 11, dn = "55", rai = "1", living = 2.5, annual = 2563, l_first = 1 },
                     new PDS3_NEW { l_owner_id = 9999, b_owner_id = owner, no = 12, dn = "56", annual = 2563 },
-                    new PDS3_NEW { l_owner_id = owner, b_owner_id = owner, no = 13, flag = 1, annual = 2563 });
+                    new PDS3_NEW { l_owner_id = owner, b_owner_id = owner, no = 13, flag = 1, annual = 2563 },
+                    new PDS3_NEW { l_owner_id = owner, b_owner_id = owner, no = 14, dn = "55", annual = 2562 });
                 db.SaveChanges();
             }
             var client = app.Client();
             await client.GetAsync("/api/municipal");
             await client.GetAsync("/api/que/close/all");
             await client.PostAsync("/api/que/2563/" + owner + "/c.pdf", null);
+            await client.PostAsync("/api/que/2563/" + neighbour + "/d.pdf", null);
 
-            Assert.Equal("นายคิว ทดสอบ", (string)(await (await client.GetAsync("/api/que/all_owner/0")).Json()).Single()["name"]);
+            Assert.Equal("นายคิว ทดสอบ", (string)(await (await client.GetAsync("/api/que/all_owner/999901")).Json()).Single()["name"]);
             var rows = await (await client.GetAsync("/api/que/all/2563")).Json();
             Assert.Equal(new[] { "11", "12" }, rows.Select(r => (string)r["parcelNumber"]).OrderBy(n => n));
             var row = rows.Single(r => (string)r["parcelNumber"] == "11");
