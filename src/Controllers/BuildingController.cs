@@ -266,7 +266,7 @@ namespace LTax4.Controllers
                 string areavalue = bu.area.ToString();
                 double areaValueFix = 0.0;
                 double.TryParse(areavalue, out areaValueFix);
-                double id = Math.Round((((100 * areaValueFix) / all_areaFix) + 0), 2);
+                double id = all_areaFix > 0 ? Math.Round((((100 * areaValueFix) / all_areaFix) + 0), 2) : 0;
                 bu.used_ratio = id;
                 Console.WriteLine("-------" + bu.used_ratio);
                 _context.BuildingUsed.Update(bu);
@@ -413,6 +413,7 @@ namespace LTax4.Controllers
             var building = buildingModel;
             building.modify_at = DateTime.Now;
             building.uid = uid;
+            building.bid = id;
             building.ref_lid = luid;
             _context.Building.Update(building); 
             try
@@ -475,6 +476,7 @@ namespace LTax4.Controllers
             var b = _context.Building.AsNoTracking().FirstOrDefault(x => x.bid == bu.bid);
             var ab = _context.BuildingUsed.AsNoTracking().FirstOrDefault(x => x.buid == buid);
             BuildingUsed building_used = bu;
+            building_used.buid = buid;
             
             try
             {

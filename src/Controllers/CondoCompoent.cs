@@ -164,6 +164,7 @@ namespace LTax4.Controllers
             var model = _context.Condo.AsNoTracking().Where(cond => cond.cdid == id).FirstOrDefault();
             cd.modify_at = System.DateTime.Now;
             cd.uid = u_id;
+            cd.cdid = id;
             model = cd;
             try
             {
@@ -263,6 +264,7 @@ namespace LTax4.Controllers
             var model = _context.CondoRoom.AsNoTracking().Where(cond => cond.cdrid == id).FirstOrDefault();
             cd.modify_at = System.DateTime.Now;
             cd.uid = u_id;
+            cd.cdrid = id;
             model = cd;
             try
             {

@@ -48,6 +48,7 @@ namespace LTax4.Controllers
             var signboard = _context.Signboards.AsNoTracking().FirstOrDefault(b => b.id == id);
             cd.modify_at = DateTime.Now;
             cd.uid = _userId;
+            cd.id = id;
             signboard = cd;
             try
             {

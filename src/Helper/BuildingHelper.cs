@@ -164,13 +164,12 @@ namespace LTax4.Helper
         }
 
         /// <summary>
-        /// An id that is null or unknown makes Find return null, and reading the description then
-        /// throws.
+        /// An id that is null or unknown gives an empty string, as getMaterial does.
         /// </summary>
         public String getBuildingType(int? b_type_id)
         {
             var b = this.context.BuildingType.Find(b_type_id);
-            return b.bt_desc;
+            return b == null ? string.Empty : b.bt_desc;
         }
 
         public void checkBuildingHaveBu(int year)

@@ -44,9 +44,9 @@ namespace LTax4.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, (await app.CreateClient().GetAsync("/api/building/list/2577")).StatusCode);
             Assert.Equal(new[] { "บ้านเดี่ยว", "สมชาย" }, new[] { (string)listed["buildingtype"]["bt_desc"], (string)listed["o"]["fname"] });
 
-            building["bid"] = bid;
             building["address"] = "12/4";
             Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("/api/Building/" + bid, Api.Body(building))).StatusCode);
+            Assert.Equal("12/4", (string)(await (await client.GetAsync("/api/Building/" + bid)).Json())["building"]["address"]);
             var land = await (await client.GetAsync("/api/lands/" + lid)).Json();
             Assert.Equal("12/4", (string)land["buildings"].Single()["address"]);
 
@@ -77,11 +77,16 @@ namespace LTax4.Tests
             Assert.Equal(new[] { 33.34, 33.33, 33.33 }, ratios.Select(r => System.Math.Round(r, 2)));
             Assert.Equal("ชั้น 1", (string)(await (await client.GetAsync("/api/Building/bu/" + buids[0])).Json())["floor_no"]);
 
-            var changed = new { buid = buids[2], bid, used_type = 2, area = 50 };
+            var changed = new { bid, used_type = 2, area = 50 };
             Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("/api/Building/bu/" + buids[2], Api.Body(changed))).StatusCode);
             Assert.Equal(16.67, (double)(await (await client.GetAsync("/api/Building/bu/" + buids[2])).Json())["used_ratio"]);
             Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync("/api/Building/bu/" + buids[2])).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/Building/bu/" + buids[2])).StatusCode);
+
+            // A building with no area gives its uses no share.
+            int bare = (int)(await (await client.PostAsync("/api/Building", Api.Body(new { annual = 2578, ref_lid = lid, ref_luid = luid, oid = owner_id, no_floor = "1" }))).Json())["bid"];
+            var onBare = await client.PostAsync("/api/Building/bu", Api.Body(new { bid = bare, used_type = 1, area = 10 }));
+            Assert.Equal(0.0, (double)(await onBare.Json())["used_ratio"]);
         }
     }
 }

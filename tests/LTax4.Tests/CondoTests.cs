@@ -27,7 +27,7 @@ namespace LTax4.Tests
             Assert.EndsWith("/api/condo/" + cdid, created.Headers.Location.ToString());
             Assert.Equal("บางนาค", (string)(await (await client.GetAsync("/api/condoByAnnual/2579")).Json()).Single()["tambon_id"]);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/condo")).StatusCode);
-            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("/api/condo/" + cdid, Api.Body(new { cdid, annual = 2579, cd_name = "ชุดใหม่" }))).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("/api/condo/" + cdid, Api.Body(new { annual = 2579, cd_name = "ชุดใหม่" }))).StatusCode);
 
             var land = await client.PostAsync("/api/condo/land", Api.Body(new { CondoDistrictId = cdid, parcel_code = "55H66", DocumentNumber = "1234" }));
             Assert.Equal(HttpStatusCode.Created, land.StatusCode);
@@ -47,7 +47,8 @@ namespace LTax4.Tests
             int owner_id = await Assets.Owner(client, "3900000000009", "วิไล", "รักดี");
             await Assets.Land(client, 2579, "55H67ห้อง", "1235", owner_id);
             await Assets.Land(client, 2579, "55H68ห้อง", "1236", owner_id);
-            int cdrid = (int)(await (await client.PostAsync("/api/condo/room", Api.Body(new { cdid, annual = 2579, floor = "3", address = "77/1", total_area = 30, use_type = 2 }))).Json())["cdrid"];
+            int cdrid = (int)(await (await client.PostAsync("/api/condo/room", Api.Body(new { cdid, annual = 2579, floor = "3", address = "77/1", total_area = 30 }))).Json())["cdrid"];
+            Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsync("/api/condo/room/" + cdrid, Api.Body(new { cdid, annual = 2579, floor = "3", address = "77/1", total_area = 30, use_type = 2 }))).StatusCode);
             Assert.Equal(1, (int)(await (await client.PostAsync($"/api/condo/room/{cdrid}/owner/{owner_id}", null)).Json())["line_no"]);
             var rooms = await (await client.GetAsync($"/api/condo/{cdid}/room")).Json();
             Assert.Equal(new[] { "นายวิไล รักดี", "พักอาศัย" }, new[] { (string)rooms.Single()["owner_name"], (string)rooms.Single()["used"] });
