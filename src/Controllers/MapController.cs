@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using LTax4.Helper;
@@ -28,6 +29,8 @@ namespace LTax4.Controllers
 
 
         private static readonly HttpClient client = new HttpClient();
+        // The building map image is one file (22.png): requests write it one at a time.
+        private static readonly SemaphoreSlim mapImage = new SemaphoreSlim(1, 1);
 
 
 
@@ -273,14 +276,21 @@ namespace LTax4.Controllers
             string ss = "http://map.dol.go.th/bld/?province=" + o1 + "&dol="+o2+"&bld1="+o3+"&pos="+
                 o4+"&bldname="+o5+"&pdname="+o6+"&yypaper="+o7+"&pdno="+o8+"&tao="+o9+"&taoid="+o10+"&urlback="+o11;
 
-            using (HttpClient httpClient = new HttpClient())
-            using (HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, ss))
-            using (Stream stream = await (await httpClient.SendAsync(httpRequestMessage)).Content.ReadAsStreamAsync())
-            using (Stream streamToWriteTo = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "22.png"), FileMode.Create, FileAccess.Write, FileShare.None, 3145728, true))
+            await mapImage.WaitAsync();
+            try
+            {
+                using (HttpClient httpClient = new HttpClient())
+                using (HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, ss))
+                using (Stream stream = await (await httpClient.SendAsync(httpRequestMessage)).Content.ReadAsStreamAsync())
+                using (Stream streamToWriteTo = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "22.png"), FileMode.Create, FileAccess.Write, FileShare.None, 3145728, true))
 
 
-                await stream.CopyToAsync(streamToWriteTo);
-
+                    await stream.CopyToAsync(streamToWriteTo);
+            }
+            finally
+            {
+                mapImage.Release();
+            }
 
 
             return Ok();

@@ -425,14 +425,14 @@ namespace LTax4.Helper
         }
 
         /// <summary>
-        /// Same arithmetic as convert2Area. updatePrice uses it to compute each land-use row's
-        /// total_wa.
+        /// Same arithmetic as convert2Area, but an empty part counts as 0, as in getLandUsedPDS.
+        /// updatePrice uses it to compute each land-use row's total_wa.
         /// </summary>
         public double convertAreaToWa(string r, string y, string w)
         {
-            double r_area = Convert.ToDouble(r) * 400;
-            double y_area = Convert.ToDouble(y) * 100;
-            double w_area = Convert.ToDouble(w);
+            double r_area = Convert.ToDouble(r == "" ? null : r) * 400;
+            double y_area = Convert.ToDouble(y == "" ? null : y) * 100;
+            double w_area = Convert.ToDouble(w == "" ? null : w);
             return r_area + y_area + w_area;
         }
 
@@ -501,17 +501,18 @@ namespace LTax4.Helper
         }
 
         /// <summary>
-        /// A null or out-of-range code gives an empty string.
+        /// The codes of getLandUsedPDS: 1 agriculture, 2 living, 3 other, 4 waste, 5 mixed. A null
+        /// or out-of-range code gives an empty string.
         /// </summary>
         public string getLuType(Int32? doc_type)
         {
             if (doc_type == 1)
             {
-                return "ที่อยู่อาศัย";
+                return "เกษตร";
             }
             else if (doc_type == 2)
             {
-                return "เกษตร";
+                return "ที่อยู่อาศัย";
             }
             else if (doc_type == 3)
             {
@@ -519,11 +520,11 @@ namespace LTax4.Helper
             }
             else if (doc_type == 4)
             {
-                return "อาคารพาณิชย์";
+                return "ที่รกร้างว่างเปล่าหรือไม่ได้ทำประโยชน์ใดๆ";
             }
             else if (doc_type == 5)
             {
-                return "ที่รกร้างว่างเปล่าหรือไม่ได้ทำประโยชน์ใดๆ";
+                return "ใช้ประโยชน์หลายประเภท";
             }
             return String.Empty;
         }

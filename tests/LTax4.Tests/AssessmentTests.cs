@@ -66,7 +66,7 @@ namespace LTax4.Tests
             Assert.Equal(3, lines.Count());
             Assert.All(lines, l => Assert.Equal("N", (string)l["as_flag"]));
             var land = lines.Single(l => (int)l["lid"] == p.lid && (int)l["bid"] == 0);
-            Assert.Equal((p.luid, 100000.0, 100000.0, "WS2620"), ((int)land["luid"], (double)land["mixUsagePrice"], (double)land["totalPrice"], (string)land["no"]));
+            Assert.Equal((p.luid, 100000.0, 100000.0, "WS2620", "โฉนด-ใช้ประโยชน์หลายประเภท"), ((int)land["luid"], (double)land["mixUsagePrice"], (double)land["totalPrice"], (string)land["no"], (string)land["l_type"]));
             var building = lines.Single(l => (int)l["bid"] == p.bid);
             Assert.Equal((p.lid, 180000.0, 120000.0, 300000.0), ((int)building["lid"], (double)building["homeP1UsagePrice"], (double)building["otherUsagePrice"], (double)building["totalPrice"]));
             Assert.Equal(500000.0, (double)lines.Single(l => (int)l["cdrid"] == p.cdrid)["otherUsagePrice"]);

@@ -45,7 +45,7 @@ namespace LTax4.Tests
             int owner_id = await Assets.Owner(client, "3400000000004");
             var land = (await Assets.Land(client, 2573, "56C78ราคา", "9001", owner_id))["land"];
             int lid = (int)land["lid"];
-            var created = await client.PostAsync("/api/lands/lu", Api.Body(new { lid, lu_type = 1, u_r = "1", u_y = "1", u_w = "0" }));
+            var created = await client.PostAsync("/api/lands/lu", Api.Body(new { lid, lu_type = 1, u_r = "1", u_y = "1", u_w = "" }));
             int luid = (int)(await created.Json())["luid"];
             Assert.EndsWith("/api/lands/lu/" + luid, created.Headers.Location.ToString());
             Assert.Equal(50000, (double)(await (await client.GetAsync("/api/lands/lu/" + luid)).Json())["lu"]["total_price"]);

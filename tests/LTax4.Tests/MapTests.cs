@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Xunit;
@@ -43,6 +44,12 @@ namespace LTax4.Tests
             var response = await app.Client().GetAsync("/api/map?province=96&dol=1&bld1=2");
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.Equal("PNG image", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "22.png")));
+
+            // Requests at the same time write the image one after the other.
+            app.Serve("bld", new string('x', 20000000));
+            var together = await Task.WhenAll(new[] { "1", "2", "3", "4", "5", "6" }.Select(dol => app.Client().GetAsync("/api/map?province=96&dol=" + dol)));
+            Assert.All(together, r => Assert.Equal(HttpStatusCode.OK, r.StatusCode));
+            Assert.Equal(20000000, new FileInfo(Path.Combine(AppContext.BaseDirectory, "22.png")).Length);
         }
     }
 }
