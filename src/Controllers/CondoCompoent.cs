@@ -156,6 +156,7 @@ namespace LTax4.Controllers
             }
         }
 
+        [Authorize(Roles = "100,200,201,202,203")]
         [HttpPut("api/condo/{id}")]
         public ActionResult updateCondo(int id, Condo cd)
         {
@@ -163,6 +164,7 @@ namespace LTax4.Controllers
             var model = _context.Condo.AsNoTracking().Where(cond => cond.cdid == id).FirstOrDefault();
             cd.modify_at = System.DateTime.Now;
             cd.uid = u_id;
+            cd.cdid = id;
             model = cd;
             try
             {
@@ -177,6 +179,7 @@ namespace LTax4.Controllers
             return NoContent();
         }
 
+        [Authorize(Roles = "100,200,201,202,203,204")]
         [HttpPost("api/condo/land")]
         public ActionResult AddLandCondo([FromBody] CondoLand cdl)
         {
@@ -186,6 +189,7 @@ namespace LTax4.Controllers
             return CreatedAtAction(nameof(GetCondoById), new { id = cdl.CondoDistrictId }, cdl);
         }
 
+        [Authorize(Roles = "100,200,203")]
         [HttpDelete("api/condo/land/{id}")]
         public ActionResult delLandCondo(int id)
         {
@@ -201,6 +205,7 @@ namespace LTax4.Controllers
             return Ok();
         }
 
+        [Authorize(Roles = "100,200,203")]
         [HttpDelete("api/condo/{id}")]
         public ActionResult delCondo(int id)
         {
@@ -259,6 +264,7 @@ namespace LTax4.Controllers
             var model = _context.CondoRoom.AsNoTracking().Where(cond => cond.cdrid == id).FirstOrDefault();
             cd.modify_at = System.DateTime.Now;
             cd.uid = u_id;
+            cd.cdrid = id;
             model = cd;
             try
             {
@@ -329,6 +335,7 @@ namespace LTax4.Controllers
             return NoContent();
         }
 
+        [Authorize(Roles = "100,200,201,202,203")]
         [HttpPut("api/condo/{cdid}/{floor}/{price}")]
         public ActionResult updatePrice([FromRoute] int cdid, string floor, int price)
         {
