@@ -105,13 +105,11 @@ namespace LTax4.Controllers
                     // Every stored parcel is deleted before the new rows are added, so an upload
                     // always replaces the whole table. Both run in one transaction, so a failing
                     // SaveChanges leaves the stored parcels as they were.
-                    using (var tx = _context.Database.BeginTransaction())
-                    {
-                        _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
-                        _context.DolParcel.AddRange(_values);
-                        _context.SaveChanges();
-                        tx.Commit();
-                    }
+                    using var tx = _context.Database.BeginTransaction();
+                    _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
+                    _context.DolParcel.AddRange(_values);
+                    _context.SaveChanges();
+                    tx.Commit();
                 }
                 return Ok(new { result_code = 200, result_description = "success" });
             }

@@ -137,32 +137,30 @@ namespace LTax4.Controllers
             // carries fifteen rates.
             if (taxType == 1 || taxType == 3)
             {
-                using (var transaction = _context.Database.BeginTransaction())
+                using var transaction = _context.Database.BeginTransaction();
+                // ToList never returns null, so the following check always passes. An empty list
+                // goes to BulkDelete and no rows are removed.
+                var ex = _context.TaxSetting.Where(r => r.annual == annual && r.used_type == taxType).AsNoTracking().ToList();
+                if (ex != null)
                 {
-                    // ToList never returns null, so the following check always passes. An empty
-                    // list goes to BulkDelete and no rows are removed.
-                    var ex = _context.TaxSetting.Where(r => r.annual == annual && r.used_type == taxType).AsNoTracking().ToList();
-                    if (ex != null)
-                    {
 
-                        // BulkDelete runs before BulkInsert, in one transaction with it: if the
-                        // insert fails, the year keeps its old rates for this type.
-                        _context.BulkDelete(ex);
+                    // BulkDelete runs before BulkInsert, in one transaction with it: if the
+                    // insert fails, the year keeps its old rates for this type.
+                    _context.BulkDelete(ex);
 
 
-                    }
-                    // 세금설정 데이타 입력
-                    List<TaxSetting> taxList = new List<TaxSetting>();
-                    // Insertion order is the only thing that ties each row to a rate slot.
-                    // getTaxSetting reads rate1 from index 0, rate2 from index 1, and so on.
-                    taxList.Add(new TaxSetting(annual, taxType, tx.rate1));
-                    taxList.Add(new TaxSetting(annual, taxType, tx.rate2));
-                    taxList.Add(new TaxSetting(annual, taxType, tx.rate3));
-                    taxList.Add(new TaxSetting(annual, taxType, tx.rate4));
-                    taxList.Add(new TaxSetting(annual, taxType, tx.rate5));
-                    _context.BulkInsert(taxList);
-                    transaction.Commit();
                 }
+                // 세금설정 데이타 입력
+                List<TaxSetting> taxList = new List<TaxSetting>();
+                // Insertion order is the only thing that ties each row to a rate slot.
+                // getTaxSetting reads rate1 from index 0, rate2 from index 1, and so on.
+                taxList.Add(new TaxSetting(annual, taxType, tx.rate1));
+                taxList.Add(new TaxSetting(annual, taxType, tx.rate2));
+                taxList.Add(new TaxSetting(annual, taxType, tx.rate3));
+                taxList.Add(new TaxSetting(annual, taxType, tx.rate4));
+                taxList.Add(new TaxSetting(annual, taxType, tx.rate5));
+                _context.BulkInsert(taxList);
+                transaction.Commit();
 
                 return Ok();
             }
@@ -175,41 +173,39 @@ namespace LTax4.Controllers
         public ActionResult postTaxSetting2([FromBody] TaxRate2 tx, [FromRoute] int annual)
         {
 
-            using (var transaction = _context.Database.BeginTransaction())
+            using var transaction = _context.Database.BeginTransaction();
+            // The old type 2 rows for the year are removed first, so repeated posts replace the
+            // table rather than adding to it.
+            var ex = _context.TaxSetting.Where(r => r.annual == annual && r.used_type == 2).AsNoTracking().ToList();
+            if (ex != null)
             {
-                // The old type 2 rows for the year are removed first, so repeated posts replace the
-                // table rather than adding to it.
-                var ex = _context.TaxSetting.Where(r => r.annual == annual && r.used_type == 2).AsNoTracking().ToList();
-                if (ex != null)
-                {
 
-                    _context.BulkDelete(ex);
+                _context.BulkDelete(ex);
 
 
-                }
-                // 세금설정 데이타 입력
-                List<TaxSetting> taxList = new List<TaxSetting>();
-                // Fifteen rows go in order 11,12,13,21,…,53, which is five groups of three.
-                // getTaxSetting maps indices 0–14 back in that same order, so the two lists must
-                // change together.
-                taxList.Add(new TaxSetting(annual, 2, tx.rate11));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate12));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate13));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate21));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate22));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate23));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate31));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate32));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate33));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate41));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate42));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate43));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate51));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate52));
-                taxList.Add(new TaxSetting(annual, 2, tx.rate53));
-                _context.BulkInsert(taxList);
-                transaction.Commit();
             }
+            // 세금설정 데이타 입력
+            List<TaxSetting> taxList = new List<TaxSetting>();
+            // Fifteen rows go in order 11,12,13,21,…,53, which is five groups of three.
+            // getTaxSetting maps indices 0–14 back in that same order, so the two lists must
+            // change together.
+            taxList.Add(new TaxSetting(annual, 2, tx.rate11));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate12));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate13));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate21));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate22));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate23));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate31));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate32));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate33));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate41));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate42));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate43));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate51));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate52));
+            taxList.Add(new TaxSetting(annual, 2, tx.rate53));
+            _context.BulkInsert(taxList);
+            transaction.Commit();
 
             return Ok();
 

@@ -143,13 +143,11 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolParcels.Count > 0)
                         {
-                            using (var tx = _context.Database.BeginTransaction())
-                            {
-                                _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
-                                _context.SaveChanges();
-                                _context.BulkInsert<DolParcel>(dolParcels);
-                                tx.Commit();
-                            }
+                            using var tx = _context.Database.BeginTransaction();
+                            _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
+                            _context.SaveChanges();
+                            _context.BulkInsert<DolParcel>(dolParcels);
+                            tx.Commit();
                         }
                         return Ok(new { code = StatusCodes.Status200OK});
                     }
@@ -229,13 +227,11 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3s.Count > 0)
                         {
-                            using (var tx = _context.Database.BeginTransaction())
-                            {
-                                _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
-                                _context.SaveChanges();
-                                _context.BulkInsert<DolNS3>(dolNS3s);
-                                tx.Commit();
-                            }
+                            using var tx = _context.Database.BeginTransaction();
+                            _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
+                            _context.SaveChanges();
+                            _context.BulkInsert<DolNS3>(dolNS3s);
+                            tx.Commit();
                             return Ok(new { code = StatusCodes.Status200OK });
                         }
 
@@ -319,13 +315,11 @@ namespace LTax4.Controllers
                         //start sql
                         if (dolNS3As.Count > 0)
                         {
-                            using (var tx = _context.Database.BeginTransaction())
-                            {
-                                _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");
-                                _context.SaveChanges();
-                                _context.BulkInsert<DolNS3A>(dolNS3As);
-                                tx.Commit();
-                            }
+                            using var tx = _context.Database.BeginTransaction();
+                            _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");
+                            _context.SaveChanges();
+                            _context.BulkInsert<DolNS3A>(dolNS3As);
+                            tx.Commit();
                             return Ok(new { code = StatusCodes.Status200OK });
                         }
                     }
@@ -429,47 +423,45 @@ namespace LTax4.Controllers
                     //start sql
                     if (dolCondos.Count > 0)
                     {
-                        using (var tx = _context.Database.BeginTransaction())
+                        using var tx = _context.Database.BeginTransaction();
+                        _context.Database.ExecuteSqlRaw("delete from tmp_condo");
+                        _context.SaveChanges();
+                        using (var db = new DatabaseContext())
                         {
-                            _context.Database.ExecuteSqlRaw("delete from tmp_condo");
-                            _context.SaveChanges();
-                            using (var db = new DatabaseContext())
+                            var logger = new StringBuilder();
+                            var config = new Action<BulkOperation<DolCondo>>(bulk =>
                             {
-                                var logger = new StringBuilder();
-                                var config = new Action<BulkOperation<DolCondo>>(bulk =>
+                                bulk.LogWriter = new StringWriter(logger);
+                                bulk.UseCustomColumnList = true;
+                                bulk.CustomColumnList = new List<string>
                                 {
-                                    bulk.LogWriter = new StringWriter(logger);
-                                    bulk.UseCustomColumnList = true;
-                                    bulk.CustomColumnList = new List<string>
-                                    {
-                                       "reg_no",
-                                       "condo_name",
-                                       "bld_name",
-                                       "floor_no",
-                                       "room_no",
-                                       "area",
-                                       "person_id",
-                                       "title",
-                                       "fname",
-                                       "lname",
-                                       "line_no",
-                                       "own_no",
-                                       "own_moo",
-                                       "own_soi",
-                                       "own_village",
-                                       "own_road",
-                                       "own_tambol",
-                                       "own_amphur",
-                                       "own_province",
-                                       "own_tel",
-                                       "province"
+                                   "reg_no",
+                                   "condo_name",
+                                   "bld_name",
+                                   "floor_no",
+                                   "room_no",
+                                   "area",
+                                   "person_id",
+                                   "title",
+                                   "fname",
+                                   "lname",
+                                   "line_no",
+                                   "own_no",
+                                   "own_moo",
+                                   "own_soi",
+                                   "own_village",
+                                   "own_road",
+                                   "own_tambol",
+                                   "own_amphur",
+                                   "own_province",
+                                   "own_tel",
+                                   "province"
 
-                                    };
-                                });
-                                _context.BulkInsert<DolCondo>(dolCondos,config);
-                            }
-                            tx.Commit();
+                                };
+                            });
+                            _context.BulkInsert<DolCondo>(dolCondos,config);
                         }
+                        tx.Commit();
                         int count = dolCondos.GroupBy(p => new { p.reg_no }).Count();
                         int counts = dolCondos.Count();
                         return Ok(new { code = StatusCodes.Status200OK ,count = count,countFile = counts });

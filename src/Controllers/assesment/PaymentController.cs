@@ -49,45 +49,43 @@ namespace LTax4.Controllers.assesment
             int year = general.getCurrentYear();
 
             // The counter row stays locked until the payment and its number are committed.
-            using (var tx = this.context.Database.BeginTransaction())
+            using var tx = this.context.Database.BeginTransaction();
+            //get recep
+            var recep = this.context.Recp.FromSqlInterpolated($"SELECT * FROM recp WHERE year = {year} FOR UPDATE").AsEnumerable().FirstOrDefault();
+
+            pay.flag = 0;
+            if (recep == null)
             {
-                //get recep
-                var recep = this.context.Recp.FromSqlInterpolated($"SELECT * FROM recp WHERE year = {year} FOR UPDATE").AsEnumerable().FirstOrDefault();
-
-                pay.flag = 0;
-                if (recep == null)
-                {
-                    Recp re = new Recp();
-                    re.current = 1;
-                    re.year = year;
-                    re.run = 0;
-                    this.context.Recp.Add(re);
-                    this.context.SaveChanges();
-
-                    recep = re;
-                }
-
-                //get user_table
-                User_table user = (
-                    from u in this.context.user_table
-                    where u.uid == uid
-                    select u
-                ).FirstOrDefault();
-
-                //insert recep & payment
-                recep.run = recep.run + 1;
-                string rNumber = recep.run.ToString().PadLeft(6, '0');
-                pay.rec_no = "ชก" + year.ToString() + "-" + rNumber;
-                pay.create_at = DateTime.Now;
-                pay.staff_name = user.first_name + " " + user.last_name;
-                pay.uid = uid;
-                this.context.Payment.Add(pay);
+                Recp re = new Recp();
+                re.current = 1;
+                re.year = year;
+                re.run = 0;
+                this.context.Recp.Add(re);
                 this.context.SaveChanges();
 
-                this.context.Recp.Update(recep);
-                this.context.SaveChanges();
-                tx.Commit();
+                recep = re;
             }
+
+            //get user_table
+            User_table user = (
+                from u in this.context.user_table
+                where u.uid == uid
+                select u
+            ).FirstOrDefault();
+
+            //insert recep & payment
+            recep.run = recep.run + 1;
+            string rNumber = recep.run.ToString().PadLeft(6, '0');
+            pay.rec_no = "ชก" + year.ToString() + "-" + rNumber;
+            pay.create_at = DateTime.Now;
+            pay.staff_name = user.first_name + " " + user.last_name;
+            pay.uid = uid;
+            this.context.Payment.Add(pay);
+            this.context.SaveChanges();
+
+            this.context.Recp.Update(recep);
+            this.context.SaveChanges();
+            tx.Commit();
 
             return Ok(pay);
         }
