@@ -426,7 +426,6 @@ namespace LTax4.Controllers
                         using var tx = _context.Database.BeginTransaction();
                         _context.Database.ExecuteSqlRaw("delete from tmp_condo");
                         _context.SaveChanges();
-                        using (var db = new DatabaseContext())
                         {
                             var logger = new StringBuilder();
                             var config = new Action<BulkOperation<DolCondo>>(bulk =>
