@@ -33,57 +33,57 @@ namespace LTax4.Helper
             bHelp = new BuildingHelper();
             gen = new General();
         }
-        private string msgErrStatus(int a)
+        private string msgErrStatus(int status)
         {
-            if(a == 1)
+            if(status == 1)
             {
                 return "ยืนยันเรียบร้อย";
             }
-            else if (a == 2)
+            else if (status == 2)
             {
                 return "ที่ดินไม่ถูกต้อง";
             }
-            else if (a == 3)
+            else if (status == 3)
             {
                 return "ไม่พบข้อมูลที่ดิน";
             }
-            else if (a == 4)
+            else if (status == 4)
             {
                 return "ราคาที่ดินไม่ถูกต้อง";
             }
-            else if (a == 5)
+            else if (status == 5)
             {
                 return "ไม่พบรหัสประเภทที่ดิน";
             }
-            else if (a == 6)
+            else if (status == 6)
             {
                 return "ไม่พบเนื้อที่ที่ดิน";
             }
-            else if (a == 7)
+            else if (status == 7)
             {
                 return "เนื้อที่ที่ดินไม่ถูกต้อง";
             }
-            else if (a == 8)
+            else if (status == 8)
             {
                 return "ไม่พบข้อมูลเจ้าของที่ดิน";
             }
-            else if (a == 9)
+            else if (status == 9)
             {
                 return "ไม่พบข้อมูลประเภทเจ้าของที่ดิน";
             }
-            else if (a == 10)
+            else if (status == 10)
             {
                 return "ไม่พบราคาสิ่งปลูกสร้าง กรุณาคำนวนใหม่";
             }
-            else if (a == 11)
+            else if (status == 11)
             {
                 return "ราคาสิ่งปลูกสร้างอสังหาฯฯคลาดเคลื่อน";
             }
-            else if (a == 12)
+            else if (status == 12)
             {
                 return "ราคาสิ่งปลูกสร้างไม่ถูกต้อง";
             }
-            else if (a == 13)
+            else if (status == 13)
             {
                 return "เนื้อที่ที่ดินติดลบ กรุณาเช็คใหม่";
             }
@@ -99,11 +99,11 @@ namespace LTax4.Helper
         {
             var newDS = new List<PDS3_NEW>();
             double price_per_wa = 0;
-            double ag = 0;
-            double l = 0;
-            double o = 0;
-            double w = 0;
-            double mix = 0;
+            double agri = 0;
+            double living = 0;
+            double other = 0;
+            double waste = 0;
+            double mixed = 0;
             int lOwner_Type = 0;
             double noTax = 0;
             foreach (var d in ds)
@@ -118,25 +118,25 @@ namespace LTax4.Helper
                 {
                     // The land price is stored as text. If it cannot be parsed, price_per_wa stays
                     // 0 and the land value is 0.
-                    var priceList = Context.Land.Where(p => p.lid == d.lid).Select(p => p.price).FirstOrDefault();
+                    var landPrice = Context.Land.Where(p => p.lid == d.lid).Select(p => p.price).FirstOrDefault();
                     lOwner_Type = Context.Owner.Where(p => p.owner_id == d.l_owner_id).Select(p => p.o_type).FirstOrDefault();
-                    if (priceList != null)
+                    if (landPrice != null)
                     {
-                        double.TryParse(priceList, out price_per_wa);
+                        double.TryParse(landPrice, out price_per_wa);
                         d.price_per_wa = price_per_wa;
-                        ag = (double)0;
-                        double.TryParse(d.agri.ToString(), out ag);
-                        l = (double)0;
-                        double.TryParse(d.living.ToString(), out l);
-                        o = (double)0;
-                        double.TryParse(d.other.ToString(), out o);
-                        w = (double)0;
-                        double.TryParse(d.wasteland.ToString(), out w);
-                        mix = (double)0;
-                        double.TryParse(d.mixused.ToString(), out mix);
+                        agri = 0;
+                        double.TryParse(d.agri.ToString(), out agri);
+                        living = 0;
+                        double.TryParse(d.living.ToString(), out living);
+                        other = 0;
+                        double.TryParse(d.other.ToString(), out other);
+                        waste = 0;
+                        double.TryParse(d.wasteland.ToString(), out waste);
+                        mixed = 0;
+                        double.TryParse(d.mixused.ToString(), out mixed);
                         // The land is only valued when at least one of the use shares is above
                         // zero. Otherwise total_price is set to 0 whatever the area is.
-                        if ((ag + l + o + w + mix) > 0.00)
+                        if ((agri + living + other + waste + mixed) > 0.00)
                         {
                             d.total_price = price_per_wa * (double)d.lu_area;
                         }
@@ -504,8 +504,7 @@ namespace LTax4.Helper
                 if (d.b_net_price != null)
                 {
                     noTax = 0.00;
-                    double b_net_price = (double)(noTax + d.b_net_price);
-                    d.b_net_price = b_net_price;
+                    d.b_net_price = noTax + d.b_net_price;
                 }
                 newDS.Add(d);
 
@@ -630,7 +629,7 @@ namespace LTax4.Helper
         /// Gives the inclusive count from end to start, start - end + 1. For example, start 10 and
         /// end 3 gives 8. Equal values give 1.
         /// </summary>
-        private int calSger(int start, int end)
+        private int inclusiveCount(int start, int end)
         {
             int row = start - end;
             if (row == 0)
@@ -651,10 +650,10 @@ namespace LTax4.Helper
         {
             if (val != null)
             {
-                double name = 0;
-                if (double.TryParse(val, out name))
+                double value = 0;
+                if (double.TryParse(val, out value))
                 {
-                    return name;
+                    return value;
                 }
                 else
                 {
@@ -694,14 +693,14 @@ namespace LTax4.Helper
                     .Union(Context.PDS3_NEW.Where(p => p.annual == annual)
                     .Where(p => p.flag == 0)
                     .Select(p => new { owner_id = p.b_owner_id }));
-            var arr = new List<int>();
+            var ownerIds = new List<int>();
             foreach (var a in ownerID)
             {
-                arr.Add(a.owner_id);
+                ownerIds.Add(a.owner_id);
             }
             // The ID list has already been read into memory at this point, so Contains becomes a
             // set-membership filter in the query.
-            return Context.OwnerDetailsView.AsNoTracking().Where(p => arr.Contains(p.owner_id)).ToList();
+            return Context.OwnerDetailsView.AsNoTracking().Where(p => ownerIds.Contains(p.owner_id)).ToList();
         }
         /// <summary>
         /// Owners with PDS4 records for the year that have flag_pds4 0. An owner with several such
