@@ -24,11 +24,11 @@ namespace LTax4.Controllers
     [ApiController]
     public class PDSManagementController : ControllerBase
     {
-        private readonly DatabaseContext bko;
+        private readonly DatabaseContext _context;
 
         public PDSManagementController(DatabaseContext context)
         {
-            bko = context;
+            _context = context;
         }
 
 
@@ -39,7 +39,7 @@ namespace LTax4.Controllers
         {
             // Only rows with flag 0 count, so a land parcel whose rows all carry another flag
             // value can still be added for that year.
-            var cnt = (from t in bko.PDS3_NEW where t.annual == annual && t.flag == 0 && t.lid == lid select new { t.id }).Count();
+            var cnt = (from t in _context.PDS3_NEW where t.annual == annual && t.flag == 0 && t.lid == lid select new { t.id }).Count();
 
             // The status code goes in the response body, not in the HTTP status, which is always
             // 200 OK here. 400 means the item is already in that year's report, and 200 means it
@@ -53,7 +53,7 @@ namespace LTax4.Controllers
         {
             // Unlike the land check, there is no flag filter here, so any PDS4_NEW row for the
             // year and condominium counts.
-            var cnt = (from t in bko.PDS4_NEW where t.annual == annual && t.ref_cdr_id == cdrid select new { t.id }).Count();
+            var cnt = (from t in _context.PDS4_NEW where t.annual == annual && t.ref_cdr_id == cdrid select new { t.id }).Count();
 
             return Ok(new ValueHolder<int>((cnt > 0) ? 400 : 200));
         }
@@ -62,7 +62,7 @@ namespace LTax4.Controllers
         [HttpGet("api/pds3/{annual}")]
         public ActionResult getReportList(int annual)
         {
-            var report = bko.PDS3Management.Where(p => p.annual ==annual).ToList ();
+            var report = _context.PDS3Management.Where(p => p.annual ==annual).ToList ();
 
             return Ok(report);
         }
@@ -74,7 +74,7 @@ namespace LTax4.Controllers
                 return BadRequest(ModelState);
             }
 
-            var report = bko.PDS3Management.Where(p => p.PdsNumber == create_no ).FirstOrDefault();
+            var report = _context.PDS3Management.Where(p => p.PdsNumber == create_no ).FirstOrDefault();
 
             if (report == null){
                 return NotFound();
@@ -82,9 +82,9 @@ namespace LTax4.Controllers
 
 
             // The batch's PDS3_NEW rows go with its management row, in the same SaveChanges.
-            bko.PDS3_NEW.RemoveRange(bko.PDS3_NEW.Where(p => p.pds_no == create_no));
-            bko.PDS3Management.Remove (report);
-            bko.SaveChanges();
+            _context.PDS3_NEW.RemoveRange(_context.PDS3_NEW.Where(p => p.pds_no == create_no));
+            _context.PDS3Management.Remove (report);
+            _context.SaveChanges();
 
             return Ok(new ValueHolder<string>("Deleted"));
         }
@@ -96,7 +96,7 @@ namespace LTax4.Controllers
         [HttpGet("api/pds4/{annual}")]
         public ActionResult getReportList4(int annual)
         {
-            var report = bko.PDS4Management.Where(p => p.annual ==annual).ToList ();
+            var report = _context.PDS4Management.Where(p => p.annual ==annual).ToList ();
 
             return Ok(report);
         }
@@ -109,23 +109,23 @@ namespace LTax4.Controllers
                 return BadRequest(ModelState);
             }
 
-            var report = bko.PDS4Management.Where(p => p.pds_no == create_no ).FirstOrDefault();
+            var report = _context.PDS4Management.Where(p => p.pds_no == create_no ).FirstOrDefault();
 
             if (report == null){
                 return NotFound();
             }
 
-            var pds4 = bko.PDS4_NEW.Where(p => p.pds_no == create_no ).ToList();
+            var pds4 = _context.PDS4_NEW.Where(p => p.pds_no == create_no ).ToList();
 
 
-            bko.PDS4Management.Remove (report);
+            _context.PDS4Management.Remove (report);
 
             // BulkDelete is a bulk operation that runs on its own call, before and outside the
             // SaveChanges below. So the condominium rows can be gone even if removing the
             // management row then fails.
-            bko.BulkDelete(pds4);
+            _context.BulkDelete(pds4);
           
-            bko.SaveChanges();
+            _context.SaveChanges();
 
             return Ok(new ValueHolder<string>("Deleted"));
         }
