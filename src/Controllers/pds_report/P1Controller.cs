@@ -19,14 +19,14 @@ namespace LTax4.Controllers.pds_report
     {
         private readonly DatabaseContext _context;
 
-        LTax4.Helper.ReportHelper rphp;
-        LTax4.Helper.LandHelper lph;
+        LTax4.Helper.ReportHelper reportHelper;
+        LTax4.Helper.LandHelper landHelper;
 
         public P1Controller(DatabaseContext context)
         {
             _context = context;
-            lph = new LTax4.Helper.LandHelper();
-            rphp = new LTax4.Helper.ReportHelper();
+            landHelper = new LTax4.Helper.LandHelper();
+            reportHelper = new LTax4.Helper.ReportHelper();
         }
 
         [HttpPost("/api/report/pds1/{year}")]
@@ -44,7 +44,7 @@ namespace LTax4.Controllers.pds_report
             List<PDS3_NEW> datas = _context.PDS3_NEW.Where(l => l.flag == 0).Where(l => l.annual == year)
                                                     .Select(p => p).ToList();
 
-            rphp.calUsedPrice17(datas);
+            reportHelper.calUsedPrice17(datas);
             return Ok();
         }
 
@@ -53,7 +53,7 @@ namespace LTax4.Controllers.pds_report
         {
             // The grouping runs per lid and sums total_tax; the owner is taken from the first
             // entry, so a parcel with several owners reports only one.
-            var t = (from p in _context.PDS3_NEW.Where(l => l.annual == year)
+            var taxByLand = (from p in _context.PDS3_NEW.Where(l => l.annual == year)
                                                 .Where(l => l.flag == 0)
                                                 .Where(l => l.total_tax > 0)
                      group p by p.lid into g
@@ -66,7 +66,7 @@ namespace LTax4.Controllers.pds_report
 
             // This join runs in memory after ToList, and a lid with no matching Land row is
             // dropped from the result.
-            return Ok((from p in t
+            return Ok((from p in taxByLand
                        join q in _context.Land on p.lid equals q.lid
                        select new
                        {

@@ -17,11 +17,11 @@ namespace LTax4.Controllers.pds_report
     {
         private readonly DatabaseContext _context;
         private ReportHelper _helper;
-        private LandHelper land;
+        private LandHelper _landHelper;
         public Word2PDFController(DatabaseContext context)
         {
             _context = context;
-            land = new LandHelper();
+            _landHelper = new LandHelper();
             _helper = new ReportHelper();
         }
 
