@@ -117,22 +117,22 @@ namespace LTax4.Controllers.pds_report
         [HttpGet("api/report/pds3/land/notfound/{year}")]
         public ActionResult LandNotFoundInPDS(int year)
         {
-            var lid = _context.PDS3_NEW.Where(x => x.flag == 0 && x.annual == year).Select(s => s.lid).ToList();
-            var notFountLid = _context.Land.Where(x => x.annual == year && lid.Contains(x.lid) == false)
+            var lids = _context.PDS3_NEW.Where(x => x.flag == 0 && x.annual == year).Select(s => s.lid).ToList();
+            var notFoundLands = _context.Land.Where(x => x.annual == year && lids.Contains(x.lid) == false)
                 .ToList();
 
-            return Ok(notFountLid);
+            return Ok(notFoundLands);
         }
 
         [HttpGet("api/report/pds3/land/notfound/count/{year}")]
         [Authorize]
         public ActionResult LandNotFoundInPDSCount(int year)
         {
-            var lid = _context.PDS3_NEW.Where(x => x.flag == 0 && x.annual == year).Select(s => s.lid).ToList();
-            var notFountLid = _context.Land.Where(x => x.annual == year && lid.Contains(x.lid) == false)
+            var lids = _context.PDS3_NEW.Where(x => x.flag == 0 && x.annual == year).Select(s => s.lid).ToList();
+            var notFoundLands = _context.Land.Where(x => x.annual == year && lids.Contains(x.lid) == false)
                 .ToList();
 
-            return Ok(new { count = notFountLid.Count() });
+            return Ok(new { count = notFoundLands.Count() });
         }
 
         private List<ParcelOwner> pdsLists(int year, int new_oid)
@@ -272,7 +272,7 @@ namespace LTax4.Controllers.pds_report
         [HttpGet("api/report/pds3p/{annual}/genfile/{skip}/{take}/csv")]
         public ActionResult genPDS3pGenFIle(int annual, int skip, int take)
         {
-            var ownerInfo = new Helper.General().getMunicipal();
+            var municipal = new Helper.General().getMunicipal();
 
             var query = _context.PDS3_NEW.Where(x => x.annual == annual).GroupBy(x => x.l_owner_id).Select(x => new { x.Key })
                 .Skip(skip).Take(take);
@@ -287,7 +287,7 @@ namespace LTax4.Controllers.pds_report
         [HttpGet("api/report/pds3p/{annual}/genfile/{skip}/{take}/pdf")]
         public ActionResult genPDS3pGenFIlePDF(int annual, int skip, int take)
         {
-            var ownerInfo = new Helper.General().getMunicipal();
+            var municipal = new Helper.General().getMunicipal();
 
             var query = _context.PDS3_NEW.Where(x => x.annual == annual).GroupBy(x => x.l_owner_id).Select(x => new { x.Key })
                 .Skip(skip).Take(take);
@@ -312,7 +312,7 @@ namespace LTax4.Controllers.pds_report
         [HttpPost("api/report/generate/pds3/pdf/{annual}")]
         public ActionResult generatePDS3FromOidArray([FromBody] RequestOID oids, [FromRoute] int annual)
         {
-            var ownerInfo = new Helper.General().getMunicipal();
+            var municipal = new Helper.General().getMunicipal();
 
             PDS3PReport report;
             int i = 0;
@@ -320,18 +320,18 @@ namespace LTax4.Controllers.pds_report
             report = new PDS3PReport();
             foreach (var oid in oids.oid)
             {
-                var report2 = pdsLists(annual, oid);
+                var rows = pdsLists(annual, oid);
                 if (i == 0)
                 {
-                    report.DataSource = report2;
+                    report.DataSource = rows;
                     report.CreateDocument();
                 }
                 else
                 {
-                    var report3 = new PDS3PReport();
-                    report3.DataSource = report2;
-                    report3.CreateDocument();
-                    report.ModifyDocument(a => { a.AddPages(report3.Pages); });
+                    var nextReport = new PDS3PReport();
+                    nextReport.DataSource = rows;
+                    nextReport.CreateDocument();
+                    report.ModifyDocument(a => { a.AddPages(nextReport.Pages); });
                 }
 
                 i++;
@@ -356,13 +356,13 @@ namespace LTax4.Controllers.pds_report
         {
             new Helper.General();
 
-            var stream2 = new FileStream(
+            var templateStream = new FileStream(
                 Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"/template/pds3/pp3.docx",
                 FileMode.Open, FileAccess
                     .Read, FileShare.ReadWrite);
 
-            var doc = new WordDocument(stream2, FormatType.Docx);
-            stream2.Close();
+            var doc = new WordDocument(templateStream, FormatType.Docx);
+            templateStream.Close();
 
             DataTable table = new DataTable();
             table.Columns.Add("owner_name");
@@ -485,7 +485,7 @@ namespace LTax4.Controllers.pds_report
 
             var result = lidandlot.Union(building).ToList();
 
-            var GenH = new ReportHelper();
+            var helper = new ReportHelper();
 
             // เพิ่มรายการ PDSม.5/2 หากยังไม่มีรายการใน ปีนี้
             if (_context.PDS3Management.Where(x => x.annual == year).AsNoTracking().OrderByDescending(x => x.PdsNumber)
@@ -526,16 +526,16 @@ namespace LTax4.Controllers.pds_report
                 .Select(s => s).AsNoTracking().ToList();
             _context.BulkDelete(notNewPDS3);
 
-            foreach (var nh in result)
+            foreach (var parcel in result)
             {
                 var newpds3 = _context.PDS3_NEW.AsNoTracking().Where(x => x.annual == year)
-                    .Where(x => x.lid == nh.lid).Select(s => s).AsNoTracking().ToList();
+                    .Where(x => x.lid == parcel.lid).Select(s => s).AsNoTracking().ToList();
                 _context.BulkDelete(newpds3);
             }
 
-            foreach (var nh in result)
+            foreach (var parcel in result)
             {
-                GenH.createPDS3Bylid(year, lastpds3no, nh.lid);
+                helper.createPDS3Bylid(year, lastpds3no, parcel.lid);
             }
 
             return Ok(result);
