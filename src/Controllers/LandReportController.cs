@@ -45,11 +45,11 @@ namespace LTax4.Controllers
             // A null price never equals an empty string, so the third filter keeps every row the
             // second one kept; when translated to SQL the result is the year's parcels with a null
             // price.
-            var ssss = _context.Land.Where(b => b.annual == annual).Where(b => b.price == null).Where(x => !x.price.Equals("")).ToList();
+            var lands = _context.Land.Where(b => b.annual == annual).Where(b => b.price == null).Where(x => !x.price.Equals("")).ToList();
             // ToList never returns null, so an empty year still returns Ok with an empty array.
-            if (ssss != null)
+            if (lands != null)
             {
-                return Ok(ssss);
+                return Ok(lands);
             }
             else
             {
@@ -61,7 +61,7 @@ namespace LTax4.Controllers
         public ActionResult landNotInPDS3(int annual)
         {
             var _landhelper = new LandHelper();
-            var qq = _context.Land.AsNoTracking().Where(x => x.annual == annual).ToList();
+            var yearLands = _context.Land.AsNoTracking().Where(x => x.annual == annual).ToList();
 
             // Only rows with flag 0 count as being in the roll, so a parcel whose PDS3_NEW rows
             // all carry another flag is reported as missing.
@@ -69,14 +69,14 @@ namespace LTax4.Controllers
 
             // Contains runs against an in-memory list of lids, making this a linear scan per
             // parcel.
-            var notinlands = qq.Where(b => !lands.Contains(b.lid)).ToList();
+            var notinlands = yearLands.Where(b => !lands.Contains(b.lid)).ToList();
             // getLandType replaces the stored code with its display value on untracked entities,
             // so the change stays in memory.
             notinlands.ForEach(b => b.l_type = _landhelper.getLandType(b.l_type));
 
             // This inner join drops parcels whose district has no Districts row from the listed
             // lands; notin counts every parcel missing from the roll, listed or not.
-            var ff = notinlands.Join(_context.Districts, b => b.tambon_id, b => b.district_code, (b, c) => new // Join
+            var listedLands = notinlands.Join(_context.Districts, b => b.tambon_id, b => b.district_code, (b, c) => new // Join
             {
                 b.lid,
                 b.parcel_code,
@@ -90,10 +90,8 @@ namespace LTax4.Controllers
                 b.l_type,
                 DISTRICT_NAME = c.district
             });
-            var aaa = JsonConvert.SerializeObject(ff);
-            // ff is a deferred in-memory query and is enumerated again by ToList, repeating the
-            // join.
-            return Ok(new { total = qq.Count(), notin = notinlands.Count(), lands = ff.ToList() });
+            // listedLands is a deferred in-memory query; ToList runs the join.
+            return Ok(new { total = yearLands.Count(), notin = notinlands.Count(), lands = listedLands.ToList() });
         }
 
         [HttpGet("api/land/survey/{lid}")]
@@ -101,18 +99,18 @@ namespace LTax4.Controllers
         {
             var genHelper = new General();
             var landHelper = new LandHelper();
-            var ssss = _context.Land.AsNoTracking().Where(x => x.lid == lid).FirstOrDefault();
-            if (ssss != null)
+            var land = _context.Land.AsNoTracking().Where(x => x.lid == lid).FirstOrDefault();
+            if (land != null)
             {
                 // Owner line 1 is taken as the owner shown on the form; a parcel with no line-1
                 // owner, or an owner with no OwnerDetailsView row, has no form.
-                var ards = _context.LandOwner.AsNoTracking().Where(x => x.lid == lid && x.line_no == 1).FirstOrDefault();
-                if (ards == null)
+                var landOwner = _context.LandOwner.AsNoTracking().Where(x => x.lid == lid && x.line_no == 1).FirstOrDefault();
+                if (landOwner == null)
                 {
                     return NotFound();
                 }
 
-                var ownerdetail = _context.OwnerDetailsView.AsNoTracking().Where(x => x.owner_id == ards.owner_id).FirstOrDefault();
+                var ownerdetail = _context.OwnerDetailsView.AsNoTracking().Where(x => x.owner_id == landOwner.owner_id).FirstOrDefault();
                 if (ownerdetail == null)
                 {
                     return NotFound();
@@ -133,16 +131,16 @@ namespace LTax4.Controllers
                 b.amphoe = ownerdetail.amphoe_name;
                 b.province = ownerdetail.province_name;
 
-                b.land_type = landHelper.getLandType(ssss.l_type);
+                b.land_type = landHelper.getLandType(land.l_type);
 
-                b.parcel_code = ssss.parcel_code;
-                b.dn = ssss.dn;
-                b.rw = ssss.rw;
-                b.ln = ssss.ln;
-                b.sn = ssss.sn;
-                b.Rai = ssss.Rai;
-                b.Ngan = ssss.Ngan;
-                b.Wa = ssss.Wah;
+                b.parcel_code = land.parcel_code;
+                b.dn = land.dn;
+                b.rw = land.rw;
+                b.ln = land.ln;
+                b.sn = land.sn;
+                b.Rai = land.Rai;
+                b.Ngan = land.Ngan;
+                b.Wa = land.Wah;
                 // The survey report receives four rows, the filled one first and then three empty
                 // SurveyLand objects.
                 var list = new List<SurveyLand>();
@@ -168,9 +166,6 @@ namespace LTax4.Controllers
         [HttpGet("api/land/inTax/{annual}")]
         public ActionResult getLandPDS3([FromRoute]int annual)
         {
-            var landhelper = new LandHelper();
-            var gener = new General();
-
 
             // Grouping by lid gives each parcel id with a positive tax rate in the year once,
             // whatever the number of PDS3_NEW rows it has.
@@ -192,9 +187,6 @@ namespace LTax4.Controllers
         [HttpGet("api/land/OwnerinTax/{annual}")]
         public ActionResult getOwnerInPDS3([FromRoute]int annual)
         {
-            var landhelper = new LandHelper();
-            var gener = new General();
-
             // Union merges land-owner and building-owner ids from rows of the year with a positive
             // tax rate, so an owner who holds both roles, or several parcels, is listed once
             // before joining to owner details.
@@ -533,7 +525,6 @@ p.assessment_form AS interform,
                     b.b.DISTRICT_NAME,
                     owner_name = c != null ? c.prefix + c.fname + " " + c.lname : null
                 });
-            var aa = JsonConvert.SerializeObject(lands);
             return Ok(lands);
         }
     }
