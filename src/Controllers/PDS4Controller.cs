@@ -59,17 +59,16 @@ namespace LTax4.Controllers
         [HttpPost("/api/report/pds4/{year}")]
         public ActionResult CreatePDSTable(int year)
         {
-            var params_annual = year;
             var desc = new PDS4Management()
             {
-                annual = params_annual // year
+                annual = year
             };
 
 
             // create_no is a per-year batch counter. For example, if create_no values 1, 2 and 3
             // exist for the year, the new batch gets 4. If the year has no batches yet, or its
             // highest value is 0, it starts at 1.
-            var pds_max = _context.PDS4Management.Where(m => m.annual == params_annual)
+            var pds_max = _context.PDS4Management.Where(m => m.annual == year)
                     .Select(m => m.create_no);
 
             if (pds_max.Count() > 0)
@@ -94,7 +93,7 @@ namespace LTax4.Controllers
             // This runs after SaveChanges so the new rows are tagged with the pds_no that the
             // saved PDS4Management record carries. Calling it before the save would tag them with
             // the key's unsaved value.
-            this.InsertDataPDS3P(params_annual, desc.pds_no);
+            this.InsertDataPDS3P(year, desc.pds_no);
 
             return Ok();
         }
@@ -118,7 +117,7 @@ namespace LTax4.Controllers
             var array = new List<PDS4_NEW>();
             foreach (var t in condos.ToList())
             {
-                var districts2 = (from c in districts
+                var district = (from c in districts
                                   where c.district_code == t.tambon_id
                                   select c).FirstOrDefault();
                 var condoLand = (from c in condo_land
@@ -132,7 +131,7 @@ namespace LTax4.Controllers
                                   select c);
                 foreach (var m in condorooms.ToList())
                 {
-                    var condo_owners = (from c in condoOwner
+                    var roomOwner = (from c in condoOwner
                                         where c.cdr_id == m.cdrid
                                         select c).FirstOrDefault();
                     PDS4_NEW item = new PDS4_NEW();
@@ -151,15 +150,15 @@ namespace LTax4.Controllers
                     item.condo_no = m.address;
                     item.total_area = m.total_area;
 
-                    if (districts2 != null)
+                    if (district != null)
                     {
-                        item.tambon = districts2.district;
-                        item.amphoe = districts2.amphoe;
+                        item.tambon = district.district;
+                        item.amphoe = district.amphoe;
                     }
 
-                    if (condo_owners != null)
+                    if (roomOwner != null)
                     {
-                        item.owner_id = condo_owners.owner_id;
+                        item.owner_id = roomOwner.owner_id;
                     }
 
                     // The remark is set only for use_type 2 with main_building 1 or 3. Other
@@ -217,11 +216,11 @@ namespace LTax4.Controllers
         public ActionResult delById(int id)
         {
 
-            var small_collection = _context.PDS4_NEW.Where(m => m.pds_no == id);
+            var rows = _context.PDS4_NEW.Where(m => m.pds_no == id);
             // BulkDelete removes the matching rows straight in the database, so no SaveChanges is
             // needed. Only PDS4_NEW rows are deleted here; the PDS4Management record is not
             // touched.
-            _context.BulkDelete(small_collection);
+            _context.BulkDelete(rows);
             return Ok();
         }
 
@@ -670,10 +669,10 @@ namespace LTax4.Controllers
         {
             var municipal = new General().getMunicipalLong();
 
-            // f counts processed owners. The first owner's report becomes the base document, and
-            // every later owner's pages are appended to it.
-            int f = 0;
-            PDS4PReport r = new PDS4PReport();
+            // ownerCount counts processed owners. The first owner's report becomes the base
+            // document, and every later owner's pages are appended to it.
+            int ownerCount = 0;
+            PDS4PReport report = new PDS4PReport();
             foreach (int o in oids.oid)
             {
                 var record = (
@@ -686,7 +685,7 @@ namespace LTax4.Controllers
                      d = d
                  });
 
-                var rd = new List<PDS4>();
+                var rows = new List<PDS4>();
 
                 foreach (var s in record)
                 {
@@ -695,24 +694,24 @@ namespace LTax4.Controllers
                     rr.o_name = s.d.prefix + "-" + s.d.fname + "-" + s.d.lname;
                     rr.o_pop_id = s.d.pop_id;
 
-                    rd.Add(rr);
+                    rows.Add(rr);
                 }
-                if(f==0)
+                if(ownerCount==0)
                 {
-                    r.DataSource = rd;
+                    report.DataSource = rows;
                     // CreateDocument must run before Pages is read or modified. Otherwise there
                     // are no pages to append.
-                    r.CreateDocument();
+                    report.CreateDocument();
                 }
                 else
                 {
-                    PDS4PReport x = new PDS4PReport();
-                    x.DataSource = rd;
-                    x.CreateDocument();
+                    PDS4PReport nextReport = new PDS4PReport();
+                    nextReport.DataSource = rows;
+                    nextReport.CreateDocument();
                     // The pages are appended in the order of the submitted owner ids.
-                    r.ModifyDocument(a => a.AddPages(x.Pages));
+                    report.ModifyDocument(a => a.AddPages(nextReport.Pages));
                 }
-                f++;
+                ownerCount++;
             }
             var reportPath = Guid.NewGuid().ToString();
          
@@ -720,7 +719,7 @@ namespace LTax4.Controllers
             // on every request.
             Directory.CreateDirectory(_hostingPath + "/Reports");
 
-            r.ExportToPdf(_hostingPath + "/Reports/"+ reportPath + ".pdf");
+            report.ExportToPdf(_hostingPath + "/Reports/"+ reportPath + ".pdf");
  
             // Only the generated file name is returned, not the file itself.
             return Ok(new { filename = reportPath + ".pdf" });
