@@ -28,38 +28,37 @@ namespace LTax4.Controllers
                 return NotFound();
             }
             LTax4.Models.report.PDS6 data = new LTax4.Models.report.PDS6();
-            string ORGNAME = (new General()).getMunicipal();
-            OwnerDetailsView Own = dbContext.OwnerDetailsView.Where(m => m.owner_id == PA.owner_id).Select(m => m).FirstOrDefault();
-            CultureInfo year = new CultureInfo("th-TH");
+            string orgName = (new General()).getMunicipal();
+            OwnerDetailsView owner = dbContext.OwnerDetailsView.Where(m => m.owner_id == PA.owner_id).Select(m => m).FirstOrDefault();
+            CultureInfo thaiCulture = new CultureInfo("th-TH");
             DateTime date = DateTime.Now;
             DateTime.TryParse(PA.pa_date.ToString(), out date);
-            data.rec_date = date.ToString("dd", year) + " " + date.ToString("MMMM", year) + " พ.ศ. " + date.ToString("yyyy", year);
-            data.org_name = ORGNAME;
+            data.rec_date = date.ToString("dd", thaiCulture) + " " + date.ToString("MMMM", thaiCulture) + " พ.ศ. " + date.ToString("yyyy", thaiCulture);
+            data.org_name = orgName;
             data.tax = PA.net_tax;
-            decimal n = Convert.ToDecimal(PA.net_tax);
-            data.tax_text = n.ThaiBahtText();
+            decimal amount = Convert.ToDecimal(PA.net_tax);
+            data.tax_text = amount.ThaiBahtText();
             data.annual = PA.annual;
-            data.name = Own.prefix + Own.fname + " " + Own.lname;
+            data.name = owner.prefix + owner.fname + " " + owner.lname;
             data.rec_no = string.IsNullOrEmpty(PA.pa_no) ? string.Empty : PA.pa_no.ToString();
             data.pa_id = PA.pa_id;
 
-            var LAND_LIST = dbContext.PA_PDS_LIST.Where(m => m.paid == pa_id && m.asset_type == 3).Select(m => m.pds_id).ToList();
-            var BUILD_LIST = dbContext.PA_PDS_LIST.Where(m => m.paid == pa_id && m.asset_type == 4).Select(m => m.pds_id).ToList();
+            var landIds = dbContext.PA_PDS_LIST.Where(m => m.paid == pa_id && m.asset_type == 3).Select(m => m.pds_id).ToList();
+            var condoIds = dbContext.PA_PDS_LIST.Where(m => m.paid == pa_id && m.asset_type == 4).Select(m => m.pds_id).ToList();
 
-            var PDS3s = dbContext.PDS3_NEW.Where(m => LAND_LIST.Contains(m.id) && m.l_first == 1 && m.flag == 0).Select(m => m).ToList();
-            var PDS4s = dbContext.PDS3_NEW.Where(m => LAND_LIST.Contains(m.id) && m.b_first == 1 && m.flag == 0).Select(m => m).ToList();
-            var PDS4Ns = dbContext.PDS4_NEW.Where(m => BUILD_LIST.Contains(m.id) ).Select(m => m).ToList();
+            var lands = dbContext.PDS3_NEW.Where(m => landIds.Contains(m.id) && m.l_first == 1 && m.flag == 0).Select(m => m).ToList();
+            var buildings = dbContext.PDS3_NEW.Where(m => landIds.Contains(m.id) && m.b_first == 1 && m.flag == 0).Select(m => m).ToList();
+            var condos = dbContext.PDS4_NEW.Where(m => condoIds.Contains(m.id) ).Select(m => m).ToList();
 
-            data.no_land = PDS3s.Count().ToString();
-            data.no_building = PDS4s.Count().ToString();
-            data.no_condo = PDS4Ns.Count().ToString();
+            data.no_land = lands.Count().ToString();
+            data.no_building = buildings.Count().ToString();
+            data.no_condo = condos.Count().ToString();
 
             List<PDS6> items = new List<PDS6>();
             items.Add(data);
 
-            LTax4.Models.OwnerDetailsView owner = Own;
-            FileStream fileStreamPath = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"/RES/PDS6.doc", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            WordDocument wordDocument = new WordDocument(fileStreamPath, FormatType.Docx);
+            FileStream templateStream = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + @"/RES/PDS6.doc", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            WordDocument wordDocument = new WordDocument(templateStream, FormatType.Docx);
             string address = owner.address;
             if (null != owner.MooNumber && !owner.MooNumber.Equals(string.Empty))
             {
@@ -100,7 +99,7 @@ namespace LTax4.Controllers
             row["no_land"] = data.no_land == "0" ? "-" : data.no_land;
             row["no_building"] = data.no_building == "0" ? "-" : data.no_building;
             row["no_condo"] = data.no_condo == "0" ? "-" : data.no_condo;
-            row["orgname"] = ORGNAME;
+            row["orgname"] = orgName;
             row["own_address"] = address;
             row["own_tambon"] = "ตำบล" + owner.tambon_name;
             row["own_amphoe"] = "อำเภอ" + owner.amphoe_name;
@@ -120,7 +119,7 @@ namespace LTax4.Controllers
             wordDocument.Close();
 
             outputStream.Position = 0;
-            fileStreamPath.Close();
+            templateStream.Close();
             return File(outputStream, "application/msword", "");
         }
 
