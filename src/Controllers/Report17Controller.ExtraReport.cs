@@ -68,7 +68,7 @@ namespace LTax4.Controllers
             if (reduce > old_reduce)
             {
                 // For example, a reduce of 700 and an old_tax of 500 give 200.00.
-                dr["reduce_tax_as_old1"] = string.Format("{0:#,##0.00}", (double?)reduce-(double?)old_reduce);
+                dr["reduce_tax_as_old1"] = string.Format("{0:#,##0.00}", reduce-old_reduce);
                 dr["reduce_tax_law"] = pa.reduce_tax_law;
 
             }
@@ -152,7 +152,7 @@ namespace LTax4.Controllers
             }
             if (reduce > old_reduce)
             {
-                dr["reduce_tax_as_old1"] = string.Format("{0:#,##0.--}", (double?)reduce-(double?)old_reduce);
+                dr["reduce_tax_as_old1"] = string.Format("{0:#,##0.--}", reduce-old_reduce);
                 dr["reduce_tax_law"] = pa.reduce_tax_law;
 
             }
