@@ -19,12 +19,12 @@ namespace LTax4.Controllers
         [HttpGet("api/report/pds6/year/{year}/take/{take}/skip/{skip}")]
         public ActionResult getPDS6FromID([FromRoute] int year, int take, int skip)
         {
-            var mListPA = dbContext.PA.Where(x => x.annual == year).Skip(skip).Take(take).AsNoTracking().ToList();
+            var pas = dbContext.PA.Where(x => x.annual == year).Skip(skip).Take(take).AsNoTracking().ToList();
 
             FileStream sourceDocStream = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + "/AssestReport/PDS/PDS6.doc", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             WordDocument document = new WordDocument(sourceDocStream, Syncfusion.DocIO.FormatType.Docx);
-            var ent = new Helper.General();
-            var municipal = ent.getMunicipal();
+            var general = new Helper.General();
+            var municipal = general.getMunicipal();
 
             DataTable table = new DataTable();
             table.Columns.Add("name");
@@ -43,22 +43,22 @@ namespace LTax4.Controllers
             table.Columns.Add("rec_no");
             table.Columns.Add("annual");
 
-            foreach (var item in mListPA)
+            foreach (var item in pas)
             {
-                var full_name = dbContext.OwnerDetailsView.Where(p => p.owner_id == item.owner_id).FirstOrDefault();
+                var owner = dbContext.OwnerDetailsView.Where(p => p.owner_id == item.owner_id).FirstOrDefault();
 
                 CultureInfo culture = new CultureInfo("th-TH");
                 DateTime format_date = DateTime.Now;
                 DateTime.TryParse(item.pa_date.ToString(), out format_date);
 
-                var PA_PDS_LIST = dbContext.PA_PDS_LIST.Where(p => p.paid == item.pa_id && p.asset_type == 3).Select(p => p.pds_id).ToList();
-                var PA_PDS_LIST4 = dbContext.PA_PDS_LIST.Where(p => p.paid == item.pa_id && p.asset_type == 4).Select(p => p.pds_id).ToList();
+                var landIds = dbContext.PA_PDS_LIST.Where(p => p.paid == item.pa_id && p.asset_type == 3).Select(p => p.pds_id).ToList();
+                var condoIds = dbContext.PA_PDS_LIST.Where(p => p.paid == item.pa_id && p.asset_type == 4).Select(p => p.pds_id).ToList();
 
                 //query by PA_PDS_LIST.asset_type == 3
-                var no_land = dbContext.PDS3_NEW.Where(x => PA_PDS_LIST.Contains(x.id)).Where(x => x.l_first == 1).Where(x => x.flag == 0).Select(x => x).Count();
+                var no_land = dbContext.PDS3_NEW.Where(x => landIds.Contains(x.id)).Where(x => x.l_first == 1).Where(x => x.flag == 0).Select(x => x).Count();
                 //query by PA_PDS_LIST.asset_type == 3
-                var no_building = dbContext.PDS3_NEW.Where(x => PA_PDS_LIST.Contains(x.id)).Where(x => x.b_first == 1).Where(x => x.flag == 0).Select(x => x).Count();
-                var no_condo = dbContext.PDS4_NEW.Where(x => PA_PDS_LIST4.Contains(x.id)).Select(x => x).Count();
+                var no_building = dbContext.PDS3_NEW.Where(x => landIds.Contains(x.id)).Where(x => x.b_first == 1).Where(x => x.flag == 0).Select(x => x).Count();
+                var no_condo = dbContext.PDS4_NEW.Where(x => condoIds.Contains(x.id)).Select(x => x).Count();
 
                 var PDS6 = new LTax4.Models.report.PDS6();
                 PDS6.rec_date = format_date.ToString("dd", culture) + " " + format_date.ToString("MMMM", culture) + " " + format_date.ToString("yyyy", culture);
@@ -67,11 +67,11 @@ namespace LTax4.Controllers
                 decimal amount = Convert.ToDecimal(item.net_tax);
                 PDS6.tax_text = GreatFriends.ThaiBahtText.ThaiBahtTextUtil.ThaiBahtText(amount);
                 PDS6.annual = item.annual;
-                if (full_name != null)
+                if (owner != null)
                 {
-                    var prefix = full_name.prefix ?? String.Empty;
-                    var fname = full_name.fname ?? String.Empty;
-                    var lname = full_name.lname ?? String.Empty;
+                    var prefix = owner.prefix ?? String.Empty;
+                    var fname = owner.fname ?? String.Empty;
+                    var lname = owner.lname ?? String.Empty;
                     PDS6.name = prefix + fname + " " + lname;
                 }
                 PDS6.rec_no = item.pa_no;
@@ -81,29 +81,29 @@ namespace LTax4.Controllers
                 PDS6.no_condo = no_condo.ToString();
 
                 string address = string.Empty;
-                if (full_name != null)
+                if (owner != null)
                 {
-                    address = full_name.address;
-                    if (full_name.MooNumber != null && !full_name.MooNumber.Equals(string.Empty))
+                    address = owner.address;
+                    if (owner.MooNumber != null && !owner.MooNumber.Equals(string.Empty))
                     {
-                        address += " หมู่ที่ " + full_name.MooNumber;
+                        address += " หมู่ที่ " + owner.MooNumber;
                     }
 
-                    if (full_name.SoiName != null && !full_name.SoiName.Equals(string.Empty))
+                    if (owner.SoiName != null && !owner.SoiName.Equals(string.Empty))
                     {
-                        address += " ตรอก/ซอย" + full_name.SoiName;
+                        address += " ตรอก/ซอย" + owner.SoiName;
                     }
 
-                    if (full_name.RoadName != null && !full_name.RoadName.Equals(string.Empty))
+                    if (owner.RoadName != null && !owner.RoadName.Equals(string.Empty))
                     {
-                        address += " ถนน" + full_name.RoadName;
+                        address += " ถนน" + owner.RoadName;
                     }
                 }
                 DataRow row = table.NewRow();
 
-                if (full_name != null)
+                if (owner != null)
                 {
-                    row["name"] = full_name.prefix + full_name.fname + " " + full_name.lname;
+                    row["name"] = owner.prefix + owner.fname + " " + owner.lname;
                 }
                 row["rec_date"] = PDS6.rec_date;
                 row["tax"] = string.Format("{0:#,##0.00}", PDS6.tax);
@@ -120,12 +120,12 @@ namespace LTax4.Controllers
                 row["org_name"] = municipal;
                 row["address"] = address;
 
-                if (full_name != null)
+                if (owner != null)
                 {
-                    row["tambon_name"] = "ตำบล" + full_name.tambon_name;
-                    row["amphoe_name"] = "อำเภอ" + full_name.amphoe_name;
-                    row["province_name"] = "จังหวัด" + full_name.province_name;
-                    row["zip_code"] = full_name.zip_code;
+                    row["tambon_name"] = "ตำบล" + owner.tambon_name;
+                    row["amphoe_name"] = "อำเภอ" + owner.amphoe_name;
+                    row["province_name"] = "จังหวัด" + owner.province_name;
+                    row["zip_code"] = owner.zip_code;
                 }
                 row["rec_no"] = PDS6.rec_no;
                 row["annual"] = PDS6.annual;
@@ -151,11 +151,11 @@ namespace LTax4.Controllers
         [HttpGet("api/report/pds7/year/{year}/take/{take}/skip/{skip}")]
         public ActionResult getPDS7FromID([FromRoute] int year, int take, int skip)
         {
-            var mListPA = dbContext.PA.Where(x => x.annual == year).Skip(skip).Take(take).AsNoTracking().ToList();
+            var pas = dbContext.PA.Where(x => x.annual == year).Skip(skip).Take(take).AsNoTracking().ToList();
 
             List<MemoryStream> buff = new List<MemoryStream>();
 
-            foreach (var PA in mListPA)
+            foreach (var PA in pas)
             {
                 List<LTax4.Models.report.PropertyTaxLine> list = BuildReport(year, PA.owner_id, PA.pa_id);
                 var report = new LTax4.reports.PDS7Report();
@@ -172,11 +172,11 @@ namespace LTax4.Controllers
 
                 iTextSharp.text.pdf.PdfCopyFields pdf = new iTextSharp.text.pdf.PdfCopyFields(stream);
 
-                foreach (MemoryStream did in buff)
+                foreach (MemoryStream part in buff)
                 {
-                    did.Position = 0;
-                    pdf.AddDocument(new iTextSharp.text.pdf.PdfReader(did));
-                    did.Dispose();
+                    part.Position = 0;
+                    pdf.AddDocument(new iTextSharp.text.pdf.PdfReader(part));
+                    part.Dispose();
                 }
                 pdf.Close();
 
