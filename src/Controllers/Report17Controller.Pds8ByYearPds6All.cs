@@ -71,7 +71,7 @@ namespace LTax4.Controllers
             var query = (from p in dbContext.PA where p.annual == annual
                                                    join od in dbContext.OwnerDetailsView  on p.owner_id equals od.owner_id
                                                    select new {Left=p,Right=od}).AsNoTracking().ToList();
-            string url_pic = new General().getMunicipal();
+            string municipal = new General().getMunicipal();
 
             List<PDS6> pds6s = new List<PDS6>();
 
@@ -92,7 +92,7 @@ namespace LTax4.Controllers
                 pds6.rec_date = "วันที่ " + dt.ToString("dd", culture) + " " + dt.ToString("MMMM", culture) + " " + dt.ToString("yyyy", culture); 
 
 
-                 pds6.org_name = url_pic;
+                 pds6.org_name = municipal;
 
                 pds6.tax = m.net_tax;
 
@@ -110,15 +110,15 @@ namespace LTax4.Controllers
                  pds6.rec_no = "เลขที่ใบเสร็จ "+m.pa_no;
 
 
-                var asset1 = (from li in dbContext.PA_PDS_LIST where li.paid == m.pa_id && li.asset_type == 3 select li.pds_id ).ToList();
+                var landIds = (from li in dbContext.PA_PDS_LIST where li.paid == m.pa_id && li.asset_type == 3 select li.pds_id ).ToList();
 
-                var asset2 = (from li in dbContext.PA_PDS_LIST where li.paid == m.pa_id && li.asset_type == 4 select li.pds_id ).ToList();
+                var condoIds = (from li in dbContext.PA_PDS_LIST where li.paid == m.pa_id && li.asset_type == 4 select li.pds_id ).ToList();
 
-                int no_land = (from p3 in dbContext.PDS3_NEW where asset1.Contains(p3.id) && p3.l_first == 1 && p3.flag == 0 select item).Count();
+                int no_land = (from p3 in dbContext.PDS3_NEW where landIds.Contains(p3.id) && p3.l_first == 1 && p3.flag == 0 select item).Count();
                             
-                int no_building = (from p3 in dbContext.PDS3_NEW where asset1.Contains(p3.id) && p3.b_first == 1 && p3.flag == 0 select p3).Count();
+                int no_building = (from p3 in dbContext.PDS3_NEW where landIds.Contains(p3.id) && p3.b_first == 1 && p3.flag == 0 select p3).Count();
                             
-                int no_condo = (from p4 in dbContext.PDS4_NEW where asset2.Contains(p4.id) select item).Count();
+                int no_condo = (from p4 in dbContext.PDS4_NEW where condoIds.Contains(p4.id) select item).Count();
                             
 
                 pds6.no_land = no_land.ToString();
