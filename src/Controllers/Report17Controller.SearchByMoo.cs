@@ -30,7 +30,7 @@ namespace LTax4.Controllers
         {
             // Joins each assessment for the tax year to its owner view; the village number is
             // matched as text, so moo is converted to a string before comparing.
-            var c =
+            var query =
         from b in dbContext.PA
         where b.annual == annual
         join o in dbContext.OwnerDetailsView on b.owner_id equals o.owner_id
@@ -41,28 +41,28 @@ namespace LTax4.Controllers
             Right = o
         };
             List<PDS6> pdsList;
-            string org_1 = new General().getMunicipal();
+            string orgName = new General().getMunicipal();
 
             pdsList = new List<PDS6>();
 
-            foreach (var q in c.AsNoTracking().ToList())
+            foreach (var q in query.AsNoTracking().ToList())
             {
                 PropertyAssessment pa = q.Left;
                 OwnerDetailsView ow = q.Right;
                 PDS6 item = new PDS6();
-                CultureInfo myThai = new CultureInfo("th-TH");
+                CultureInfo thaiCulture = new CultureInfo("th-TH");
                 DateTime recDate = DateTime.Now;
                 // If pa_date does not parse, TryParse sets recDate to DateTime.MinValue rather
                 // than keeping the DateTime.Now default.
                 DateTime.TryParse(pa.pa_date.ToString(), out recDate);
                 // The th-TH culture uses the Buddhist calendar, so "yyyy" gives the Buddhist Era
                 // year, 543 more than the Gregorian year (2019 prints as 2562).
-                item.rec_date = "ขออนุมัติ  ณ  วันที่  " + recDate.ToString("dd", myThai) + " " + recDate.ToString("MMMM", myThai) + "  ปี  " + recDate.ToString("yyyy", myThai);
-                item.org_name = org_1;
+                item.rec_date = "ขออนุมัติ  ณ  วันที่  " + recDate.ToString("dd", thaiCulture) + " " + recDate.ToString("MMMM", thaiCulture) + "  ปี  " + recDate.ToString("yyyy", thaiCulture);
+                item.org_name = orgName;
                 item.tax = pa.net_tax;
-                decimal decPart = Convert.ToDecimal(pa.net_tax);
+                decimal amount = Convert.ToDecimal(pa.net_tax);
                 // Writes net_tax out in Thai words with two decimal places, in baht.
-                item.tax_text = GreatFriends.ThaiBahtText.ThaiBahtTextUtil.ThaiBahtText(decPart, UsesEt.TensOnly, Unit.Baht, 2, true);
+                item.tax_text = GreatFriends.ThaiBahtText.ThaiBahtTextUtil.ThaiBahtText(amount, UsesEt.TensOnly, Unit.Baht, 2, true);
                 item.annual = pa.annual;
                 item.name = ow.prefix + ow.fname + " " + ow.lname;
                 item.rec_no = "รายการเลขที่ : " + pa.pa_no;
@@ -70,16 +70,16 @@ namespace LTax4.Controllers
                 item.pop_id = ow.pop_id;
                 // Asset type 3 rows link the assessment to PDS3_NEW records and type 4 rows to
                 // PDS4_NEW records.
-                var pa_ids = dbContext.PA_PDS_LIST.Where(a => a.paid == pa.pa_id && a.asset_type == 3).Select(a => a.pds_id).ToList();
-                var pds2_ids = dbContext.PA_PDS_LIST.Where(a => a.paid == pa.pa_id && a.asset_type == 4).Select(a => a.pds_id).ToList();
+                var landIds = dbContext.PA_PDS_LIST.Where(a => a.paid == pa.pa_id && a.asset_type == 3).Select(a => a.pds_id).ToList();
+                var condoIds = dbContext.PA_PDS_LIST.Where(a => a.paid == pa.pa_id && a.asset_type == 4).Select(a => a.pds_id).ToList();
                 // Only PDS3_NEW rows with flag 0 count, and land and buildings are counted
                 // separately through l_first and b_first.
-                var lb = dbContext.PDS3_NEW.Where(a => pa_ids.Contains(a.id)).Where(a => a.l_first == 1).Where(a => a.flag == 0).Select(a => new { a }).Count();
-                var bb = dbContext.PDS3_NEW.Where(a => pa_ids.Contains(a.id)).Where(a => a.b_first == 1).Where(a => a.flag == 0).Select(a => a).Count();
-                var pd = dbContext.PDS4_NEW.Where(a => pds2_ids.Contains(a.id)).Select(a => new { a }).Count();
-                item.no_land = lb.ToString();
-                item.no_building = bb.ToString();
-                item.no_condo = pd.ToString();
+                var landCount = dbContext.PDS3_NEW.Where(a => landIds.Contains(a.id)).Where(a => a.l_first == 1).Where(a => a.flag == 0).Select(a => new { a }).Count();
+                var buildingCount = dbContext.PDS3_NEW.Where(a => landIds.Contains(a.id)).Where(a => a.b_first == 1).Where(a => a.flag == 0).Select(a => a).Count();
+                var condoCount = dbContext.PDS4_NEW.Where(a => condoIds.Contains(a.id)).Select(a => new { a }).Count();
+                item.no_land = landCount.ToString();
+                item.no_building = buildingCount.ToString();
+                item.no_condo = condoCount.ToString();
                 pdsList.Add(item);
             }
             return Ok(pdsList);
