@@ -25,17 +25,17 @@ namespace LTax4.Controllers
         {
             // Only rows with both flag_pds2 and flag_pds4 at zero for the given year are listed.
             // AsNoTracking means changes to these rows are never saved.
-            List<PDS4_NEW> oo = dbContext.PDS4_NEW.Where(m => m.flag_pds2 == 0).Where(m => m.flag_pds4 == 0).Where(m => m.annual == annual).Select(m => m).AsNoTracking().ToList();
+            List<PDS4_NEW> rows = dbContext.PDS4_NEW.Where(m => m.flag_pds2 == 0).Where(m => m.flag_pds4 == 0).Where(m => m.annual == annual).Select(m => m).AsNoTracking().ToList();
             List<PDS4_NEW> list = new List<PDS4_NEW>();
             string org_name = new General().getMunicipalLong();
-            PDS4_NEW pO;
-            foreach (PDS4_NEW pds in oo)
+            PDS4_NEW record;
+            foreach (PDS4_NEW pds in rows)
             {
                 // Each row is copied through AutoMapper so org_name is set on a new object rather
                 // than on the queried row.
-                pO = mapper.Map<PDS4_NEW>(pds);
-                pO.org_name = org_name;
-                list.Add(pO);
+                record = mapper.Map<PDS4_NEW>(pds);
+                record.org_name = org_name;
+                list.Add(record);
 
             }
             return list;
