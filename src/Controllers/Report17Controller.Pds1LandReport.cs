@@ -21,22 +21,22 @@ namespace LTax4.Controllers
 
         }
         /// <summary>
-        /// Returns one row per matching record for year yp_id, in query order. Returns an empty
+        /// Returns one row per matching record for the given annual, in query order. Returns an empty
         /// list when nothing matches.
         /// </summary>
-        private List<PropertyDeclaration> BuildLandReport(int yp_id)
+        private List<PropertyDeclaration> BuildLandReport(int annual)
         {
             var datas = dbContext.PDS3_NEW.Where(w => w.flag == 0)
                 .Where(w => w.flag_pds7 == 0)
-                .Where(w => w.annual == yp_id)
+                .Where(w => w.annual == annual)
                 .Select(s => s)
                 .AsNoTracking();
 
 
             var data_list = new List<PropertyDeclaration>();
             PropertyDeclaration entity;
-            int l_first = 1;
-            int build_first = 1;
+            int land_no = 1;
+            int building_no = 1;
             
             foreach (var data in datas)
             {
@@ -47,8 +47,8 @@ namespace LTax4.Controllers
                 // same plot leave those columns empty.
                 if (data.l_first == 1)
                 {
-                    entity.no = l_first.ToString();
-                    l_first += 1;
+                    entity.no = land_no.ToString();
+                    land_no += 1;
                     entity.doc_type = data.land_type;
                     entity.dn = data.dn;
                     entity.sn = data.sn;
@@ -68,8 +68,8 @@ namespace LTax4.Controllers
                 // rows flagged as a building's first row.
                 if (data.b_first == 1)
                 {
-                    entity.b_no = build_first.ToString();
-                    build_first += 1;
+                    entity.b_no = building_no.ToString();
+                    building_no += 1;
                 }
 
 
