@@ -99,21 +99,21 @@ namespace LTax4.Controllers
             {
                 return NotFound();
             }
-            PDS6 b = new PDS6();
+            PDS6 pds6 = new PDS6();
             String municipal_name = new Helper.General().getMunicipal();
             var owner = dbContext.OwnerDetailsView.Where(e => e.owner_id == pa.owner_id).Select(e => e).FirstOrDefault();
             CultureInfo dateInTHCulture = new CultureInfo("th-TH");
 
             DateTime d = DateTime.Now;
             DateTime.TryParse(pa.pa_date.ToString(), out d);
-            b.rec_date="เมื่อวันที่ " + d.ToString("dd", dateInTHCulture) + " เดือน " + d.ToString("MMMM", dateInTHCulture) + " พ.ศ. " + d.ToString("yyyy", dateInTHCulture);
-            b.org_name=municipal_name;
-            b.tax=pa.net_tax;
+            pds6.rec_date="เมื่อวันที่ " + d.ToString("dd", dateInTHCulture) + " เดือน " + d.ToString("MMMM", dateInTHCulture) + " พ.ศ. " + d.ToString("yyyy", dateInTHCulture);
+            pds6.org_name=municipal_name;
+            pds6.tax=pa.net_tax;
             decimal tax = Convert.ToDecimal(pa.net_tax);
-            b.tax_text=ThaiBahtTextUtil.ThaiBahtText(tax);
-            b.annual=pa.annual;
-            b.name=owner.prefix+owner.fname+" "+owner.lname;
-            b.rec_no="เลขที่รับแบบแสดงรายการภาษี. " + pa.pa_no.ToString();
+            pds6.tax_text=ThaiBahtTextUtil.ThaiBahtText(tax);
+            pds6.annual=pa.annual;
+            pds6.name=owner.prefix+owner.fname+" "+owner.lname;
+            pds6.rec_no="เลขที่รับแบบแสดงรายการภาษี. " + pa.pa_no.ToString();
             List<int> land_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==3).Select(e=>e.pds_id).ToList();
             int count_land = dbContext.PDS3_NEW.Where(e=>land_ids.Contains(e.id) && e.l_first==1 && e.flag==0).Select(e=>e).Count();
             List<int> building_ids = dbContext.PA_PDS_LIST.Where(e=>e.paid==pa_id && e.asset_type==3).Select(e=>e.pds_id).ToList();
@@ -126,9 +126,9 @@ namespace LTax4.Controllers
             int count_condo = dbContext.PDS4_NEW.Where(e=>condo_ids.Contains(e.id)).Select(e=>e).Count();
 
 
-            b.no_land= count_land.ToString();
-            b.no_building=count_building.ToString();
-            b.no_condo=count_condo.ToString();
+            pds6.no_land= count_land.ToString();
+            pds6.no_building=count_building.ToString();
+            pds6.no_condo=count_condo.ToString();
 
             FileStream fs = new FileStream(Directory.GetParent(Directory.GetCurrentDirectory()).FullName + "/template/pds/ภ.บ.ท.7.docx", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             //Load an existing Word document into Word document instance
@@ -162,12 +162,12 @@ namespace LTax4.Controllers
 
             var dataRow = dt.NewRow();
             dataRow["name"] = owner.prefix+owner.fname+" "+owner.lname;
-            dataRow["rec_date"] = b.rec_date;
-            dataRow["tax"]=string.Format("{0:#,0}", b.tax);
-            dataRow["tax_text"] = b.tax_text;
-            dataRow["no_land"] = b.no_land == "0"? "-": b.no_land;
-            dataRow["no_building"] = b.no_building == "0"? "-": b.no_building;
-            dataRow["no_condo"] = b.no_condo == "0"? "-": b.no_condo;
+            dataRow["rec_date"] = pds6.rec_date;
+            dataRow["tax"]=string.Format("{0:#,0}", pds6.tax);
+            dataRow["tax_text"] = pds6.tax_text;
+            dataRow["no_land"] = pds6.no_land == "0"? "-": pds6.no_land;
+            dataRow["no_building"] = pds6.no_building == "0"? "-": pds6.no_building;
+            dataRow["no_condo"] = pds6.no_condo == "0"? "-": pds6.no_condo;
             dataRow["org_name"] = municipal_name;
             dataRow["address"] = address;
             dataRow["tambon"] = "ต.(แขวง) "+owner.tambon_name;
