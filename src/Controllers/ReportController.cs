@@ -39,8 +39,7 @@ namespace LTax4.Controllers
         {
             // flag 0 marks the active rows; every report and search in this controller filters on
             // it.
-            var query = db.PDS3_NEW.Where(m => m.pds_no == create_no && m.flag == 0).AsNoTracking().Select(p => p);
-            return query;
+            return db.PDS3_NEW.Where(m => m.pds_no == create_no && m.flag == 0).AsNoTracking().Select(p => p);
         }
 
         [HttpGet]
@@ -190,9 +189,9 @@ namespace LTax4.Controllers
             // Union de-duplicates ids across land and building owners before the list is
             // materialised for the Contains filter.
             var ownerUnion = nameLand.Union(nameBuild).ToList();
-            var ownerid = db.OwnerDetailsView.Where(p => ownerUnion.Contains(p.owner_id)).Select(p => p);
+            var owners = db.OwnerDetailsView.Where(p => ownerUnion.Contains(p.owner_id)).Select(p => p);
 
-            report.DataSource = ownerid.AsNoTracking().ToList();
+            report.DataSource = owners.AsNoTracking().ToList();
 
             var memStream = new MemoryStream();
             report.ExportToXlsx(memStream);
@@ -218,12 +217,12 @@ namespace LTax4.Controllers
             var nameBuild = pds.Select(p => p.bid).Distinct();
 
             var ownerUnion = nameLand.Union(nameBuild).ToList();
-            var ownerid = db.OwnerDetailsView.Where(p => ownerUnion.Contains(p.owner_id)).Select(p => p);
+            var owners = db.OwnerDetailsView.Where(p => ownerUnion.Contains(p.owner_id)).Select(p => p);
             var list = new List<ParcelOwner>();
 
             // One generatePDS3P call, and so several queries, runs per owner; the report is the
             // concatenation of every owner's rows.
-            foreach (var item in ownerid.ToList())
+            foreach (var item in owners.ToList())
             {
                 var second = generatePDS3P(annual, item.owner_id);
                 list.AddRange(second);
@@ -538,16 +537,16 @@ namespace LTax4.Controllers
                 address += " ถนน" + owner.RoadName;
             }
 
-            DataTable tblEmployee = new DataTable();
-            tblEmployee.Columns.Add("Taxpayer");
-            tblEmployee.Columns.Add("Address");
-            tblEmployee.Columns.Add("Tambon");
-            tblEmployee.Columns.Add("Province");
-            tblEmployee.Columns.Add("Year");
-            tblEmployee.Columns.Add("ZipCode");
+            DataTable table = new DataTable();
+            table.Columns.Add("Taxpayer");
+            table.Columns.Add("Address");
+            table.Columns.Add("Tambon");
+            table.Columns.Add("Province");
+            table.Columns.Add("Year");
+            table.Columns.Add("ZipCode");
 
 
-            DataRow row = tblEmployee.NewRow();
+            DataRow row = table.NewRow();
             // The Word template's merge fields keep these column names while holding other
             // content: Tambon gets the sub-district, Province the district and Year the province,
             // so renaming a column needs the template changed too.
@@ -558,9 +557,9 @@ namespace LTax4.Controllers
             row["Year"] = "จังหวัด" + owner.province_name;
             row["ZipCode"] = owner.zip_code;
 
-            tblEmployee.Rows.Add(row);
+            table.Rows.Add(row);
 
-            doc.MailMerge.Execute(tblEmployee);
+            doc.MailMerge.Execute(table);
 
             var memStream = new MemoryStream();
 
