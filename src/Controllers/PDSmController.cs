@@ -21,13 +21,13 @@ namespace LTax4.Controllers
     public class PDSmController : ControllerBase
     {
         private readonly DatabaseContext _context;
-        private readonly General g;
+        private readonly General general;
         private int yearNow;
 
         public PDSmController(DatabaseContext context)
         {
             _context = context;
-            g = new General();
+            general = new General();
         }
 
         [Authorize]
@@ -187,9 +187,9 @@ namespace LTax4.Controllers
              {
                  string sqlSt = "SELECT p.owner_id FROM PDS_M p WHERE annual=@annual AND sent_status=1 AND sent_way=3 AND sent_no=@no";
 
-                 var ources = conn.Query<int>(sqlSt, new { annual, no }).ToList();
+                 var ownerIds = conn.Query<int>(sqlSt, new { annual, no }).ToList();
 
-                 foreach (var oid in ources)
+                 foreach (var oid in ownerIds)
                  {
                      //เจ้าของ
                      var oOne = _context.OwnerDetailsView.Where(x => x.owner_id == oid).Select(y => y).AsNoTracking().FirstOrDefault();
@@ -320,9 +320,9 @@ namespace LTax4.Controllers
             {
                 string sqlSt = "SELECT DISTINCT(p.owner_id) FROM PDS_M p WHERE annual=@annual AND sent_status=1 AND sent_way=3";
 
-                var ources = conn.Query<int>(sqlSt, new { annual }).ToList();
+                var ownerIds = conn.Query<int>(sqlSt, new { annual }).ToList();
 
-                foreach (var oid in ources)
+                foreach (var oid in ownerIds)
                 {
                     var oOne = _context.OwnerDetailsView.Where(x => x.owner_id == oid).Select(y => y).AsNoTracking().FirstOrDefault();
 
