@@ -70,7 +70,7 @@ namespace LTax4.reports {
         /// handle. Renaming a control in the layout without updating its key breaks that lookup.
         /// </summary>
         private void InitializeComponent() {
-            DevExpress.XtraReports.ReportInitializer initializer = new DevExpress.XtraReports.ReportInitializer((DevExpress.XtraReports.UI.XtraReport)this, StringTable.Get(-332848571));
+            DevExpress.XtraReports.ReportInitializer initializer = new DevExpress.XtraReports.ReportInitializer(this, StringTable.Get(-332848571));
             detail = initializer.GetControl<DevExpress.XtraReports.UI.DetailBand>(StringTable.Get(-332845011));
             reportHeader = initializer.GetControl<DevExpress.XtraReports.UI.ReportHeaderBand>(StringTable.Get(-332846498));
             pageHeader = initializer.GetControl<DevExpress.XtraReports.UI.PageHeaderBand>(StringTable.Get(-332846517));

@@ -104,7 +104,7 @@ namespace LTax4.reports {
         /// from the group bands this layout does not bind.
         /// </summary>
         private void InitializeComponent() {
-            DevExpress.XtraReports.ReportInitializer initializer = new DevExpress.XtraReports.ReportInitializer((DevExpress.XtraReports.UI.XtraReport)this, StringTable.Get(-332848543));
+            DevExpress.XtraReports.ReportInitializer initializer = new DevExpress.XtraReports.ReportInitializer(this, StringTable.Get(-332848543));
             detail = initializer.GetControl<DevExpress.XtraReports.UI.DetailBand>(StringTable.Get(-332845011));
             reportHeader = initializer.GetControl<DevExpress.XtraReports.UI.ReportHeaderBand>(StringTable.Get(-332846498));
             pageHeader = initializer.GetControl<DevExpress.XtraReports.UI.PageHeaderBand>(StringTable.Get(-332846517));
