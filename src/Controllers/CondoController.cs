@@ -11,13 +11,13 @@ using Microsoft.AspNetCore.Authorization;
 namespace LTax4.Controllers
 {
     [ApiController]
-    public class CondoCompoent: ControllerBase
+    public class CondoController: ControllerBase
     {
         private readonly DatabaseContext _context;
         private readonly General general;
         private int u_id;
 
-        public CondoCompoent(DatabaseContext context)
+        public CondoController(DatabaseContext context)
         {
             _context = context;
             general = new General();
