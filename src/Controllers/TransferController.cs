@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using g = LTax4.Helper.General;
-
 using Microsoft.AspNetCore;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
-using ap = Microsoft.AspNetCore.Hosting.IHostingEnvironment;
-using cfg = Microsoft.Extensions.Configuration.IConfiguration;
-using acc = Microsoft.AspNetCore.Http.IHttpContextAccessor;
-using ConfigurationJson = Microsoft.Extensions.Configuration.IConfigurationRoot;
 
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -20,7 +14,6 @@ using Microsoft.Extensions.Primitives;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Cors;
 using System.Security.Cryptography.X509Certificates;
-using linq = System.Linq.Expressions;
 using Microsoft.AspNetCore.Authorization;
 using Newtonsoft.Json.Linq;
 using LTax4.Helper;
@@ -32,12 +25,12 @@ namespace LTax4.Controllers
     public class TransferController : ControllerBase
     {
         private readonly DatabaseContext _context;
-        private readonly g _general;
+        private readonly General _general;
 
         public TransferController(DatabaseContext context)
         {
             _context = context;
-            _general = new g();
+            _general = new General();
         }
 
         /// <summary>
