@@ -24,13 +24,13 @@ namespace LTax4
             // upload and delete methods will then throw.
             if (System.IO.File.Exists(directoryInfo.FullName + "/appsettings.json"))
             {
-                var configurationBuilder = new ConfigurationBuilder()
+                var settings = new ConfigurationBuilder()
                 .SetBasePath(directoryInfo.FullName)
                 .AddJsonFile("appsettings.json").Build();
 
-                string jsonPath = configurationBuilder["GoogleCloudStorage:pathToCredentialsFile"];
-                string bucketName = configurationBuilder["GoogleCloudStorage:bucketName"];
-                string baseUri = configurationBuilder["GoogleCloudStorage:baseUri"];
+                string jsonPath = settings["GoogleCloudStorage:pathToCredentialsFile"];
+                string bucketName = settings["GoogleCloudStorage:bucketName"];
+                string baseUri = settings["GoogleCloudStorage:baseUri"];
 
                 // The credentials file path is read from the same settings file, so it must point
                 // to a readable service account key.

@@ -55,8 +55,7 @@ namespace LTax4.Controllers
             // The file is resolved against the process working directory, not the hosting
             // environment's content root, and is read from disk on every request; a missing file
             // makes ReadAllText throw.
-            JavaScriptResult js = new JavaScriptResult(System.IO.File.ReadAllText(Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Main.f3333d553d7bed60015.js")));
-            return js;
+            return new JavaScriptResult(System.IO.File.ReadAllText(Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Main.f3333d553d7bed60015.js")));
         }
         public ActionResult Test2()
         {
