@@ -66,7 +66,7 @@ namespace LTax4.Controllers
         private List<BUDisplay> getBUDisplay(int bid)
         {
             BUDisplay BUItem;
-            int flag = 1;
+            int rowNo = 1;
 
             List<BUDisplay> BUList = new List<BUDisplay>();
             List<BuildingUsed> BU = _context.BuildingUsed.Where(b => b.bid == bid).ToList();
@@ -76,7 +76,7 @@ namespace LTax4.Controllers
                 {
                     BUItem = new BUDisplay();
                     BUItem.buid = BUs.buid;
-                    BUItem.no = flag;
+                    BUItem.no = rowNo;
                     if (BUs.full_area_check == true)
                     {
                         BUItem.area = BUs.area.ToString();
@@ -133,7 +133,7 @@ namespace LTax4.Controllers
                     BUItem.used_ratio = BUs.used_ratio;
                     BUList.Add(BUItem);
 
-                    flag = flag + 1;
+                    rowNo = rowNo + 1;
                 }
             }
 
@@ -204,8 +204,7 @@ namespace LTax4.Controllers
                 building_used.area = building.all_area;
                 building_used.used_type = lu_type;
               
-                double used_ratio = ganarateRatio(building_used.bid, building_used.area.GetValueOrDefault());
-                building_used.used_ratio = used_ratio;
+                building_used.used_ratio = ganarateRatio(building_used.bid, building_used.area.GetValueOrDefault());
                 building_used.create_at = DateTime.Now;
                 _context.BuildingUsed.Add(building_used);
                 _context.SaveChanges();
@@ -225,11 +224,10 @@ namespace LTax4.Controllers
         private double ganarateRatio(int bid, double areaUsed)
         {
             double all_area = _context.Building.AsNoTracking().FirstOrDefault(b => b.bid == bid).all_area ?? 0;
-            double result = areaUsed;
 
             if (all_area > 0)
             {
-                return ((100 * result)/all_area);
+                return ((100 * areaUsed)/all_area);
             } else {
                 return 0;
             }
@@ -266,8 +264,8 @@ namespace LTax4.Controllers
                 string areavalue = bu.area.ToString();
                 double areaValueFix = 0.0;
                 double.TryParse(areavalue, out areaValueFix);
-                double id = all_areaFix > 0 ? Math.Round((((100 * areaValueFix) / all_areaFix) + 0), 2) : 0;
-                bu.used_ratio = id;
+                double ratio = all_areaFix > 0 ? Math.Round((((100 * areaValueFix) / all_areaFix) + 0), 2) : 0;
+                bu.used_ratio = ratio;
                 Console.WriteLine("-------" + bu.used_ratio);
                 _context.BuildingUsed.Update(bu);
                 _context.SaveChanges();
@@ -314,7 +312,7 @@ namespace LTax4.Controllers
                 {
                     if (resultExport[0] > 0)
                     {
-                        var BU0 = _context.BuildingUsed.Where(b => b.bid == Convert.ToInt32(bid) && b.used_type == Convert.ToInt32(1)).FirstOrDefault();
+                        var BU0 = _context.BuildingUsed.Where(b => b.bid == bid && b.used_type == 1).FirstOrDefault();
                         BU0.used_ratio = BU0.used_ratio + remind;
                         _context.BuildingUsed.Update(BU0);
                         _context.SaveChanges();
@@ -323,7 +321,7 @@ namespace LTax4.Controllers
                     {
                         if(resultExport[0] == 0)
                         {
-                            var BU0 = _context.BuildingUsed.Where(b => b.bid == Convert.ToInt32(bid) && (b.used_type == Convert.ToInt32(6) || b.used_type == Convert.ToInt32(7))).FirstOrDefault();
+                            var BU0 = _context.BuildingUsed.Where(b => b.bid == bid && (b.used_type == 6 || b.used_type == 7)).FirstOrDefault();
                             BU0.used_ratio = BU0.used_ratio + remind;
                             _context.BuildingUsed.Update(BU0);
                             _context.SaveChanges();
@@ -331,21 +329,21 @@ namespace LTax4.Controllers
                     }
                     if (resultExport[1] > 0 && resultExport[0] == 0 && resultExport[4] == 0 && resultExport[5] == 0)
                     {
-                        var BU0 = _context.BuildingUsed.Where(b => b.bid == Convert.ToInt32(bid) && b.used_type == Convert.ToInt32(2)).FirstOrDefault();
+                        var BU0 = _context.BuildingUsed.Where(b => b.bid == bid && b.used_type == 2).FirstOrDefault();
                         BU0.used_ratio = BU0.used_ratio + remind;
                         _context.BuildingUsed.Update(BU0);
                         _context.SaveChanges();
                     }
                     if (resultExport[2] > 0 && resultExport[0] == 0 && resultExport[4] == 0 && resultExport[5] == 0 && resultExport[1] == 0)
                     {
-                        var BU0 = _context.BuildingUsed.Where(b => b.bid == Convert.ToInt32(bid) && b.used_type == Convert.ToInt32(3)).FirstOrDefault();
+                        var BU0 = _context.BuildingUsed.Where(b => b.bid == bid && b.used_type == 3).FirstOrDefault();
                         BU0.used_ratio = BU0.used_ratio + remind;
                         _context.BuildingUsed.Update(BU0);
                         _context.SaveChanges();
                     }
                     if (resultExport[3] > 0 && resultExport[0] == 0 && resultExport[4] == 0 && resultExport[5] == 0 && resultExport[1] == 0 && resultExport[2] == 0)
                     {
-                        var BU0 = _context.BuildingUsed.Where(b => b.bid == Convert.ToInt32(bid) && b.used_type == Convert.ToInt32(4)).FirstOrDefault();
+                        var BU0 = _context.BuildingUsed.Where(b => b.bid == bid && b.used_type == 4).FirstOrDefault();
                         BU0.used_ratio = BU0.used_ratio + remind;
                         _context.BuildingUsed.Update(BU0);
                         _context.SaveChanges();
@@ -446,8 +444,7 @@ namespace LTax4.Controllers
             {
                 bu.floor_no = "ชั้น " + building.no_floor;
             }
-            var used_ratio = ganarateRatio(bu.bid, bu.area.GetValueOrDefault());
-            bu.used_ratio = used_ratio;
+            bu.used_ratio = ganarateRatio(bu.bid, bu.area.GetValueOrDefault());
             bu.create_at = DateTime.Now;
             bu.annual = building.annual;
             _context.BuildingUsed.Add(bu);
@@ -486,8 +483,7 @@ namespace LTax4.Controllers
                 {
                     building_used.floor_no = "ชั้น " + b.no_floor;
                 }
-                double used_ratio = ganarateRatio(building_used.bid, building_used.area.GetValueOrDefault());
-                building_used.used_ratio = used_ratio;
+                building_used.used_ratio = ganarateRatio(building_used.bid, building_used.area.GetValueOrDefault());
                 building_used.modify_at = DateTime.Now;
                 building_used.annual = b.annual;
                 _context.BuildingUsed.Update(building_used);
