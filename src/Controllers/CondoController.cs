@@ -209,13 +209,13 @@ namespace LTax4.Controllers
         [HttpDelete("api/condo/{id}")]
         public ActionResult delCondo(int id)
         {
-            var condoLand = _context.Condo.Find(id);
-            if (condoLand == null)
+            var condo = _context.Condo.Find(id);
+            if (condo == null)
             {
                 return NotFound();
             }
 
-            _context.Condo.Remove(condoLand);
+            _context.Condo.Remove(condo);
             _context.SaveChanges();
 
             return Ok();

@@ -76,7 +76,7 @@ namespace LTax4.Controllers
         }
 
         [HttpPut("/api/documentConfig/{id}")]
-        public IActionResult PutTitle_code([FromRoute] int id, [FromBody] DocumentConfig doc_config)
+        public IActionResult PutDocumentConfig([FromRoute] int id, [FromBody] DocumentConfig doc_config)
         {
            
 
@@ -110,7 +110,7 @@ namespace LTax4.Controllers
             {
                 // A concurrency failure on a row that has since been deleted becomes 404. Any
                 // other concurrency failure is rethrown.
-                if (!Title_codeExists(id))
+                if (!DocumentConfigExists(id))
                 {
                     return NotFound();
                 }
@@ -123,7 +123,7 @@ namespace LTax4.Controllers
             return NoContent();
         }
 
-        private bool Title_codeExists(int id)
+        private bool DocumentConfigExists(int id)
         {
             return _context.DocumentConfig.Any(e => e.lt_id == id);
         }
