@@ -170,15 +170,13 @@ namespace LTax4.Controllers
             l.modify_at = DateTime.Now;
             l.uid = uid;
 
-            var entity = l;
-
             try
             {
 
-                _context.Land.Update(entity);
+                _context.Land.Update(l);
                 _context.SaveChanges();
 
-                var itemsToRemove = _context.LandOwner.Where(c => c.lid == entity.lid);
+                var itemsToRemove = _context.LandOwner.Where(c => c.lid == l.lid);
 
                 _context.LandOwner.RemoveRange(itemsToRemove);
                 _context.SaveChanges();
@@ -189,7 +187,7 @@ namespace LTax4.Controllers
                 foreach (var p in ol)
                 {
                     LandOwner lo = new LandOwner();
-                    lo.lid = entity.lid;
+                    lo.lid = l.lid;
                     lo.line_no = i;
                     lo.owner_id = p.landOwner.owner_id;
 
@@ -272,12 +270,9 @@ namespace LTax4.Controllers
 
 
 
-            var entity = lu;
-
-
             try
             {
-                _context.Landused.Update(entity);
+                _context.Landused.Update(lu);
 
                 _context.SaveChanges();
                 return Ok(lu);
@@ -352,7 +347,7 @@ namespace LTax4.Controllers
                             lu = lu
                         };
 
-            var filterData = query.Where(c => c.lu.lu_type == (int)type);
+            var filterData = query.Where(c => c.lu.lu_type == type);
 
 
 
