@@ -81,8 +81,8 @@ namespace LTax4.Controllers
 
             if (resultWebClient != null && resultWebClient.IsSuccessStatusCode)
             {
-                var resultMediaType = await resultWebClient.Content.ReadAsStringAsync();
-                return Ok(resultMediaType);
+                var responseBody = await resultWebClient.Content.ReadAsStringAsync();
+                return Ok(responseBody);
             }
             else
             {
@@ -149,8 +149,8 @@ namespace LTax4.Controllers
 
             if (resultWebClient.IsSuccessStatusCode)
             {
-                var resultMediaType = await resultWebClient.Content.ReadAsStringAsync();
-                return Ok(resultMediaType);
+                var responseBody = await resultWebClient.Content.ReadAsStringAsync();
+                return Ok(responseBody);
             }
             else
             {
@@ -216,8 +216,8 @@ namespace LTax4.Controllers
 
                 if (resultWebClient.IsSuccessStatusCode)
                 {
-                    var resultMediaType = await resultWebClient.Content.ReadAsStringAsync();
-                    return Ok(resultMediaType);
+                    var responseBody = await resultWebClient.Content.ReadAsStringAsync();
+                    return Ok(responseBody);
                 }
                 else
                 {
@@ -246,8 +246,8 @@ namespace LTax4.Controllers
 
             if (resultWebClient.IsSuccessStatusCode)
             {
-                var resultMediaType = await resultWebClient.Content.ReadAsStringAsync();
-                return Ok(resultMediaType);
+                var responseBody = await resultWebClient.Content.ReadAsStringAsync();
+                return Ok(responseBody);
             }
             else
             {
@@ -262,25 +262,25 @@ namespace LTax4.Controllers
         [HttpGet("api/map")]
         public async Task<IActionResult> getMap()
         {
-            var o1 = HttpContext.Request.Query["province"];
-            var o2 = HttpContext.Request.Query["dol"];
-            var o3 = HttpContext.Request.Query["bld1"];
-            var o4 = HttpContext.Request.Query["pos"];
-            var o5 = HttpContext.Request.Query["bldname"];
-            var o6 = HttpContext.Request.Query["pdname"];
-            var o7 = HttpContext.Request.Query["yypaper"];
-            var o8 = HttpContext.Request.Query["pdno"];
-            var o9 = HttpContext.Request.Query["tao"];
-            var o10 = HttpContext.Request.Query["taoid"];
-            var o11 = HttpContext.Request.Query["urlback"];
-            string ss = "http://map.dol.go.th/bld/?province=" + o1 + "&dol="+o2+"&bld1="+o3+"&pos="+
-                o4+"&bldname="+o5+"&pdname="+o6+"&yypaper="+o7+"&pdno="+o8+"&tao="+o9+"&taoid="+o10+"&urlback="+o11;
+            var province = HttpContext.Request.Query["province"];
+            var dol = HttpContext.Request.Query["dol"];
+            var bld1 = HttpContext.Request.Query["bld1"];
+            var pos = HttpContext.Request.Query["pos"];
+            var bldname = HttpContext.Request.Query["bldname"];
+            var pdname = HttpContext.Request.Query["pdname"];
+            var yypaper = HttpContext.Request.Query["yypaper"];
+            var pdno = HttpContext.Request.Query["pdno"];
+            var tao = HttpContext.Request.Query["tao"];
+            var taoid = HttpContext.Request.Query["taoid"];
+            var urlback = HttpContext.Request.Query["urlback"];
+            string mapUrl = "http://map.dol.go.th/bld/?province=" + province + "&dol="+dol+"&bld1="+bld1+"&pos="+
+                pos+"&bldname="+bldname+"&pdname="+pdname+"&yypaper="+yypaper+"&pdno="+pdno+"&tao="+tao+"&taoid="+taoid+"&urlback="+urlback;
 
             await mapImage.WaitAsync();
             try
             {
                 using (HttpClient httpClient = new HttpClient())
-                using (HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, ss))
+                using (HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, mapUrl))
                 using (Stream stream = await (await httpClient.SendAsync(httpRequestMessage)).Content.ReadAsStreamAsync())
                 using (Stream streamToWriteTo = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "22.png"), FileMode.Create, FileAccess.Write, FileShare.None, 3145728, true))
 
@@ -318,8 +318,8 @@ namespace LTax4.Controllers
         [HttpPost("api/map/search/loc")]
         public async Task<IActionResult> queryByLocation([FromBody]LatLng latLng)
         {
-            String value = null;
-            String value2 = null;
+            String pcUrl = null;
+            String locationWhereSql = null;
             DirectoryInfo directory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory);
             directory = Directory.GetParent(directory.FullName);
 
@@ -327,28 +327,28 @@ namespace LTax4.Controllers
             {
                 var builder = new ConfigurationBuilder().SetBasePath(directory.FullName).AddJsonFile("appsettings.json");
                 var config = builder.Build();
-                value = config["PcURL"];
-                value2 = config["LocationWhereSQL"];
+                pcUrl = config["PcURL"];
+                locationWhereSql = config["LocationWhereSQL"];
             }
 
             string uri = String.Empty;
-            if (value == null)
+            if (pcUrl == null)
             {
                 uri = "http://proapp1.land.go.th:8003/json/map_v3/map_json_v3.php?qhash=1804290921l4x7gl&url=" + latLng.lat + "," + latLng.lng + "&t=w";
             }
             else
             {
-                uri = value + "/json/map_v3/map_json_v3.php?qhash=1804290921l4x7gl&url=" + value2 + " " + latLng.lat + "," + latLng.lng + "&t=w";
+                uri = pcUrl + "/json/map_v3/map_json_v3.php?qhash=1804290921l4x7gl&url=" + locationWhereSql + " " + latLng.lat + "," + latLng.lng + "&t=w";
             }
 
 
             HttpResponseMessage resultWebClient = await client.GetAsync(uri);
             if (resultWebClient.IsSuccessStatusCode)
             {
-                var resultMediaType = await resultWebClient.Content.ReadAsStringAsync();
+                var responseBody = await resultWebClient.Content.ReadAsStringAsync();
 
                 JsonSerializer serializer = new JsonSerializer();
-                var jsonObject = JsonConvert.DeserializeObject(resultMediaType);
+                var jsonObject = JsonConvert.DeserializeObject(responseBody);
                 return Ok(jsonObject);
             }
             else
