@@ -241,7 +241,7 @@ namespace LTax4.Controllers
                     List<OwnerDetail> fnameowners = new List<OwnerDetail>();
                     foreach (Owner u in onlyfname)
                     {
-                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -266,7 +266,7 @@ namespace LTax4.Controllers
                     List<OwnerDetail> fnameowners = new List<OwnerDetail>();
                     foreach (Owner u in onlyfname)
                     {
-                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -299,7 +299,7 @@ namespace LTax4.Controllers
                 List<OwnerDetail> fnameowners = new List<OwnerDetail>();
                 foreach (Owner u in onlyfname)
                 {
-                    var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                    var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, model.annual);
                     OwnerDetail tempOwner = new OwnerDetail
                     {
                         owner_id = u.owner_id,
@@ -318,8 +318,8 @@ namespace LTax4.Controllers
             }
             else if (model.search_type == "pc")
             {
-                var data = new LTax4.Helper.LandHelper();
-                Land land = data.getLandByPC(model.annual.ToString(), model.text);
+                var landHelper = new LTax4.Helper.LandHelper();
+                Land land = landHelper.getLandByPC(model.annual.ToString(), model.text);
                 System.Console.WriteLine(land.lid);
 
                 if(land.lid != 0) {
@@ -331,7 +331,7 @@ namespace LTax4.Controllers
                     foreach (LandOwnerModel lo in land_owner)
                     {
                         Owner u = _context.Owner.Where(p =>p.owner_id.Equals(lo.landOwner.owner_id)).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -351,8 +351,8 @@ namespace LTax4.Controllers
             }
             else if (model.search_type == "dn")
             {
-                var data = new LTax4.Helper.LandHelper();
-                Land land = data.getLandByDoc(model.annual.ToString(), model.text);
+                var landHelper = new LTax4.Helper.LandHelper();
+                Land land = landHelper.getLandByDoc(model.annual.ToString(), model.text);
 
                 if (land.lid != 0)
                 {
@@ -363,7 +363,7 @@ namespace LTax4.Controllers
                     foreach (LandOwnerModel lo in land_owner)
                     {
                         Owner u = _context.Owner.Where(p => p.owner_id.Equals(lo.landOwner.owner_id)).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -403,7 +403,7 @@ namespace LTax4.Controllers
                 List<OwnerDetail> owners = new List<OwnerDetail>();
                 foreach (Owner u in onlyfname)
                 {                   
-                    var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                    var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, model.annual);
                     OwnerDetail tempOwner = new OwnerDetail
                     {
                         owner_id = u.owner_id,
@@ -423,8 +423,8 @@ namespace LTax4.Controllers
             } else if (!string.IsNullOrEmpty(model.parcel_code))
             {             
                 
-                var data = new LTax4.Helper.LandHelper();
-                Land land = data.getLandByPC(model.annual.ToString(), model.parcel_code);
+                var landHelper = new LTax4.Helper.LandHelper();
+                Land land = landHelper.getLandByPC(model.annual.ToString(), model.parcel_code);
                 if (land.lid != 0)
                 {
                     var land_owner = new LTax4.Helper.General().getLandOwner(land.lid);
@@ -435,7 +435,7 @@ namespace LTax4.Controllers
                     foreach (LandOwnerModel lo in land_owner)
                     {
                         Owner u = _context.Owner.Where(p => p.owner_id ==lo.landOwner.owner_id).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -455,8 +455,8 @@ namespace LTax4.Controllers
             }
             if (!string.IsNullOrEmpty(model.dn))
             {                
-                var data = new LTax4.Helper.LandHelper();
-                Land land = data.getLandByDoc(model.annual.ToString(), model.dn);
+                var landHelper = new LTax4.Helper.LandHelper();
+                Land land = landHelper.getLandByDoc(model.annual.ToString(), model.dn);
                 if (land.lid != 0)
                 {
                     var land_owner = new LTax4.Helper.General().getLandOwner(land.lid);
@@ -467,7 +467,7 @@ namespace LTax4.Controllers
                     foreach (LandOwnerModel lo in land_owner)
                     {
                         Owner u = _context.Owner.Where(p => p.owner_id == lo.landOwner.owner_id).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -501,7 +501,7 @@ namespace LTax4.Controllers
                     List<OwnerDetail> owners = new List<OwnerDetail>();
                     foreach (Owner u in onlyfname)
                     {
-                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -526,7 +526,7 @@ namespace LTax4.Controllers
                     List<OwnerDetail> owners = new List<OwnerDetail>();
                     foreach (Owner u in onlyfname)
                     {
-                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = new LTax4.Helper.General().getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -553,7 +553,7 @@ namespace LTax4.Controllers
             {
 
 
-                var building = _context.Building.Where(x=> x.address==model.baddr).Where(p=>p.annual==Convert.ToInt32(model.annual)).AsNoTracking().ToList();
+                var building = _context.Building.Where(x=> x.address==model.baddr).Where(p=>p.annual==model.annual).AsNoTracking().ToList();
 
                 if (building != null)
                 {
@@ -562,7 +562,7 @@ namespace LTax4.Controllers
                     foreach (Building lo in building)
                     {
                         Owner u = _context.Owner.Where(p => p.owner_id == lo.oid).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -586,7 +586,7 @@ namespace LTax4.Controllers
                              join d in _context.CondoOwner 
                              on u.cdrid equals d.cdr_id
                              where u.address == model.condo
-                             where u.annual == Convert.ToInt32(model.annual)
+                             where u.annual == model.annual
                              where d.line_no == 1
                              select d
                             ).AsNoTracking().ToList();
@@ -598,7 +598,7 @@ namespace LTax4.Controllers
                     foreach (Condo_owner lo in condo)
                     {
                         Owner u = _context.Owner.Where(p => p.owner_id == lo.owner_id).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
@@ -618,14 +618,14 @@ namespace LTax4.Controllers
                 
                 
 
-                var sb = _context.Signboards.Where(p => EF.Functions.Like(p.s_desc, model.sb + "%")).Where(p => p.annual == Convert.ToInt32(model.annual)).AsNoTracking().ToList();
+                var sb = _context.Signboards.Where(p => EF.Functions.Like(p.s_desc, model.sb + "%")).Where(p => p.annual == model.annual).AsNoTracking().ToList();
                 if(sb != null) {
                     List<OwnerDetail> owners = new List<OwnerDetail>();
                     var _general = new LTax4.Helper.General();
                     foreach (Signboard lo in sb)
                     {
                         Owner u = _context.Owner.Where(p => p.owner_id.Equals(lo.owner_id)).First();
-                        var ls_num_asset = _general.getNumProperty(u.owner_id, Convert.ToInt32(model.annual));
+                        var ls_num_asset = _general.getNumProperty(u.owner_id, model.annual);
                         OwnerDetail tempOwner = new OwnerDetail
                         {
                             owner_id = u.owner_id,
