@@ -31,17 +31,17 @@ namespace LTax4.Controllers
     public class QueController : ControllerBase
     {
         private readonly DatabaseContext _context;
-        private readonly General g;
+        private readonly General general;
         private int tryLogin;
-        private ReportHelper rp;
+        private ReportHelper reportHelper;
 
 
 
         public QueController(DatabaseContext context)
         {
             _context = context;
-            this.g = new General();
-            rp = new ReportHelper();
+            this.general = new General();
+            reportHelper = new ReportHelper();
         }
 
         [HttpPut("api/que/{id}/{status}")]
@@ -83,7 +83,7 @@ namespace LTax4.Controllers
             return Ok();
         }
         [HttpGet("api/que/uid/{uid}")]
-        public ActionResult getQByTambon(int uid)
+        public ActionResult getQByUser(int uid)
         {
             var q = _context.Que.Where(p => p.status == 0).Where(p => p.create_by == uid).Select(p=>p);
             
@@ -98,7 +98,7 @@ namespace LTax4.Controllers
 
             foreach (int id in owner_id)
             {
-                var owner = g.getOwnerDetail(id);
+                var owner = general.getOwnerDetail(id);
 
                 list.Add(owner);
             }
@@ -132,7 +132,7 @@ namespace LTax4.Controllers
         [HttpGet("/api/que/all/{annual}")]
         public ActionResult getPDS3P_PDF([FromRoute] int annual)
         {
-            var org_name = this.g.getMunicipal();
+            var org_name = this.general.getMunicipal();
             var join = _context.OwnerDetailsView.Join(_context.Que, c => c.owner_id, d => d.owner_id, (c, d) => new { c, d }).Where(p => p.d.status == 0 && p.d.annual == annual).OrderBy(p => p.c.codept4).Select(p=>p.c).ToList();
 
             List<ParcelOwner> pList = new List<ParcelOwner>();
@@ -180,22 +180,22 @@ namespace LTax4.Controllers
                     p.NganArea = l.yawn;
                     p.WahArea = l.wa;
 
-                    p.AgriculturalArea = rp.convertNumber2String(l.agri);
-                    p.living = rp.convertNumber2String(l.living);
-                    p.other = rp.convertNumber2String(l.other);
-                    p.wasteland = rp.convertNumber2String(l.wasteland);
-                    p.mixused = rp.convertNumber2String(l.mixused);
-                    p.b_order = rp.convertNumber2String(l.b_order);
+                    p.AgriculturalArea = reportHelper.convertNumber2String(l.agri);
+                    p.living = reportHelper.convertNumber2String(l.living);
+                    p.other = reportHelper.convertNumber2String(l.other);
+                    p.wasteland = reportHelper.convertNumber2String(l.wasteland);
+                    p.mixused = reportHelper.convertNumber2String(l.mixused);
+                    p.b_order = reportHelper.convertNumber2String(l.b_order);
 
                     p.address = l.address;
                     p.b_type = l.b_type;
-                    p.BuildingCategory = rp.convertNumber2String(l.b_mat);
-                    p.TotalArea = rp.convertNumber2String(l.b_area);
-                    p.b_agri = rp.convertNumber2String(l.b_agri);
-                    p.b_living = rp.convertNumber2String(l.b_living);
-                    p.b_other = rp.convertNumber2String(l.b_other);
-                    p.b_waste = rp.convertNumber2String(l.b_waste);
-                    p.b_older = rp.convertNumber2String(l.b_age);
+                    p.BuildingCategory = reportHelper.convertNumber2String(l.b_mat);
+                    p.TotalArea = reportHelper.convertNumber2String(l.b_area);
+                    p.b_agri = reportHelper.convertNumber2String(l.b_agri);
+                    p.b_living = reportHelper.convertNumber2String(l.b_living);
+                    p.b_other = reportHelper.convertNumber2String(l.b_other);
+                    p.b_waste = reportHelper.convertNumber2String(l.b_waste);
+                    p.b_older = reportHelper.convertNumber2String(l.b_age);
                     p.remark = l.remark;
                     p.l_first = l.l_first;
                     p.b_fisrt= l.b_first;
