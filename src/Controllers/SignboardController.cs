@@ -76,7 +76,7 @@ namespace LTax4.Controllers
         }
 
         [HttpGet("api/signboard/list/{year}")]
-        public ActionResult getBuildingByYear(Int32 year)
+        public ActionResult getSignboardByYear(Int32 year)
         {
             var query = _context.Signboards.Join(_context.SignboardConfigs,
                                             a => a.sign_type_id,
@@ -91,9 +91,9 @@ namespace LTax4.Controllers
             return Ok(result);
         }
 
-        private string SignTypeLabel(Int32? temp)
+        private string SignTypeLabel(Int32? signTypeId)
         {
-            switch (temp)
+            switch (signTypeId)
             {
                 case 1: return " -";
                 case 2: return " --";
@@ -130,13 +130,13 @@ namespace LTax4.Controllers
                 pp.width = s.SignWidth.ToString();
                 pp.length = s.SignLength.ToString();
                 pp.area = (s.SignWidth * s.SignLength).ToString();
-                int w = 0;
-                int.TryParse(s.no_side.ToString(), out w);
-                pp.noSide = w;
+                int noSide = 0;
+                int.TryParse(s.no_side.ToString(), out noSide);
+                pp.noSide = noSide;
                 pp.signDesc = s.s_desc;
-                double x = 0.00;
-                double.TryParse(s.tax.ToString(), out x);
-                pp.tax = x;               
+                double tax = 0.00;
+                double.TryParse(s.tax.ToString(), out tax);
+                pp.tax = tax;               
                 data.Add(pp);
             }
             var rpt = new reports.PP1Report();

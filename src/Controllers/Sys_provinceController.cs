@@ -221,7 +221,7 @@ namespace LTax4.Controllers
         /// order or content.
         /// </summary>
         [HttpGet("api/provinces")]
-        public ActionResult<IEnumerable<Sys_province>> GetSys_province2()
+        public ActionResult<IEnumerable<Sys_province>> GetProvinces()
         {
             return _gen.getProvince();
         }
