@@ -17,11 +17,11 @@ namespace LTax4.Controllers
     public class Upload2CloudController : ControllerBase
     {
         private readonly DatabaseContext _context;
-        private ICloudStorage _ICloud;
+        private ICloudStorage _cloudStorage;
         public Upload2CloudController(DatabaseContext context, ICloudStorage cloudStorage)
         {
             _context = context;
-            _ICloud = cloudStorage;
+            _cloudStorage = cloudStorage;
         }
 
 
@@ -30,7 +30,6 @@ namespace LTax4.Controllers
         [Authorize]
         public async Task<IActionResult> UploadFile([FromRoute] int lu_id)
         {
-            int intString = lu_id;
             try
             {
                 var file = Request.Form.Files[0];
@@ -52,11 +51,11 @@ namespace LTax4.Controllers
 
                     string bucketFilePath = Gstorage_savepath + "/" + newfileName;
 
-                    await _ICloud.UploadFileAsync(file, bucketFilePath);
+                    await _cloudStorage.UploadFileAsync(file, bucketFilePath);
 
                     var aImage = new UploadImage();
                     aImage.img_name = newfileName;
-                    aImage.img_type = 1;
+                    aImage.img_type = (int)UploadImage.TypeImage.LandUsed;
                     aImage.ref_id = lu_id;
                     aImage.create_at = DateTime.Now;
                     _context.UploadImage.Add(aImage);
@@ -64,7 +63,7 @@ namespace LTax4.Controllers
 
                 }
 
-                return Ok(getImages(1, intString));
+                return Ok(getImages((int)UploadImage.TypeImage.LandUsed, lu_id));
             }
             catch (System.Exception)
             {
@@ -100,11 +99,11 @@ namespace LTax4.Controllers
 
                     string bucketFilePath = Gstorage_savepath + "/" + newfileName;
 
-                    await _ICloud.UploadFileAsync(file, bucketFilePath);
+                    await _cloudStorage.UploadFileAsync(file, bucketFilePath);
 
                     var aImage = new UploadImage();
                     aImage.img_name = newfileName;
-                    aImage.img_type = 2;
+                    aImage.img_type = (int)UploadImage.TypeImage.Building;
                     aImage.ref_id = bid;
                     aImage.create_at = DateTime.Now;
                     _context.UploadImage.Add(aImage);
@@ -112,7 +111,7 @@ namespace LTax4.Controllers
 
                 }
 
-                return Ok(getImages(2, bid));
+                return Ok(getImages((int)UploadImage.TypeImage.Building, bid));
             }
             catch (System.Exception)
             {
@@ -148,11 +147,11 @@ namespace LTax4.Controllers
 
                     string bucketFilePath = Gstorage_savepath + "/" + newfileName;
 
-                    await _ICloud.UploadFileAsync(file, bucketFilePath);
+                    await _cloudStorage.UploadFileAsync(file, bucketFilePath);
 
                     var aImage = new UploadImage();
                     aImage.img_name = newfileName;
-                    aImage.img_type = 3;
+                    aImage.img_type = (int)UploadImage.TypeImage.Signboard;
                     aImage.ref_id = sid;
                     aImage.create_at = DateTime.Now;
                     _context.UploadImage.Add(aImage);
@@ -160,7 +159,7 @@ namespace LTax4.Controllers
 
                 }
 
-                return Ok(getImages(3, sid));
+                return Ok(getImages((int)UploadImage.TypeImage.Signboard, sid));
             }
             catch (System.Exception)
             {
@@ -169,24 +168,24 @@ namespace LTax4.Controllers
         }
 
 
-        private List<int> getImages(int a, int b)
+        private List<int> getImages(int imgType, int refId)
         {
             var UploadImages = from c in _context.UploadImage
-                               where c.img_type == a && c.ref_id == b
+                               where c.img_type == imgType && c.ref_id == refId
                                select c;
 
-            List<int> _DataU = new List<int>();
+            List<int> imageIds = new List<int>();
             foreach (UploadImage uimg in UploadImages)
             {
-                _DataU.Add(uimg.id);
+                imageIds.Add(uimg.id);
             }
 
-            if (_DataU.Count == 0)
+            if (imageIds.Count == 0)
             {
-                _DataU.Add(0);
+                imageIds.Add(0);
             }
 
-            return _DataU;
+            return imageIds;
 
         }
 

@@ -75,7 +75,7 @@ namespace LTax4.Controllers
                         _context.SaveChanges();
                     }
                 }
-                return Ok(getIdImgV(1, lu_id));
+                return Ok(getImageIds((int)UploadImage.TypeImage.LandUsed, lu_id));
             }
             catch (System.Exception)
             {
@@ -127,7 +127,7 @@ namespace LTax4.Controllers
 
                     }
                 }
-                return Ok(getIdImgV(2, bid));
+                return Ok(getImageIds((int)UploadImage.TypeImage.Building, bid));
             }
             catch (System.Exception)
             {
@@ -179,7 +179,7 @@ namespace LTax4.Controllers
 
                     }
                 }
-                return Ok(getIdImgV(3, sid));
+                return Ok(getImageIds((int)UploadImage.TypeImage.Signboard, sid));
             }
             catch (System.Exception ex)
             {
@@ -198,7 +198,7 @@ namespace LTax4.Controllers
             }
         }
 
-        private List<int> getIdImgV(int type, int id)
+        private List<int> getImageIds(int type, int id)
         {
             var li = _context.UploadImage.Where(m => m.img_type == type && m.ref_id == id).ToList();
             List<int> idList = new List<int>();
@@ -300,8 +300,7 @@ namespace LTax4.Controllers
         [Route("api/landused/img/{lu_id}")]
         public ActionResult getLandUsedImg([FromRoute] int lu_id)
         {
-            var ik = getIdImgV((int)UploadImage.TypeImage.LandUsed , lu_id);
-            return Ok(ik);
+            return Ok(getImageIds((int)UploadImage.TypeImage.LandUsed , lu_id));
         }
 
 
@@ -311,8 +310,7 @@ namespace LTax4.Controllers
         [Route("api/building/img/{bid}")]
         public ActionResult getBImg([FromRoute] int bid)
         {
-            var ik = getIdImgV((int)UploadImage.TypeImage.Building,  bid);
-            return Ok(ik);
+            return Ok(getImageIds((int)UploadImage.TypeImage.Building,  bid));
         }
 
 
@@ -320,8 +318,7 @@ namespace LTax4.Controllers
         [Route("api/signboard/img/{bid}")]
         public ActionResult getSImg([FromRoute] int bid)
         {
-            var ik = getIdImgV((int)UploadImage.TypeImage.Signboard, bid);
-            return Ok(ik);
+            return Ok(getImageIds((int)UploadImage.TypeImage.Signboard, bid));
         }
 
 
@@ -344,7 +341,7 @@ namespace LTax4.Controllers
             _context.UploadImage.Remove(defObject);               
             _context.SaveChanges();
 
-            return Ok(getIdImgV(defObject.img_type, defObject.ref_id));
+            return Ok(getImageIds(defObject.img_type, defObject.ref_id));
         }
 
 
