@@ -8,20 +8,20 @@ namespace LTax4.Helper
 {
     public class LandHelper
     {
-        DatabaseContext ccm;
+        DatabaseContext context;
         /// <summary>
         /// Each helper holds its own context. updatePrice saves through it, and the entities it
         /// returns are tracked by it.
         /// </summary>
         public LandHelper()
         {
-            ccm = new DatabaseContext();
+            context = new DatabaseContext();
         }
 
         public Land getLandByDoc(String annual, String dn)
         {
             Land dat = new Land();
-            var items = from m in ccm.Land
+            var items = from m in context.Land
                         where m.annual == Convert.ToInt32(annual)
                         where m.dn.Equals(dn)
                         select m;
@@ -38,7 +38,7 @@ namespace LTax4.Helper
         public Land getLandByPC(String annual, String pc)
         {
             Land dat = new Land();
-            var items = from m in ccm.Land
+            var items = from m in context.Land
                         where m.annual == Convert.ToInt32(annual)
                         where m.parcel_code.Equals(pc)
                         select m;
@@ -55,10 +55,10 @@ namespace LTax4.Helper
             BD_PDS bt;
             List<BD_PDS> list = new List<BD_PDS>();
 
-            var joined = (from m in ccm.Building
+            var joined = (from m in context.Building
                          where m.ref_lid == lid
                          select m)
-                .GroupJoin(ccm.BuildingType,
+                .GroupJoin(context.BuildingType,
                 o=>o.b_type,
                 i=> (int?)i.aid, 
                 (o,i) => new { c = o, d2 = i });
@@ -81,7 +81,7 @@ namespace LTax4.Helper
                 int k = 1;
                 foreach (var m in items)
                 {
-                    int sy = (int)m.build_year;
+                    int sy = m.build_year;
                     int years_num = m.annual - sy;
                         // A building from the survey year or later counts as 1 year old. For
                         // example, built 2550 and surveyed 2562 gives 12.
@@ -93,7 +93,7 @@ namespace LTax4.Helper
                     bt.order = k;
                     bt.address = m.address;
                     bt.b_type_desc = m.bt_desc;
-                    int b_material = (int)m.b_material;
+                    int b_material = m.b_material;
 
                     double? all_area = m.all_area;
                     bt.area = all_area.GetValueOrDefault().ToString();
@@ -118,7 +118,7 @@ namespace LTax4.Helper
                     bt.count_year = Convert.ToString(years_num);
 
                     // Runs one more query per building.
-                    U_PDS usedBD = getBUsedPDS((int)m.bid);
+                    U_PDS usedBD = getBUsedPDS(m.bid);
                     bt.agri = usedBD.agri_area;
                     bt.living = usedBD.living_area;
                     bt.other = usedBD.other_area;
@@ -134,7 +134,7 @@ namespace LTax4.Helper
         public U_PDS getBUsedPDS(int bid)
         {
             U_PDS u_pds = new U_PDS();
-            var items = from m in ccm.BuildingUsed
+            var items = from m in context.BuildingUsed
                         where m.bid == bid
                         select m;
             // With no rows, every field stays null rather than "-". mix_area is always "-"
@@ -215,10 +215,10 @@ namespace LTax4.Helper
         public LuLand getLandUsedByLuid(int luid)
         {
             LuLand luLand = new LuLand();
-            var items = (from m in ccm.Landused
+            var items = (from m in context.Landused
                          where m.luid.Equals(luid)
                          select m)
-                        .Join(ccm.Land,
+                        .Join(context.Land,
                         m => m.lid,
                         l => l.lid,
                         (m, l) => new
@@ -245,7 +245,7 @@ namespace LTax4.Helper
         public U_PDS getLandUsedPDS(int lid)
         {
             U_PDS u_pds = new U_PDS();
-            var items = from m in ccm.Landused
+            var items = from m in context.Landused
                         where m.lid.Equals(lid)
                         select m;
             // With no use rows, every field stays null rather than "-".
@@ -504,25 +504,25 @@ namespace LTax4.Helper
         /// The codes of getLandUsedPDS: 1 agriculture, 2 living, 3 other, 4 waste, 5 mixed. A null
         /// or out-of-range code gives an empty string.
         /// </summary>
-        public string getLuType(Int32? doc_type)
+        public string getLuType(Int32? lu_type)
         {
-            if (doc_type == 1)
+            if (lu_type == 1)
             {
                 return "เกษตร";
             }
-            else if (doc_type == 2)
+            else if (lu_type == 2)
             {
                 return "ที่อยู่อาศัย";
             }
-            else if (doc_type == 3)
+            else if (lu_type == 3)
             {
                 return "OTHER";
             }
-            else if (doc_type == 4)
+            else if (lu_type == 4)
             {
                 return "ที่รกร้างว่างเปล่าหรือไม่ได้ทำประโยชน์ใดๆ";
             }
-            else if (doc_type == 5)
+            else if (lu_type == 5)
             {
                 return "ใช้ประโยชน์หลายประเภท";
             }
@@ -532,12 +532,12 @@ namespace LTax4.Helper
         public void updatePrice(int lid)
         {
             // Find returns null for an unknown lid, and reading land.price then throws.
-            Land land = ccm.Land.Find(lid);
+            Land land = context.Land.Find(lid);
             double price = 0;
             // If price is not numeric, it stays 0, and every row's total_price becomes 0. For
             // example, 650 wa at a price of 100 gives 65000.
             double.TryParse(land.price, out price);
-            var items = from m in ccm.Landused
+            var items = from m in context.Landused
                         where m.lid.Equals(lid)
                         select m;
             // ToList reads every row before the loop, so the SaveChanges calls run with no query
@@ -550,8 +550,8 @@ namespace LTax4.Helper
                 u.price_per_wa = price;
                 u.total_wa = total_wa;
                 u.total_price = total_price;
-                ccm.Landused.Update(u);
-                ccm.SaveChanges();
+                context.Landused.Update(u);
+                context.SaveChanges();
             }
         }
 
