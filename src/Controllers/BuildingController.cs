@@ -405,14 +405,14 @@ namespace LTax4.Controllers
         [HttpPut("api/Building/{id}")]
         public ActionResult updateBuilding(int id, [FromBody] Models.Building buildingModel)
         {
-            int luid = _context.Landused.Where(l => l.luid == buildingModel.ref_luid).Select(l => l.lid).FirstOrDefault();
+            int lid = _context.Landused.Where(l => l.luid == buildingModel.ref_luid).Select(l => l.lid).FirstOrDefault();
             int uid = Convert.ToInt32(TextEncrypt.Decrypt(User.Identity.Name));
             var b = _context.Building.AsNoTracking().FirstOrDefault(x => x.bid == id);
             var building = buildingModel;
             building.modify_at = DateTime.Now;
             building.uid = uid;
             building.bid = id;
-            building.ref_lid = luid;
+            building.ref_lid = lid;
             _context.Building.Update(building); 
             try
             {

@@ -116,8 +116,8 @@ namespace LTax4.Controllers
             _context.Land.Remove(land);
             await _context.SaveChangesAsync();
 
-            var lo = _context.PDS3_NEW.Where(c => c.lid == id);
-            _context.BulkDelete(lo);
+            var pds3Rows = _context.PDS3_NEW.Where(c => c.lid == id);
+            _context.BulkDelete(pds3Rows);
 
             return Ok(new ValueHolder<string>("success"));
         }
