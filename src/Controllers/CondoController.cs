@@ -11,13 +11,13 @@ using Microsoft.AspNetCore.Authorization;
 namespace LTax4.Controllers
 {
     [ApiController]
-    public class CondoCompoent: ControllerBase
+    public class CondoController: ControllerBase
     {
         private readonly DatabaseContext _context;
         private readonly General general;
         private int u_id;
 
-        public CondoCompoent(DatabaseContext context)
+        public CondoController(DatabaseContext context)
         {
             _context = context;
             general = new General();
@@ -209,13 +209,13 @@ namespace LTax4.Controllers
         [HttpDelete("api/condo/{id}")]
         public ActionResult delCondo(int id)
         {
-            var condoLand = _context.Condo.Find(id);
-            if (condoLand == null)
+            var condo = _context.Condo.Find(id);
+            if (condo == null)
             {
                 return NotFound();
             }
 
-            _context.Condo.Remove(condoLand);
+            _context.Condo.Remove(condo);
             _context.SaveChanges();
 
             return Ok();
