@@ -449,7 +449,7 @@ namespace LTax4.Controllers
                     _db.BulkDelete(rel_building);
                 }
 
-                buildAll.ForEach(ed => { ed.annual = new_year; ed.old_bid = ed.bid; ed.bid = 0;  mg.plainT(ed);  });
+                buildAll.ForEach(ed => { ed.annual = new_year; ed.old_bid = ed.bid; ed.bid = 0;  mg.BuildingLandImport(ed);  });
 
                 buildAll.ForEach(ed =>
                 {
@@ -479,7 +479,7 @@ namespace LTax4.Controllers
                 }
 
                 List<BuildingUsed> otherBU = new List<BuildingUsed>();
-                buildAll.ForEach(ed => { mg.banerTaxImport(ed, newBuilding, otherBU); });
+                buildAll.ForEach(ed => { mg.BuildingUsedImport(ed, newBuilding, otherBU); });
 
                 var allB = otherBU;
                 allB.ForEach(d => d.buid = 0);

@@ -105,7 +105,6 @@ namespace LTax4.Helper
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<Land>));
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/land");
             List<Land> lands = serializer.ReadObject(stream) as List<Land>;
-            var json = JsonConvert.SerializeObject(lands);
             db.Database.ExecuteSqlRaw("truncate table land");
             // Resetting auto_increment after the truncate makes the reloaded rows number from 1
             // again, so ids copied into land_tax_land by the next statement follow load order.
@@ -139,7 +138,6 @@ namespace LTax4.Helper
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<LandOwner>));
             Stream stream = await client.GetStreamAsync("http://tax-source.example/" + api_dbd + "/api/landRelation");
             List<LandOwner> landOwners = serializer.ReadObject(stream) as List<LandOwner>;
-            var json = JsonConvert.SerializeObject(landOwners);
             db.Database.ExecuteSqlRaw("truncate table land_owner");
             db.Database.ExecuteSqlRaw("alter table land_owner auto_increment=1");
             Console.WriteLine("Count landOwners " + landOwners.Count.ToString());
@@ -298,8 +296,8 @@ namespace LTax4.Helper
             DateTime now = DateTime.Now;
             // Blocks on .Result, so this job holds its thread until the whole header response has
             // been read and parsed.
-            var json1 = client.GetAsync("http://tax-source.example/" + api_dbd + "/api/signboardHeader").Result.Content.ReadAsStringAsync().Result;
-            var signboard_headers = JsonConvert.DeserializeObject<List<SignboardOld>>(json1);
+            var headerJson = client.GetAsync("http://tax-source.example/" + api_dbd + "/api/signboardHeader").Result.Content.ReadAsStringAsync().Result;
+            var signboard_headers = JsonConvert.DeserializeObject<List<SignboardOld>>(headerJson);
 
             // A separate MySQL connection is used, so these Dapper statements run outside the EF
             // context and its change tracking.
@@ -373,8 +371,8 @@ sa, no_side, stu, s_desc, sm, srate, tax, note, uid, create_at, modify_at, tax_s
                     ConnectionDB.Execute(@"UPDATE signboard SET s_option = '32' WHERE s_option = 'ไม่มี'");
 
                     // images
-                    var json2 = client.GetAsync("http://tax-source.example/" + api_dbd + "/api/signboardImage").Result.Content.ReadAsStringAsync().Result;
-                    var signboard_images = JsonConvert.DeserializeObject<List<SignboardImage>>(json2);
+                    var imageJson = client.GetAsync("http://tax-source.example/" + api_dbd + "/api/signboardImage").Result.Content.ReadAsStringAsync().Result;
+                    var signboard_images = JsonConvert.DeserializeObject<List<SignboardImage>>(imageJson);
 
                     // The image table is cleared only after the header load and the two updates
                     // have succeeded, because any earlier exception jumps straight to the catch.
@@ -439,7 +437,7 @@ VALUES (@id, @type, @img_name) ";
         /// Puts a building copied into the new year on the land and land use copied from its old
         /// ones (old_lid, old_luid).
         /// </summary>
-        public void plainT(Building ed)
+        public void BuildingLandImport(Building ed)
         {
             var land = db.Land.AsNoTracking().FirstOrDefault(w => w.annual == ed.annual && w.old_lid == ed.ref_lid);
             if (land == null)
@@ -457,7 +455,7 @@ VALUES (@id, @type, @img_name) ";
         /// Adds to otherBU a copy of each use of the building that ed was copied from (old_bid), on
         /// its copy in newBuilding and in that year.
         /// </summary>
-        public void banerTaxImport(Building ed, List<Building> newBuilding, List<BuildingUsed> otherBU)
+        public void BuildingUsedImport(Building ed, List<Building> newBuilding, List<BuildingUsed> otherBU)
         {
             var building = newBuilding.FirstOrDefault(w => w.old_bid == ed.old_bid);
             if (building == null)
