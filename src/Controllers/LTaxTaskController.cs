@@ -251,22 +251,18 @@ namespace LTax4.Controllers
         [Authorize(Roles = "100")]
         public async Task<ActionResult> runJobAsync(int taskid)
         {
-            int id;
-            id = taskid;
+            System.Console.WriteLine("Starting job =>" + taskid.ToString());
 
-            System.Console.WriteLine("Starting job =>" + id.ToString());
-
-            var itm = _db.LtaxTask.AsNoTracking().FirstOrDefault(w => w.id == id);
+            var itm = _db.LtaxTask.AsNoTracking().FirstOrDefault(w => w.id == taskid);
             itm.flag = 1;
             _db.LtaxTask.Update(itm);
             _db.SaveChanges();
 
             if (itm.job_type == 2)
             {
-                System.Console.WriteLine("Starting job 2 =>" + id.ToString() );
+                System.Console.WriteLine("Starting job 2 =>" + taskid.ToString() );
                 Migration mg = new Migration();
-                var miGDan = mg.basicInformationAsync(id);
-                if (miGDan.IsCompleted)
+                if (mg.basicInformationAsync(taskid).IsCompleted)
                 {
                     return Ok();
                 }
@@ -274,7 +270,7 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 3) //Owners
             {
-                System.Console.WriteLine("Starting job 3 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 3 =>" + taskid.ToString());
 
                 var getJSON = client.GetAsync("http://uc-images.example/owners.php").Result.Content.ReadAsStringAsync();
 
@@ -286,11 +282,10 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 4) //Land
             {
-                System.Console.WriteLine("Starting job 4 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 4 =>" + taskid.ToString());
 
                 Migration mg = new Migration();
-                var miGLand = mg.ImportLandAsync(id);
-                if (miGLand.IsCompleted)
+                if (mg.ImportLandAsync(taskid).IsCompleted)
                 {
                     return Ok();
                 }
@@ -298,11 +293,10 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 5) //Land Owner
             {
-                System.Console.WriteLine("Starting job 5 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 5 =>" + taskid.ToString());
 
                 Migration mg = new Migration();
-                var miLandOwner = mg.landOwner(id);
-                if (miLandOwner.IsCompleted)
+                if (mg.landOwner(taskid).IsCompleted)
                 {
                     return Ok();
                 }
@@ -310,11 +304,10 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 6) //Signboard
             {
-                System.Console.WriteLine("Starting job 6 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 6 =>" + taskid.ToString());
 
                 Migration mg = new Migration();
-                var mgSignBoard = mg.signboard(id);
-                if (mgSignBoard)
+                if (mg.signboard(taskid))
                 {
                     return Ok();
                 }
@@ -323,22 +316,22 @@ namespace LTax4.Controllers
             if (itm.job_type == 99) //Landused for MG
             {
                 Migration mg = new Migration();
-                mg.LandusedMG(id);
+                mg.LandusedMG(taskid);
             }
             if (itm.job_type == 100) //Building for MG
             {
                 Migration mg = new Migration();
-                mg.BuildingMG(id);
+                mg.BuildingMG(taskid);
             }
             if (itm.job_type == 101) //BuildingUsed for MG
             {
                 Migration mg = new Migration();             
-                mg.ImportBuildingUsedAsync(id);
+                mg.ImportBuildingUsedAsync(taskid);
             }
             if(itm.job_type == 200)
             {
                 ReportHelper rp = new LTax4.Helper.ReportHelper();
-                rp.createPDS3P(Convert.ToInt32(id));
+                rp.createPDS3P(taskid);
             }
 
             if (itm.job_type == 1) //New tax year
@@ -346,7 +339,7 @@ namespace LTax4.Controllers
                 Migration mg = new Migration();
 
                 //Split payload parameter in DB -- > old year , new year
-                var task = _db.LtaxTask.FirstOrDefault(w => w.id == id);
+                var task = _db.LtaxTask.FirstOrDefault(w => w.id == taskid);
                 int old_year = 0, new_year = 0;
                 if (task != null)
                 {
@@ -481,10 +474,9 @@ namespace LTax4.Controllers
                 List<BuildingUsed> otherBU = new List<BuildingUsed>();
                 buildAll.ForEach(ed => { mg.BuildingUsedImport(ed, newBuilding, otherBU); });
 
-                var allB = otherBU;
-                allB.ForEach(d => d.buid = 0);
-                allB.ForEach(d => d.annual = new_year);
-                allB.ForEach(d =>
+                otherBU.ForEach(d => d.buid = 0);
+                otherBU.ForEach(d => d.annual = new_year);
+                otherBU.ForEach(d =>
                 {
                     foreach (var la in _db.BuildingType.Where(w => w.annual == new_year))
                     {
@@ -501,7 +493,7 @@ namespace LTax4.Controllers
                     }
                     d.useful = d.useful + "";
                 });
-                _db.BulkInsert(allB);
+                _db.BulkInsert(otherBU);
 
                 //Signboard
                 var rel_signboardconfig = _db.SignboardConfigs.AsNoTracking().Where(w => w.annual == new_year).ToList();
