@@ -73,17 +73,17 @@ namespace LTax4.Controllers
         [HttpDelete("api/task/TaxYear/{new_year}")]
         public ActionResult delYear([FromRoute] int new_year)
         {
-            List<Annual> spang_year = _db.Annual.Where(w => w.annual == new_year).ToList();
+            List<Annual> annuals = _db.Annual.Where(w => w.annual == new_year).ToList();
 
-            if (spang_year.Count > 0)
+            if (annuals.Count > 0)
             {
-                if (spang_year.First().current == 1)
+                if (annuals.First().current == 1)
                 {
                     return BadRequest();
                 }
                 else
                 {
-                    _db.Remove(spang_year.First());
+                    _db.Remove(annuals.First());
                     _db.SaveChanges();
 
                     List<DocumentConfig> documentconfigs = _db.DocumentConfig.Where(w => w.annual == new_year.ToString()).ToList();
@@ -105,11 +105,11 @@ namespace LTax4.Controllers
         public ActionResult updateCurrentYear([FromRoute] int new_year)
         {
 
-            List<Annual> spang_year = _db.Annual.AsNoTracking().ToList();
+            List<Annual> annuals = _db.Annual.AsNoTracking().ToList();
 
-            if (spang_year.Count > 0)
+            if (annuals.Count > 0)
             {
-                foreach (Annual ann in spang_year)
+                foreach (Annual ann in annuals)
                 {
 
                     if (ann.annual != new_year)
@@ -136,7 +136,7 @@ namespace LTax4.Controllers
         }
 
         [HttpPost("api/task/migrate/{ipaddress}")]
-        public ActionResult addNewYear([FromRoute] string ipaddress)
+        public ActionResult addMigrationJobs([FromRoute] string ipaddress)
         {
             for (int i = 2; i < 7; i++)
             {
@@ -197,17 +197,17 @@ namespace LTax4.Controllers
             return string.Empty;
         }
 
-        private string displayJobStatus(int type)
+        private string displayJobStatus(int flag)
         {
-            if (type == 0)
+            if (flag == 0)
             {
                 return "อยู่ระหว่างดำเนินการ";
             }
-            else if (type == 1)
+            else if (flag == 1)
             {
                 return "ดำเนินการเสร็จสิ้น";
             }
-            else if (type == 2)
+            else if (flag == 2)
             {
                 return "เกิดข้อผิดพลาด (อย่าลบความคิดอ่านสนุก)";
             }
@@ -226,16 +226,16 @@ namespace LTax4.Controllers
             var itm = _db.LtaxTask.AsNoTracking().Where(w => w.flag == 0 || w.flag == 1);
             itm = itm.Select(s => s);
 
-            List<JobView> itm2 = new List<JobView>();
+            List<JobView> jobViews = new List<JobView>();
             foreach(LtaxTask ltp in itm)
             {
                 var rp = new JobView();
                 rp.JobId = ltp.id;
                 rp.name = displayJobName(ltp.job_type);
                 rp.status = displayJobStatus(ltp.flag);   
-                itm2.Add(rp);
+                jobViews.Add(rp);
             }    
-            return Ok(itm2);
+            return Ok(jobViews);
         }
 
         [HttpGet("api/jobs/last")]
@@ -446,17 +446,17 @@ namespace LTax4.Controllers
 
                 buildAll.ForEach(ed =>
                 {
-                    foreach (var lan in _db.BuildingType.Where(w => w.annual == new_year))
+                    foreach (var type in _db.BuildingType.Where(w => w.annual == new_year))
                     {
-                        if (Convert.ToInt32(ed.b_type) == lan.ref_aid)
+                        if (Convert.ToInt32(ed.b_type) == type.ref_aid)
                         {
-                            ed.b_type = lan.aid;
+                            ed.b_type = type.aid;
                         }
-                        if (lan.aid == ed.b_type)
+                        if (type.aid == ed.b_type)
                         {
-                            ed.bt_g = lan.bt_g;
-                            ed.bt_m = lan.bt_m;
-                            ed.price_per_meter = lan.bt_price;
+                            ed.bt_g = type.bt_g;
+                            ed.bt_m = type.bt_m;
+                            ed.price_per_meter = type.bt_price;
                         }
                     }
                 });
@@ -478,17 +478,17 @@ namespace LTax4.Controllers
                 otherBU.ForEach(d => d.annual = new_year);
                 otherBU.ForEach(d =>
                 {
-                    foreach (var la in _db.BuildingType.Where(w => w.annual == new_year))
+                    foreach (var type in _db.BuildingType.Where(w => w.annual == new_year))
                     {
-                        if (Convert.ToInt16(d.bt_code) == la.bt_old_code)
+                        if (Convert.ToInt16(d.bt_code) == type.bt_old_code)
                         {
-                            d.bt_code = la.bt_code;
+                            d.bt_code = type.bt_code;
                         }
-                        if (la.bt_code == d.bt_code)
+                        if (type.bt_code == d.bt_code)
                         {
-                            d.bt_g = la.bt_g;
-                            d.bt_m = la.bt_m;
-                            d.tax_d = la.bt_price;
+                            d.bt_g = type.bt_g;
+                            d.bt_m = type.bt_m;
+                            d.tax_d = type.bt_price;
                         }
                     }
                     d.useful = d.useful + "";
