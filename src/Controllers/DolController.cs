@@ -31,7 +31,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/upload/{id}")]
         [HttpPost]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         [DisableRequestSizeLimit]
         public ActionResult UploadFile([FromRoute] int id)
         {
@@ -334,7 +334,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/upload/condo")]
         [HttpPost]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         [DisableRequestSizeLimit]
         public ActionResult UploadFileCondo()
         {
@@ -478,7 +478,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/parcelInfo")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult calTempParcel()
         {
             int count = _context.DolParcel.GroupBy(p => new { p.parcel_no }).Select(g => new { g.Key.parcel_no, Count = g.Count() }).Count();
@@ -488,7 +488,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/condoInfo")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult calCondoInfo()
         {
             int countFile = _context.DolCondo.Count();
@@ -516,7 +516,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/check")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult check()
         {
             DolParcel dolParcel = new DolParcel();
@@ -526,7 +526,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult importAll()
         {
             DolParcel dolParcel = new DolParcel();
@@ -536,7 +536,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll/ns3")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult importAllNS3()
         {
             DolNS3 dolParcel = new DolNS3();
@@ -546,7 +546,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll/ns3a")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult importAllNS3A()
         {
             DolNS3A dolParcel = new DolNS3A();
@@ -556,7 +556,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/importAll/condo")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult importAllCondo()
         {
             DolCondo dolParcel = new DolCondo();
@@ -566,7 +566,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/parcel")]
         [HttpDelete]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult delTmpParcel()
         {
             _context.Database.ExecuteSqlRaw("delete from tmp_parcel");
@@ -575,7 +575,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/condo")]
         [HttpDelete]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult delTmpCondo()
         {
             _context.Database.ExecuteSqlRaw("delete from tmp_condo");
@@ -584,7 +584,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/ns3")]
         [HttpDelete]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult delTmpNS3()
         {
             _context.Database.ExecuteSqlRaw("delete from tmp_ns3");
@@ -593,7 +593,7 @@ namespace LTax4.Controllers
 
         [Route("api/dol/ns3a")]
         [HttpDelete]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult delTmpNS3A()
         {
             _context.Database.ExecuteSqlRaw("delete from tmp_ns3a");

@@ -248,7 +248,7 @@ namespace LTax4.Controllers
         }
 
         [HttpGet("api/jobs/run/{taskid}")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public async Task<ActionResult> runJobAsync(int taskid)
         {
             System.Console.WriteLine("Starting job =>" + taskid.ToString());
@@ -563,7 +563,7 @@ namespace LTax4.Controllers
             return Ok(general.getDefaultConfig());
         }
         [HttpDelete("api/jobs/{job_id}")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult delJob(int job_id)
         {
             var job = _db.LtaxTask.AsNoTracking().FirstOrDefault(w => w.id == job_id);
@@ -574,7 +574,7 @@ namespace LTax4.Controllers
         }
 
         [HttpGet("api/jobs/template")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult runTemplate()
         {
             //Table First
