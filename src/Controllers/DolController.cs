@@ -539,8 +539,8 @@ namespace LTax4.Controllers
         [Authorize(Roles = Role.Admin)]
         public ActionResult importAllNS3()
         {
-            DolNS3 dolParcel = new DolNS3();
-            dolParcel.importAll();
+            DolNS3 dolNS3 = new DolNS3();
+            dolNS3.importAll();
             return Ok(new { code = "200"  });
         }
 
@@ -549,8 +549,8 @@ namespace LTax4.Controllers
         [Authorize(Roles = Role.Admin)]
         public ActionResult importAllNS3A()
         {
-            DolNS3A dolParcel = new DolNS3A();
-            dolParcel.importAll();
+            DolNS3A dolNS3A = new DolNS3A();
+            dolNS3A.importAll();
             return Ok(new { code = "200"  });
         }
 
@@ -559,8 +559,8 @@ namespace LTax4.Controllers
         [Authorize(Roles = Role.Admin)]
         public ActionResult importAllCondo()
         {
-            DolCondo dolParcel = new DolCondo();
-            dolParcel.condoImport();
+            DolCondo dolCondo = new DolCondo();
+            dolCondo.condoImport();
             return Ok(new { code = "200"  });
         }
 
