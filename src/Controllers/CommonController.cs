@@ -64,7 +64,7 @@ namespace LTax4.Controllers
                     // The header line is already the column names, so row 0 is the first parcel.
                     for (int i = 0; i < _data.Rows.Count; i++)
                     {
-                        var x = new DolParcel();
+                        var parcel = new DolParcel();
                         for (int j = 0; j < _data.Columns.Count; j++)
                         {
                             // Column names are lowered and trimmed, so "Parcel_No " in the file
@@ -72,33 +72,33 @@ namespace LTax4.Controllers
                             var col = _data.Columns[j].ColumnName.ToLower().Trim();
                             var val = _data.Rows[i].ItemArray[j];
 
-                            if (col.ToLower().Equals("province")) { x.province = val.ToString(); }
-                            if (col.ToLower().Equals("amphur")) { x.amphur = val.ToString(); }
-                            if (col.ToLower().Equals("parcel_no")) { x.parcel_no = val.ToString(); }
-                            if (col.ToLower().Equals("utm_map1")) { x.utm_map1 = val.ToString(); }
-                            if (col.ToLower().Equals("utm_map2")) { x.utm_map2 = val.ToString(); }
-                            if (col.ToLower().Equals("utm_map3")) { x.utm_map3 = val.ToString(); }
-                            if (col.ToLower().Equals("utm_map4")) { x.utm_map4 = val.ToString(); }
-                            if (col.ToLower().Equals("rawang")) { x.rawang = val.ToString(); }
-                            if (col.ToLower().Equals("utm_scale")) { x.utm_scale = val.ToString(); }
-                            if (col.ToLower().Equals("land_no")) { x.land_no = val.ToString(); }
-                            if (col.ToLower().Equals("tambol")) { x.tambol = val.ToString(); }
-                            if (col.ToLower().Equals("survey_no")) { x.survey_no = val.ToString(); }
-                            if (col.ToLower().Equals("rai")) { x.rai = val.ToString(); }
-                            if (col.ToLower().Equals("ngan")) { x.ngan = val.ToString(); }
-                            if (col.ToLower().Equals("wa")) { x.wa = val.ToString(); }
-                            if (col.ToLower().Equals("subwa")) { x.subwa = val.ToString(); }
-                            if (col.ToLower().Equals("line_no")) { x.line_no = val.ToString(); }
-                            if (col.ToLower().Equals("pers_id")) { x.pers_id = val.ToString(); }
-                            if (col.ToLower().Equals("title")) { x.title = val.ToString(); }
-                            if (col.ToLower().Equals("fname")) { x.fname = val.ToString(); }
-                            if (col.ToLower().Equals("lname")) { x.lname = val.ToString(); }
+                            if (col.ToLower().Equals("province")) { parcel.province = val.ToString(); }
+                            if (col.ToLower().Equals("amphur")) { parcel.amphur = val.ToString(); }
+                            if (col.ToLower().Equals("parcel_no")) { parcel.parcel_no = val.ToString(); }
+                            if (col.ToLower().Equals("utm_map1")) { parcel.utm_map1 = val.ToString(); }
+                            if (col.ToLower().Equals("utm_map2")) { parcel.utm_map2 = val.ToString(); }
+                            if (col.ToLower().Equals("utm_map3")) { parcel.utm_map3 = val.ToString(); }
+                            if (col.ToLower().Equals("utm_map4")) { parcel.utm_map4 = val.ToString(); }
+                            if (col.ToLower().Equals("rawang")) { parcel.rawang = val.ToString(); }
+                            if (col.ToLower().Equals("utm_scale")) { parcel.utm_scale = val.ToString(); }
+                            if (col.ToLower().Equals("land_no")) { parcel.land_no = val.ToString(); }
+                            if (col.ToLower().Equals("tambol")) { parcel.tambol = val.ToString(); }
+                            if (col.ToLower().Equals("survey_no")) { parcel.survey_no = val.ToString(); }
+                            if (col.ToLower().Equals("rai")) { parcel.rai = val.ToString(); }
+                            if (col.ToLower().Equals("ngan")) { parcel.ngan = val.ToString(); }
+                            if (col.ToLower().Equals("wa")) { parcel.wa = val.ToString(); }
+                            if (col.ToLower().Equals("subwa")) { parcel.subwa = val.ToString(); }
+                            if (col.ToLower().Equals("line_no")) { parcel.line_no = val.ToString(); }
+                            if (col.ToLower().Equals("pers_id")) { parcel.pers_id = val.ToString(); }
+                            if (col.ToLower().Equals("title")) { parcel.title = val.ToString(); }
+                            if (col.ToLower().Equals("fname")) { parcel.fname = val.ToString(); }
+                            if (col.ToLower().Equals("lname")) { parcel.lname = val.ToString(); }
                         }
                         // Rows without a parcel number are dropped; if the file has no parcel_no
                         // column, parcel_no is never set and this call throws.
-                        if (!x.parcel_no.Equals(string.Empty))
+                        if (!parcel.parcel_no.Equals(string.Empty))
                         {
-                            _values.Add(x);
+                            _values.Add(parcel);
                         }
                     }
 
@@ -174,11 +174,11 @@ namespace LTax4.Controllers
         public class LandReport
         {
             private int _count;
-            private int _u1;
-            private int _u2;
-            private int _u3;
-            private int _u4;
-            private int _u5;
+            private int _group1;
+            private int _group2;
+            private int _group3;
+            private int _group4;
+            private int _group5;
             private int _no_pds3;
             private int _no_land_price;
             private int _not_lu;
@@ -186,11 +186,11 @@ namespace LTax4.Controllers
             public LandReport() { }
 
             public int count { get { return _count; } set { _count = value; } }
-            public int Group1 { get { return _u1; } set { _u1 = value; } }
-            public int Group2 { get { return _u2; } set { _u2 = value; } }
-            public int Group3 { get { return _u3; } set { _u3 = value; } }
-            public int Group4 { get { return _u4; } set { _u4 = value; } }
-            public int Group5 { get { return _u5; } set { _u5 = value; } }
+            public int Group1 { get { return _group1; } set { _group1 = value; } }
+            public int Group2 { get { return _group2; } set { _group2 = value; } }
+            public int Group3 { get { return _group3; } set { _group3 = value; } }
+            public int Group4 { get { return _group4; } set { _group4 = value; } }
+            public int Group5 { get { return _group5; } set { _group5 = value; } }
             public int no_pds3 { get { return _no_pds3; } set { _no_pds3 = value; } }
             public int no_land_price { get { return _no_land_price; } set { _no_land_price = value; } }
             public int not_lu { get { return _not_lu; } set { _not_lu = value; } }
@@ -202,17 +202,17 @@ namespace LTax4.Controllers
         public class BuildingReport
         {
             private int _count;
-            private int _u1;
-            private int _u2;
-            private int _u3;
-            private int _u4;
+            private int _group1;
+            private int _group2;
+            private int _group3;
+            private int _group4;
             public BuildingReport() { }
 
             public int count { get { return _count; } set { _count = value; } }
-            public int Group1 { get { return _u1; } set { _u1 = value; } }
-            public int Group2 { get { return _u2; } set { _u2 = value; } }
-            public int Group3 { get { return _u3; } set { _u3 = value; } }
-            public int Group4 { get { return _u4; } set { _u4 = value; } }
+            public int Group1 { get { return _group1; } set { _group1 = value; } }
+            public int Group2 { get { return _group2; } set { _group2 = value; } }
+            public int Group3 { get { return _group3; } set { _group3 = value; } }
+            public int Group4 { get { return _group4; } set { _group4 = value; } }
         }
     }
 }
