@@ -287,8 +287,8 @@ namespace LTax4.Controllers
                             if (data.lid != 0)
                             {
                                 sl.LandId = data.lid;
-                                var qu = _context.Landused.Where(ad => ad.lid == sl.LandId).ToList();
-                                if (qu != null) _context.BulkDelete(qu);
+                                var landuseds = _context.Landused.Where(ad => ad.lid == sl.LandId).ToList();
+                                if (landuseds != null) _context.BulkDelete(landuseds);
                                 if (sl.agri != null)
                                 {
                                     double value = 0;
@@ -410,10 +410,10 @@ namespace LTax4.Controllers
                 double.TryParse(item.lng, out valueLat);
                 double.TryParse(item.lat, out valueLon);
                 Point point = new Point(new Coordinate(valueLon, valueLat));
-                AttributesTable a1 = new AttributesTable();
-                a1.Add(StringTable.akb(-332856231), item.filename);
-                Feature fc1 = new Feature(point, a1);
-                fc.Add(fc1);
+                AttributesTable attributes = new AttributesTable();
+                attributes.Add(StringTable.akb(-332856231), item.filename);
+                Feature feature = new Feature(point, attributes);
+                fc.Add(feature);
             }
             {
                 var writer = new GeoJsonWriter();
