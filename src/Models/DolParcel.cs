@@ -82,7 +82,7 @@ namespace LTax4.Models
                     foreach (var rs in query.ToList())
                     {
                         var rec = this.cxn.DolParcel.FirstOrDefault(p => p.aid == rs.aid);
-                        rec.check_dup = "1";
+                        rec.check_dup = Chk.Yes;
                         // Area matches only when rai and ngan are identical as text and wa is the
                         // text that importAll stores for the parcel's wa plus subwa.
                         double wa1 = 0.0, wa2 = 0.0;
@@ -90,7 +90,7 @@ namespace LTax4.Models
                         double.TryParse(rs.subwa, out wa2);
                         if (string.Equals(rs.r, rs.rai) && string.Equals(rs.y, rs.ngan) && string.Equals(rs.w, Convert.ToString(wa1 + wa2)))
                         {
-                            rec.check_area = "1";
+                            rec.check_area = Chk.Yes;
                         }
                         var jw = new JaroWinkler();
                         var name = getOwner(rs.lid);
@@ -100,7 +100,7 @@ namespace LTax4.Models
                         var sc = name_dol == null ? 0 : jw.Similarity(name, name_dol);
                         if (sc >= 0.8)
                         {
-                            rec.check_owner = "1";
+                            rec.check_owner = Chk.Yes;
                         }
                         // Changes are saved after each matched row, not once at the end.
                         this.cxn.DolParcel.Update(rec);
@@ -192,11 +192,11 @@ namespace LTax4.Models
 
             //owner
             var query = this.cxn.Land.Where(p => p.annual == this.general.getCurrentYear() && p.l_type == "1" && p.flag == 0);
-            var fee = query.Select(p => new { p.lid, p.dn }).AsNoTracking().ToList().Join(this.cxn.DolParcel,
+            var landParcels = query.Select(p => new { p.lid, p.dn }).AsNoTracking().ToList().Join(this.cxn.DolParcel,
                             a => a.dn,
                             b => b.parcel_no,
                             (a, b) => new { a, b }).ToList();
-            foreach(var f in fee)
+            foreach(var f in landParcels)
             {
                 int owner_id = 0;
                 // An owner is looked up by personal ID when one is given, and by title and name
@@ -288,8 +288,8 @@ namespace LTax4.Models
                 landOwner.line_no = line_no;
                 // A land and owner pair is linked only once. Saving each row makes it visible to
                 // this check on the next iteration.
-                var lidd = this.cxn.LandOwner.Where(p => p.lid == landOwner.lid && p.owner_id == landOwner.owner_id).FirstOrDefault();
-                if (lidd == null)
+                var existingLink = this.cxn.LandOwner.Where(p => p.lid == landOwner.lid && p.owner_id == landOwner.owner_id).FirstOrDefault();
+                if (existingLink == null)
                 {
                     this.cxn.LandOwner.Add(landOwner);
                     this.cxn.SaveChanges();
