@@ -327,16 +327,16 @@ namespace LTax4.Models
 
             // Equals is called on the column, so a null reg_no or bld_name on the item matches no
             // existing row and a new building is created.
-            var countCondo = _context.Condo
+            var matchingCondos = _context.Condo
                 .Where(c => c.reg_no.Equals(item.reg_no))
                 .Where(c => c.bld_name.Equals(item.bld_name))
                 .Select(c => c);
 
-            if (countCondo.Count() > 0)
+            if (matchingCondos.Count() > 0)
             {
                 // Returns from the first pass; with duplicate buildings the first one the database
                 // yields wins.
-                foreach (var x in countCondo)
+                foreach (var x in matchingCondos)
                 {
                     return x.cdid;
                 }
@@ -371,7 +371,7 @@ namespace LTax4.Models
         {
             // AsNoTracking keeps the staged rows out of the change tracker, so the saves below
             // never write them back.
-            var getFree = _context.DolCondo
+            var stagedRows = _context.DolCondo
                 .AsNoTracking()
                 .Where(f => f.line_no.Equals("51"))
                 .ToList();
@@ -379,10 +379,10 @@ namespace LTax4.Models
             General gen = new General();
             int annual = gen.getCurrentYear();
 
-            foreach (var x in getFree)
+            foreach (var row in stagedRows)
             {
                 //update or create condo;
-                int _cdid = condoUpdateOrCreate(x);
+                int _cdid = condoUpdateOrCreate(row);
 
                 //create condo room;
                 Cd_room cd_room = new Cd_room();
@@ -390,12 +390,12 @@ namespace LTax4.Models
                 cd_room.cdid = _cdid;
                 double area = 0.00;
                 // An area that fails to parse is stored as 0 rather than stopping the import.
-                double.TryParse(x.area, out area);
+                double.TryParse(row.area, out area);
 
                 cd_room.area = area;
                 cd_room.total_area = area;
-                cd_room.floor = x.floor_no;
-                cd_room.address = x.room_no;
+                cd_room.floor = row.floor_no;
+                cd_room.address = row.room_no;
                 cd_room.use_type = 2; //พักอาศัย
                 cd_room.main_building = 3; //อาคารชุด
                 cd_room.create_at = DateTime.Now;
@@ -405,15 +405,15 @@ namespace LTax4.Models
                 _context.SaveChanges();
 
                 //create owner
-                int __owner_id = ownerUpdateOrCreate(x.title, x.fname, x.lname
-                    , x.person_id, x.own_no, x.own_moo, x.own_soi, x.own_road, x.own_tambol, x.own_amphur, x.own_province
-                    , x.own_tel);
+                int owner_id = ownerUpdateOrCreate(row.title, row.fname, row.lname
+                    , row.person_id, row.own_no, row.own_moo, row.own_soi, row.own_road, row.own_tambol, row.own_amphur, row.own_province
+                    , row.own_tel);
 
                 //create condo owner;
                 Condo_owner cd_owner = new Condo_owner();
                 // Each imported room gets exactly one owner, always as line 1.
                 cd_owner.line_no = 1;
-                cd_owner.owner_id = __owner_id;
+                cd_owner.owner_id = owner_id;
                 cd_owner.cdr_id = cd_room.cdrid;
                 _context.CondoOwner.Add(cd_owner);
                 _context.BulkSaveChanges();
