@@ -82,7 +82,7 @@ namespace LTax4.Models
             var parcel = this.context.DolParcel;
 
             // Land and DolParcel are matched on the document number (dn) equal to parcel_no.
-            var notimported = from a in land
+            var matches = from a in land
                               join b in parcel on a.dn equals b.parcel_no
                               select new
                               {
@@ -90,38 +90,38 @@ namespace LTax4.Models
                                   b
                               };
 
-            var notimported2 = from a in notimported
+            var withParcelNo = from a in matches
                                where !string.IsNullOrEmpty(a.b.parcel_no)
                                select a;
-            var notimported3 = from a in notimported2
+            var inYear = from a in withParcelNo
                                where a.a.annual == year
                                select a;
-            var importedNot = from a in notimported3
+            var unflagged = from a in inYear
                               where a.a.flag == 0
                               select a;
 
-            var result = from a in importedNot
+            var result = from a in unflagged
                          select new
                          {
-                             // Section, Sheet and Plot carry the Land record's Rai, Ngan and Wah
+                             // LandRai, LandNgan and LandWah carry the Land record's Rai, Ngan and Wah
                              // so they can be compared with the parcel's rai, ngan and wa.
-                             AddressId = a.b.aid,
+                             ParcelId = a.b.aid,
                              a.b.parcel_no,
                              a.a.parcel_code,
                              DocumentNumber = a.a.dn,
-                             Section = a.a.Rai,
-                             Sheet = a.a.Ngan,
-                             Plot = a.a.Wah,
+                             LandRai = a.a.Rai,
+                             LandNgan = a.a.Ngan,
+                             LandWah = a.a.Wah,
                              Rai = a.b.rai,
                              Ngan = a.b.ngan,
                              Wa = a.b.wa,
                              SubWa = a.b.subwa,
                              a.b.fname,
-                             OwnerId = a.a.lid
+                             LandId = a.a.lid
                          };
             foreach (var item in result.ToList())
             {
-                DolParcel dp = this.context.DolParcel.FirstOrDefault(x => x.aid == item.AddressId);
+                DolParcel dp = this.context.DolParcel.FirstOrDefault(x => x.aid == item.ParcelId);
                 // Every parcel reaching this loop has a Land record with the same number in the
                 // current year, so check_dup is always set.
                 dp.check_dup = "T";
@@ -130,16 +130,16 @@ namespace LTax4.Models
                 double wa = 0, swa = 0;
                 double.TryParse(item.Wa, out wa);
                 double.TryParse(item.SubWa, out swa);
-                if (string.Equals(item.Section, item.Rai) && string.Equals(item.Sheet, item.Ngan) && string.Equals(item.Plot, (wa + swa).ToString()))
+                if (string.Equals(item.LandRai, item.Rai) && string.Equals(item.LandNgan, item.Ngan) && string.Equals(item.LandWah, (wa + swa).ToString()))
                 {
                     dp.check_area = "T";
                 }
 
                 JaroWinkler jw = new JaroWinkler();
-                string fullname = getOwnerName(item.OwnerId);
-                string fullname1 = item.fname;
+                string ownerName = getOwnerName(item.LandId);
+                string parcelName = item.fname;
 
-                var sim = fullname1 == null ? 0 : jw.Similarity(fullname, fullname1);
+                var sim = parcelName == null ? 0 : jw.Similarity(ownerName, parcelName);
                 // Similarity runs from 0 to 1, and 0.8 or more counts as the same owner. A parcel
                 // whose land has no line-1 owner is compared against an empty name, and a parcel
                 // with no first name matches no owner.
@@ -164,11 +164,11 @@ namespace LTax4.Models
                              where a.lid == lid
                              select a;
 
-            var land_owner1 = from a in land_owner
+            var first_line = from a in land_owner
                               where a.line_no == 1
                               select a;
 
-            foreach (var item in land_owner1.Select(x => new
+            foreach (var item in first_line.Select(x => new
             {
                 x.owner_id
             }))
@@ -189,9 +189,7 @@ namespace LTax4.Models
 
             int year = gen.getCurrentYear();
 
-            var ds = context.DolNS3;
-
-            var doc = from a in ds
+            var doc = from a in context.DolNS3
                       where a.line_no == "หัว"
                       select a;
 
@@ -201,13 +199,13 @@ namespace LTax4.Models
 
             var Armphoe = municipal.amphoe_id;
 
-            var Districts = context.Districts.AsNoTracking().ToList();
+            var districts = context.Districts.AsNoTracking().ToList();
 
             foreach (var item in doc.ToList())
             {
                 var L = new Land();
 
-                var distct = Districts.Where(x => (x.district_code == item.tambol)).FirstOrDefault();
+                var distct = districts.Where(x => (x.district_code == item.tambol)).FirstOrDefault();
 
                 if (distct != null)
                 {
@@ -273,7 +271,7 @@ namespace LTax4.Models
                     var own_province_id = string.Empty;
                     var own_amphoe_id = string.Empty;
 
-                    string own_tambon_code_tml = string.Empty;
+                    string own_tambon_code = string.Empty;
 
                     // Names match by Contains and the first hit is taken. If no province matches,
                     // the exception is caught and province_id stays empty.
@@ -281,9 +279,7 @@ namespace LTax4.Models
                     {
                         try
                         {
-                            var ownPro = Districts.Where(x => (x.province.Contains(item.own_province))).FirstOrDefault();
-
-                            own_province_id = Districts.Where(x => (x.province.Contains(item.own_province))).FirstOrDefault().province_code;
+                            own_province_id = districts.Where(x => (x.province.Contains(item.own_province))).FirstOrDefault().province_code;
                         }
                         catch (Exception e)
                         {
@@ -295,7 +291,7 @@ namespace LTax4.Models
                     {
                         try
                         {
-                            var ownAm = Districts.Where(x => (x.amphoe.Contains(item.own_amphur))).FirstOrDefault();
+                            var ownAm = districts.Where(x => (x.amphoe.Contains(item.own_amphur))).FirstOrDefault();
 
                             if (ownAm != null)
                             {
@@ -313,12 +309,12 @@ namespace LTax4.Models
                     {
                         try
                         {
-                            var ownTm = Districts.Where(x => (x.district.Contains(item.own_tambol))).Select(x => x.district_code)
+                            var ownTm = districts.Where(x => (x.district.Contains(item.own_tambol))).Select(x => x.district_code)
                             .FirstOrDefault();
 
                             if(ownTm != null)
                             {
-                                own_tambon_code_tml = ownTm;
+                                own_tambon_code = ownTm;
                             }
                             
                         }
@@ -330,7 +326,7 @@ namespace LTax4.Models
                     }
 
                     var own = createOwnerPt4(item.title, item.fname, item.lname, item.pers_id, own_province_id,
-                        own_amphoe_id, own_tambon_code_tml, item.own_no,
+                        own_amphoe_id, own_tambon_code, item.own_no,
                         item.own_moo, item.own_soi, item.own_village, item.own_road, item.own_tel
                         );
 
@@ -348,11 +344,11 @@ namespace LTax4.Models
                 lo.line_no = ln;
 
                 // A pair of lid and owner_id already present is not added again.
-                var lo1 = from a in this.context.LandOwner
+                var existing = from a in this.context.LandOwner
                           where (a.lid == lo.lid && a.owner_id == lo.owner_id)
                           select a;
 
-                if (lo1.FirstOrDefault() == null)
+                if (existing.FirstOrDefault() == null)
                 {
                     context.LandOwner.Add(lo);
                     context.SaveChanges();
