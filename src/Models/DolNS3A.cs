@@ -59,10 +59,10 @@ namespace LTax4.Models
 
         public void check()
         {
-            importDuplicate();
+            checkDuplicate();
         }
 
-        private void importDuplicate()
+        private void checkDuplicate()
         {
 
             gen = new LTax4.Helper.General();
@@ -108,20 +108,20 @@ namespace LTax4.Models
                 // The area matches only when the stored text of rai, ngan and wa is identical for
                 // all three units, so "05" and "5" count as different; wa is compared as the
                 // import stores it, wa plus subwa.
-                double wa13 = 0, wa14 = 0;
-                double.TryParse(c.wa, out wa13);
-                double.TryParse(c.subwa, out wa14);
-                if(string.Equals(c.r, c.rai) && string.Equals(c.y, c.ngan) && string.Equals(c.w, (wa13 + wa14).ToString())){
+                double wa = 0, swa = 0;
+                double.TryParse(c.wa, out wa);
+                double.TryParse(c.subwa, out swa);
+                if(string.Equals(c.r, c.rai) && string.Equals(c.y, c.ngan) && string.Equals(c.w, (wa + swa).ToString())){
                     //area
                     dolp.check_area = Chk.Yes;
                 }
-                var owner_check_match = getOwnerName(c.lid);
+                var land_owner_name = getOwnerName(c.lid);
                 
                 // The match uses Jaro-Winkler similarity at 0.8 or above, so small spelling
                 // differences still count. Only first names are compared: the parcel's fname
                 // against the fname of the register's line-1 owner. When that owner is not found,
                 // the empty string is compared; a parcel with no first name matches no owner.
-                if (c.owner_name != null && new F23.StringSimilarity.JaroWinkler().Similarity(owner_check_match, c.owner_name) >= 0.8)
+                if (c.owner_name != null && new F23.StringSimilarity.JaroWinkler().Similarity(land_owner_name, c.owner_name) >= 0.8)
                 {
                     dolp.check_owner = Chk.Yes;
                 }
@@ -172,17 +172,13 @@ namespace LTax4.Models
 
             // Only staging rows whose line_no equals Chk.Yes are imported.
             var exist_ns3a = db.DolNS3A.Where(o => o.line_no == Chk.Yes).ToList();
-            List<Land> rs_addLand = new  List<Land>();
             
             var muni = db.Municipal.FirstOrDefault();
             String defaultamp = muni.amphoe_id;
 
             var addr = db.Districts.AsNoTracking().ToList();
-            foreach (var item in exist_ns3a)
+            foreach (var ns3a in exist_ns3a)
             {
-
-                DolNS3A ns3a;
-                ns3a = item;
 
 
                 rs_land = new Land();
@@ -215,11 +211,11 @@ namespace LTax4.Models
 
                 // A value that cannot be parsed counts as 0, and Wah stores the sum. For example,
                 // wa "12" and subwa "0.5" give "12.5".
-                double wa13 = 0, wa14 = 0;
-                double.TryParse(ns3a.wa, out wa13);
-                double.TryParse(ns3a.subwa, out wa14);
+                double wa = 0, swa = 0;
+                double.TryParse(ns3a.wa, out wa);
+                double.TryParse(ns3a.subwa, out swa);
 
-                rs_land.Wah = (wa13 + wa14).ToString();
+                rs_land.Wah = (wa + swa).ToString();
 
                 db.Land.Add(rs_land);
                 // This save runs before the owner link is built so that rs_land.lid holds the key
@@ -262,7 +258,6 @@ namespace LTax4.Models
                     // FirstOrDefault return null, and the exception from reading it is caught.
                     if(ns3a.own_province != null){
                         try{
-                            var prov = addr.Where(o => o.province_code == ns3a.own_province).FirstOrDefault();
                             own_province = addr.Where(o => o.province_code == ns3a.own_province).FirstOrDefault().province_code;
                         }catch(Exception e){
                             Console.WriteLine(e);
