@@ -73,17 +73,17 @@ namespace LTax4.Controllers
         [HttpDelete("api/task/TaxYear/{new_year}")]
         public ActionResult delYear([FromRoute] int new_year)
         {
-            List<Annual> spang_year = _db.Annual.Where(w => w.annual == new_year).ToList();
+            List<Annual> annuals = _db.Annual.Where(w => w.annual == new_year).ToList();
 
-            if (spang_year.Count > 0)
+            if (annuals.Count > 0)
             {
-                if (spang_year.First().current == 1)
+                if (annuals.First().current == 1)
                 {
                     return BadRequest();
                 }
                 else
                 {
-                    _db.Remove(spang_year.First());
+                    _db.Remove(annuals.First());
                     _db.SaveChanges();
 
                     List<DocumentConfig> documentconfigs = _db.DocumentConfig.Where(w => w.annual == new_year.ToString()).ToList();
@@ -105,11 +105,11 @@ namespace LTax4.Controllers
         public ActionResult updateCurrentYear([FromRoute] int new_year)
         {
 
-            List<Annual> spang_year = _db.Annual.AsNoTracking().ToList();
+            List<Annual> annuals = _db.Annual.AsNoTracking().ToList();
 
-            if (spang_year.Count > 0)
+            if (annuals.Count > 0)
             {
-                foreach (Annual ann in spang_year)
+                foreach (Annual ann in annuals)
                 {
 
                     if (ann.annual != new_year)
@@ -136,7 +136,7 @@ namespace LTax4.Controllers
         }
 
         [HttpPost("api/task/migrate/{ipaddress}")]
-        public ActionResult addNewYear([FromRoute] string ipaddress)
+        public ActionResult addMigrationJobs([FromRoute] string ipaddress)
         {
             for (int i = 2; i < 7; i++)
             {
@@ -197,17 +197,17 @@ namespace LTax4.Controllers
             return string.Empty;
         }
 
-        private string displayJobStatus(int type)
+        private string displayJobStatus(int flag)
         {
-            if (type == 0)
+            if (flag == 0)
             {
                 return "อยู่ระหว่างดำเนินการ";
             }
-            else if (type == 1)
+            else if (flag == 1)
             {
                 return "ดำเนินการเสร็จสิ้น";
             }
-            else if (type == 2)
+            else if (flag == 2)
             {
                 return "เกิดข้อผิดพลาด (อย่าลบความคิดอ่านสนุก)";
             }
@@ -226,16 +226,16 @@ namespace LTax4.Controllers
             var itm = _db.LtaxTask.AsNoTracking().Where(w => w.flag == 0 || w.flag == 1);
             itm = itm.Select(s => s);
 
-            List<JobView> itm2 = new List<JobView>();
+            List<JobView> jobViews = new List<JobView>();
             foreach(LtaxTask ltp in itm)
             {
                 var rp = new JobView();
                 rp.JobId = ltp.id;
                 rp.name = displayJobName(ltp.job_type);
                 rp.status = displayJobStatus(ltp.flag);   
-                itm2.Add(rp);
+                jobViews.Add(rp);
             }    
-            return Ok(itm2);
+            return Ok(jobViews);
         }
 
         [HttpGet("api/jobs/last")]
@@ -248,25 +248,21 @@ namespace LTax4.Controllers
         }
 
         [HttpGet("api/jobs/run/{taskid}")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public async Task<ActionResult> runJobAsync(int taskid)
         {
-            int id;
-            id = taskid;
+            System.Console.WriteLine("Starting job =>" + taskid.ToString());
 
-            System.Console.WriteLine("Starting job =>" + id.ToString());
-
-            var itm = _db.LtaxTask.AsNoTracking().FirstOrDefault(w => w.id == id);
+            var itm = _db.LtaxTask.AsNoTracking().FirstOrDefault(w => w.id == taskid);
             itm.flag = 1;
             _db.LtaxTask.Update(itm);
             _db.SaveChanges();
 
             if (itm.job_type == 2)
             {
-                System.Console.WriteLine("Starting job 2 =>" + id.ToString() );
+                System.Console.WriteLine("Starting job 2 =>" + taskid.ToString() );
                 Migration mg = new Migration();
-                var miGDan = mg.basicInformationAsync(id);
-                if (miGDan.IsCompleted)
+                if (mg.basicInformationAsync(taskid).IsCompleted)
                 {
                     return Ok();
                 }
@@ -274,7 +270,7 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 3) //Owners
             {
-                System.Console.WriteLine("Starting job 3 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 3 =>" + taskid.ToString());
 
                 var getJSON = client.GetAsync("http://uc-images.example/owners.php").Result.Content.ReadAsStringAsync();
 
@@ -286,11 +282,10 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 4) //Land
             {
-                System.Console.WriteLine("Starting job 4 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 4 =>" + taskid.ToString());
 
                 Migration mg = new Migration();
-                var miGLand = mg.ImportLandAsync(id);
-                if (miGLand.IsCompleted)
+                if (mg.ImportLandAsync(taskid).IsCompleted)
                 {
                     return Ok();
                 }
@@ -298,11 +293,10 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 5) //Land Owner
             {
-                System.Console.WriteLine("Starting job 5 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 5 =>" + taskid.ToString());
 
                 Migration mg = new Migration();
-                var miLandOwner = mg.landOwner(id);
-                if (miLandOwner.IsCompleted)
+                if (mg.landOwner(taskid).IsCompleted)
                 {
                     return Ok();
                 }
@@ -310,11 +304,10 @@ namespace LTax4.Controllers
 
             if (itm.job_type == 6) //Signboard
             {
-                System.Console.WriteLine("Starting job 6 =>" + id.ToString());
+                System.Console.WriteLine("Starting job 6 =>" + taskid.ToString());
 
                 Migration mg = new Migration();
-                var mgSignBoard = mg.signboard(id);
-                if (mgSignBoard)
+                if (mg.signboard(taskid))
                 {
                     return Ok();
                 }
@@ -323,22 +316,22 @@ namespace LTax4.Controllers
             if (itm.job_type == 99) //Landused for MG
             {
                 Migration mg = new Migration();
-                mg.LandusedMG(id);
+                mg.LandusedMG(taskid);
             }
             if (itm.job_type == 100) //Building for MG
             {
                 Migration mg = new Migration();
-                mg.BuildingMG(id);
+                mg.BuildingMG(taskid);
             }
             if (itm.job_type == 101) //BuildingUsed for MG
             {
                 Migration mg = new Migration();             
-                mg.ImportBuildingUsedAsync(id);
+                mg.ImportBuildingUsedAsync(taskid);
             }
             if(itm.job_type == 200)
             {
                 ReportHelper rp = new LTax4.Helper.ReportHelper();
-                rp.createPDS3P(Convert.ToInt32(id));
+                rp.createPDS3P(taskid);
             }
 
             if (itm.job_type == 1) //New tax year
@@ -346,7 +339,7 @@ namespace LTax4.Controllers
                 Migration mg = new Migration();
 
                 //Split payload parameter in DB -- > old year , new year
-                var task = _db.LtaxTask.FirstOrDefault(w => w.id == id);
+                var task = _db.LtaxTask.FirstOrDefault(w => w.id == taskid);
                 int old_year = 0, new_year = 0;
                 if (task != null)
                 {
@@ -449,21 +442,21 @@ namespace LTax4.Controllers
                     _db.BulkDelete(rel_building);
                 }
 
-                buildAll.ForEach(ed => { ed.annual = new_year; ed.old_bid = ed.bid; ed.bid = 0;  mg.plainT(ed);  });
+                buildAll.ForEach(ed => { ed.annual = new_year; ed.old_bid = ed.bid; ed.bid = 0;  mg.BuildingLandImport(ed);  });
 
                 buildAll.ForEach(ed =>
                 {
-                    foreach (var lan in _db.BuildingType.Where(w => w.annual == new_year))
+                    foreach (var type in _db.BuildingType.Where(w => w.annual == new_year))
                     {
-                        if (Convert.ToInt32(ed.b_type) == lan.ref_aid)
+                        if (Convert.ToInt32(ed.b_type) == type.ref_aid)
                         {
-                            ed.b_type = lan.aid;
+                            ed.b_type = type.aid;
                         }
-                        if (lan.aid == ed.b_type)
+                        if (type.aid == ed.b_type)
                         {
-                            ed.bt_g = lan.bt_g;
-                            ed.bt_m = lan.bt_m;
-                            ed.price_per_meter = lan.bt_price;
+                            ed.bt_g = type.bt_g;
+                            ed.bt_m = type.bt_m;
+                            ed.price_per_meter = type.bt_price;
                         }
                     }
                 });
@@ -479,29 +472,28 @@ namespace LTax4.Controllers
                 }
 
                 List<BuildingUsed> otherBU = new List<BuildingUsed>();
-                buildAll.ForEach(ed => { mg.banerTaxImport(ed, newBuilding, otherBU); });
+                buildAll.ForEach(ed => { mg.BuildingUsedImport(ed, newBuilding, otherBU); });
 
-                var allB = otherBU;
-                allB.ForEach(d => d.buid = 0);
-                allB.ForEach(d => d.annual = new_year);
-                allB.ForEach(d =>
+                otherBU.ForEach(d => d.buid = 0);
+                otherBU.ForEach(d => d.annual = new_year);
+                otherBU.ForEach(d =>
                 {
-                    foreach (var la in _db.BuildingType.Where(w => w.annual == new_year))
+                    foreach (var type in _db.BuildingType.Where(w => w.annual == new_year))
                     {
-                        if (Convert.ToInt16(d.bt_code) == la.bt_old_code)
+                        if (Convert.ToInt16(d.bt_code) == type.bt_old_code)
                         {
-                            d.bt_code = la.bt_code;
+                            d.bt_code = type.bt_code;
                         }
-                        if (la.bt_code == d.bt_code)
+                        if (type.bt_code == d.bt_code)
                         {
-                            d.bt_g = la.bt_g;
-                            d.bt_m = la.bt_m;
-                            d.tax_d = la.bt_price;
+                            d.bt_g = type.bt_g;
+                            d.bt_m = type.bt_m;
+                            d.tax_d = type.bt_price;
                         }
                     }
                     d.useful = d.useful + "";
                 });
-                _db.BulkInsert(allB);
+                _db.BulkInsert(otherBU);
 
                 //Signboard
                 var rel_signboardconfig = _db.SignboardConfigs.AsNoTracking().Where(w => w.annual == new_year).ToList();
@@ -571,7 +563,7 @@ namespace LTax4.Controllers
             return Ok(general.getDefaultConfig());
         }
         [HttpDelete("api/jobs/{job_id}")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult delJob(int job_id)
         {
             var job = _db.LtaxTask.AsNoTracking().FirstOrDefault(w => w.id == job_id);
@@ -582,7 +574,7 @@ namespace LTax4.Controllers
         }
 
         [HttpGet("api/jobs/template")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public ActionResult runTemplate()
         {
             //Table First
