@@ -9,10 +9,11 @@ namespace LTax4.Controllers.assesment
         /// <summary>
         /// The worksheet's lines for an owner and year, none chosen yet (as_flag "N"): one for each
         /// use of the owner's lands (lid, luid, the use's land price), one for each of the owner's
-        /// buildings on a land use (bid, its price split by use as ghp gives it) and one for each
-        /// condo room the owner has (cdrid, the room price). totalPrice is the sum of the line.
+        /// buildings on a land use (bid, its price split by use as getBuildingUsePrices gives it) and
+        /// one for each condo room the owner has (cdrid, the room price). totalPrice is the sum of
+        /// the line.
         /// </summary>
-        private List<PropertiesAssessment> bgp(int owner_id, int annual)
+        private List<PropertiesAssessment> getOwnerPropertyLines(int owner_id, int annual)
         {
             var lines = new List<PropertiesAssessment>();
             var lids = _context.LandOwner.Where(o => o.owner_id == owner_id).Select(o => o.lid).ToList();
@@ -23,11 +24,11 @@ namespace LTax4.Controllers.assesment
                         select lu).ToList();
             foreach (var lu in uses)
             {
-                var bps = ghp(lu.luid, owner_id, lu.lu_type ?? 0);
+                var bps = getBuildingUsePrices(lu.luid, owner_id, lu.lu_type ?? 0);
                 if (lids.Contains(lu.lid))
                 {
                     var line = new PropertiesAssessment { lid = lu.lid, luid = lu.luid, as_flag = "N" };
-                    usage(line, lu.lu_type, bps.Any(b => b.living1 > 0), lu.total_price ?? 0);
+                    putUsagePrice(line, lu.lu_type, bps.Any(b => b.living1 > 0), lu.total_price ?? 0);
                     lines.Add(line);
                 }
                 foreach (var b in bps)
@@ -48,7 +49,7 @@ namespace LTax4.Controllers.assesment
             foreach (var r in rooms)
             {
                 var line = new PropertiesAssessment { cdrid = r.cdrid, as_flag = "N" };
-                usage(line, r.use_type, r.main_building == 1, r.total_price ?? 0);
+                putUsagePrice(line, r.use_type, r.main_building == 1, r.total_price ?? 0);
                 lines.Add(line);
             }
             return lines;
@@ -58,7 +59,7 @@ namespace LTax4.Controllers.assesment
         /// Puts a price under its use (1 agriculture, 2 living: the main home or another, 3 other,
         /// 4 empty, 5 mixed) and into the line's total.
         /// </summary>
-        private static void usage(PropertiesAssessment line, int? type, bool mainHome, double price)
+        private static void putUsagePrice(PropertiesAssessment line, int? type, bool mainHome, double price)
         {
             switch (type)
             {

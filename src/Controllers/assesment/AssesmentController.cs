@@ -246,7 +246,7 @@ namespace LTax4.Controllers.assesment
             List<PropertiesAssessment> cPropertiesAssessments = new List<PropertiesAssessment>();
             int owner_id = model.owner_id;
             int as_id = model.as_id;
-            List<PropertiesAssessment> dt = bgp(owner_id, model.annual);
+            List<PropertiesAssessment> dt = getOwnerPropertyLines(owner_id, model.annual);
             foreach (PropertiesAssessment pas in dt)
             {
                 pas.as_id = as_id;
@@ -256,7 +256,7 @@ namespace LTax4.Controllers.assesment
             return Ok(model);
         }
 
-        public class bPropery
+        public class BuildingUsePrice
         {
             private double _agri;
             private double _agri_ratio;
@@ -429,10 +429,10 @@ namespace LTax4.Controllers.assesment
             }
         }
 
-        private List<bPropery> ghp(int luid, int oid, int lu_type)
+        private List<BuildingUsePrice> getBuildingUsePrices(int luid, int oid, int lu_type)
         {
-            List<bPropery> li_bpropery = new List<bPropery>();
-            bPropery model;
+            List<BuildingUsePrice> prices = new List<BuildingUsePrice>();
+            BuildingUsePrice model;
             var bqry = from b in _context.Building
                        where b.ref_luid == luid && b.oid == oid
                        select new { b };
@@ -440,7 +440,7 @@ namespace LTax4.Controllers.assesment
             double all_area;
             foreach (var row in bqry.ToList())
             {
-                model = new bPropery();
+                model = new BuildingUsePrice();
                 net_b_price = Convert.ToDouble(row.b.net_b_price);
                 all_area = Convert.ToDouble(row.b.all_area);
 
@@ -450,46 +450,46 @@ namespace LTax4.Controllers.assesment
                     var detqry = from a in _context.BuildingUsed
                                  where a.bid == row.b.bid
                                  select new { a };
-                    double brp = 0;
+                    double use_price = 0;
                     foreach (var det in detqry)
                     {
-                        brp = Convert.ToDouble(det.a.area) * net_b_price / all_area;
-                        double _ratio = Convert.ToDouble(det.a.area);
+                        use_price = Convert.ToDouble(det.a.area) * net_b_price / all_area;
+                        double use_area = Convert.ToDouble(det.a.area);
                         switch (det.a.used_type)
                         {
                             case 1:
-                                model.agri += brp;
-                                model.agri_ratio += (_ratio * 100 / all_area);
+                                model.agri += use_price;
+                                model.agri_ratio += (use_area * 100 / all_area);
                                 break;
                             case 2:
                                 if (row.b.main_home == 1)
                                 {
-                                    model.living1 += brp;
-                                    model.living1_ratio += (_ratio * 100 / all_area);
+                                    model.living1 += use_price;
+                                    model.living1_ratio += (use_area * 100 / all_area);
                                 }
                                 else if (row.b.main_home == 3)
                                 {
-                                    model.living3 += brp;
-                                    model.living3_ratio += (_ratio * 100 / all_area);
+                                    model.living3 += use_price;
+                                    model.living3_ratio += (use_area * 100 / all_area);
                                 }
                                 break;
                             case 3:
-                                model.other += brp;
-                                model.other_ratio += (_ratio * 100 / all_area);
+                                model.other += use_price;
+                                model.other_ratio += (use_area * 100 / all_area);
                                 break;
                             case 4:
-                                model.waste += brp;
-                                model.waste_ratio += (_ratio * 100 / all_area);
+                                model.waste += use_price;
+                                model.waste_ratio += (use_area * 100 / all_area);
                                 break;
                         }
 
                     }
-                    li_bpropery.Add(model);
+                    prices.Add(model);
                 }
                 else
                 {
                     model.bid = row.b.bid;
-                    double brp = net_b_price;
+                    double use_price = net_b_price;
                     var detqry = from a in _context.BuildingUsed
                                  where a.bid == row.b.bid
                                  select new { a };
@@ -498,41 +498,40 @@ namespace LTax4.Controllers.assesment
                         switch (det.a.used_type)
                         {
                             case 1:
-                                model.agri = brp;
+                                model.agri = use_price;
                                 break;
                             case 2:
                                 if (row.b.main_home == 1)
                                 {
-                                    model.living1 = brp;
+                                    model.living1 = use_price;
                                 }
                                 else if (row.b.main_home == 3)
                                 {
-                                    model.living3 = brp;
+                                    model.living3 = use_price;
                                 }
                                 break;
                             case 3:
-                                model.other = brp;
+                                model.other = use_price;
                                 break;
                             case 4:
-                                model.waste = brp;
+                                model.waste = use_price;
                                 break;
                         }
 
                     }
-                    li_bpropery.Add(model);
+                    prices.Add(model);
                 }
 
 
             }
-            return li_bpropery;
+            return prices;
         }
 
         // GET api/assesement/test_b/{luid}/{oid}/{lu_type}
         [HttpGet("api/assesement/test_b/{luid}/{oid}/{lu_type}")]
         public ActionResult getBuPriceAPI(int luid, int oid, int lu_type)
         {
-            List<bPropery> a = ghp(luid, oid, lu_type);
-            return Ok(a);
+            return Ok(getBuildingUsePrices(luid, oid, lu_type));
         }
     }
 }
