@@ -136,82 +136,82 @@ namespace LTax4.Controllers.assesment
 
         private sealed partial class AppraisalRow
         {
-            private int index2;
-            private string name2;
-            private string asset_type2;
-            private string dn2;
-            private string land_area2;
-            private string b_area2;
-            private string pa_no2;
-            private int pa_id2;
-            private string note1;
+            private int indexValue;
+            private string nameValue;
+            private string assetTypeValue;
+            private string dnValue;
+            private string landAreaValue;
+            private string bAreaValue;
+            private string paNoValue;
+            private int paIdValue;
+            private string paDateValue;
             private string buildingType;
-            private string note3;
-            private string note4;
-            private double? amount1;
-            private double? amount2;
-            private double? amount3;
-            private double? amount4;
-            private double? amount5;
-            private double? amount6;
-            private double? amount7;
-            private double? amount8;
-            private int code1;
-            private int code2;
-            private int code3;
+            private string usedValue;
+            private string realUsedValue;
+            private double? assetPriceValue;
+            private double? assetPriceRatioValue;
+            private double? reduceValue;
+            private double? netAssetPriceValue;
+            private double? rateValue;
+            private double? taxValue;
+            private double? reduceTaxValue;
+            private double? netTaxValue;
+            private int idValue;
+            private int lFirstValue;
+            private int lidValue;
             private int assetGroupValue;
-            private int code5;
+            private int sameUsedValue;
             private int bFirstValue;
             private int cdridValue;
-            private int code8;
-            private double? baseValue = 0.0;
+            private int ownerIdValue;
+            private double? notReduceValue = 0.0;
 
             public int index
             {
-                get { return index2; }
-                set { index2 = value; }
+                get { return indexValue; }
+                set { indexValue = value; }
             }
 
             public string Name
             {
-                get { return name2; }
-                set { name2 = value; }
+                get { return nameValue; }
+                set { nameValue = value; }
             }
 
             public string asset_type
             {
-                get { return asset_type2; }
-                set { asset_type2 = value; }
+                get { return assetTypeValue; }
+                set { assetTypeValue = value; }
             }
 
             public string Dn
             {
-                get { return dn2; }
-                set { dn2 = value; }
+                get { return dnValue; }
+                set { dnValue = value; }
             }
 
             public string land_area
             {
-                get { return land_area2; }
-                set { land_area2 = value; }
+                get { return landAreaValue; }
+                set { landAreaValue = value; }
             }
 
             public string b_area
             {
-                get { return b_area2; }
-                set { b_area2 = value; }
+                get { return bAreaValue; }
+                set { bAreaValue = value; }
             }
 
             public string PaNo
             {
-                get { return pa_no2; }
-                set { pa_no2 = value; }
+                get { return paNoValue; }
+                set { paNoValue = value; }
             }
 
             public int PaId
             {
-                get { return pa_id2; }
-                set { pa_id2 = value; }
+                get { return paIdValue; }
+                set { paIdValue = value; }
             }
         }
       

@@ -25,42 +25,42 @@ namespace LTax4.Controllers.assesment
         private sealed partial class AppraisalRow
         {
             /// <summary>
-            /// Each property here is a snake_case alias over a generic backing field, so the
-            /// serialized names stay fixed while storage uses note, amount and code slots; renaming
-            /// an alias changes the payload shape.
+            /// Each property here is a snake_case alias over a private backing field, so the
+            /// serialized names stay fixed while the fields are named apart; renaming an alias
+            /// changes the payload shape.
             /// </summary>
-            public string pa_date { get { return note1; } set { note1 = value; } }
+            public string pa_date { get { return paDateValue; } set { paDateValue = value; } }
             public string building_type { get { return buildingType; } set { buildingType = value; } }
-            public string used { get { return note3; } set { note3 = value; } }
-            public string real_used { get { return note4; } set { note4 = value; } }
+            public string used { get { return usedValue; } set { usedValue = value; } }
+            public string real_used { get { return realUsedValue; } set { realUsedValue = value; } }
             /// <summary>
-            /// The eight amount slots are nullable, so a line can carry no value for any step of
+            /// The eight amounts are nullable, so a line can carry no value for any step of
             /// the price-to-tax chain; zero and missing stay distinct.
             /// </summary>
-            public double? asset_price { get { return amount1; } set { amount1 = value; } }
-            public double? asset_price_ratio { get { return amount2; } set { amount2 = value; } }
-            public double? reduce { get { return amount3; } set { amount3 = value; } }
-            public double? net_asset_price { get { return amount4; } set { amount4 = value; } }
-            public double? rate { get { return amount5; } set { amount5 = value; } }
-            public double? tax { get { return amount6; } set { amount6 = value; } }
-            public double? reduce_tax { get { return amount7; } set { amount7 = value; } }
-            public double? net_tax { get { return amount8; } set { amount8 = value; } }
+            public double? asset_price { get { return assetPriceValue; } set { assetPriceValue = value; } }
+            public double? asset_price_ratio { get { return assetPriceRatioValue; } set { assetPriceRatioValue = value; } }
+            public double? reduce { get { return reduceValue; } set { reduceValue = value; } }
+            public double? net_asset_price { get { return netAssetPriceValue; } set { netAssetPriceValue = value; } }
+            public double? rate { get { return rateValue; } set { rateValue = value; } }
+            public double? tax { get { return taxValue; } set { taxValue = value; } }
+            public double? reduce_tax { get { return reduceTaxValue; } set { reduceTaxValue = value; } }
+            public double? net_tax { get { return netTaxValue; } set { netTaxValue = value; } }
             /// <summary>
             /// Integer codes are not nullable, so an absent value reads as 0 rather than null.
             /// </summary>
-            public int id { get { return code1; } set { code1 = value; } }
-            public int l_first { get { return code2; } set { code2 = value; } }
-            public int lid { get { return code3; } set { code3 = value; } }
+            public int id { get { return idValue; } set { idValue = value; } }
+            public int l_first { get { return lFirstValue; } set { lFirstValue = value; } }
+            public int lid { get { return lidValue; } set { lidValue = value; } }
             public int asset_group { get { return assetGroupValue; } set { assetGroupValue = value; } }
-            public int same_used { get { return code5; } set { code5 = value; } }
+            public int same_used { get { return sameUsedValue; } set { sameUsedValue = value; } }
             /// <summary>
-            /// not_reduce reads and writes baseValue, not a numbered amount slot, so it is kept
-            /// apart from the amount1 to amount8 sequence.
+            /// not_reduce reads and writes notReduceValue, which starts at 0.0, not null, unlike the
+            /// eight amounts above.
             /// </summary>
-            public double? not_reduce { get { return baseValue; } set { baseValue = value; } }
+            public double? not_reduce { get { return notReduceValue; } set { notReduceValue = value; } }
             public int b_first { get { return bFirstValue; } set { bFirstValue = value; } }
             public int cdrid { get { return cdridValue; } set { cdridValue = value; } }
-            public int owner_id { get { return code8; } set { code8 = value; } }
+            public int owner_id { get { return ownerIdValue; } set { ownerIdValue = value; } }
         }
 
         /// <summary>
