@@ -93,10 +93,10 @@ namespace LTax4.Helper
                 .Join(ctx.PDS3_NEW, c => c.pds_id, d => d.id, (c, d) => new { c, d })
                 .Where(x => x.c.paid == pa_id && x.c.asset_type == 3)
                 .Select(x => x.d);
-            double total_pds3 = 0;
+            double total = 0;
             foreach (var pds in pds3_net)
             {
-                total_pds3 += pds.total_tax.GetValueOrDefault();
+                total += pds.total_tax.GetValueOrDefault();
             }
             var pds4_net = ctx.PA_PDS_LIST
                 .Join(ctx.PDS4_NEW, c => c.pds_id, d => d.id, (c, d) => new { c, d })
@@ -104,9 +104,9 @@ namespace LTax4.Helper
                 .Select(x => x.d);
             foreach (var pds in pds4_net)
             {
-                total_pds3 += pds.total_tax.GetValueOrDefault();
+                total += pds.total_tax.GetValueOrDefault();
             }
-            return total_pds3;
+            return total;
         }
 
 

@@ -23,7 +23,7 @@ namespace LTax4.Controllers.assesment
         /// the owner's records for the year and links any record not yet linked. Land (type 3) runs
         /// fully before building (type 4).
         /// </summary>
-        private void SyncPropertyItems(int paid, int year, int ownerid)
+        private void SyncPropertyItems(int paid, int owner_id, int annual)
         {
             var pds3s = dbContext.PA_PDS_LIST.Where(w => w.paid == paid && w.asset_type == 3).AsNoTracking().ToList();
             foreach (var pds in pds3s)
@@ -42,7 +42,7 @@ namespace LTax4.Controllers.assesment
 
             var helper = new PAHelper();
             // Each returned record's id becomes the pds_id of a new link.
-            var results = helper.updatePDS3_PRICE(ownerid, year);
+            var results = helper.updatePDS3_PRICE(annual, owner_id);
 
             var assignList = new List<PA_PDS_LIST>();
             foreach (var item in results)
@@ -93,7 +93,7 @@ namespace LTax4.Controllers.assesment
             // appraisal's building (type 4) links only.
             var olds4s = dbContext.PA_PDS_LIST.Where(w => w.paid == paid && w.asset_type == 4).ToList();
 
-            var results4 = helper.updatePDS4_PRICE(ownerid, year);
+            var results4 = helper.updatePDS4_PRICE(annual, owner_id);
 
             var assignList4 = new List<PA_PDS_LIST>();
             foreach (var item in results4)

@@ -21,11 +21,11 @@ namespace LTax4.Controllers.assesment
     public partial class PropertyAppraiserController : ControllerBase
     {
 
-        double SumTotalTaxByPaid(int a) {
+        double SumTotalTaxByPaid(int paid) {
             var result = from pa in dbContext.PA_PDS_LIST join pd in dbContext.PDS3_NEW on pa.pds_id equals pd.id select new {pa, pd};
-            // Joins each pds3 item (asset_type 3) of appraisal a to its PDS3_NEW row; an appraisal
-            // with no items sums to 0.
-            var r = result.Where(w => w.pa.paid == a && w.pa.asset_type == 3).Select(w => w.pd);
+            // Joins each pds3 item (asset_type 3) of the appraisal (paid) to its PDS3_NEW row; an
+            // appraisal with no items sums to 0.
+            var r = result.Where(w => w.pa.paid == paid && w.pa.asset_type == 3).Select(w => w.pd);
 
             double sum = 0.0;
             foreach(var o in r){

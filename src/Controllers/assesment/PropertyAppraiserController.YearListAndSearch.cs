@@ -16,11 +16,11 @@ namespace LTax4.Controllers.assesment
 {
     public partial class PropertyAppraiserController : ControllerBase
     {
-        List<PDS4_NEW> ApplyPdsTaxes(int annual, int notification_type)
+        List<PDS4_NEW> ApplyPdsTaxes(int annual, int owner_id)
         {
             var pds4 = dbContext.PDS4_NEW.Where(x => x.flag_pds4 == 0)
             .Where(x => x.annual == annual)
-            .Where(x => x.owner_id == notification_type).ToList();
+            .Where(x => x.owner_id == owner_id).ToList();
 
 
             var cds = dbContext.CondoRoom;

@@ -202,13 +202,13 @@ namespace LTax4.Controllers.assesment {
             return Ok();
         }
    
-        private List<PDS3_NEW> GetUsedPropertyPrices (int annual, int lid) {
+        private List<PDS3_NEW> GetUsedPropertyPrices (int annual, int owner_id) {
             // Collects rows where the given id is either the land owner or the building owner, for
             // one tax year.
             var query = from pp in dbContext.PDS3_NEW
                         where pp.flag == 0
                         where pp.annual == annual
-                        where pp.l_owner_id == lid || pp.b_owner_id == lid // ดึงเจ้าของที่ดิน กับ เจ้าของสิ่งปลูกสร้าง
+                        where pp.l_owner_id == owner_id || pp.b_owner_id == owner_id // ดึงเจ้าของที่ดิน กับ เจ้าของสิ่งปลูกสร้าง
                         select pp;
             var pp1 = query.Select(p => p).ToList();
             return this.reportHelper.calUsedPrice17(pp1);
