@@ -166,10 +166,10 @@ namespace LTax4.Controllers.addHoc
                (c, d) => new { c, d }
                    );
 
-            List<int> q5 = query.Where(m => m.d.line_no == 1).Select(m=>m.d.owner_id).Distinct().Take(100000).ToList();
+            List<int> ownerIds = query.Where(m => m.d.line_no == 1).Select(m=>m.d.owner_id).Distinct().Take(100000).ToList();
 
             int annual = 2563;
-            foreach(int x in q5)
+            foreach(int x in ownerIds)
             {
                 PropertyAssessment pa = new PropertyAssessment();
                 pa.create_at = DateTime.Now;
@@ -185,7 +185,7 @@ namespace LTax4.Controllers.addHoc
                 List<PA_PDS_LIST> pdsTax = new List<PA_PDS_LIST>();
                 PA_PDS_LIST pdss;
 
-                double x1 = 0, x2 = 0, xReduceTax =0;
+                double totalTax = 0, netTax = 0, reduceTax =0;
 
                 foreach (PDS4_NEW y in PDS4_Query)
                 {
@@ -203,8 +203,8 @@ namespace LTax4.Controllers.addHoc
                             pdss.netTax = pdss.totalTax * .1;
                             pdss.reduceTax = pdss.totalTax - pdss.netTax;
                             pdss.reduceTaxCode = 8;
-                            x1 += pdss.totalTax;
-                            x2 += pdss.netTax;
+                            totalTax += pdss.totalTax;
+                            netTax += pdss.netTax;
 
                             y.tax_rate = "0.02% (สำนักงาน)";
                             y.total_tax = pdss.totalTax;
@@ -216,8 +216,8 @@ namespace LTax4.Controllers.addHoc
                             pdss.totalTax = y.total_tax ?? 0;
                             pdss.netTax = pdss.totalTax;
                             pdss.reduceTax = 0;
-                            x1 += pdss.totalTax;
-                            x2 += pdss.netTax;
+                            totalTax += pdss.totalTax;
+                            netTax += pdss.netTax;
                         }
                     }
                     else
@@ -232,23 +232,23 @@ namespace LTax4.Controllers.addHoc
                         pdss.netTax = pdss.totalTax * .1;
                         pdss.reduceTaxCode = 8;
                         pdss.reduceTax = pdss.totalTax - pdss.netTax;
-                        x1 += pdss.totalTax;
-                        x2 += pdss.netTax;
+                        totalTax += pdss.totalTax;
+                        netTax += pdss.netTax;
                         y.total_tax = pdss.totalTax;
                     }
                     y.net_price = y.total_price;
                     this.db.PDS4_NEW.Update(y);
-                    xReduceTax += pdss.reduceTax;
+                    reduceTax += pdss.reduceTax;
                     pdsTax.Add(pdss);
 
                 }
                 db.BulkInsert(pdsTax);
 
                 var q6 = db.PA.AsNoTracking().Where(m => m.pa_id == pa.pa_id).FirstOrDefault();
-                pa.pa_tax = x1;
-                pa.net_tax = x2;
+                pa.pa_tax = totalTax;
+                pa.net_tax = netTax;
                 Console.WriteLine(x + ">>>>>>>>" + pa.pa_tax);
-                pa.reduce_tax = xReduceTax;
+                pa.reduce_tax = reduceTax;
                 q6 = pa;
                 this.db.PA.Update(q6);
                 db.BulkSaveChanges();
@@ -278,31 +278,31 @@ namespace LTax4.Controllers.addHoc
         {
             IQueryable<PDS4_NEW> pdsQuery = db.PDS4_NEW;
             var list = pdsQuery.Where(m => m.flag_pds4 == 0 & m.annual == annual).Where(m => m.owner_id == ownerId).Join(db.CondoRoom, m => m.ref_cdr_id, r => r.cdrid, (m, r) => new { c = m, d = r }).ToList();
-            foreach (var br2 in list)
+            foreach (var row in list)
             {
-                br2.c.total_area = new double?((double)(br2.d.total_area ?? 0.0));
-                br2.c.total_price = new double?((double)(br2.d.total_price ?? 0.0));
-                if ((br2.c.used_type ?? 0) == 2)
+                row.c.total_area = new double?((double)(row.d.total_area ?? 0.0));
+                row.c.total_price = new double?((double)(row.d.total_price ?? 0.0));
+                if ((row.c.used_type ?? 0) == 2)
                 {
-                        int? mainc = br2.d.main_building;
+                        int? mainc = row.d.main_building;
                         if (mainc == 3)
                         {
-                            br2.c.tax_rate = "0.02% (สำนักงาน)";
+                            row.c.tax_rate = "0.02% (สำนักงาน)";
                         }
                         else {
-                        br2.c.tax_rate = "0.03% (ที่พัก)";
-                        br2.c.reduce = br2.c.total_price;
-                        if ((double)br2.c.total_price < 50000000.0)
+                        row.c.tax_rate = "0.03% (ที่พัก)";
+                        row.c.reduce = row.c.total_price;
+                        if ((double)row.c.total_price < 50000000.0)
                         {
-                            br2.c.total_tax = new double?(0.0);
-                            br2.c.tax_rate = "0.02% ลดหย่อน 90% (ที่พัก)";
-                            br2.c.reduce = br2.c.total_price;
+                            row.c.total_tax = new double?(0.0);
+                            row.c.tax_rate = "0.02% ลดหย่อน 90% (ที่พัก)";
+                            row.c.reduce = row.c.total_price;
                         }
                         else
                         {
-                            br2.c.reduce = 50000000.0;
-                            br2.c.total_tax = ((br2.c.total_price != null & br2.c.reduce != null) ? new double?(((double)br2.c.total_price - (double)br2.c.reduce) * 0.0003) : null);
-                            br2.c.tax_rate = "0.03% (ที่พัก)";
+                            row.c.reduce = 50000000.0;
+                            row.c.total_tax = ((row.c.total_price != null & row.c.reduce != null) ? new double?(((double)row.c.total_price - (double)row.c.reduce) * 0.0003) : null);
+                            row.c.tax_rate = "0.03% (ที่พัก)";
                             }
                     }
                 }                

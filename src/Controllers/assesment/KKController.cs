@@ -59,7 +59,7 @@ namespace LTax4.Controllers.assesment
                         .Select(a => new { a.c, a.d }).ToList()
                     )
                     {
-                        var aa = new TaxReportRow
+                        var item = new TaxReportRow
                         {
                             flname = query.d.prefix + " " + query.d.fname + " " + query.d.lname,
                             pop_id = query.d.pop_id,
@@ -67,8 +67,8 @@ namespace LTax4.Controllers.assesment
                         };
                         // Payments are summed in memory after ToList, so a property with no
                         // payment rows gets 0 here rather than a null from a database-side Sum.
-                        aa.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
-                        results.Add(aa);
+                        item.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
+                        results.Add(item);
                     }
                 }
                 else
@@ -85,14 +85,14 @@ namespace LTax4.Controllers.assesment
                         .Select(a => new { a.c, a.d }).ToList()
                     )
                     {
-                        var aa = new TaxReportRow
+                        var item = new TaxReportRow
                         {
                             flname = query.d.prefix + " " + query.d.fname + " " + query.d.lname,
                             pop_id = query.d.pop_id,
                             net_tax = query.c.net_tax
                         };
-                        aa.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
-                        results.Add(aa);
+                        item.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
+                        results.Add(item);
                     }
                 }
 
@@ -143,7 +143,7 @@ namespace LTax4.Controllers.assesment
                     .Select(a => new { a.c, a.d }).ToList()
                 )
                 {
-                    var aa = new TaxReportRow
+                    var item = new TaxReportRow
                     {
                         flname = query.d.prefix + " " + query.d.fname + " " + query.d.lname,
                         pop_id = query.d.pop_id,
@@ -151,14 +151,14 @@ namespace LTax4.Controllers.assesment
                     };
                     // Payments are matched by pa_id, so several assessment rows for one owner are
                     // reported separately, each with its own balance.
-                    aa.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
+                    item.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
                     // Only properties still owing are reported. For example, net_tax 1500 with
                     // payments 1000 gives diff_tax 500, while an exact or over payment leaves the
                     // row out.
-                    if (aa.net_tax > aa.pay_tax)
+                    if (item.net_tax > item.pay_tax)
                     {
-                        aa.diff_tax = aa.net_tax - aa.pay_tax;
-                        results.Add(aa);
+                        item.diff_tax = item.net_tax - item.pay_tax;
+                        results.Add(item);
                     }
                 }
             }
@@ -172,17 +172,17 @@ namespace LTax4.Controllers.assesment
                     .Select(a => new { a.c, a.d }).ToList()
                 )
                 {
-                    var aa = new TaxReportRow
+                    var item = new TaxReportRow
                     {
                         flname = query.d.prefix + " " + query.d.fname + " " + query.d.lname,
                         pop_id = query.d.pop_id,
                         net_tax = query.c.net_tax
                     };
-                    aa.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
-                    if (aa.net_tax > aa.pay_tax)
+                    item.pay_tax = _context.Payment.Where(b => b.ref_pa_id == query.c.pa_id).Select(b => b.tax).ToList().Sum();
+                    if (item.net_tax > item.pay_tax)
                     {
-                        aa.diff_tax = aa.net_tax - aa.pay_tax;
-                        results.Add(aa);
+                        item.diff_tax = item.net_tax - item.pay_tax;
+                        results.Add(item);
                     }
                 }
             }

@@ -193,8 +193,8 @@ namespace LTax4.Controllers.assesment
             var fileName = "payout_" + Guid.NewGuid().ToString();
             report.ExportToPdf(@"wwwroot/pdf/"+fileName+".pdf");
 
-            var fileStread = new FileStream(@"wwwroot/pdf/"+ fileName +".pdf", FileMode.Open);
-            return new FileStreamResult(fileStread, "application/pdf");
+            var fileStream = new FileStream(@"wwwroot/pdf/"+ fileName +".pdf", FileMode.Open);
+            return new FileStreamResult(fileStream, "application/pdf");
         }
 
         [HttpPost("api/Pay/daily/json")]

@@ -36,7 +36,7 @@ namespace LTax4.Controllers.assesment
                 .Where(p => p.d.paid == pa_id && p.d.asset_type == 3 && p.c.annual == pa.annual)
                 .Select(p => new { c = p.c, d = p.d })
             ;
-            List<AppraisalRow> pad = new List<AppraisalRow>();
+            List<AppraisalRow> rows = new List<AppraisalRow>();
             var pa1 = dbContext.PA.FirstOrDefault(p => p.pa_id == pa_id);
             foreach (var p in pds.ToList())
             {
@@ -404,7 +404,7 @@ namespace LTax4.Controllers.assesment
                 // A building row is listed only if it has a full or a ratio price; rows where both
                 // are null are left out.
                 if (pas.asset_price != null || pas.asset_price_ratio != null)
-                    pad.Add(pas);
+                    rows.Add(pas);
             }
             // Unit rows must be unflagged and linked to this assessment as asset_type 4. Unlike
             // building rows, they are not filtered by annual.
@@ -434,10 +434,10 @@ namespace LTax4.Controllers.assesment
                 pas.net_tax = p.d.netTax;
                 pas.cdrid = p.c.ref_cdr_id; //ref ของ cdr
                 // Unit rows are always added, with no price check.
-                pad.Add(pas);
+                rows.Add(pas);
             }
 
-            return Ok(pad);
+            return Ok(rows);
         }
     }
 }

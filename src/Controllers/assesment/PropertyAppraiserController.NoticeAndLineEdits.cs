@@ -135,10 +135,10 @@ namespace LTax4.Controllers.assesment
             var find = dbContext.PA.AsNoTracking().Where(x => x.pa_id == pa.pa_id).FirstOrDefault();
             if (find.pa_date != pa.pa_date)
             {
-                DateTime test;
+                DateTime parsed;
 
-                DateTime.TryParse(pa.pa_date.ToString(), out test);
-                pa.pa_date = test.AddDays(1);
+                DateTime.TryParse(pa.pa_date.ToString(), out parsed);
+                pa.pa_date = parsed.AddDays(1);
             }
             var create_by = find.create_by;
             find = pa;

@@ -28,9 +28,9 @@ namespace LTax4.Controllers.assesment {
             var query = from pp in dbContext.PDS3_NEW
                         where pp.flag == 0
                         select pp;
-            var pp1 = query.Select(p => p).ToList();
-            List<PDS3_NEW> a = new List<PDS3_NEW>();
-            foreach (PDS3_NEW c in pp1) {
+            var rows = query.Select(p => p).ToList();
+            List<PDS3_NEW> updated = new List<PDS3_NEW>();
+            foreach (PDS3_NEW c in rows) {
                     int lid = c.lid;
                     int bid = c.bid;
                     double price_per_wa = 0;
@@ -62,13 +62,13 @@ namespace LTax4.Controllers.assesment {
                         if (c.same_used == 1) {
                             // A shared building takes its value from the row marked b_first for
                             // the same bid; with no such row it takes its own value.
-                            var cc = (query.Where(d => d.bid == c.bid)
+                            var sharedPrice = (query.Where(d => d.bid == c.bid)
                                        .Where(d => d.b_first == 1)
                                        .Where(d => d.flag == 0)
                                        .Select(d => d).FirstOrDefault() ?? c).asset_price;
                             // The shared value is split by mix_ratio as a percentage, e.g.
                             // 1,000,000 × 40 / 100 = 400,000.
-                            c.net_price_by_ratio = (cc * c.mix_ratio) / 100;
+                            c.net_price_by_ratio = (sharedPrice * c.mix_ratio) / 100;
                             if (c.bu_type == 1) {
                                 //ตึก คอนกรีต หรือ ไม้ถาวร
                                 c.depreciation_rate = null;
@@ -194,11 +194,11 @@ namespace LTax4.Controllers.assesment {
                     }
                     c.tax_rate_text = c.tax_rate.ToString();
                     c.flag_pds7 = 0;
-                    a.Add(c);
+                    updated.Add(c);
             } 
             // All rows are written in one bulk update after the loop, so an exception in any row
             // saves nothing.
-            dbContext.BulkUpdate(a);
+            dbContext.BulkUpdate(updated);
             return Ok();
         }
    
@@ -210,8 +210,8 @@ namespace LTax4.Controllers.assesment {
                         where pp.annual == annual
                         where pp.l_owner_id == owner_id || pp.b_owner_id == owner_id // ดึงเจ้าของที่ดิน กับ เจ้าของสิ่งปลูกสร้าง
                         select pp;
-            var pp1 = query.Select(p => p).ToList();
-            return this.reportHelper.calUsedPrice17(pp1);
+            var rows = query.Select(p => p).ToList();
+            return this.reportHelper.calUsedPrice17(rows);
         }
     }
 }
