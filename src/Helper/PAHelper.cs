@@ -24,8 +24,7 @@ namespace LTax4.Helper
         {
             // A building is picked up whether the owner holds the land or the building.
             List<PDS3_NEW> datas = ctx.PDS3_NEW.Where(x => x.flag == 0 && x.annual == annual && (x.l_owner_id == owner_id || x.b_owner_id == owner_id)).Select(x => x).ToList();
-            datas = helper.calUsedPrice17(datas);
-            return datas;
+            return helper.calUsedPrice17(datas);
         }
 
         public List<Models.PDS4_NEW> updatePDS4_PRICE(int annual, int owner_id)

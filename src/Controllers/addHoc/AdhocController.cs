@@ -74,10 +74,8 @@ namespace LTax4.Controllers.addHoc
             db.BulkInsert(pds4PAlist);
 
             PropertyAssessment pa = db.PA.Where(m => m.pa_id == pa_id).FirstOrDefault();
-            PropertyAssessment net_pa = db.PA.AsNoTracking().Where(m => m.pa_id == pa_id).FirstOrDefault();
             pa.pa_tax = paHelper.calNetTax(pa_id);
-            net_pa = pa;
-            db.PA.Update(net_pa);
+            db.PA.Update(pa);
             db.SaveChanges();
 
             return Ok();
@@ -244,13 +242,11 @@ namespace LTax4.Controllers.addHoc
                 }
                 db.BulkInsert(pdsTax);
 
-                var q6 = db.PA.AsNoTracking().Where(m => m.pa_id == pa.pa_id).FirstOrDefault();
                 pa.pa_tax = totalTax;
                 pa.net_tax = netTax;
                 Console.WriteLine(x + ">>>>>>>>" + pa.pa_tax);
                 pa.reduce_tax = reduceTax;
-                q6 = pa;
-                this.db.PA.Update(q6);
+                this.db.PA.Update(pa);
                 db.BulkSaveChanges();
 
 
@@ -276,16 +272,14 @@ namespace LTax4.Controllers.addHoc
         //ฟังชั่นภาษีอาคาร
         private List<PDS4_NEW> updatePDS4Tax(int annual, int ownerId)
         {
-            IQueryable<PDS4_NEW> pdsQuery = db.PDS4_NEW;
-            var list = pdsQuery.Where(m => m.flag_pds4 == 0 & m.annual == annual).Where(m => m.owner_id == ownerId).Join(db.CondoRoom, m => m.ref_cdr_id, r => r.cdrid, (m, r) => new { c = m, d = r }).ToList();
+            var list = db.PDS4_NEW.Where(m => m.flag_pds4 == 0 & m.annual == annual).Where(m => m.owner_id == ownerId).Join(db.CondoRoom, m => m.ref_cdr_id, r => r.cdrid, (m, r) => new { c = m, d = r }).ToList();
             foreach (var row in list)
             {
-                row.c.total_area = new double?((double)(row.d.total_area ?? 0.0));
-                row.c.total_price = new double?((double)(row.d.total_price ?? 0.0));
+                row.c.total_area = row.d.total_area ?? 0.0;
+                row.c.total_price = row.d.total_price ?? 0.0;
                 if ((row.c.used_type ?? 0) == 2)
                 {
-                        int? mainc = row.d.main_building;
-                        if (mainc == 3)
+                        if (row.d.main_building == 3)
                         {
                             row.c.tax_rate = "0.02% (สำนักงาน)";
                         }
@@ -294,14 +288,14 @@ namespace LTax4.Controllers.addHoc
                         row.c.reduce = row.c.total_price;
                         if ((double)row.c.total_price < 50000000.0)
                         {
-                            row.c.total_tax = new double?(0.0);
+                            row.c.total_tax = 0.0;
                             row.c.tax_rate = "0.02% ลดหย่อน 90% (ที่พัก)";
                             row.c.reduce = row.c.total_price;
                         }
                         else
                         {
                             row.c.reduce = 50000000.0;
-                            row.c.total_tax = ((row.c.total_price != null & row.c.reduce != null) ? new double?(((double)row.c.total_price - (double)row.c.reduce) * 0.0003) : null);
+                            row.c.total_tax = (row.c.total_price - row.c.reduce) * 0.0003;
                             row.c.tax_rate = "0.03% (ที่พัก)";
                             }
                     }

@@ -83,11 +83,9 @@ namespace LTax4.Controllers.assesment
         [HttpPut("api/assesement/{id}")]
         public ActionResult<Assessment> editAssesment(int id, [FromBody] Assessment model)
         {
-            var dt = _context.Assessment.AsNoTracking().FirstOrDefault(m => m.as_id == id);
-            dt = model;
             try
             {
-                _context.Assessment.Update(dt);
+                _context.Assessment.Update(model);
                 _context.SaveChanges();
             }
             catch (DbUpdateConcurrencyException)
@@ -149,14 +147,12 @@ namespace LTax4.Controllers.assesment
         [HttpPut("api/assesement/pa/{id}")]
         public ActionResult<Assessment> editPAAssesment(int id, [FromBody] PropertiesAssessment model)
         {
-            var dt = _context.PropertiesAssessment.AsNoTracking().FirstOrDefault(m => m.pa_id == id);
-            dt = model;
             try
             {
-                _context.PropertiesAssessment.Update(dt);
+                _context.PropertiesAssessment.Update(model);
                 _context.BulkSaveChanges();
 
-                List<PropertiesAssessment> dts = _context.PropertiesAssessment.Where(pa=> pa.as_id == dt.as_id).Select(pa => pa).ToList();
+                List<PropertiesAssessment> dts = _context.PropertiesAssessment.Where(pa=> pa.as_id == model.as_id).Select(pa => pa).ToList();
                 double totalPrice, totalTax, reduceTax, netTax;
                 totalPrice = 0;
                 totalTax = 0;
@@ -194,17 +190,15 @@ namespace LTax4.Controllers.assesment
         public ActionResult<Assessment> finishAssesment(int id, [FromBody] Assessment model)
         {
 
-            var target = _context.Assessment.AsNoTracking().FirstOrDefault(m => m.as_id == id);
-            target = model;
-            target.as_status = 2;
+            model.as_status = 2;
             try
             {
-                List<PropertiesAssessment> pas = _context.PropertiesAssessment.Where(a => a.as_id == target.as_id).Where(a => a.as_flag == "Y").ToList();
+                List<PropertiesAssessment> pas = _context.PropertiesAssessment.Where(a => a.as_id == model.as_id).Where(a => a.as_flag == "Y").ToList();
 
                 var dts = _context.PropertiesAssessment.Where(a => a.as_id == model.as_id).Where(a => a.as_flag != "Y").Select(a => a);
                 _context.BulkDelete(dts);
 
-                _context.Assessment.Update(target);
+                _context.Assessment.Update(model);
                 _context.SaveChanges();
 
                 Land lnd;
@@ -216,7 +210,7 @@ namespace LTax4.Controllers.assesment
                         lnd = _context.Land.Find(p.lid);
                         lnd.assesment_status = 1;
                         _context.Land.Update(lnd);
-                        StatusBuilding(p.lid, target.owner_id,1);
+                        StatusBuilding(p.lid, model.owner_id,1);
                         _context.BulkSaveChanges();
                     }
                     if (p.cdrid != 0)

@@ -108,12 +108,9 @@ namespace LTax4.Controllers.assesment
                     pdsS4.Add(item);
                 }
                 dbContext.BulkInsert(pdsS4);
-                var data = dbContext.PA.AsNoTracking()
-                    .FirstOrDefault(x => x.pa_id == pa.pa_id);
                 ///< sum tax to PA
                 pa.pa_tax = SumTotalTaxByPaid(pa.pa_id);
-                data = pa;
-                dbContext.PA.Update(data);
+                dbContext.PA.Update(pa);
                 dbContext.SaveChanges();
                 return Ok(pa);
 

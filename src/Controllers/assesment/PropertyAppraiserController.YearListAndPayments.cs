@@ -50,16 +50,14 @@ namespace LTax4.Controllers.assesment
             List<AppraisalRow> r = new List<AppraisalRow>();
 
 
-            int key = 1;
             foreach (var o in result)
             {
                 AppraisalRow t = new AppraisalRow();
                 t.Name = (o.o.prefix + o.o.fname + " " + o.o.lname);
                 t.PaNo = o.p.pa_no;
                 t.PaId = o.p.pa_id;
-                t.owner_id = (int)o.o.owner_id;
+                t.owner_id = o.o.owner_id;
                 t.index = o.p.pa_id;
-                key++;
                 // The th-TH culture uses the Thai Buddhist calendar, so the year prints 543 ahead
                 // of the Gregorian year: 2019-03-05 becomes "05-03-2562".
                 CultureInfo thTH = new CultureInfo("th-TH");
@@ -72,7 +70,6 @@ namespace LTax4.Controllers.assesment
                 t.tax = Convert.ToDouble(o.p.net_tax);
                 r.Add(t);
             }
-            var json = Newtonsoft.Json.JsonConvert.SerializeObject(r);
             
             return Ok(r);
         }
