@@ -167,18 +167,18 @@ namespace LTax4.Controllers.addHoc
             List<int> ownerIds = query.Where(m => m.d.line_no == 1).Select(m=>m.d.owner_id).Distinct().Take(100000).ToList();
 
             int annual = 2563;
-            foreach(int x in ownerIds)
+            foreach(int ownerId in ownerIds)
             {
                 PropertyAssessment pa = new PropertyAssessment();
                 pa.create_at = DateTime.Now;
                 pa.pa_date = DateTime.Now;
                 pa.create_by = 1;
                 pa.annual = annual;
-                pa.owner_id = x;
+                pa.owner_id = ownerId;
                 this.db.PA.Add(pa);
                 db.BulkSaveChanges();
 
-                List<PDS4_NEW> PDS4_Query = updatePDS4Tax(annual, x);
+                List<PDS4_NEW> PDS4_Query = updatePDS4Tax(annual, ownerId);
 
                 List<PA_PDS_LIST> pdsTax = new List<PA_PDS_LIST>();
                 PA_PDS_LIST pdss;
@@ -244,7 +244,7 @@ namespace LTax4.Controllers.addHoc
 
                 pa.pa_tax = totalTax;
                 pa.net_tax = netTax;
-                Console.WriteLine(x + ">>>>>>>>" + pa.pa_tax);
+                Console.WriteLine(ownerId + ">>>>>>>>" + pa.pa_tax);
                 pa.reduce_tax = reduceTax;
                 this.db.PA.Update(pa);
                 db.BulkSaveChanges();
@@ -259,15 +259,15 @@ namespace LTax4.Controllers.addHoc
 
         private double sumPDS4Tax(int paId)
         {
-            var qq = db.PA_PDS_LIST.Join(db.PDS4_NEW, a => a.pds_id, b => b.id, (a, b) => new { c = a, d = b });
-            qq = qq.Where(m => m.c.paid == paId);
-            IQueryable<PDS4_NEW> qq7 = qq.Select(m => m.d);
-            double d = 0;
-            foreach (PDS4_NEW f in qq7)
+            var links = db.PA_PDS_LIST.Join(db.PDS4_NEW, a => a.pds_id, b => b.id, (a, b) => new { c = a, d = b });
+            links = links.Where(m => m.c.paid == paId);
+            IQueryable<PDS4_NEW> rows = links.Select(m => m.d);
+            double sum = 0;
+            foreach (PDS4_NEW pds in rows)
             {
-                d += f.total_tax ?? 0;
+                sum += pds.total_tax ?? 0;
             }
-            return d;
+            return sum;
         }
         //ฟังชั่นภาษีอาคาร
         private List<PDS4_NEW> updatePDS4Tax(int annual, int ownerId)

@@ -190,10 +190,6 @@ namespace LTax4.Controllers.assesment
             if (pa_list.asset_type != 3)
             {
                 var pds4 = dbContext.PDS4_NEW.Where(x => x.id == line_id).FirstOrDefault();
-                Double reducePercent = 0;
-                Double usageValue = 0;
-                Double.TryParse(result.reduceTaxPercent, out reducePercent);
-                Double.TryParse(result.usageReduce.ToString(), out usageValue);
                 pds4.reduce_tax = result.reduceTax;
                 pds4.reduce = result.usageReduce;
                 pds4.net_price = pds4.total_price - pds4.reduce;
