@@ -108,12 +108,9 @@ namespace LTax4.Controllers.assesment
                     pdsS4.Add(item);
                 }
                 dbContext.BulkInsert(pdsS4);
-                var data = dbContext.PA.AsNoTracking()
-                    .FirstOrDefault(x => x.pa_id == pa.pa_id);
                 ///< sum tax to PA
                 pa.pa_tax = SumTotalTaxByPaid(pa.pa_id);
-                data = pa;
-                dbContext.PA.Update(data);
+                dbContext.PA.Update(pa);
                 dbContext.SaveChanges();
                 return Ok(pa);
 
@@ -135,10 +132,10 @@ namespace LTax4.Controllers.assesment
             var find = dbContext.PA.AsNoTracking().Where(x => x.pa_id == pa.pa_id).FirstOrDefault();
             if (find.pa_date != pa.pa_date)
             {
-                DateTime test;
+                DateTime parsed;
 
-                DateTime.TryParse(pa.pa_date.ToString(), out test);
-                pa.pa_date = test.AddDays(1);
+                DateTime.TryParse(pa.pa_date.ToString(), out parsed);
+                pa.pa_date = parsed.AddDays(1);
             }
             var create_by = find.create_by;
             find = pa;

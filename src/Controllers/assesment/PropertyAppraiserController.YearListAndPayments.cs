@@ -21,11 +21,11 @@ namespace LTax4.Controllers.assesment
     public partial class PropertyAppraiserController : ControllerBase
     {
 
-        double SumTotalTaxByPaid(int a) {
+        double SumTotalTaxByPaid(int paid) {
             var result = from pa in dbContext.PA_PDS_LIST join pd in dbContext.PDS3_NEW on pa.pds_id equals pd.id select new {pa, pd};
-            // Joins each pds3 item (asset_type 3) of appraisal a to its PDS3_NEW row; an appraisal
-            // with no items sums to 0.
-            var r = result.Where(w => w.pa.paid == a && w.pa.asset_type == 3).Select(w => w.pd);
+            // Joins each pds3 item (asset_type 3) of the appraisal (paid) to its PDS3_NEW row; an
+            // appraisal with no items sums to 0.
+            var r = result.Where(w => w.pa.paid == paid && w.pa.asset_type == 3).Select(w => w.pd);
 
             double sum = 0.0;
             foreach(var o in r){
@@ -50,16 +50,14 @@ namespace LTax4.Controllers.assesment
             List<AppraisalRow> r = new List<AppraisalRow>();
 
 
-            int key = 1;
             foreach (var o in result)
             {
                 AppraisalRow t = new AppraisalRow();
                 t.Name = (o.o.prefix + o.o.fname + " " + o.o.lname);
                 t.PaNo = o.p.pa_no;
                 t.PaId = o.p.pa_id;
-                t.owner_id = (int)o.o.owner_id;
+                t.owner_id = o.o.owner_id;
                 t.index = o.p.pa_id;
-                key++;
                 // The th-TH culture uses the Thai Buddhist calendar, so the year prints 543 ahead
                 // of the Gregorian year: 2019-03-05 becomes "05-03-2562".
                 CultureInfo thTH = new CultureInfo("th-TH");
@@ -72,7 +70,6 @@ namespace LTax4.Controllers.assesment
                 t.tax = Convert.ToDouble(o.p.net_tax);
                 r.Add(t);
             }
-            var json = Newtonsoft.Json.JsonConvert.SerializeObject(r);
             
             return Ok(r);
         }

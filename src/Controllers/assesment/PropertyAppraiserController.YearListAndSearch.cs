@@ -16,11 +16,11 @@ namespace LTax4.Controllers.assesment
 {
     public partial class PropertyAppraiserController : ControllerBase
     {
-        List<PDS4_NEW> ApplyPdsTaxes(int annual, int notification_type)
+        List<PDS4_NEW> ApplyPdsTaxes(int annual, int owner_id)
         {
             var pds4 = dbContext.PDS4_NEW.Where(x => x.flag_pds4 == 0)
             .Where(x => x.annual == annual)
-            .Where(x => x.owner_id == notification_type).ToList();
+            .Where(x => x.owner_id == owner_id).ToList();
 
 
             var cds = dbContext.CondoRoom;
@@ -190,10 +190,6 @@ namespace LTax4.Controllers.assesment
             if (pa_list.asset_type != 3)
             {
                 var pds4 = dbContext.PDS4_NEW.Where(x => x.id == line_id).FirstOrDefault();
-                Double reducePercent = 0;
-                Double usageValue = 0;
-                Double.TryParse(result.reduceTaxPercent, out reducePercent);
-                Double.TryParse(result.usageReduce.ToString(), out usageValue);
                 pds4.reduce_tax = result.reduceTax;
                 pds4.reduce = result.usageReduce;
                 pds4.net_price = pds4.total_price - pds4.reduce;
