@@ -224,7 +224,7 @@ namespace LTax4.Controllers
         {
             // The raw SQL below goes through Dapper on a separate MySqlConnection, so it needs the
             // same connection string as the EF context.
-            var connstr = _context.getXXX();
+            var connstr = _context.getConnectionString();
             using (IDbConnection db = new MySqlConnection(connstr))
             {
                 // The inner select maps PDS3_NEW columns to the condominium row layout and fills

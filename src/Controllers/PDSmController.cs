@@ -155,7 +155,7 @@ namespace LTax4.Controllers
         public ActionResult getSentPDS([FromRoute] int annual)
         {
 
-            using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
+            using (MySqlConnection conn = new MySqlConnection(_context.getConnectionString()))
             {
                 List<dynamic> result = conn.Query("SELECT no FROM PDS_M WHERE annual=@annual AND sent_status=1 GROUP BY no", new { annual }).ToList();
 
@@ -167,7 +167,7 @@ namespace LTax4.Controllers
         [HttpGet("api/extra/sentThailandPost/{annual}")]
         public ActionResult getSentToThailandPost([FromRoute] int annual)
         {
-            using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
+            using (MySqlConnection conn = new MySqlConnection(_context.getConnectionString()))
             {
                 List<int> result = conn.Query<int>("SELECT DISTINCT(sent_no) FROM PDS_M WHERE annual=@annual AND sent_status=1 AND sent_way=3 ORDER BY sent_no ASC", new { annual }).ToList();
                 return Ok(result);
@@ -183,7 +183,7 @@ namespace LTax4.Controllers
 
              ReportHelper rh = new ReportHelper();
 
-             using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
+             using (MySqlConnection conn = new MySqlConnection(_context.getConnectionString()))
              {
                  string sqlSt = "SELECT p.owner_id FROM PDS_M p WHERE annual=@annual AND sent_status=1 AND sent_way=3 AND sent_no=@no";
 
@@ -316,7 +316,7 @@ namespace LTax4.Controllers
 
             ReportHelper rh = new ReportHelper();
 
-            using (MySqlConnection conn = new MySqlConnection(_context.getXXX()))
+            using (MySqlConnection conn = new MySqlConnection(_context.getConnectionString()))
             {
                 string sqlSt = "SELECT DISTINCT(p.owner_id) FROM PDS_M p WHERE annual=@annual AND sent_status=1 AND sent_way=3";
 

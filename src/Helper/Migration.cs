@@ -303,7 +303,7 @@ namespace LTax4.Helper
 
             // A separate MySQL connection is used, so these Dapper statements run outside the EF
             // context and its change tracking.
-            using (var ConnectionDB = new MySqlConnection(db.getXXX()))
+            using (var ConnectionDB = new MySqlConnection(db.getConnectionString()))
             {
                 try
                 {

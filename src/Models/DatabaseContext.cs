@@ -27,7 +27,7 @@ namespace LTax4.Models {
             this.ChangeTracker.AutoDetectChangesEnabled = false;
         }
 
-        public string getXXX () {
+        public string getConnectionString () {
             return this.connectionStr;
         }
 
