@@ -40,7 +40,7 @@ namespace LTax4.Models {
         protected override void OnConfiguring (DbContextOptionsBuilder optionsBuilder) {
             // Stays null when the settings file is absent or lacks
             // ConnectionStrings:LTaxConnection, which selects the fallback below.
-            string str = null;
+            string connectionString = null;
 
             // The settings file is looked up under DB in the parent of the application base
             // directory, not beside the binaries.
@@ -49,16 +49,15 @@ namespace LTax4.Models {
             var settingJsonPath = directory.FullName + @"/DB/setting.json";
 
             if (File.Exists (settingJsonPath)) {
-                var optionBuilder = new ConfigurationBuilder ();
-                var config = optionBuilder.SetBasePath (directory.FullName).AddJsonFile ("DB/setting.json").Build ();
-                var connection = config["ConnectionStrings:LTaxConnection"];
-                str = connection;
+                var configBuilder = new ConfigurationBuilder ();
+                var config = configBuilder.SetBasePath (directory.FullName).AddJsonFile ("DB/setting.json").Build ();
+                connectionString = config["ConnectionStrings:LTaxConnection"];
             }
-            if (str == null) {
-                str = @"server=localhost;Port=10500;userid=test;password=YOUR_PASSWORD;database=assesment;Maximum Pool Size=300; Minimum Pool Size=5;CharSet=tis620;AllowUserVariables=True;";
+            if (connectionString == null) {
+                connectionString = @"server=localhost;Port=10500;userid=test;password=YOUR_PASSWORD;database=assesment;Maximum Pool Size=300; Minimum Pool Size=5;CharSet=tis620;AllowUserVariables=True;";
             }
             LicenseManager.AddLicense ("YOUR_LICENSE_NAME", "YOUR_LICENSE_KEY");
-            this.connectionStr = str;
+            this.connectionStr = connectionString;
             // The connection string is kept in connectionStr as well, so it stays readable after
             // configuration.
             optionsBuilder.UseMySQL (this.connectionStr);
@@ -69,23 +68,22 @@ namespace LTax4.Models {
         protected override void OnModelCreating (ModelBuilder modelBuilder) {
             // Stays null unless the settings file exists and defines ENV, and only a null value
             // turns on the conversions below.
-            string str = null;
+            string env = null;
 
             var directory = Directory.GetParent (AppDomain.CurrentDomain.BaseDirectory);
             directory = Directory.GetParent (directory.FullName);
             // EF Core builds the model once per context type and caches it, so this check and the
             // ENV value are read only on the first context use in the process.
             if (File.Exists (directory.FullName + @"/DB/setting.json")) {
-                var optionBuilder = new ConfigurationBuilder ();
-                var config = optionBuilder.SetBasePath (directory.FullName).AddJsonFile ("DB/setting.json").Build ();
-                var connection = config["ENV"];
-                str = connection;
+                var configBuilder = new ConfigurationBuilder ();
+                var config = configBuilder.SetBasePath (directory.FullName).AddJsonFile ("DB/setting.json").Build ();
+                env = config["ENV"];
             }
 
             // Without ENV, Land.parcel_code and Land.dn are stored encrypted and decrypted on
             // load. Rows written under one setting read back wrong under the other, and queries
             // compare against the stored encrypted text.
-            if (str == null) {
+            if (env == null) {
                 // Property access mode makes the conversion run through the property accessors
                 // rather than the backing field.
                 modelBuilder.Entity<Land> ()
