@@ -12,13 +12,13 @@ namespace LTax4.Helper
 {
     public class General
     {
-        DatabaseContext ccc;
+        DatabaseContext db;
         /// <summary>
         /// Each General instance opens its own DatabaseContext, and all its queries use it.
         /// </summary>
         public General() 
         {
-            ccc = new DatabaseContext();
+            db = new DatabaseContext();
         } 
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace LTax4.Helper
         public int getCurrentYear()
         {
             int annual = 0;
-            var query = from a in ccc.Annual
+            var query = from a in db.Annual
                         where a.current == 1
                         select new
                         {
@@ -226,7 +226,7 @@ namespace LTax4.Helper
         public string getCurrentTambon()
         {
             string current_tambon = string.Empty;
-            var query = from a in ccc.Municipal
+            var query = from a in db.Municipal
                         select new
                         {
                             tambon_id = a.tambon_id
@@ -245,7 +245,7 @@ namespace LTax4.Helper
         /// </summary>
         public string getTambonCode(string amphoe_code, string tambon_name)
         {
-            var query = from a in ccc.Districts
+            var query = from a in db.Districts
                         where a.amphoe_code.Equals(amphoe_code) && a.district.Contains(tambon_name)
                         select new
                         {
@@ -262,7 +262,7 @@ namespace LTax4.Helper
 
         public string getProvinceCode(string province_name)
         {
-            var query = from a in ccc.Districts
+            var query = from a in db.Districts
                         where a.province.Contains(province_name)
                         select new
                         {
@@ -279,7 +279,7 @@ namespace LTax4.Helper
 
         public string getAmphoeCode(string province_id, string amphoe_name)
         {
-            var query = from a in ccc.Districts
+            var query = from a in db.Districts
                         where a.province_code.Equals(province_id) 
                         && a.amphoe.Contains(amphoe_name)
                         select new
@@ -301,7 +301,7 @@ namespace LTax4.Helper
         /// </summary>
         public Owner getOwnerByPersonID(string person_id)
         {
-            var query = from a in ccc.Owner
+            var query = from a in db.Owner
                         where a.pop_id.Equals(person_id)
                         select a;
             Owner own = new Owner();
@@ -319,7 +319,7 @@ namespace LTax4.Helper
         /// </summary>
         public Owner getOwnerByName(string title,string fname, string lname)
         {
-            var query = from a in ccc.Owner
+            var query = from a in db.Owner
                         where a.prefix.Equals(title) 
                         && a.fname.Equals(fname)
                         && a.lname.Equals(lname)
@@ -339,12 +339,12 @@ namespace LTax4.Helper
         /// </summary>
         public OwnerDetail getOwnerDetail(int owner_id)
         {
-            var owner = ccc.Owner.AsNoTracking().FirstOrDefault(o => o.owner_id == owner_id);
+            var owner = db.Owner.AsNoTracking().FirstOrDefault(o => o.owner_id == owner_id);
             if (owner == null)
             {
                 return null;
             }
-            var view = ccc.OwnerDetailsView.AsNoTracking().FirstOrDefault(o => o.owner_id == owner_id) ?? new OwnerDetailsView();
+            var view = db.OwnerDetailsView.AsNoTracking().FirstOrDefault(o => o.owner_id == owner_id) ?? new OwnerDetailsView();
             string long_address = owner.address;
             if (!string.IsNullOrEmpty(owner.moo)) long_address += " หมู่ที่ " + owner.moo;
             if (!string.IsNullOrEmpty(owner.soi)) long_address += " ซอย" + owner.soi;
@@ -379,7 +379,7 @@ namespace LTax4.Helper
         /// </summary>
         public List<LandOwnerModel> getLandOwner(int lid)
         {
-            var query = ccc.LandOwner.Where(o => o.lid == lid).OrderBy(o => o.line_no).AsNoTracking().ToList();
+            var query = db.LandOwner.Where(o => o.lid == lid).OrderBy(o => o.line_no).AsNoTracking().ToList();
             List<LandOwnerModel> r_list = new List<LandOwnerModel>();
             foreach (var q in query)
             {
@@ -394,7 +394,7 @@ namespace LTax4.Helper
         /// </summary>
         public List<Sys_province> getProvince()
         {
-            var query = (from a in ccc.Districts
+            var query = (from a in db.Districts
                          group a by a.province_code
                          into g
                          select new
@@ -419,7 +419,7 @@ namespace LTax4.Helper
         /// </summary>
         public List<Sys_amphoe> getAmphoe()
         {
-            var query = (from a in ccc.Districts
+            var query = (from a in db.Districts
                          group a by a.amphoe_code
                          into g
                          select new
@@ -443,7 +443,7 @@ namespace LTax4.Helper
 
         public List<Sys_amphoe> getAmphoeByProviceID(string province_id)
         {
-            var query = (from a in ccc.Districts
+            var query = (from a in db.Districts
                         where a.province_code == province_id
                         group a by a.amphoe_code into g
                          select new
@@ -472,7 +472,7 @@ namespace LTax4.Helper
         /// </summary>
         public List<Sys_tambon> getTambon()
         {
-            var query = (from a in ccc.Districts
+            var query = (from a in db.Districts
                          group a by a.district_code
                          into g
                          select new
@@ -499,7 +499,7 @@ namespace LTax4.Helper
 
         public List<Sys_tambon> getTambonByID(string amphoe_id)
         {
-            var query = (from a in ccc.Districts
+            var query = (from a in db.Districts
                          where a.amphoe_code == amphoe_id
                          group a by a.district_code into g
                          select new
@@ -527,14 +527,14 @@ namespace LTax4.Helper
         public List<BuildingType> getBType()
         {
             int annual = getCurrentYear();
-            var query = from a in ccc.BuildingType
+            var query = from a in db.BuildingType
                         select a;
             return query.AsNoTracking().ToList();
         }
 
         public List<Title_code> getTitle()
         {
-            var query = from a in ccc.Title_code
+            var query = from a in db.Title_code
                         select a;
             return query.AsNoTracking().ToList();
         }
@@ -546,7 +546,7 @@ namespace LTax4.Helper
         /// </summary>
         public DefConfig getDefaultConfig()
         {
-            var query = ccc.Annual.ToList();
+            var query = db.Annual.ToList();
             List<int> annual = new List<int>();
             foreach (var q in query)
             {
@@ -557,7 +557,7 @@ namespace LTax4.Helper
             General gen = new General();
             defc.current_annual = gen.getCurrentYear();
             defc.extent = string.Empty;
-            var query2 = ccc.Municipal.FirstOrDefault();
+            var query2 = db.Municipal.FirstOrDefault();
             defc.province = query2.province_id;
             defc.amphoe = query2.amphoe_id;
             defc.tambon = query2.tambon_id;
@@ -571,14 +571,14 @@ namespace LTax4.Helper
 
         public void getAllLand(int annual)
         {
-            var query = from a in ccc.Land
+            var query = from a in db.Land
                         where a.annual == ((int?)annual)
                         select a;
         }
 
         public List<LandusedModel> getLandUsed(int lid)
         {
-            var query = from a in ccc.Landused
+            var query = from a in db.Landused
                         where a.lid == lid
                         select a;
 
@@ -698,7 +698,7 @@ namespace LTax4.Helper
         /// </summary>
         public List<BuildingList> getBuildingList(int lid)
         {
-            return getBuildingList(ccc.Building.Where(b => b.ref_lid == lid));
+            return getBuildingList(db.Building.Where(b => b.ref_lid == lid));
         }
 
         /// <summary>
@@ -706,13 +706,13 @@ namespace LTax4.Helper
         /// </summary>
         public List<BuildingList> getBuildingListByLuid(int luid)
         {
-            return getBuildingList(ccc.Building.Where(b => b.ref_luid == luid));
+            return getBuildingList(db.Building.Where(b => b.ref_luid == luid));
         }
 
         private List<BuildingList> getBuildingList(IQueryable<Building> buildings)
         {
             var query = from b in buildings.AsNoTracking()
-                        join t in ccc.BuildingType on b.b_type equals (int?)t.aid into bt
+                        join t in db.BuildingType on b.b_type equals (int?)t.aid into bt
                         from t in bt.DefaultIfEmpty()
                         select new { b, bt_desc = t.bt_desc };
             List<BuildingList> r_list = new List<BuildingList>();
@@ -732,7 +732,7 @@ namespace LTax4.Helper
         {
             if(parcel_code != string.Empty)
             {
-                var query = from a in ccc.Signboards
+                var query = from a in db.Signboards
                             where a.annual == ((int?)annual)
                             && a.parcel_code.Equals(parcel_code)
                             select a;
@@ -772,7 +772,7 @@ namespace LTax4.Helper
 
         public string getMunicipal()
         {
-            var query = ccc.Municipal.FirstOrDefault();
+            var query = db.Municipal.FirstOrDefault();
             return query.m_name;
         }
         /// <summary>
@@ -781,8 +781,8 @@ namespace LTax4.Helper
         /// </summary>
         public string getMunicipalLong()
         {
-            var query = (from m in ccc.Municipal
-                                    join a in ccc.Districts on m.tambon_id equals a.district_code 
+            var query = (from m in db.Municipal
+                                    join a in db.Districts on m.tambon_id equals a.district_code 
                                     select new
                                     {
                                         m_name = m.m_name,
@@ -809,11 +809,11 @@ namespace LTax4.Helper
         public ListNumAsset getNumProperty(int owner_id, int annual)
         {
             ListNumAsset num = new ListNumAsset();
-            num.land = (from lo in ccc.LandOwner join l in ccc.Land on lo.lid equals l.lid
+            num.land = (from lo in db.LandOwner join l in db.Land on lo.lid equals l.lid
                         where lo.owner_id == owner_id && l.annual == annual select l.lid).Distinct().Count();
-            num.building = ccc.Building.Count(b => b.oid == owner_id && b.annual == annual);
-            num.signboard = ccc.Signboards.Count(b => b.owner_id == owner_id && b.annual == annual);
-            num.condo = (from co in ccc.CondoOwner join r in ccc.CondoRoom on co.cdr_id equals r.cdrid
+            num.building = db.Building.Count(b => b.oid == owner_id && b.annual == annual);
+            num.signboard = db.Signboards.Count(b => b.owner_id == owner_id && b.annual == annual);
+            num.condo = (from co in db.CondoOwner join r in db.CondoRoom on co.cdr_id equals r.cdrid
                          where co.owner_id == owner_id && r.annual == annual select r.cdrid).Distinct().Count();
             return num;
         }
