@@ -58,7 +58,7 @@ namespace LTax4.Controllers
                         _file.CopyTo(stream);
                     }
 
-                    DataTable _data = Helper.General.GetDataTabletFromCSVFile(_pathToSave + @"/" + _fileName);
+                    DataTable _data = Helper.General.GetDataTableFromCSVFile(_pathToSave + @"/" + _fileName);
                     List<DolParcel> _values = new List<DolParcel>();
 
                     // The header line is already the column names, so row 0 is the first parcel.

@@ -56,7 +56,7 @@ namespace LTax4.Controllers
                     {
                         file.CopyTo(stream);
                     }
-                    DataTable dt = LTax4.Helper.General.GetDataTabletFromCSVFile(FullPath);
+                    DataTable dt = LTax4.Helper.General.GetDataTableFromCSVFile(FullPath);
                     DolParcel dolParcel;
                     DolNS3 dolNS3;
                     DolNS3A dolNS3A;
@@ -360,7 +360,7 @@ namespace LTax4.Controllers
                     {
                         file.CopyTo(stream);
                     }
-                    DataTable dt = LTax4.Helper.General.GetDataTabletFromCSVFile(FullPath);
+                    DataTable dt = LTax4.Helper.General.GetDataTableFromCSVFile(FullPath);
                     DolCondo dolCondo;
                     //start loop steps
                     List<DolCondo> dolCondos = new List<DolCondo>();

@@ -232,7 +232,7 @@ namespace LTax4.Controllers
         [HttpGet("api/amphoes/{province_id}")]
         public ActionResult<IEnumerable<Sys_amphoe>> getAmhpoe(string province_id)
         {
-            return _gen.getAmphoeByProviceID(province_id);
+            return _gen.getAmphoeByProvinceID(province_id);
         }
 
         [HttpGet("api/tambons/{amphoe_id}")]

@@ -27,7 +27,7 @@ namespace LTax4.Helper
         /// at their end (a line break at the end of the file makes no row), and fields on every
         /// comma, with no quote handling.
         /// </summary>
-        public static DataTable GetDataTabletFromCSVFile(string csv_file_path)
+        public static DataTable GetDataTableFromCSVFile(string csv_file_path)
         {
             DataTable csvData = new DataTable();
             csvData.Clear();
@@ -441,7 +441,7 @@ namespace LTax4.Helper
             return r_list;
         }
 
-        public List<Sys_amphoe> getAmphoeByProviceID(string province_id)
+        public List<Sys_amphoe> getAmphoeByProvinceID(string province_id)
         {
             var query = (from a in db.Districts
                         where a.province_code == province_id
