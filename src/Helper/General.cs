@@ -64,7 +64,7 @@ namespace LTax4.Helper
     	/// to -1, which genCodePt4 treats as "skip this character". The table is rebuilt on every
     	/// call.
     	/// </summary>
-    	public static int convertChar(string x)
+    	public static int convertChar(string character)
         {
 	        Dictionary<string, int> convert = new Dictionary<string, int>();
 	        convert["1"] = 1;
@@ -116,7 +116,7 @@ namespace LTax4.Helper
             // KeyNotFoundException from the lookup is what turns an unknown character into -1.
             try
             {
-                return convert[x];
+                return convert[character];
             }catch(Exception)
             {
                 return (-1);
@@ -143,12 +143,12 @@ namespace LTax4.Helper
                 {
                     foreach (var ch in firstname)
                     {
-                        var x = convertChar(ch.ToString());
-                        if (x != -1)
+                        var digit = convertChar(ch.ToString());
+                        if (digit != -1)
                         {
                             if (count > 0)
                             {
-                                t_firstname += x.ToString();
+                                t_firstname += digit.ToString();
                                 count++;
                             }
                             else
@@ -172,10 +172,10 @@ namespace LTax4.Helper
                     {
                         foreach (var ch in lastname)
                         {
-                            int x = convertChar(ch.ToString());
-                            if (x != -1)
+                            int digit = convertChar(ch.ToString());
+                            if (digit != -1)
                             {
-                                t_lastname += x.ToString();
+                                t_lastname += digit.ToString();
                                 count++;
                             }
                             if (count == 4) break;
@@ -540,7 +540,7 @@ namespace LTax4.Helper
         }
 
         /// <summary>
-        /// Needs at least one Municipal row; with none, the first use of query2 throws
+        /// Needs at least one Municipal row; with none, the first use of municipal throws
         /// NullReferenceException. The location and name come from the first Municipal row. It also
         /// throws when GetLocalIPAddress finds no IPv4 address.
         /// </summary>
@@ -557,14 +557,14 @@ namespace LTax4.Helper
             General gen = new General();
             defc.current_annual = gen.getCurrentYear();
             defc.extent = string.Empty;
-            var query2 = db.Municipal.FirstOrDefault();
-            defc.province = query2.province_id;
-            defc.amphoe = query2.amphoe_id;
-            defc.tambon = query2.tambon_id;
+            var municipal = db.Municipal.FirstOrDefault();
+            defc.province = municipal.province_id;
+            defc.amphoe = municipal.amphoe_id;
+            defc.tambon = municipal.tambon_id;
             defc.extent = "ทั่วทั้งเขตท้องที่";
             defc.annual = annual;
-            defc.org_name = query2.m_name;
-            defc.zipcode = query2.m_zipcode;
+            defc.org_name = municipal.m_name;
+            defc.zipcode = municipal.m_zipcode;
             defc.server_ip = GetLocalIPAddress();
             return defc;
         }
@@ -822,7 +822,7 @@ namespace LTax4.Helper
 	/// </summary>
 	public class ListNumAsset
         {
-            private int cl, cb, cs, clc, cc;
+            private int _land, _building, _signboard, _license, _condo;
             public ListNumAsset()
             {
 
@@ -832,55 +832,55 @@ namespace LTax4.Helper
             {
                 get
                 {
-                    return cl;
+                    return _land;
                 }
                 set
                 {
-                    cl = value;
+                    _land = value;
                 }
             }
             public int building
             {
                 get
                 {
-                    return cb;
+                    return _building;
                 }
                 set
                 {
-                    cb = value;
+                    _building = value;
                 }
             }
             public int signboard
             {
                 get
                 {
-                    return cs;
+                    return _signboard;
                 }
                 set
                 {
-                    cs = value;
+                    _signboard = value;
                 }
             }
             public int license
             {
                 get
                 {
-                    return clc;
+                    return _license;
                 }
                 set
                 {
-                    clc = value;
+                    _license = value;
                 }
             }
             public int condo
             {
                 get
                 {
-                    return cc;
+                    return _condo;
                 }
                 set
                 {
-                    cc = value;
+                    _condo = value;
                 }
             }
         }
