@@ -22,7 +22,7 @@ namespace LTax4.services
             this.appSettings = appSettings.Value;
         }
 
-        bool checkCurUser(string u, string p)
+        bool checkCredentials(string username, string password)
         {
             using (var db = new DatabaseContext())
             {
@@ -30,8 +30,8 @@ namespace LTax4.services
                 {
                     this.user_info = db.user_table.
                             Where(x => 
-                                x.username == u &&
-                                x.pass_word == p && 
+                                x.username == username &&
+                                x.pass_word == password && 
                                 x.u_status==0
                              ).FirstOrDefault();
 
@@ -78,7 +78,7 @@ namespace LTax4.services
         public User_table Authenticate(string username, string password)
         {
             User_table try_get_userInfo = new User_table();
-            if (checkCurUser(username, password))
+            if (checkCredentials(username, password))
             {
 
                 try_get_userInfo = this.user_info;
