@@ -26,7 +26,7 @@ namespace LTax4.Controllers
 
         // GET: api/Users ================================================================================================
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         [Route("api/users")]
         public IEnumerable<User_table> Getuser_table()
         {
@@ -86,7 +86,7 @@ namespace LTax4.Controllers
 
         // PUT: api/Users/5 ================================================================================================
         [HttpPut("api/users/{id}")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public IActionResult PutUser_table([FromRoute] int id, [FromBody] User_table user_table)
         {
             if (!ModelState.IsValid)
@@ -160,7 +160,7 @@ namespace LTax4.Controllers
         // POST: api/Users ================================================================================================
         [HttpPost]
         [Route("api/users")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public async Task<IActionResult> PostUser_table([FromBody] User_table user_table)
         {
             
@@ -182,7 +182,7 @@ namespace LTax4.Controllers
         // DELETE: api/Users/5 ================================================================================================
         [HttpDelete]
         [Route("api/users/{id}")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public async Task<IActionResult> DeleteUser_table([FromRoute] int id)
         {
             if (!ModelState.IsValid)

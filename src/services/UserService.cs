@@ -58,7 +58,7 @@ namespace LTax4.services
                     })
                         ,
                         Expires = DateTime.UtcNow.AddHours(24),
-                        SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key), "HS256")
+                        SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key), SecurityAlgorithms.HmacSha256)
                     };
                     var token = tokenHandler.CreateToken(tokenDescriptor);
                     this.user_info.token = tokenHandler.WriteToken(token);
