@@ -43,7 +43,7 @@ namespace LTax4
                 options.MinimumSameSitePolicy = SameSiteMode.None;
             });
 
-            services.AddEntityFrameworkMySQL().AddDbContext<DatabaseContext>((Action<DbContextOptionsBuilder>)null, ServiceLifetime.Scoped);
+            services.AddEntityFrameworkMySQL().AddDbContext<DatabaseContext>(ServiceLifetime.Scoped);
             services.AddProxy();
             services.AddAutoMapper(typeof(Startup));
 
@@ -161,8 +161,7 @@ namespace LTax4
                 apiApp.RunProxy(async context =>
                 {
                     var forwardContext = context.ForwardTo(endpoint);
-                    var response= await forwardContext .Send();
-                        return response;
+                    return await forwardContext.Send();
                 });
             });
            app.UseDefaultFiles();

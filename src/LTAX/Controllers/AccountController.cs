@@ -142,8 +142,7 @@ namespace LTAX.Controllers
 
                 var tokenHandler = new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler();
                 DefConfig config;
-                var key = appSettings.Secret;
-                var tokenKey = Encoding.ASCII.GetBytes(key);
+                var tokenKey = Encoding.ASCII.GetBytes(appSettings.Secret);
                 var tokenDescriptor = new SecurityTokenDescriptor
                 {
                     Subject = new ClaimsIdentity(new Claim[]{
