@@ -90,17 +90,17 @@ namespace LTax4.services
             return try_get_userInfo;
         }
 
-        public User_table getUserById(string name)
+        public User_table getUserById(string userId)
         {
             User_table userInfo = null;
-            if (name == null || name == string.Empty)
+            if (userId == null || userId == string.Empty)
             {
                 return userInfo;
             }
 
             using (var db = new DatabaseContext())
             {
-                string decrypt_uid = TextEncrypt.Decrypt(name);
+                string decrypt_uid = TextEncrypt.Decrypt(userId);
 
                 if (decrypt_uid == string.Empty)
                     return userInfo;
