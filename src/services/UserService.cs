@@ -22,7 +22,7 @@ namespace LTax4.services
             this.appSettings = appSettings.Value;
         }
 
-        bool checkCurUser(string u, string p)
+        bool checkCredentials(string username, string password)
         {
             using (var db = new DatabaseContext())
             {
@@ -30,8 +30,8 @@ namespace LTax4.services
                 {
                     this.user_info = db.user_table.
                             Where(x => 
-                                x.username == u &&
-                                x.pass_word == p && 
+                                x.username == username &&
+                                x.pass_word == password && 
                                 x.u_status==0
                              ).FirstOrDefault();
 
@@ -58,7 +58,7 @@ namespace LTax4.services
                     })
                         ,
                         Expires = DateTime.UtcNow.AddHours(24),
-                        SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key), "HS256")
+                        SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key), SecurityAlgorithms.HmacSha256)
                     };
                     var token = tokenHandler.CreateToken(tokenDescriptor);
                     this.user_info.token = tokenHandler.WriteToken(token);
@@ -78,7 +78,7 @@ namespace LTax4.services
         public User_table Authenticate(string username, string password)
         {
             User_table try_get_userInfo = new User_table();
-            if (checkCurUser(username, password))
+            if (checkCredentials(username, password))
             {
 
                 try_get_userInfo = this.user_info;
@@ -90,17 +90,17 @@ namespace LTax4.services
             return try_get_userInfo;
         }
 
-        public User_table getUserById(string name)
+        public User_table getUserById(string userId)
         {
             User_table userInfo = null;
-            if (name == null || name == string.Empty)
+            if (userId == null || userId == string.Empty)
             {
                 return userInfo;
             }
 
             using (var db = new DatabaseContext())
             {
-                string decrypt_uid = TextEncrypt.Decrypt(name);
+                string decrypt_uid = TextEncrypt.Decrypt(userId);
 
                 if (decrypt_uid == string.Empty)
                     return userInfo;
