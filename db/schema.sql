@@ -1044,7 +1044,7 @@ LEFT JOIN `building` b ON b.ref_luid = lu.luid
 LEFT JOIN `bu` u ON u.bid = b.bid
 LEFT JOIN `municipal` m ON m.mid = 1;
 
--- Issue 7: the land migration copies each land id and its year here.
+-- The land migration copies each land id and its year here.
 CREATE TABLE `land_tax_land` (
     `id` int NOT NULL AUTO_INCREMENT,
     `land_id` int NULL,
@@ -1052,7 +1052,7 @@ CREATE TABLE `land_tax_land` (
     PRIMARY KEY (`id`)
 );
 
--- Issue 7: the signboard migration's images.
+-- The signboard migration's images.
 CREATE TABLE `signboard_image` (
     `id` int NOT NULL AUTO_INCREMENT,
     `signboard_id` int NULL,
@@ -1061,7 +1061,7 @@ CREATE TABLE `signboard_image` (
     PRIMARY KEY (`id`)
 );
 
--- Issue 8: what the condos-in-tax check (LandReportController, raw SQL) reads: the roll rows
+-- What the condos-in-tax check (LandReportController, raw SQL) reads: the roll rows
 -- with the location of their parcel and their land owner, the parcel's owners with its code
 -- (both as the land table stores it), and the rate items.
 CREATE VIEW `pds3_new` AS
@@ -1090,7 +1090,7 @@ CREATE TABLE `item_configs` (
     PRIMARY KEY (`id`)
 );
 
--- Issue 6: the GIS client's land information (LTaxGISController).
+-- The GIS client's land information (LTaxGISController).
 
 -- One row a land and one of its owners.
 CREATE VIEW `owner_property` AS
