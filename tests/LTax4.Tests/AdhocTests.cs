@@ -62,11 +62,11 @@ namespace LTax4.Tests
             int pa, pds, home;
             using (var db = new DatabaseContext())
             {
-                int room = Room(db, 8802, 3, 2000000, 120).pds;
+                int roomNotice = Room(db, 8802, 3, 2000000, 120).pds;
                 home = Room(db, 8802, 2, 60000000, 0).pds;
                 // A land row of the owner with the room row's id, as on a new database.
                 pds = Math.Max(db.PDS3_NEW.Max(p => p.id), db.PDS4_NEW.Max(p => p.id)) + 1;
-                db.Database.ExecuteSqlRaw("UPDATE pds4 SET id = {0} WHERE id = {1}", pds, room);
+                db.Database.ExecuteSqlRaw("UPDATE pds4 SET id = {0} WHERE id = {1}", pds, roomNotice);
                 db.PDS3_NEW.Add(new PDS3_NEW { id = pds, annual = 2563, l_owner_id = 8802, b_owner_id = 8802, total_tax = 600 });
                 var assessment = new PropertyAssessment { annual = 2563, owner_id = 8802 };
                 db.PA.Add(assessment);

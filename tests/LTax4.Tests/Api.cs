@@ -21,12 +21,12 @@ namespace LTax4.Tests
 {
     /// <summary>
     /// The real Program and Startup, over the MariaDB that db/start.sh starts, with the upstream
-    /// stand-in server on 127.0.0.1:8022 serving the folder <see cref="Upstream"/>; plain-http
+    /// stand-in server on 127.0.0.1:8022 serving the folder <see cref="UpstreamFolder"/>; plain-http
     /// hosts reach it through http_proxy, as at the start.
     /// </summary>
     public class LTaxApp : WebApplicationFactory<Program>
     {
-        public readonly string Upstream = Directory.CreateTempSubdirectory("ltax4-upstream-").FullName;
+        public readonly string UpstreamFolder = Directory.CreateTempSubdirectory("ltax4-upstream-").FullName;
         private readonly WebApplication upstream;
 
         public LTaxApp()
@@ -35,7 +35,7 @@ namespace LTax4.Tests
             Directory.SetCurrentDirectory(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../src")));
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:8022");
             Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
-            upstream = global::Upstream.Program.Build(Upstream, "http://127.0.0.1:8022");
+            upstream = Upstream.Program.Build(UpstreamFolder, "http://127.0.0.1:8022");
             upstream.StartAsync().Wait();
         }
 
@@ -50,7 +50,7 @@ namespace LTax4.Tests
         /// <summary>Puts a file where the upstream stand-in serves it.</summary>
         public void Serve(string path, string content)
         {
-            var file = Path.Combine(Upstream, path.TrimStart('/'));
+            var file = Path.Combine(UpstreamFolder, path.TrimStart('/'));
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, content);
         }

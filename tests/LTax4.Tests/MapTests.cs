@@ -23,7 +23,7 @@ namespace LTax4.Tests
             Assert.Equal("{\"parcel\":\"04D04001\"}", await byCode.Content.ReadAsStringAsync());
             Assert.Equal("04D04001", (string)(await (await client.PostAsync("/api/map/search/loc", Api.Body(new { lat = "6.4", lng = "101.8" }))).Json())["parcel"]);
 
-            File.Delete(Path.Combine(app.Upstream, "json/map_v3/map_json_v3.php"));
+            File.Delete(Path.Combine(app.UpstreamFolder, "json/map_v3/map_json_v3.php"));
             Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsync("/api/map/json", Api.Body(new { pc = "04D04001" }))).StatusCode);
         }
 

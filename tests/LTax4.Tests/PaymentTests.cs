@@ -16,7 +16,7 @@ namespace LTax4.Tests
         private readonly LTaxApp app;
         public PaymentTests(LTaxApp app) { this.app = app; }
 
-        private static int Run(JToken pay) => int.Parse(((string)pay["rec_no"]).Split('-')[1]);
+        private static int RunningNumber(JToken pay) => int.Parse(((string)pay["rec_no"]).Split('-')[1]);
 
         [Fact]
         public async Task NoticeIsPaidListedCancelledAndItsReceiptSaysTheAmountInWords()
@@ -39,7 +39,7 @@ namespace LTax4.Tests
             var first = await Pay(1200.25, 1201.51);
             var second = await Pay(21, 21);
             Assert.StartsWith("ชก", (string)first["rec_no"]);
-            Assert.Equal((Run(first) + 1, "สมชาย เก็บเงิน", 0), (Run(second), (string)first["staff_name"], (int)first["flag"]));
+            Assert.Equal((RunningNumber(first) + 1, "สมชาย เก็บเงิน", 0), (RunningNumber(second), (string)first["staff_name"], (int)first["flag"]));
             int id = (int)first["pay_id"], other = (int)second["pay_id"];
 
             Assert.Equal(2, (await (await client.GetAsync($"api/Pay/list/{pa_id}")).Json()).Count());
@@ -70,7 +70,7 @@ namespace LTax4.Tests
             }
             // Payments saved at once each get a receipt number of their own.
             var together = await Task.WhenAll(Enumerable.Range(0, 4).Select(_ => Pay(1, 1)));
-            Assert.Equal(4, together.Select(Run).Distinct().Count());
+            Assert.Equal(4, together.Select(RunningNumber).Distinct().Count());
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace LTax4.Tests
             Assert.Equal("from upstream", await response.Content.ReadAsStringAsync());
             var posted = await app.CreateClient().PostAsync("/api/not/posted", Api.Body(new { a = 1 }));
             Assert.Equal(HttpStatusCode.Created, posted.StatusCode);
-            Assert.Equal("{\"a\":1}", File.ReadAllText(Path.Combine(app.Upstream, "api/not/posted")));
+            Assert.Equal("{\"a\":1}", File.ReadAllText(Path.Combine(app.UpstreamFolder, "api/not/posted")));
         }
 
         [Fact]

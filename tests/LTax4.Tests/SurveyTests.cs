@@ -41,14 +41,14 @@ namespace LTax4.Tests
 
         private static MultipartFormDataContent Sheet(params object[][] rows)
         {
-            using (var pck = new ExcelPackage())
+            using (var package = new ExcelPackage())
             {
-                var ws = pck.Workbook.Worksheets.Add("s");
-                ws.Cells[1, 1].Value = "dn";
+                var sheet = package.Workbook.Worksheets.Add("s");
+                sheet.Cells[1, 1].Value = "dn";
                 for (int r = 0; r < rows.Length; r++)
                     for (int c = 0; c < rows[r].Length; c++)
-                        ws.Cells[r + 2, c + 1].Value = rows[r][c];
-                return UploadTests.Form(pck.GetAsByteArray(), "sheet.xlsx");
+                        sheet.Cells[r + 2, c + 1].Value = rows[r][c];
+                return UploadTests.Form(package.GetAsByteArray(), "sheet.xlsx");
             }
         }
 
@@ -84,8 +84,8 @@ namespace LTax4.Tests
                 db.Photo.Add(new Photo { lat = "13.75", lng = "100.5", filename = Doc + ".jpg" });
                 db.SaveChanges();
             }
-            var fc = JObject.Parse(await (await app.Client().GetAsync("/api/photo/list")).Content.ReadAsStringAsync());
-            var feature = fc["features"].Single(f => (string)f["properties"]["akb-332856231"] == Doc + ".jpg");
+            var photos = JObject.Parse(await (await app.Client().GetAsync("/api/photo/list")).Content.ReadAsStringAsync());
+            var feature = photos["features"].Single(f => (string)f["properties"]["akb-332856231"] == Doc + ".jpg");
             Assert.Equal(new[] { 13.75, 100.5 }, feature["geometry"]["coordinates"].Select(c => (double)c));
         }
 
@@ -141,8 +141,8 @@ namespace LTax4.Tests
             File.WriteAllText(file, "{\"type\":\"FeatureCollection\",\"features\":[{\"type\":\"Feature\",\"geometry\":{\"type\":\"Point\",\"coordinates\":[100.5,13.75]},\"properties\":{\"parcel\":\"" + Doc + "\"}}]}");
             try
             {
-                var fc = JObject.Parse(await (await app.Client().GetAsync("/api/map/parcel")).Content.ReadAsStringAsync());
-                Assert.Equal(Doc, (string)fc["features"].Single()["properties"]["parcel"]);
+                var parcels = JObject.Parse(await (await app.Client().GetAsync("/api/map/parcel")).Content.ReadAsStringAsync());
+                Assert.Equal(Doc, (string)parcels["features"].Single()["properties"]["parcel"]);
             }
             finally
             {

@@ -24,10 +24,10 @@ namespace LTax4.Tests
         public static byte[] Png(int width, int height)
         {
             using (var image = new Image<Rgba32>(width, height))
-            using (var ms = new MemoryStream())
+            using (var stream = new MemoryStream())
             {
-                image.SaveAsPng(ms);
-                return ms.ToArray();
+                image.SaveAsPng(stream);
+                return stream.ToArray();
             }
         }
 
@@ -48,20 +48,20 @@ namespace LTax4.Tests
         public async Task LocalImagesAreStoredListedResizedAndDeleted()
         {
             var client = app.Client();
-            var lu = (int)(await (await client.PostAsync($"/api/landused/upload/{Ref}", Form(Png(40, 20), "a.png"))).Json()).Single();
-            var b = (int)(await (await client.PostAsync($"/api/building/upload/{Ref}", Form(Png(40, 20), "b.png"))).Json()).Single();
-            var s = (int)(await (await client.PostAsync($"/api/signboard/upload/{Ref}", Form(Png(40, 20), "c.png"))).Json()).Single();
-            Assert.True(File.Exists(Path.Combine(app.Services.GetService<IWebHostEnvironment>().WebRootPath, "Resources/Images", ImageName(lu))));
-            Assert.Equal(lu, (int)(await (await client.GetAsync($"/api/landused/img/{Ref}")).Json()).Single());
-            Assert.Equal(b, (int)(await (await client.GetAsync($"/api/building/img/{Ref}")).Json()).Single());
-            Assert.Equal(s, (int)(await (await client.GetAsync($"/api/signboard/img/{Ref}")).Json()).Single());
+            var landUseImage = (int)(await (await client.PostAsync($"/api/landused/upload/{Ref}", Form(Png(40, 20), "a.png"))).Json()).Single();
+            var buildingImage = (int)(await (await client.PostAsync($"/api/building/upload/{Ref}", Form(Png(40, 20), "b.png"))).Json()).Single();
+            var signImage = (int)(await (await client.PostAsync($"/api/signboard/upload/{Ref}", Form(Png(40, 20), "c.png"))).Json()).Single();
+            Assert.True(File.Exists(Path.Combine(app.Services.GetService<IWebHostEnvironment>().WebRootPath, "Resources/Images", ImageName(landUseImage))));
+            Assert.Equal(landUseImage, (int)(await (await client.GetAsync($"/api/landused/img/{Ref}")).Json()).Single());
+            Assert.Equal(buildingImage, (int)(await (await client.GetAsync($"/api/building/img/{Ref}")).Json()).Single());
+            Assert.Equal(signImage, (int)(await (await client.GetAsync($"/api/signboard/img/{Ref}")).Json()).Single());
 
-            var resized = await client.GetAsync($"/api/img/{lu}/10");
+            var resized = await client.GetAsync($"/api/img/{landUseImage}/10");
             Assert.Equal("image/jpeg", resized.Content.Headers.ContentType.MediaType);
             var info = Image.Identify(await resized.Content.ReadAsByteArrayAsync());
             Assert.Equal((20, 10), (info.Width, info.Height));
 
-            Assert.Equal(0, (int)(await (await client.DeleteAsync($"/api/uploads/{lu}")).Json()).Single());
+            Assert.Equal(0, (int)(await (await client.DeleteAsync($"/api/uploads/{landUseImage}")).Json()).Single());
             Assert.Equal(0, (int)(await (await client.GetAsync($"/api/landused/img/{Ref}")).Json()).Single());
         }
 
@@ -89,8 +89,8 @@ namespace LTax4.Tests
                 db.SaveChanges();
                 id = row.id;
             }
-            Directory.CreateDirectory(Path.Combine(app.Upstream, "ltax2api/uploads"));
-            File.WriteAllBytes(Path.Combine(app.Upstream, "ltax2api/uploads/legacy.png"), Png(60, 30));
+            Directory.CreateDirectory(Path.Combine(app.UpstreamFolder, "ltax2api/uploads"));
+            File.WriteAllBytes(Path.Combine(app.UpstreamFolder, "ltax2api/uploads/legacy.png"), Png(60, 30));
             try
             {
                 File.WriteAllText(settings, kept.Replace("\"Setting\": {", "\"Setting\": {\"direct\": \"url\","));
@@ -121,7 +121,7 @@ namespace LTax4.Tests
             var id = (int)(await (await app.Client().PostAsync($"/api/building/upload2c/{Ref + 3}", Form(png, "photo.png"))).Json()).Single();
             var name = ImageName(id);
             Assert.EndsWith(".png", name);
-            Assert.Equal(png, File.ReadAllBytes(Path.Combine(app.Upstream, "storage/v1/b/ltax4/o/images", name)));
+            Assert.Equal(png, File.ReadAllBytes(Path.Combine(app.UpstreamFolder, "storage/v1/b/ltax4/o/images", name)));
             using (var db = new DatabaseContext())
             {
                 Assert.Equal((2, Ref + 3), (db.UploadImage.Find(id).img_type, db.UploadImage.Find(id).ref_id));
