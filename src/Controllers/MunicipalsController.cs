@@ -41,7 +41,7 @@ namespace LTax4.Controllers
      
         // PUT: api/municipal
         [Route("api/municipal")]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         [HttpPut]
         public async Task<IActionResult> PutMunucipal([FromBody] Municipal municipal)
         {

@@ -27,7 +27,7 @@ namespace LTax4.Controllers
         // GET: api/Owners
         [Route("api/owners")]
         [HttpGet]
-        [Authorize(Roles = "100")]
+        [Authorize(Roles = Role.Admin)]
         public async Task<ActionResult<IEnumerable<OwnerDetailsView>>> GetOwner()
         {
             return await _context.OwnerDetailsView.ToListAsync();
